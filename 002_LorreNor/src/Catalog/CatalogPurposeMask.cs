@@ -1,0 +1,55 @@
+using System;
+using System.Diagnostics.Contracts;
+
+namespace LorreNor.Catalog
+{
+    /// <summary> Назначение элемента предопределенной иерархии. </summary>
+    /// <remarks> Должно иметь тип enum для их сравнения, конвертации и парсинга в UserContext-ах. </remarks>
+    public enum CatalogPurpose
+    {
+        /// <summary>
+        /// Single bit values so they can map one to one onto CatalogPurposeMask.
+        /// </summary>
+        System = 0x01,
+
+        Infra = 0x02,
+
+        Dynamic = 0x04,
+
+        Complementary = 0x08,
+
+        Role = 0x10,
+    }
+
+    /// <summary>Указывает, к какому типу он применяется каталогам.</summary>
+    [Flags]
+    public enum CatalogPurposeMask
+    {
+        /// <summary>
+        /// Bits equal the CatalogPurpose values, so casting between the two enums keeps meaning.
+        /// </summary>
+        None = 0,
+
+        #region Mandatory groups that are insulated from deployment(anyone can request not only by itself descendants, but the group itself).
+
+        /// <summary> Группа резидентных каталогов. Cуть - встроенные в компоненты ресурсы. </summary>
+        System = CatalogPurpose.System,
+
+        /// <summary> Группа каталогов инфраструктурных сервисов. </summary>
+        Infra = CatalogPurpose.Infra,
+
+        /// <summary> Группа динамических типов и каталгов. </summary>
+        Dynamic = CatalogPurpose.Dynamic,
+
+        #endregion Mandatory groups that are insulated from deployment(anyone can request not only by itself descendants, but the group itself).
+
+        /// <summary> Группа разработчиков, поставщиков или партнеров. </summary>
+        Complementary = CatalogPurpose.Complementary,
+
+        /// <summary> Группа с точки зрения бизнеса (грубо — где для банка «внутренняя роль», а где «внешняя»). </summary>
+        Role = CatalogPurpose.Role,
+
+        /// <summary> Любой каталог. </summary>
+        Any = System | Infra | Dynamic | Complementary | Role
+    }
+}

@@ -1,0 +1,9 @@
+namespace LorreNor.GenericPlatform.Automation
+{
+	public abstract class AbstractContext
+	{
+		protected AbstractContext()
+		{
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Xml;
+
+namespace LorreNor.Instrumentation {
+    /// <summary>
+    /// Тип атрибут на типе, представляющий объявление LABEL.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, Inherited = false, AllowMultiple = false)]
+    public sealed class RealtimeMonitoringCustomCounterLabelAttribute : RealtimeMonitoringMetadataBaseAttribute {
+        /// <summary>
+        /// Writes no XML attributes; applying it to a class or struct is what declares the LABEL
+        /// type.
+        /// </summary>
+        protected override void WriteXmlInternal(XmlWriter writer) {}
+    }
+}

@@ -1,0 +1,123 @@
+using LorreNor.Instrumentation;
+using LorreNor.Instrumentation.Model;
+using LorreNor.Logging;
+using LorreNor.Mesh.Communication;
+using LorreNor.Shared;
+using LorreNor.Web.Rest;
+using System;
+using System.Collections.Specialized;
+using System.Diagnostics;
+using System.Windows.Forms;
+using LanneTra.Security.Audit.Integration;
+namespace LorreNor.Uc.Infrastructure.Library
+{
+    /// <summary>
+    /// Context service that adds a telemetry header to outgoing communication and writes a
+    /// profiling entry for each call.
+    /// </summary>
+    internal sealed class UcContextService : ContextService
+    {
+        private readonly IServiceProvider serviceProvider;
+        private readonly IProfilingEntry profilingEntry;
+        private readonly IInstrumentationService instrumentationService;
+        public UcContextService(IServiceProvider serviceProvider) : base(serviceProvider)
+        {
+            this.serviceProvider = serviceProvider;
+            /// Инструментирование
+            this.instrumentationService = (IInstrumentationService)serviceProvider.GetService(
+                typeof(IInstrumentationService));
+            // A single profiling entry is created here and shared by every call, so an error event
+            // type set by one call stays on the entry afterward.
+            this.profilingEntry = this.instrumentationService.CreateProfilingEntry(TraceEventType.Information,
+                4,
+                Profiling.MadeMessageType(
+                "Garvanex-Core-CL", "ContextService"),
+                100);
+            /// Инструментирование
+        }
+        public override ContextData GetContext()
+        {
+            ContextData result = null;
+            if (result == null)
+                result = base.GetContext();
+            return result;
+        }
+        public override void InvokeCommunicationSafe(NameValueCollection webHeaderCollection)
+        {
+            // With security audit disabled, nothing is added and nothing is profiled.
+            if (SecurityAuditConfiguration.Instance.Disabled)
+                return;
+            try
+            {
+                var contextData = this.GetContext();
+                /// Обработка технологического контекста
+                if (contextData != null)
+                {
+                }
+                /// Обработка технологического контекста
+                webHeaderCollection.Add("X-GARVANEX-T-Context", SerializeTelemetryHeader(contextData));
+            }
+            catch (Exception exception)
+            {
+                ProfilingEntryHelper.AddMonitoringItem(this.profilingEntry, "Exception", exception);
+                this.profilingEntry.ChangeEventType(TraceEventType.Error);
+            }
+            finally
+            {
+                ProfilingEntryHelper.Write(this.instrumentationService, this.profilingEntry, "Garvanex-Core-CL");
+            }
+        }
+        public override void InvokeCommunicationResultSafe(NameValueCollection webHeaderCollection)
+        {
+            if (SecurityAuditConfiguration.Instance.Disabled)
+                return;
+            try
+            {
+            }
+            catch (Exception exception)
+            {
+                ProfilingEntryHelper.AddMonitoringItem(this.profilingEntry, "Exception", exception);
+                this.profilingEntry.ChangeEventType(TraceEventType.Error);
+            }
+            finally
+            {
+                ProfilingEntryHelper.Write(this.instrumentationService, this.profilingEntry, "Garvanex-Core-CL");
+            }
+        }
+        /// <summary>
+        /// Removes context by the current id, then for the control behind the current handle and
+        /// each of its parents.
+        /// </summary>
+        public override void RemoveContext()
+        {
+            var localContextId = LocalContext.GetCurrentContextId();
+            this.RemoveContextById(localContextId);
+            var localHandlerContext = LocalContext.GetCurrentPtrContext();
+            if (localHandlerContext != IntPtr.Zero)
+            {
+                var ctrl = Control.FromHandle(localHandlerContext);
+                // Walking handles must happen on the control's own thread, so a cross-thread call
+                // is marshalled through Invoke.
+                if (ctrl != null && ctrl.InvokeRequired)
+                {
+                    _ = ctrl.Invoke(new MethodInvoker(() =>
+                    {
+                        for (; ctrl != null; ctrl = ctrl.Parent)
+                        {
+                            var newCtrlHandle = ctrl.Handle;
+                            this.RemoveContextByPtrContext(newCtrlHandle);
+                        };
+                    }));
+                }
+                else
+                {
+                    for (; ctrl != null; ctrl = ctrl.Parent)
+                    {
+                        var newCtrlHandle = ctrl.Handle;
+                        this.RemoveContextByPtrContext(newCtrlHandle);
+                    };
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace LorreNor.DocumentFlow
+{
+	/// <summary>
+	/// Real is the default value.
+	/// </summary>
+	public enum RelationMode
+	{
+		Real = 0,
+		Virtual = 1
+	}
+}

@@ -1,0 +1,7 @@
+namespace LorreNor.Navigator
+{
+    /// <summary>
+    /// Описывает делегат, обеспечивающий обработку события конструирования запроса выгрузки данных.
+    /// </summary>
+    public delegate void BeforeDataExportEventHandler(object sender, BeforeDataExportEventArgs e);
+}

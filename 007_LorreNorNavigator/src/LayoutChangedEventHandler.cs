@@ -1,0 +1,7 @@
+namespace LorreNor.Navigator
+{
+    /// <summary>
+    /// Описывает делегат, обеспечивающий обработку события изменения расположения контролов Navigator'а.
+    /// </summary>
+    public delegate void LayoutChangedEventHandler(object sender, LayoutEventArgs e);
+}

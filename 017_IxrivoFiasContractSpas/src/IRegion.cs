@@ -1,0 +1,13 @@
+namespace Ixrivo.Fias.Contract.Spas
+{
+    /// <summary>
+    /// Регион
+    /// </summary>
+    public interface IRegion : IAddressObject
+    {
+        /// <summary>
+        /// Код региона
+        /// </summary>
+        int RegionCode { get; set; }
+    }
+}
