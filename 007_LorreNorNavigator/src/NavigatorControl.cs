@@ -102,54 +102,8 @@ namespace LorreNor.Navigator {
 		private DateTime lastUpdateTime;
 		private bool isExportEnabled;
 		private Guid queryAuditEntry;
-		private System.ComponentModel.IContainer components = null;
 		#endregion
 
-		#region Контроллеры
-		private TemplatesController templatesController;
-		private DataPresentationController presentationController;
-		private ConditionsEditorController conditionsController;
-		#endregion
-
-		#region Элементы управления
-		private System.Windows.Forms.ToolStripButton btnRefresh;
-		private System.Windows.Forms.ToolStripSeparator tsSeparator1;
-		private System.Windows.Forms.ToolStripButton btnView;
-		private System.Windows.Forms.ToolStripButton btnFilter;
-		private System.Windows.Forms.ToolStripButton btnUserList;
-		private System.Windows.Forms.ToolStripSeparator tsSeparator2;
-		private System.Windows.Forms.ToolStripButton btnFilterSave;
-		private System.Windows.Forms.ToolStripButton btnFilterLoad;
-		private System.Windows.Forms.ToolStripButton btnListNew;
-		private System.Windows.Forms.ToolStripDropDownButton btnListSort;
-		private System.Windows.Forms.ToolStrip tsControlPanel;
-		private Infragistics.Win.UltraWinToolTip.UltraToolTipManager toolTipManager;
-		private System.Windows.Forms.ToolStripSplitButton btnViewStyle;
-		private System.Windows.Forms.ToolStripButton btnExport;
-		private TemplatesController dataController;
-		private System.Windows.Forms.ToolStripSplitButton btnFilterClear;
-		private System.Windows.Forms.ToolStripSeparator tsSeparator3;
-		private System.Windows.Forms.ToolStrip statusStrip;
-		private System.Windows.Forms.ToolStripLabel lblRowsCount;
-		private System.Windows.Forms.ToolStripLabel lblVisibleRowsCount;
-		private System.Windows.Forms.ToolStripLabel lblSelectedRowsCount;
-		private System.Windows.Forms.ToolStripLabel lblFilteredRowsCount;
-		private System.Windows.Forms.ToolStripLabel lblLastUpdate;
-		private System.Windows.Forms.SplitContainer splitContainer;
-		private NavigatorListInfoPanel listInfoPanel;
-		private System.Windows.Forms.Splitter splitterCategoryInfo;
-		private Infragistics.Win.UltraWinExplorerBar.UltraExplorerBar categoryInfoPanel;
-		private Infragistics.Win.UltraWinExplorerBar.UltraExplorerBarContainerControl ultraExplorerBarContainerControl1;
-		private Infragistics.Win.UltraWinExplorerBar.UltraExplorerBarContainerControl ultraExplorerBarContainerControl2;
-		private System.Windows.Forms.ToolStripButton btnCategoryInfo;
-		private Infragistics.Win.UltraWinGrid.UltraGrid gridData;
-		private System.Windows.Forms.TableLayoutPanel tlpHeadline;
-		private System.Windows.Forms.Panel conditionsPanel;
-		private Infragistics.Win.UltraWinGrid.UltraGrid gridConditions;
-		private System.Windows.Forms.ToolStrip tsConditionPlans;
-		private System.Windows.Forms.ToolStripButton btnTechInfo;
-
-		#endregion
 		#region Методы контроллера
 		/// <summary>
 		/// Возвращает данные из списка в соответствии с условиями запроса.
