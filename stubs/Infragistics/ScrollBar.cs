@@ -1,0 +1,10 @@
+// Stands in for Infragistics.Win.UltraWinScrollBar.ScrollBarLook (Infragistics WinForms): the scroll bar settings
+// of a control, kept as set.
+namespace Infragistics.Win.UltraWinScrollBar
+{
+	public enum ScrollBarViewStyle { Default, Standard, Office2007 }
+
+	public class ScrollBarLook
+	{
+	}
+}

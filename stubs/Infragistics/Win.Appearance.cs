@@ -1,0 +1,168 @@
+// Stands in for the shared part of Infragistics.Win (Infragistics WinForms): Appearance, AppearancesCollection,
+// ValueList/ValueListItem, the shared enums and the ink-button setting. Appearance objects keep what is set on them
+// and the controls of this stand-in apply them to the WinForms controls they are built on.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+
+namespace Infragistics.Win
+{
+	public enum DefaultableBoolean { Default, True, False }
+	public enum UIElementBorderStyle { Default, None, Solid, Dotted, Dashed, Etched, Inset, Raised, RaisedSoft, InsetSoft, TwoColor, Rounded1, Rounded4, Solid2007Window }
+	public enum UIElementButtonStyle { Default, Borderless, Button, Button3D, ButtonSoft, Flat, WindowsXPCommandButton, Office2007RibbonButton, Office2007ScrollbarButton }
+	public enum GradientStyle { Default, None, Vertical, Horizontal, BackwardDiagonal, ForwardDiagonal, Elliptical, Rectangular, Circular, GlassTop20, GlassTop37, GlassTop50, GlassBottom50, VerticalWithGlassBottom50 }
+	public enum GradientAlignment { Default, Element, Client, Form, Container }
+	public enum HAlign { Default, Left, Center, Right }
+	public enum VAlign { Default, Top, Middle, Bottom }
+	public enum TextTrimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
+	public enum HeaderStyle { Default, Standard, XPThemed, WindowsXPCommand }
+	public enum Alpha { Default, Opaque, Transparent, UseAlphaLevel }
+	public enum ValueListDisplayStyle { Default, DisplayText, Picture, DisplayTextAndPicture, DataValue }
+	public enum ToolTipTextStyle { Default, Raw, Formatted }
+	public enum ToolTipImage { Default, None, Error, Info, Warning }
+	public enum ToolTipDisplayStyle { Default, Standard, BalloonTip, Office2007 }
+	public enum SaveSettingsFormat { Binary, Xml }
+	public enum AutoCompleteMode { Default, None, Append, Suggest, SuggestAppend }
+	public enum EmbeddableElementDisplayStyle { Default, Standard, Office2007 }
+	public enum ShowInkButton { Default, Always, Never, WhenInkAvailable }
+
+	/// <summary>Font settings of an <see cref="Appearance"/>.</summary>
+	public class FontData
+	{
+		public string Name { get; set; }
+		public float SizeInPoints { get; set; }
+		public DefaultableBoolean Bold { get; set; }
+		public DefaultableBoolean Italic { get; set; }
+		public DefaultableBoolean Underline { get; set; }
+
+		/// <summary>Bold as the designer writes it: "True", "False" or "Default".</summary>
+		public string BoldAsString
+		{
+			get { return Bold.ToString(); }
+			set { Bold = (DefaultableBoolean)Enum.Parse(typeof(DefaultableBoolean), value, true); }
+		}
+
+		/// <summary>The font <paramref name="baseFont"/> changed by what is set here.</summary>
+		public Font Apply(Font baseFont)
+		{
+			if (baseFont == null) return null;
+			FontStyle style = baseFont.Style;
+			if (Bold == DefaultableBoolean.True) style |= FontStyle.Bold; else if (Bold == DefaultableBoolean.False) style &= ~FontStyle.Bold;
+			if (Italic == DefaultableBoolean.True) style |= FontStyle.Italic; else if (Italic == DefaultableBoolean.False) style &= ~FontStyle.Italic;
+			if (Underline == DefaultableBoolean.True) style |= FontStyle.Underline; else if (Underline == DefaultableBoolean.False) style &= ~FontStyle.Underline;
+			string name = string.IsNullOrEmpty(Name) ? baseFont.Name : Name;
+			float size = SizeInPoints > 0 ? SizeInPoints : baseFont.SizeInPoints;
+			if (style == baseFont.Style && name == baseFont.Name && size == baseFont.SizeInPoints) return baseFont;
+			return new Font(name, size, style);
+		}
+	}
+
+	/// <summary>Look of an element: colours, image, font and alignment. Keeps what is set on it.</summary>
+	public class Appearance
+	{
+		private readonly FontData fontData = new FontData();
+
+		public Appearance() { }
+		public Appearance(string key) { Key = key; }
+
+		public string Key { get; set; }
+		public Color BackColor { get; set; }
+		public Color BackColor2 { get; set; }
+		public Color ForeColor { get; set; }
+		public Color BorderColor { get; set; }
+		public GradientStyle BackGradientStyle { get; set; }
+		public object Image { get; set; }
+		public HAlign ImageHAlign { get; set; }
+		public VAlign ImageVAlign { get; set; }
+		public HAlign TextHAlign { get; set; }
+		public VAlign TextVAlign { get; set; }
+		public TextTrimming TextTrimming { get; set; }
+		public FontData FontData { get { return fontData; } }
+
+		/// <summary>The image as a picture, when one is set.</summary>
+		public Image ImageAsPicture { get { return Image as Image; } }
+
+		/// <summary>Colours and font of this appearance put on a WinForms control (what is left at default stays).</summary>
+		public void ApplyTo(System.Windows.Forms.Control control)
+		{
+			if (control == null) return;
+			if (!BackColor.IsEmpty) control.BackColor = BackColor;
+			if (!ForeColor.IsEmpty) control.ForeColor = ForeColor;
+			Font f = fontData.Apply(control.Font);
+			if (f != control.Font) control.Font = f;
+		}
+	}
+
+	/// <summary>Named appearances of a control.</summary>
+	public class AppearancesCollection : IEnumerable
+	{
+		private readonly List<Appearance> items = new List<Appearance>();
+
+		public int Count { get { return items.Count; } }
+		public Appearance this[int index] { get { return items[index]; } }
+		public Appearance this[string key] { get { return items.Find(a => a.Key == key); } }
+
+		public int Add(Appearance appearance) { items.Add(appearance); return items.Count - 1; }
+		public Appearance Add(string key) { var a = new Appearance(key); items.Add(a); return a; }
+		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
+	}
+
+	/// <summary>One entry of a value list: a data value and the text shown for it.</summary>
+	public class ValueListItem
+	{
+		public ValueListItem() { }
+		public ValueListItem(object dataValue) { DataValue = dataValue; }
+		public ValueListItem(object dataValue, string displayText) { DataValue = dataValue; DisplayText = displayText; }
+
+		public object DataValue { get; set; }
+		private string displayText;
+		public string DisplayText { get { return displayText ?? (DataValue == null ? string.Empty : DataValue.ToString()); } set { displayText = value; } }
+		public object Tag { get; set; }
+		public Appearance Appearance { get; set; }
+
+		public override string ToString() { return DisplayText; }
+	}
+
+	/// <summary>The items of a value list.</summary>
+	public class ValueListItemsCollection : IEnumerable
+	{
+		private readonly List<ValueListItem> items = new List<ValueListItem>();
+
+		public event EventHandler Changed;
+
+		public int Count { get { return items.Count; } }
+		public ValueListItem this[int index] { get { return items[index]; } }
+
+		public ValueListItem Add(ValueListItem item) { items.Add(item); OnChanged(); return item; }
+		public ValueListItem Add(object dataValue, string displayText) { return Add(new ValueListItem(dataValue, displayText)); }
+		public void AddRange(ValueListItem[] range) { items.AddRange(range); OnChanged(); }
+		public void Clear() { items.Clear(); OnChanged(); }
+		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
+
+		private void OnChanged() { Changed?.Invoke(this, EventArgs.Empty); }
+	}
+
+	/// <summary>A list of data values with their display texts (used as a column's or an editor's choice list).</summary>
+	public class ValueList
+	{
+		private readonly ValueListItemsCollection items = new ValueListItemsCollection();
+
+		public ValueList() { }
+		public ValueList(string key) { Key = key; }
+
+		public string Key { get; set; }
+		public ValueListItemsCollection ValueListItems { get { return items; } }
+		public ValueListDisplayStyle DisplayStyle { get; set; }
+
+		/// <summary>The display text of <paramref name="dataValue"/>, or null when the list does not hold it.</summary>
+		public string GetText(object dataValue)
+		{
+			foreach (ValueListItem item in items)
+				if (Equals(item.DataValue, dataValue) || (item.DataValue != null && dataValue != null && item.DataValue.ToString() == dataValue.ToString()))
+					return item.DisplayText;
+			return null;
+		}
+	}
+}
