@@ -1,11 +1,12 @@
-// Stands in for Infragistics.Win.UltraWinEditors (Infragistics WinForms): UltraTextEditor (a TextBox with editor
-// buttons), UltraComboEditor (a ComboBox over value-list items) and UltraPictureBox. Editors hold, show and return
-// their values and raise their value events.
+// Stands in for Infragistics.Win.UltraWinEditors (Infragistics WinForms): UltraTextEditor (a text box with editor
+// buttons on its sides), UltraComboEditor (a combo box over value-list items) and UltraPictureBox. Editors hold,
+// show and return their values and raise their value and button events.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win;
 
@@ -13,28 +14,209 @@ namespace Infragistics.Win.UltraWinEditors
 {
 	public abstract class EditorButtonBase
 	{
+		private bool enabled = true;
+		private bool visible = true;
+
+		protected EditorButtonBase() { }
+		protected EditorButtonBase(string key) { Key = key; }
+
+		public string Key { get; set; }
+		public bool Enabled { get { return enabled; } set { enabled = value; Changed?.Invoke(); } }
+		public bool Visible { get { return visible; } set { visible = value; Changed?.Invoke(); } }
+		public Appearance Appearance { get; set; }
+		internal Action Changed;
 	}
 
+	/// <summary>A button shown beside an editor's text.</summary>
 	public class EditorButton : EditorButtonBase
 	{
+		public EditorButton() { }
+		public EditorButton(string key) : base(key) { }
+
+		public string Text { get; set; }
+		public UIElementButtonStyle ButtonStyle { get; set; }
 	}
 
-	public class EditorButtonEventArgs : EventArgs { }
+	public class EditorButtonsCollection : IEnumerable
+	{
+		private readonly List<EditorButtonBase> items = new List<EditorButtonBase>();
+		private readonly Action changed;
+
+		internal EditorButtonsCollection(Action changed) { this.changed = changed; }
+
+		public int Count { get { return items.Count; } }
+		public EditorButtonBase this[int index] { get { return items[index]; } }
+		public EditorButtonBase this[string key] { get { return items.First(b => b.Key == key); } }
+
+		public void Add(EditorButtonBase button) { button.Changed = changed; items.Add(button); changed(); }
+		public void Clear() { items.Clear(); changed(); }
+		internal IList<EditorButtonBase> Items { get { return items; } }
+		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
+	}
+
+	public class EditorButtonEventArgs : EventArgs
+	{
+		public EditorButtonEventArgs(EditorButtonBase button, object context) { Button = button as EditorButton; Context = context; }
+		public EditorButton Button { get; }
+		public object Context { get; }
+	}
 
 	public class EditorButtonUIElement : UIElement
 	{
-		public EditorButtonUIElement(UIElement parent, EditorButtonBase button) : base(parent, button) { }
+		public EditorButtonUIElement(UIElement parent, EditorButton button) : base(parent, button) { Button = button; }
+		public EditorButton Button { get; }
 	}
 
-	public class UltraTextEditor : TextBox
+	/// <summary>Lays editor buttons out as WinForms buttons on the left and right of a host control.</summary>
+	internal sealed class EditorButtonsHost
 	{
+		private readonly Control host;
+		private readonly List<Button> shown = new List<Button>();
+
+		internal EditorButtonsHost(Control host, Action<EditorButtonBase> click)
+		{
+			this.host = host;
+			Click = click;
+			Left = new EditorButtonsCollection(Refresh);
+			Right = new EditorButtonsCollection(Refresh);
+		}
+
+		internal readonly Action<EditorButtonBase> Click;
+		internal EditorButtonsCollection Left { get; }
+		internal EditorButtonsCollection Right { get; }
+		internal event Action<EditorButtonBase, bool> Hover;
+
+		internal void Refresh()
+		{
+			foreach (var b in shown) { host.Controls.Remove(b); b.Dispose(); }
+			shown.Clear();
+			Place(Left, DockStyle.Left);
+			Place(Right, DockStyle.Right);
+		}
+
+		private void Place(EditorButtonsCollection buttons, DockStyle dock)
+		{
+			foreach (EditorButtonBase eb in buttons.Items)
+			{
+				if (!eb.Visible) continue;
+				var e = eb as EditorButton;
+				var b = new Button { Dock = dock, Width = 22, FlatStyle = FlatStyle.Flat, Enabled = eb.Enabled, Text = e?.Text ?? string.Empty, Image = eb.Appearance?.Image as Image, TabStop = false };
+				b.FlatAppearance.BorderSize = 0;
+				var button = eb;
+				b.Click += (s, a) => Click(button);
+				b.MouseEnter += (s, a) => Hover?.Invoke(button, true);
+				b.MouseLeave += (s, a) => Hover?.Invoke(button, false);
+				host.Controls.Add(b);
+				shown.Add(b);
+			}
+		}
 	}
 
+	/// <summary>A text editor: a TextBox with editor buttons; Value is its text.</summary>
+	public class UltraTextEditor : UserControl
+	{
+		private readonly TextBox textBox = new TextBox { Dock = DockStyle.Fill, BorderStyle = System.Windows.Forms.BorderStyle.None };
+		private readonly EditorButtonsHost buttons;
+		private Appearance appearance;
+
+		public UltraTextEditor()
+		{
+			buttons = new EditorButtonsHost(this, b => EditorButtonClick?.Invoke(this, new EditorButtonEventArgs(b, this)));
+			buttons.Hover += (b, enter) => (enter ? MouseEnterElement : MouseLeaveElement)?.Invoke(this, new UIElementEventArgs(new EditorButtonUIElement(null, b as EditorButton)));
+			Controls.Add(textBox);
+			base.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			Height = textBox.PreferredHeight + 4;
+			textBox.TextChanged += (s, e) => { OnTextChanged(e); ValueChanged?.Invoke(this, EventArgs.Empty); };
+			textBox.KeyDown += (s, e) => OnKeyDown(e);
+			textBox.KeyPress += (s, e) => OnKeyPress(e);
+		}
+
+		public event EventHandler<EditorButtonEventArgs> EditorButtonClick;
+		public event EventHandler ValueChanged;
+		public event EventHandler<UIElementEventArgs> MouseEnterElement;
+		public event EventHandler<UIElementEventArgs> MouseLeaveElement;
+
+		public EditorButtonsCollection ButtonsRight { get { return buttons.Right; } }
+		public EditorButtonsCollection ButtonsLeft { get { return buttons.Left; } }
+		public EmbeddableElementDisplayStyle DisplayStyle { get; set; }
+		public bool UseAppStyling { get; set; }
+		public bool ReadOnly { get { return textBox.ReadOnly; } set { textBox.ReadOnly = value; } }
+
+		public Appearance Appearance
+		{
+			get { return appearance ?? (appearance = new Appearance()); }
+			set { appearance = value; value?.ApplyTo(textBox); }
+		}
+
+		[Browsable(true), EditorBrowsable(EditorBrowsableState.Always)]
+		public override string Text { get { return textBox.Text; } set { textBox.Text = value; } }
+
+		public object Value { get { return textBox.Text; } set { textBox.Text = value == null ? string.Empty : value.ToString(); } }
+
+		public void CloseEditorButtonDropDowns() { }
+
+		public void SelectAll() { textBox.SelectAll(); }
+	}
+
+	public class CheckedListSettings
+	{
+		public Infragistics.Win.CheckStyle CheckBoxStyle { get; set; }
+	}
+
+	/// <summary>A combo box whose items are value-list items; Value is the selected item's data value.</summary>
 	public class UltraComboEditor : ComboBox
 	{
+		private readonly ValueListItemsCollection items = new ValueListItemsCollection();
+
+		public UltraComboEditor()
+		{
+			base.DropDownStyle = ComboBoxStyle.DropDownList;
+			items.Changed += (s, e) => { base.Items.Clear(); foreach (ValueListItem i in items) base.Items.Add(i); };
+		}
+
+		public event CancelEventHandler BeforeDropDown;
+		public event EventHandler AfterCloseUp;
+		public event EventHandler ValueChanged;
+
+		public new ValueListItemsCollection Items { get { return items; } }
+		public CheckedListSettings CheckedListSettings { get; } = new CheckedListSettings();
+
+		public new DropDownStyle DropDownStyle
+		{
+			get { return base.DropDownStyle == ComboBoxStyle.DropDownList ? Infragistics.Win.DropDownStyle.DropDownList : Infragistics.Win.DropDownStyle.DropDown; }
+			set { base.DropDownStyle = value == Infragistics.Win.DropDownStyle.DropDown ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList; }
+		}
+
+		public object Value
+		{
+			get { return (SelectedItem as ValueListItem)?.DataValue; }
+			set { SelectedItem = items.Cast<ValueListItem>().FirstOrDefault(i => Equals(i.DataValue, value)); }
+		}
+
+		protected override void OnDropDown(EventArgs e)
+		{
+			var args = new CancelEventArgs();
+			BeforeDropDown?.Invoke(this, args);
+			base.OnDropDown(e);
+		}
+
+		protected override void OnDropDownClosed(EventArgs e) { base.OnDropDownClosed(e); AfterCloseUp?.Invoke(this, e); }
+		protected override void OnSelectedIndexChanged(EventArgs e) { base.OnSelectedIndexChanged(e); ValueChanged?.Invoke(this, e); }
 	}
 
+	/// <summary>A picture box whose image comes from its appearance.</summary>
 	public class UltraPictureBox : PictureBox
 	{
+		private Appearance appearance;
+
+		public Appearance Appearance
+		{
+			get { return appearance ?? (appearance = new Appearance()); }
+			set { appearance = value; Image = value?.Image as Image; }
+		}
+
+		public Color BorderShadowColor { get; set; }
+		public Color ImageTransparentColor { get; set; }
+		public new UIElementBorderStyle BorderStyle { get; set; }
 	}
 }

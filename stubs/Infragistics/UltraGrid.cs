@@ -1,12 +1,14 @@
-// Stands in for Infragistics.Win.UltraWinGrid (Infragistics WinForms): UltraGrid and UltraCombo with their layout,
-// bands, columns, rows and cells. The grid is a DataGridView that shows the rows and columns of its DataSource
-// through the band's columns; ActiveRow, selection, filters and the events the tree handles are kept here.
+// Stands in for Infragistics.Win.UltraWinGrid (Infragistics WinForms): UltraGrid and UltraCombo with their display
+// layout, bands, columns, rows, cells and column filters. The grid binds its DataSource (a list, an IListSource such as
+// a DataTable, or an ITypedList) to the columns of band 0 by key, keeps its rows, ActiveRow, selection and filters,
+// shows them in a DataGridView and raises the grid events the tree handles.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win;
 
@@ -32,59 +34,779 @@ namespace Infragistics.Win.UltraWinGrid
 	public enum ColumnAutoSizeMode { Default, None, VisibleRows, SiblingRowsOnly, AllRowsInBand, SmartFixedWidth }
 	public enum AllowRowSummaries { Default, False, True, BasedOnDataType, SingleSummary, SingleSummaryBasedOnDataType }
 	public enum AllowColSizing { Default, None, Free, Synchronized }
+	public enum PerformAutoSizeType { None, VisibleRows, AllRowsInBand }
+	public enum Activation { AllowEdit, ActivateOnly, NoEdit, Disabled }
+	public enum ColumnStyle { Default, Edit, EditButton, CheckBox, DropDown, DropDownList, DropDownValidate, Button, Date, DateTime, Integer, Double, Currency }
+	public enum UltraGridAction { CommitRow, CommitRowAndStay, UndoCell, UndoRow, ExitEditMode, EnterEditMode }
+	public enum RefreshRow { FireInitializeRow, RefreshDisplay, ReloadData }
+	public enum RowFilterMode { Default, AllRowsInBand, SiblingRowsOnly }
+	public enum RowFilterAction { Default, AppearancesOnly, DisableFilteredOutRows, HideFilteredOutRows }
+	public enum FilterUIType { Default, HeaderIcons, FilterRow }
+	public enum FilterLogicalOperator { And, Or }
+	public enum LabelPosition { Default, None, Top, Bottom, Left, Right, LabelOnly }
+	public enum FilterComparisionOperator { Equals, NotEquals, LessThan, LessThanOrEqualTo, GreaterThan, GreaterThanOrEqualTo, Like, NotLike, Contains, DoesNotContain, StartsWith, EndsWith }
 
+	/// <summary>Look and behaviour settings of the grid or of one band; they keep what is set.</summary>
+	public class UltraGridOverride
+	{
+		public DefaultableBoolean RowSelectors { get; set; }
+		public SelectType SelectTypeRow { get; set; }
+		public CellClickAction CellClickAction { get; set; }
+		public DefaultableBoolean AllowRowFiltering { get; set; }
+		public RowFilterMode RowFilterMode { get; set; }
+		public RowFilterAction RowFilterAction { get; set; }
+		public FilterUIType FilterUIType { get; set; }
+		public AllowAddNew AllowAddNew { get; set; }
+		public DefaultableBoolean AllowDelete { get; set; }
+		public DefaultableBoolean AllowUpdate { get; set; }
+		public AllowColMoving AllowColMoving { get; set; }
+		public AllowColSizing AllowColSizing { get; set; }
+		public AllowRowSummaries AllowRowSummaries { get; set; }
+		public RowLayoutSizing AllowRowLayoutCellSizing { get; set; }
+		public RowLayoutSizing AllowRowLayoutLabelSizing { get; set; }
+		public Infragistics.Win.Layout.GridBagLayoutAllowSpanSizing AllowRowLayoutCellSpanSizing { get; set; }
+		public Infragistics.Win.Layout.GridBagLayoutAllowSpanSizing AllowRowLayoutLabelSpanSizing { get; set; }
+		public UIElementBorderStyle BorderStyleCell { get; set; }
+		public UIElementBorderStyle BorderStyleRow { get; set; }
+		public int CellPadding { get; set; }
+		public ColumnAutoSizeMode ColumnAutoSizeMode { get; set; }
+		public ShowExpansionIndicator ExpansionIndicator { get; set; }
+		public HeaderClickAction HeaderClickAction { get; set; }
+		public HeaderStyle HeaderStyle { get; set; }
+		public MergedCellStyle MergedCellStyle { get; set; }
+		public RowSizing RowSizing { get; set; }
+		public RowSizingArea RowSizingArea { get; set; }
+		public SummaryDisplayAreas SummaryDisplayArea { get; set; }
+		public Appearance ActiveCellAppearance { get; set; }
+		public Appearance ActiveRowAppearance { get; set; }
+		public Appearance CardAreaAppearance { get; set; }
+		public Appearance CellAppearance { get; set; }
+		public Appearance GroupByRowAppearance { get; set; }
+		public Appearance HeaderAppearance { get; set; }
+		public Appearance RowAppearance { get; set; }
+		public Appearance RowSelectorAppearance { get; set; }
+		public Appearance TemplateAddRowAppearance { get; set; }
+	}
+
+	public class GroupByBox
+	{
+		public bool Hidden { get; set; }
+		public UIElementBorderStyle BorderStyle { get; set; }
+		public Appearance Appearance { get; set; }
+		public Appearance BandLabelAppearance { get; set; }
+		public Appearance PromptAppearance { get; set; }
+	}
+
+	public class EmptyRowSettings
+	{
+		public EmptyRowStyle Style { get; set; }
+	}
+
+	/// <summary>The layout of a grid: its bands, overrides and value lists.</summary>
+	public class UltraGridLayout
+	{
+		private readonly BandsCollection bands;
+		private Appearance captionAppearance, appearance;
+
+		internal UltraGridLayout(UltraGridBase grid) { Grid = grid; bands = new BandsCollection(this); }
+
+		public UltraGridBase Grid { get; }
+		public BandsCollection Bands { get { if (bands.Count == 0) bands.Add(new UltraGridBand("Band 0", -1)); return bands; } }
+		public BandsCollection BandsSerializer { get { return bands; } }
+		public UltraGridOverride Override { get; } = new UltraGridOverride();
+		public GroupByBox GroupByBox { get; } = new GroupByBox();
+		public EmptyRowSettings EmptyRowSettings { get; } = new EmptyRowSettings();
+		public ValueListsCollection ValueLists { get; } = new ValueListsCollection();
+		public Appearance CaptionAppearance { get { return captionAppearance ?? (captionAppearance = new Appearance()); } set { captionAppearance = value; } }
+		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; } }
+		public DefaultableBoolean CaptionVisible { get; set; }
+		public AutoFitStyle AutoFitStyle { get; set; }
+		public ViewStyle ViewStyle { get; set; }
+		public ViewStyleBand ViewStyleBand { get; set; }
+		public UIElementBorderStyle BorderStyle { get; set; }
+		public ScrollStyle ScrollStyle { get; set; }
+		public ScrollBounds ScrollBounds { get; set; }
+		public int MaxColScrollRegions { get; set; }
+		public int MaxRowScrollRegions { get; set; }
+
+		/// <summary>The element of the grid's surface; ElementFromPoint gives the cell under a point.</summary>
+		public GridUIElement UIElement { get { return new GridUIElement(Grid); } }
+	}
+
+	/// <summary>The grid's main element: finds the cell element under a point.</summary>
+	public class GridUIElement : UIElement
+	{
+		private readonly UltraGridBase grid;
+
+		internal GridUIElement(UltraGridBase grid) : base(null, grid) { this.grid = grid; }
+
+		public new UIElement ElementFromPoint(Point point)
+		{
+			UltraGridCell cell = grid.CellFromPoint(point);
+			return cell == null ? (UIElement)this : new CellUIElement(this, cell);
+		}
+	}
+
+	public class ValueListsCollection : IEnumerable
+	{
+		private readonly List<ValueList> items = new List<ValueList>();
+		public ValueList Add(string key) { var v = new ValueList(key); items.Add(v); return v; }
+		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
+	}
+
+	public class BandsCollection : IEnumerable
+	{
+		private readonly List<UltraGridBand> items = new List<UltraGridBand>();
+		private readonly UltraGridLayout layout;
+
+		internal BandsCollection(UltraGridLayout layout) { this.layout = layout; }
+
+		public int Count { get { return items.Count; } }
+		public UltraGridBand this[int index] { get { return items[index]; } }
+		public void Add(UltraGridBand band) { band.Layout = layout; items.Add(band); }
+		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
+	}
+
+	public class BandHeader
+	{
+		public int Height { get; set; }
+	}
+
+	/// <summary>A band: the columns of one level of the data source.</summary>
 	public class UltraGridBand
 	{
+		private readonly ColumnsCollection columns;
+
+		public UltraGridBand(string key, int parentIndex) { Key = key; columns = new ColumnsCollection(this); ColumnFilters = new ColumnFiltersCollection(this); }
+
+		public string Key { get; }
+		public ColumnsCollection Columns { get { return columns; } }
+		public ColumnFiltersCollection ColumnFilters { get; }
+		public UltraGridOverride Override { get; } = new UltraGridOverride();
+		public BandHeader Header { get; } = new BandHeader();
+		public bool ColHeadersVisible { get { return colHeadersVisible; } set { colHeadersVisible = value; Layout?.Grid?.RefreshView(); } }
+		private bool colHeadersVisible = true;
+		internal UltraGridLayout Layout { get; set; }
 	}
 
+	public class ColumnHeader
+	{
+		internal UltraGridColumn Column;
+		private Appearance appearance;
+
+		public string Caption { get { return caption ?? Column?.Key; } set { caption = value; Column?.Changed(); } }
+		private string caption;
+		public string ToolTipText { get; set; }
+		public int VisiblePosition { get; set; }
+		public bool Selected { get; set; }
+		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; } }
+	}
+
+	public class RowLayoutColumnInfo
+	{
+		public int OriginX { get; set; }
+		public int OriginY { get; set; }
+		public int SpanX { get; set; }
+		public int SpanY { get; set; }
+		public LabelPosition LabelPosition { get; set; }
+	}
+
+	/// <summary>A column of a band: bound to a property of the data source's items, or unbound.</summary>
 	public class UltraGridColumn
 	{
+		private bool hidden;
+		private int width = 100;
+		private Appearance cellAppearance;
+
+		public UltraGridColumn(string key) { Key = key; Header = new ColumnHeader { Column = this }; }
+
+		public string Key { get; }
+		public ColumnHeader Header { get; }
+		public RowLayoutColumnInfo RowLayoutColumnInfo { get; } = new RowLayoutColumnInfo();
+		public UltraGridBand Band { get; internal set; }
+		public Type DataType { get { return dataType ?? Property?.PropertyType ?? typeof(string); } set { dataType = value; } }
+		private Type dataType;
+		public bool IsBound { get { return Property != null; } }
+		public bool Hidden { get { return hidden; } set { hidden = value; Changed(); } }
+		public int Width { get { return width; } set { width = value; Changed(); } }
+		public string Format { get; set; }
+		public ColumnStyle Style { get; set; }
+		public CellClickAction CellClickAction { get; set; }
+		public Activation CellActivation { get; set; }
+		public DefaultableBoolean CellMultiLine { get; set; }
+		public DefaultableBoolean AllowGroupBy { get; set; }
+		public ValueList ValueList { get; set; }
+		public object DefaultCellValue { get; set; }
+		public bool HasCellAppearance { get { return cellAppearance != null; } }
+		public Appearance CellAppearance { get { return cellAppearance ?? (cellAppearance = new Appearance()); } set { cellAppearance = value; } }
+
+		internal PropertyDescriptor Property { get; set; }
+
+		internal void Changed() { Band?.Layout?.Grid?.RefreshView(); }
+
+		/// <summary>The width that fits the header and the cell texts of the rows.</summary>
+		public int CalculateAutoResizeWidth(PerformAutoSizeType type, bool includeHeader)
+		{
+			var grid = Band?.Layout?.Grid;
+			Font font = grid?.Font ?? Control.DefaultFont;
+			int w = includeHeader ? TextRenderer.MeasureText(Header.Caption ?? string.Empty, font).Width : 0;
+			if (grid != null && type != PerformAutoSizeType.None)
+				foreach (UltraGridRow r in grid.Rows)
+					w = Math.Max(w, TextRenderer.MeasureText(r.Cells[this].Text, font).Width);
+			return w + 8;
+		}
+
+		public void PerformAutoResize(PerformAutoSizeType type) { Width = CalculateAutoResizeWidth(type, true); }
 	}
 
-	public class UltraGridRow
+	public class ColumnsCollection : IEnumerable<UltraGridColumn>
 	{
+		private readonly List<UltraGridColumn> items = new List<UltraGridColumn>();
+		private readonly UltraGridBand band;
+
+		internal ColumnsCollection(UltraGridBand band) { this.band = band; }
+
+		public int Count { get { return items.Count; } }
+		public UltraGridColumn this[int index] { get { return items[index]; } }
+		public UltraGridColumn this[string key] { get { var c = items.FirstOrDefault(x => x.Key == key); if (c == null) throw new KeyNotFoundException(key); return c; } }
+
+		public bool Exists(string key) { return items.Any(x => x.Key == key); }
+
+		public UltraGridColumn Add(string key) { return Add(key, null); }
+
+		public UltraGridColumn Add(string key, string caption)
+		{
+			var c = new UltraGridColumn(key) { Band = band };
+			if (caption != null) c.Header.Caption = caption;
+			c.Header.VisiblePosition = items.Count;
+			items.Add(c);
+			band.Layout?.Grid?.ColumnsChanged();
+			return c;
+		}
+
+		public void AddRange(object[] columns) { foreach (UltraGridColumn c in columns) { c.Band = band; items.Add(c); } }
+		public void CopyTo(UltraGridColumn[] array, int index) { items.CopyTo(array, index); }
+		internal void RemoveUnbound(Func<UltraGridColumn, bool> which) { items.RemoveAll(c => which(c)); }
+
+		public IEnumerator<UltraGridColumn> GetEnumerator() { return items.GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
 
+	/// <summary>One condition of a column filter.</summary>
+	public class FilterCondition
+	{
+		public FilterCondition(FilterComparisionOperator comparisionOperator, object compareValue) { ComparisionOperator = comparisionOperator; CompareValue = compareValue; }
+
+		public FilterComparisionOperator ComparisionOperator { get; }
+		public object CompareValue { get; }
+
+		internal bool Matches(object value)
+		{
+			string a = Convert.ToString(value) ?? string.Empty, b = Convert.ToString(CompareValue) ?? string.Empty;
+			int cmp = value is IComparable && CompareValue != null && value.GetType() == CompareValue.GetType() ? ((IComparable)value).CompareTo(CompareValue) : string.Compare(a, b, StringComparison.CurrentCultureIgnoreCase);
+			switch (ComparisionOperator)
+			{
+				case FilterComparisionOperator.Equals: return cmp == 0;
+				case FilterComparisionOperator.NotEquals: return cmp != 0;
+				case FilterComparisionOperator.LessThan: return cmp < 0;
+				case FilterComparisionOperator.LessThanOrEqualTo: return cmp <= 0;
+				case FilterComparisionOperator.GreaterThan: return cmp > 0;
+				case FilterComparisionOperator.GreaterThanOrEqualTo: return cmp >= 0;
+				case FilterComparisionOperator.Contains: case FilterComparisionOperator.Like: return a.IndexOf(b, StringComparison.CurrentCultureIgnoreCase) >= 0;
+				case FilterComparisionOperator.DoesNotContain: case FilterComparisionOperator.NotLike: return a.IndexOf(b, StringComparison.CurrentCultureIgnoreCase) < 0;
+				case FilterComparisionOperator.StartsWith: return a.StartsWith(b, StringComparison.CurrentCultureIgnoreCase);
+				default: return a.EndsWith(b, StringComparison.CurrentCultureIgnoreCase);
+			}
+		}
+	}
+
+	public class FilterConditionsCollection : IEnumerable<FilterCondition>
+	{
+		private readonly List<FilterCondition> items = new List<FilterCondition>();
+		private readonly ColumnFilter filter;
+
+		internal FilterConditionsCollection(ColumnFilter filter) { this.filter = filter; }
+
+		public int Count { get { return items.Count; } }
+		public FilterCondition this[int index] { get { return items[index]; } }
+		public void Add(FilterComparisionOperator op, object value) { items.Add(new FilterCondition(op, value)); filter.Changed(); }
+		public void Clear() { items.Clear(); filter.Changed(); }
+		public IEnumerator<FilterCondition> GetEnumerator() { return items.GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+	}
+
+	/// <summary>The filter on one column: a row passes when its cell meets the conditions.</summary>
+	public class ColumnFilter
+	{
+		internal readonly ColumnFiltersCollection Owner;
+
+		internal ColumnFilter(ColumnFiltersCollection owner, UltraGridColumn column) { Owner = owner; Column = column; FilterConditions = new FilterConditionsCollection(this); }
+		public ColumnFilter(UltraGridColumn column, FilterLogicalOperator logicalOperator) : this(null, column) { LogicalOperator = logicalOperator; }
+
+		public UltraGridColumn Column { get; }
+		public string Key { get { return Column.Key; } }
+		public FilterConditionsCollection FilterConditions { get; }
+		public FilterLogicalOperator LogicalOperator { get; set; }
+
+		internal bool Passes(UltraGridRow row)
+		{
+			if (FilterConditions.Count == 0) return true;
+			object v = row.Cells[Column].Value;
+			return LogicalOperator == FilterLogicalOperator.And ? FilterConditions.All(c => c.Matches(v)) : FilterConditions.Any(c => c.Matches(v));
+		}
+
+		internal void Changed() { Owner?.Band.Layout?.Grid?.FiltersChanged(Column, this); }
+	}
+
+	public class ColumnFiltersCollection : IEnumerable<ColumnFilter>
+	{
+		private readonly Dictionary<UltraGridColumn, ColumnFilter> items = new Dictionary<UltraGridColumn, ColumnFilter>();
+		internal readonly UltraGridBand Band;
+
+		internal ColumnFiltersCollection(UltraGridBand band) { Band = band; }
+
+		public ColumnFilter this[UltraGridColumn column] { get { ColumnFilter f; if (!items.TryGetValue(column, out f)) items[column] = f = new ColumnFilter(this, column); return f; } }
+		public ColumnFilter this[string key] { get { return this[Band.Columns[key]]; } }
+		public void ClearAllFilters() { foreach (var f in items.Values) f.FilterConditions.Clear(); }
+		public IEnumerator<ColumnFilter> GetEnumerator() { return items.Values.GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+	}
+
+	/// <summary>A cell: the value of a row in a column.</summary>
 	public class UltraGridCell
 	{
+		private object unboundValue;
+		private Appearance appearance;
+
+		internal UltraGridCell(UltraGridRow row, UltraGridColumn column) { Row = row; Column = column; }
+
+		public UltraGridRow Row { get; }
+		public UltraGridColumn Column { get; }
+		public UltraGridBand Band { get { return Column.Band; } }
+		public bool Selected { get; set; }
+		public Activation Activation { get; set; }
+		public bool IsFilterRowCell { get { return Row is UltraGridFilterRow; } }
+		public bool HasAppearance { get { return appearance != null; } }
+		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; } }
+
+		public object Value
+		{
+			get
+			{
+				if (Column.Property != null && Row.ListObject != null) return Column.Property.GetValue(Row.ListObject);
+				return unboundValue ?? Column.DefaultCellValue;
+			}
+			set
+			{
+				if (Column.Property != null && Row.ListObject != null && !Column.Property.IsReadOnly) Column.Property.SetValue(Row.ListObject, value);
+				else unboundValue = value;
+				Row.Grid?.CellValueSet(this);
+			}
+		}
+
+		/// <summary>The value as shown: through the column's value list and format.</summary>
+		public string Text
+		{
+			get
+			{
+				object v = Value;
+				if (v == null || v == DBNull.Value) return string.Empty;
+				string listText = Column.ValueList?.GetText(v);
+				if (listText != null) return listText;
+				if (!string.IsNullOrEmpty(Column.Format) && v is IFormattable) return ((IFormattable)v).ToString(Column.Format, null);
+				return v.ToString();
+			}
+		}
+
+		public void SetValue(object value, bool storeInUndo) { Value = value; }
+
+		/// <summary>Makes this the grid's active cell (and its row the active row).</summary>
+		public void Activate() { var g = Row.Grid; if (g == null) return; g.ActiveRow = Row; g.ActiveCell = this; }
+
+		/// <summary>Shows the cell's current value.</summary>
+		public void Refresh() { Row.Grid?.CellValueSet(this); }
+	}
+
+	public class CellsCollection : IEnumerable<UltraGridCell>
+	{
+		private readonly UltraGridRow row;
+		private readonly Dictionary<UltraGridColumn, UltraGridCell> cells = new Dictionary<UltraGridColumn, UltraGridCell>();
+
+		internal CellsCollection(UltraGridRow row) { this.row = row; }
+
+		private IEnumerable<UltraGridColumn> Columns { get { return row.Band != null ? (IEnumerable<UltraGridColumn>)row.Band.Columns : new UltraGridColumn[0]; } }
+
+		public int Count { get { return Columns.Count(); } }
+		public UltraGridCell this[UltraGridColumn column] { get { UltraGridCell c; if (!cells.TryGetValue(column, out c)) cells[column] = c = new UltraGridCell(row, column); return c; } }
+		public UltraGridCell this[string key] { get { return this[row.Band.Columns[key]]; } }
+		public UltraGridCell this[int index] { get { return this[row.Band.Columns[index]]; } }
+		public bool Exists(string key) { return row.Band != null && row.Band.Columns.Exists(key); }
+
+		public IEnumerator<UltraGridCell> GetEnumerator() { foreach (var c in Columns.ToArray()) yield return this[c]; }
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+	}
+
+	/// <summary>A row: one item of the data source.</summary>
+	public class UltraGridRow
+	{
+		private Appearance cellAppearance;
+
+		internal UltraGridRow(UltraGridBase grid, UltraGridBand band, object listObject, int index)
+		{
+			Grid = grid; Band = band; ListObject = listObject; Index = index; Cells = new CellsCollection(this);
+		}
+
+		internal UltraGridBase Grid { get; }
+		public UltraGridBand Band { get; }
+		public object ListObject { get; }
+		public int Index { get; internal set; }
+		public CellsCollection Cells { get; }
+		public bool IsDataRow { get { return !(this is UltraGridFilterRow); } }
+		public bool Hidden { get; set; }
+		public bool IsFilteredOut { get; internal set; }
+		public bool Selected { get { return Grid != null && Grid.Selected.Rows.Contains(this); } set { if (Grid == null) return; if (value) Grid.Selected.Rows.Add(this); else Grid.Selected.Rows.Remove(this); } }
+		public bool HasCellAppearance { get { return cellAppearance != null; } }
+		public Appearance CellAppearance { get { return cellAppearance ?? (cellAppearance = new Appearance()); } set { cellAppearance = value; } }
+
+		/// <summary>For a row over a DataRowView: that view.</summary>
+		public DataRowView DataView { get { return ListObject as DataRowView; } }
+
+		public void Activate() { if (Grid != null) Grid.ActiveRow = this; }
+
+		/// <summary>The height of the row as shown.</summary>
+		public int Height { get { return Grid != null ? Grid.RowHeight(this) : 0; } }
 	}
 
 	public class UltraGridFilterRow : UltraGridRow
 	{
+		internal UltraGridFilterRow(UltraGridBase grid, UltraGridBand band) : base(grid, band, null, -1) { }
 	}
 
-	public class ColumnsCollection
+	public class RowsCollection : IEnumerable<UltraGridRow>
 	{
+		internal readonly List<UltraGridRow> Items = new List<UltraGridRow>();
+
+		public int Count { get { return Items.Count; } }
+		public UltraGridRow this[int index] { get { return Items[index]; } }
+		public int FilteredInRowCount { get { return Items.Count(r => !r.IsFilteredOut); } }
+		public int VisibleRowCount { get { return Items.Count(r => !r.IsFilteredOut && !r.Hidden); } }
+
+		public UltraGridRow[] GetFilteredInNonGroupByRows() { return Items.Where(r => !r.IsFilteredOut).ToArray(); }
+		public UltraGridRow[] GetAllNonGroupByRows() { return Items.ToArray(); }
+
+		/// <summary>Re-reads the rows' values into the view (and raises InitializeRow when asked).</summary>
+		public void Refresh(RefreshRow action) { Grid?.RefreshRows(action); }
+
+		internal UltraGridBase Grid;
+
+		public IEnumerator<UltraGridRow> GetEnumerator() { return Items.GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
 
-	public class RowsCollection
+	public class SelectedRowsCollection : IEnumerable<UltraGridRow>
 	{
+		private readonly List<UltraGridRow> items = new List<UltraGridRow>();
+		public int Count { get { return items.Count; } }
+		public UltraGridRow this[int index] { get { return items[index]; } }
+		public bool Contains(UltraGridRow row) { return items.Contains(row); }
+		public void Add(UltraGridRow row) { if (!items.Contains(row)) items.Add(row); }
+		public void Remove(UltraGridRow row) { items.Remove(row); }
+		public void Clear() { items.Clear(); }
+		public IEnumerator<UltraGridRow> GetEnumerator() { return items.GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
 
-	public class ColumnFilter
+	public class Selected
 	{
-	}
-
-	public class FilterCondition
-	{
+		public SelectedRowsCollection Rows { get; } = new SelectedRowsCollection();
 	}
 
 	public class CellUIElement : UIElement
 	{
-		public CellUIElement(UIElement parent, UltraGridCell cell) : base(parent, cell) { }
+		public CellUIElement(UIElement parent, UltraGridCell cell) : base(parent, cell) { Cell = cell; }
+		public UltraGridCell Cell { get; }
 	}
 
-	public class DoubleClickRowEventArgs : EventArgs { }
-	public class CellEventArgs : EventArgs { }
+	public class CellEventArgs : EventArgs { public CellEventArgs(UltraGridCell cell) { Cell = cell; } public UltraGridCell Cell { get; } }
 	public delegate void CellEventHandler(object sender, CellEventArgs e);
-	public class ClickCellEventArgs : EventArgs { }
-	public class RowEventArgs : EventArgs { }
-	public class InitializeRowEventArgs : EventArgs { }
-	public class InitializeLayoutEventArgs : EventArgs { }
-	public class AfterRowFilterChangedEventArgs : EventArgs { }
+	public class ClickCellEventArgs : EventArgs { public ClickCellEventArgs(UltraGridCell cell) { Cell = cell; } public UltraGridCell Cell { get; } }
+	public class RowEventArgs : EventArgs { public RowEventArgs(UltraGridRow row) { Row = row; } public UltraGridRow Row { get; } }
+	public class DoubleClickRowEventArgs : EventArgs { public DoubleClickRowEventArgs(UltraGridRow row) { Row = row; } public UltraGridRow Row { get; } }
+	public class InitializeRowEventArgs : EventArgs { public InitializeRowEventArgs(UltraGridRow row, bool reInitialize) { Row = row; ReInitialize = reInitialize; } public UltraGridRow Row { get; } public bool ReInitialize { get; } }
+	public class InitializeLayoutEventArgs : EventArgs { public InitializeLayoutEventArgs(UltraGridLayout layout) { Layout = layout; } public UltraGridLayout Layout { get; } }
+	public class AfterRowFilterChangedEventArgs : EventArgs { public AfterRowFilterChangedEventArgs(UltraGridColumn column, ColumnFilter newColumnFilter) { Column = column; NewColumnFilter = newColumnFilter; } public UltraGridColumn Column { get; } public ColumnFilter NewColumnFilter { get; } }
 
-	public class UltraGridBase : Control
+	/// <summary>The grid: binds a data source to band 0 and shows its rows in a DataGridView.</summary>
+	public class UltraGridBase : Control, ISupportInitialize
 	{
+		private readonly UltraGridLayout layout;
+		private readonly RowsCollection rows = new RowsCollection();
+		private readonly DataGridView view;
+		internal DataGridView GridView { get { return view; } }
+		private object dataSource;
+		private UltraGridRow activeRow;
+		private bool filling, initializing;
+		private UltraGridCell hoverCell;
+
+		public UltraGridBase()
+		{
+			layout = new UltraGridLayout(this);
+			rows.Grid = this;
+			view = new DataGridView
+			{
+				Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false,
+				SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoGenerateColumns = false, BackgroundColor = SystemColors.Window,
+				BorderStyle = BorderStyle.None,
+			};
+			view.CurrentCellChanged += (s, e) => { if (!filling) ActivateFromView(); };
+			view.CellClick += (s, e) => { var c = CellAt(e.RowIndex, e.ColumnIndex); if (c != null) OnClickCell(new ClickCellEventArgs(c)); };
+			view.CellDoubleClick += (s, e) => { var r = RowAt(e.RowIndex); if (r != null) DoubleClickRow?.Invoke(this, new DoubleClickRowEventArgs(r)); };
+			view.CellValueChanged += OnViewCellValueChanged;
+			view.CurrentCellDirtyStateChanged += (s, e) => { var c = CellAt(view.CurrentCell?.RowIndex ?? -1, view.CurrentCell?.ColumnIndex ?? -1); if (c != null) CellChange?.Invoke(this, new CellEventArgs(c)); };
+			view.CellMouseEnter += (s, e) => { hoverCell = CellAt(e.RowIndex, e.ColumnIndex); if (hoverCell != null) MouseEnterElement?.Invoke(this, new UIElementEventArgs(new CellUIElement(layout.UIElement, hoverCell))); };
+			view.CellMouseLeave += (s, e) => { if (hoverCell != null) MouseLeaveElement?.Invoke(this, new UIElementEventArgs(new CellUIElement(layout.UIElement, hoverCell))); hoverCell = null; };
+			view.MouseDown += (s, e) => OnMouseDown(e);
+			view.MouseUp += (s, e) => OnMouseUp(e);
+			view.MouseMove += (s, e) => OnMouseMove(e);
+			view.KeyDown += (s, e) => OnKeyDown(e);
+			view.KeyUp += (s, e) => OnKeyUp(e);
+			view.Enter += (s, e) => OnEnter(e);
+			Controls.Add(view);
+		}
+
+		public event EventHandler AfterRowActivate;
+		public event EventHandler<RowEventArgs> BeforeRowActivate;
+		public event CellEventHandler CellChange;
+		public event CellEventHandler AfterCellUpdate;
+		public event EventHandler<DoubleClickRowEventArgs> DoubleClickRow;
+		public event EventHandler<AfterRowFilterChangedEventArgs> AfterRowFilterChanged;
+		public event EventHandler<UIElementEventArgs> MouseEnterElement;
+		public event EventHandler<UIElementEventArgs> MouseLeaveElement;
+		public event EventHandler<InitializeLayoutEventArgs> InitializeLayout;
+		public event EventHandler<InitializeRowEventArgs> InitializeRow;
+		public event EventHandler<ClickCellEventArgs> ClickCell;
+
+		public UltraGridLayout DisplayLayout { get { return layout; } }
+		public RowsCollection Rows { get { return rows; } }
+		public Selected Selected { get; } = new Selected();
+		public bool UseAppStyling { get; set; }
+		public DefaultableBoolean UseOsThemes { get; set; }
+		public string DisplayMember { get; set; }
+		public string ValueMember { get; set; }
+
+		/// <summary>The data shown: a list, an IListSource (DataTable, DataSet's first table) or an ITypedList.</summary>
+		public object DataSource
+		{
+			get { return dataSource; }
+			set { dataSource = value; Bind(); }
+		}
+
+		/// <summary>The row that has the focus; setting it raises BeforeRowActivate and AfterRowActivate.</summary>
+		public UltraGridRow ActiveRow
+		{
+			get { return activeRow; }
+			set
+			{
+				if (value == activeRow) return;
+				if (value != null) BeforeRowActivate?.Invoke(this, new RowEventArgs(value));
+				activeRow = value;
+				SelectInView(value);
+				AfterRowActivate?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		/// <summary>The cell that has the focus.</summary>
+		public UltraGridCell ActiveCell
+		{
+			get { var c = view.CurrentCell; return c == null ? null : CellAt(c.RowIndex, c.ColumnIndex); }
+			set { if (value == null) { view.CurrentCell = null; return; } int ri = rows.Items.IndexOf(value.Row); var col = view.Columns[value.Column.Key]; if (ri >= 0 && col != null && ri < view.Rows.Count) view.CurrentCell = view.Rows[ri].Cells[col.Index]; }
+		}
+
+		public bool PerformAction(UltraGridAction action)
+		{
+			if (action == UltraGridAction.CommitRow || action == UltraGridAction.CommitRowAndStay || action == UltraGridAction.ExitEditMode) return view.EndEdit();
+			if (action == UltraGridAction.EnterEditMode) return view.BeginEdit(true);
+			view.CancelEdit();
+			return true;
+		}
+
+		public void BeginInit() { initializing = true; }
+		public void EndInit() { initializing = false; RefreshView(); }
+
+		protected virtual void OnInitializeLayout(InitializeLayoutEventArgs e) { InitializeLayout?.Invoke(this, e); }
+		protected virtual void OnInitializeRow(InitializeRowEventArgs e) { InitializeRow?.Invoke(this, e); }
+		protected virtual void OnClickCell(ClickCellEventArgs e) { ClickCell?.Invoke(this, e); }
+
+		internal UltraGridCell CellFromPoint(Point p)
+		{
+			var hit = view.HitTest(p.X, p.Y);
+			return CellAt(hit.RowIndex, hit.ColumnIndex);
+		}
+
+		private UltraGridBand Band { get { return layout.Bands[0]; } }
+
+		internal int RowHeight(UltraGridRow row)
+		{
+			foreach (DataGridViewRow vr in view.Rows) if (vr.Tag == row) return vr.Height;
+			return view.RowTemplate.Height;
+		}
+
+		private UltraGridRow RowAt(int viewRow) { return viewRow >= 0 && viewRow < view.Rows.Count ? view.Rows[viewRow].Tag as UltraGridRow : null; }
+
+		private UltraGridCell CellAt(int viewRow, int viewColumn)
+		{
+			var row = RowAt(viewRow);
+			if (row == null || viewColumn < 0 || viewColumn >= view.Columns.Count) return null;
+			var column = view.Columns[viewColumn].Tag as UltraGridColumn;
+			return column == null ? null : row.Cells[column];
+		}
+
+		/// <summary>Binds the columns of band 0 to the item properties of the data source and makes the rows.</summary>
+		private void Bind()
+		{
+			UltraGridBand band = Band;
+			PropertyDescriptorCollection props = dataSource == null ? PropertyDescriptorCollection.Empty : ListBindingHelper.GetListItemProperties(dataSource);
+			foreach (UltraGridColumn c in band.Columns) c.Property = null;
+			foreach (PropertyDescriptor p in props)
+			{
+				UltraGridColumn c = band.Columns.Exists(p.Name) ? band.Columns[p.Name] : band.Columns.Add(p.Name);
+				c.Property = p;
+			}
+			activeRow = null;
+			Selected.Rows.Clear();
+			rows.Items.Clear();
+			IList list = dataSource == null ? null : ListBindingHelper.GetList(dataSource) as IList;
+			if (list != null)
+				for (int i = 0; i < list.Count; i++) rows.Items.Add(new UltraGridRow(this, band, list[i], i));
+			if (dataSource != null) OnInitializeLayout(new InitializeLayoutEventArgs(layout));
+			foreach (var r in rows.Items) OnInitializeRow(new InitializeRowEventArgs(r, false));
+			ApplyFilters();
+			RefreshView();
+		}
+
+		internal void ColumnsChanged() { RefreshView(); }
+
+		internal void RefreshRows(RefreshRow action)
+		{
+			if (action == UltraWinGrid.RefreshRow.FireInitializeRow) foreach (var r in rows.Items) OnInitializeRow(new InitializeRowEventArgs(r, true));
+			RefreshView();
+		}
+
+		internal void FiltersChanged(UltraGridColumn column, ColumnFilter filter)
+		{
+			ApplyFilters();
+			RefreshView();
+			AfterRowFilterChanged?.Invoke(this, new AfterRowFilterChangedEventArgs(column, filter));
+		}
+
+		private void ApplyFilters()
+		{
+			var filters = Band.ColumnFilters.ToArray();
+			foreach (var r in rows.Items) r.IsFilteredOut = !filters.All(f => f.Passes(r));
+		}
+
+		internal void CellValueSet(UltraGridCell cell)
+		{
+			if (filling) return;
+			int ri = rows.Items.IndexOf(cell.Row);
+			var col = view.Columns[cell.Column.Key];
+			if (ri >= 0 && col != null)
+			{
+				foreach (DataGridViewRow vr in view.Rows)
+					if (vr.Tag == cell.Row) { filling = true; try { vr.Cells[col.Index].Value = ViewValue(cell); } finally { filling = false; } }
+			}
+		}
+
+		private void OnViewCellValueChanged(object sender, DataGridViewCellEventArgs e)
+		{
+			if (filling) return;
+			var cell = CellAt(e.RowIndex, e.ColumnIndex);
+			if (cell == null) return;
+			object v = view.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+			filling = true;
+			try { cell.Value = v; } finally { filling = false; }
+			AfterCellUpdate?.Invoke(this, new CellEventArgs(cell));
+		}
+
+		private static object ViewValue(UltraGridCell cell) { return cell.Column.Style == ColumnStyle.CheckBox ? cell.Value : (object)cell.Text; }
+
+		/// <summary>Rebuilds the DataGridView from the columns and the filtered-in rows.</summary>
+		internal void RefreshView()
+		{
+			if (initializing || filling) return;
+			filling = true;
+			try
+			{
+				UltraGridBand band = Band;
+				view.Rows.Clear();
+				view.Columns.Clear();
+				view.ColumnHeadersVisible = band.ColHeadersVisible;
+				view.RowHeadersVisible = layout.Override.RowSelectors == DefaultableBoolean.True;
+				foreach (UltraGridColumn c in band.Columns.OrderBy(c => c.Header.VisiblePosition))
+				{
+					DataGridViewColumn vc = c.Style == ColumnStyle.CheckBox ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+					vc.Name = c.Key;
+					vc.HeaderText = c.Header.Caption;
+					vc.ToolTipText = c.Header.ToolTipText;
+					vc.Width = Math.Max(c.Width, 5);
+					vc.Visible = !c.Hidden;
+					vc.Tag = c;
+					vc.ReadOnly = c.CellActivation != Activation.AllowEdit || (c.IsBound && c.Property.IsReadOnly) || layout.Override.AllowUpdate == DefaultableBoolean.False;
+					if (c.CellMultiLine == DefaultableBoolean.True) vc.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+					view.Columns.Add(vc);
+				}
+				view.AutoSizeColumnsMode = layout.AutoFitStyle == AutoFitStyle.ResizeAllColumns ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
+				if (layout.AutoFitStyle == AutoFitStyle.ExtendLastColumn && view.Columns.Count > 0)
+				{
+					var last = view.Columns.Cast<DataGridViewColumn>().LastOrDefault(c => c.Visible);
+					if (last != null) last.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+				}
+				foreach (UltraGridRow r in rows.Items)
+				{
+					if (r.IsFilteredOut && layout.Override.RowFilterAction != RowFilterAction.AppearancesOnly) continue;
+					int i = view.Rows.Add();
+					DataGridViewRow vr = view.Rows[i];
+					vr.Tag = r;
+					vr.Visible = !r.Hidden;
+					foreach (DataGridViewColumn vc in view.Columns) vr.Cells[vc.Index].Value = ViewValue(r.Cells[(UltraGridColumn)vc.Tag]);
+					if (r.HasCellAppearance)
+					{
+						if (!r.CellAppearance.BackColor.IsEmpty) vr.DefaultCellStyle.BackColor = r.CellAppearance.BackColor;
+						if (!r.CellAppearance.ForeColor.IsEmpty) vr.DefaultCellStyle.ForeColor = r.CellAppearance.ForeColor;
+					}
+				}
+			}
+			finally { filling = false; }
+			SelectInView(activeRow);
+		}
+
+		private void SelectInView(UltraGridRow row)
+		{
+			if (filling) return;
+			filling = true;
+			try
+			{
+				view.ClearSelection();
+				if (row == null) return;
+				foreach (DataGridViewRow vr in view.Rows)
+					if (vr.Tag == row && vr.Visible)
+					{
+						var first = view.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Visible);
+						if (first != null) view.CurrentCell = vr.Cells[first.Index];
+						vr.Selected = true;
+						break;
+					}
+			}
+			finally { filling = false; }
+		}
+
+		private void ActivateFromView()
+		{
+			var r = RowAt(view.CurrentCell?.RowIndex ?? -1);
+			if (r == null || r == activeRow) return;
+			if (layout.Override.SelectTypeRow != SelectType.None) { Selected.Rows.Clear(); Selected.Rows.Add(r); }
+			ActiveRow = r;
+		}
 	}
 
 	public class UltraGrid : UltraGridBase
@@ -93,7 +815,66 @@ namespace Infragistics.Win.UltraWinGrid
 
 	public enum UltraComboStyle { DropDown, DropDownList }
 
+	/// <summary>A text box whose drop-down is the grid of its data source; picking a row sets the value.</summary>
 	public class UltraCombo : UltraGridBase
 	{
+		private readonly TextBox textBox = new TextBox { Dock = DockStyle.Fill, BorderStyle = BorderStyle.None };
+		private readonly Button dropButton = new Button { Dock = DockStyle.Right, Width = 18, Text = "\u25BE", FlatStyle = FlatStyle.Flat };
+		private ToolStripDropDown dropDown;
+
+		public UltraCombo()
+		{
+			Controls.Remove(GridView);
+			Controls.Add(textBox);
+			Controls.Add(dropButton);
+			Height = textBox.PreferredHeight + 4;
+			dropButton.Click += (s, e) => ShowDropDown();
+			textBox.TextChanged += (s, e) => base.Text = textBox.Text;
+			GridView.CellClick += (s, e) => { if (e.RowIndex >= 0) { dropDown?.Close(); } };
+			AfterRowActivate += (s, e) => { textBox.Text = DisplayText(ActiveRow); OnValueChanged(EventArgs.Empty); };
+		}
+
+		public event EventHandler ValueChanged;
+
+		public UltraComboStyle DropDownStyle { get { return style; } set { style = value; textBox.ReadOnly = value == UltraComboStyle.DropDownList; } }
+		private UltraComboStyle style;
+		public AutoCompleteMode AutoCompleteMode { get; set; }
+
+		public override string Text { get { return textBox.Text; } set { textBox.Text = value; } }
+
+		/// <summary>The value of the picked row (its ValueMember, else its DisplayMember, else the row's item).</summary>
+		public object Value
+		{
+			get
+			{
+				var r = ActiveRow;
+				if (r == null) return null;
+				string member = !string.IsNullOrEmpty(ValueMember) ? ValueMember : DisplayMember;
+				return !string.IsNullOrEmpty(member) && r.Cells.Exists(member) ? r.Cells[member].Value : r.ListObject;
+			}
+		}
+
+		protected virtual void OnValueChanged(EventArgs e) { ValueChanged?.Invoke(this, e); }
+
+		private string DisplayText(UltraGridRow r)
+		{
+			if (r == null) return string.Empty;
+			if (!string.IsNullOrEmpty(DisplayMember) && r.Cells.Exists(DisplayMember)) return r.Cells[DisplayMember].Text;
+			return Convert.ToString(r.ListObject);
+		}
+
+		private void ShowDropDown()
+		{
+			if (dropDown == null)
+			{
+				GridView.Dock = DockStyle.None;
+				var host = new ToolStripControlHost(GridView) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty };
+				dropDown = new ToolStripDropDown { Padding = Padding.Empty };
+				dropDown.Items.Add(host);
+			}
+			GridView.Size = new Size(Math.Max(Width, 200), 200);
+			((ToolStripControlHost)dropDown.Items[0]).Size = GridView.Size;
+			dropDown.Show(this, new Point(0, Height));
+		}
 	}
 }

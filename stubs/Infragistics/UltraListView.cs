@@ -1,7 +1,8 @@
 // Stands in for Infragistics.Win.UltraWinListView (Infragistics WinForms): UltraListView and its items, as a
-// WinForms ListView in details view with check boxes.
+// WinForms ListView in details view with check boxes; checking an item raises ItemCheckStateChanged.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -14,13 +15,102 @@ namespace Infragistics.Win.UltraWinListView
 	public enum CheckBoxStyle { None, CheckBox, RadioButton }
 	public enum AutoFitColumns { None, ResizeAllColumns, ExtendLastColumn }
 
+	/// <summary>An item: its value is the text shown; its check state follows the list view's check box.</summary>
 	public class UltraListViewItem
 	{
+		internal readonly ListViewItem Item;
+
+		public UltraListViewItem(object value) { Item = new ListViewItem(Convert.ToString(value)) { Tag = this }; Value = value; }
+
+		public object Value { get; set; }
+		public object Tag { get; set; }
+		public CheckState CheckState { get { return Item.Checked ? CheckState.Checked : CheckState.Unchecked; } set { Item.Checked = value == CheckState.Checked; } }
 	}
 
-	public class ItemCheckStateChangedEventArgs : EventArgs { }
+	public class UltraListViewItemsCollection : IEnumerable<UltraListViewItem>
+	{
+		private readonly UltraListView owner;
 
+		internal UltraListViewItemsCollection(UltraListView owner) { this.owner = owner; }
+
+		public int Count { get { return owner.BaseItems.Count; } }
+		public UltraListViewItem this[int index] { get { return (UltraListViewItem)owner.BaseItems[index].Tag; } }
+
+		public UltraListViewItem Add(UltraListViewItem item) { owner.BaseItems.Add(item.Item); return item; }
+		public void AddRange(UltraListViewItem[] items) { foreach (var i in items) Add(i); }
+		public void Clear() { owner.BaseItems.Clear(); }
+
+		public IEnumerator<UltraListViewItem> GetEnumerator() { foreach (ListViewItem i in owner.BaseItems) yield return (UltraListViewItem)i.Tag; }
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+	}
+
+	public class ItemCheckStateChangedEventArgs : EventArgs
+	{
+		public ItemCheckStateChangedEventArgs(UltraListViewItem item) { Item = item; }
+		public UltraListViewItem Item { get; }
+	}
+
+	public class UltraListViewMainColumn
+	{
+		private readonly UltraListView owner;
+		internal UltraListViewMainColumn(UltraListView owner) { this.owner = owner; }
+		public string Text { get { return owner.Columns.Count > 0 ? owner.Columns[0].Text : null; } set { if (owner.Columns.Count == 0) owner.Columns.Add(value, -2); else owner.Columns[0].Text = value; } }
+	}
+
+	public class ItemSettings
+	{
+		public DefaultableBoolean AllowEdit { get; set; }
+	}
+
+	public class ViewSettingsDetails
+	{
+		private readonly UltraListView owner;
+		internal ViewSettingsDetails(UltraListView owner) { this.owner = owner; }
+		public bool AllowColumnMoving { get { return owner.AllowColumnReorder; } set { owner.AllowColumnReorder = value; } }
+		public ColumnAutoSizeMode ColumnAutoSizeMode { get; set; }
+		public CheckBoxStyle CheckBoxStyle { get { return owner.CheckBoxes ? CheckBoxStyle.CheckBox : CheckBoxStyle.None; } set { owner.CheckBoxes = value != CheckBoxStyle.None; } }
+		public AutoFitColumns AutoFitColumns { get; set; }
+		public bool ColumnHeadersVisible { get { return owner.HeaderStyle != ColumnHeaderStyle.None; } set { owner.HeaderStyle = value ? ColumnHeaderStyle.Nonclickable : ColumnHeaderStyle.None; } }
+	}
+
+	/// <summary>A details list view with checkable items.</summary>
 	public class UltraListView : ListView
 	{
+		public UltraListView()
+		{
+			base.View = System.Windows.Forms.View.Details;
+			FullRowSelect = true;
+			Items = new UltraListViewItemsCollection(this);
+			MainColumn = new UltraListViewMainColumn(this);
+			ViewSettingsDetails = new ViewSettingsDetails(this);
+		}
+
+		public event EventHandler<ItemCheckStateChangedEventArgs> ItemCheckStateChanged;
+
+		internal ListViewItemCollection BaseItems { get { return base.Items; } }
+		public new UltraListViewItemsCollection Items { get; }
+		public UltraListViewMainColumn MainColumn { get; }
+		public ViewSettingsDetails ViewSettingsDetails { get; }
+		public ItemSettings ItemSettings { get; } = new ItemSettings();
+		public Color ImageTransparentColor { get; set; }
+		public bool UseAppStyling { get; set; }
+		public new UIElementBorderStyle BorderStyle { get { return borderStyle; } set { borderStyle = value; base.BorderStyle = value == UIElementBorderStyle.None ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; } }
+		private UIElementBorderStyle borderStyle;
+
+		public new UltraListViewStyle View { get { return style; } set { style = value; base.View = value == UltraListViewStyle.List ? System.Windows.Forms.View.List : value == UltraListViewStyle.Details ? System.Windows.Forms.View.Details : System.Windows.Forms.View.LargeIcon; } }
+		private UltraListViewStyle style;
+
+		protected override void OnItemChecked(ItemCheckedEventArgs e)
+		{
+			base.OnItemChecked(e);
+			var item = e.Item.Tag as UltraListViewItem;
+			if (item != null) ItemCheckStateChanged?.Invoke(this, new ItemCheckStateChangedEventArgs(item));
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			if (Columns.Count > 0 && ViewSettingsDetails.ColumnAutoSizeMode == ColumnAutoSizeMode.FillWorkingArea) Columns[Columns.Count - 1].Width = -2;
+		}
 	}
 }

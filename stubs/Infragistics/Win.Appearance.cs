@@ -16,7 +16,7 @@ namespace Infragistics.Win
 	public enum GradientAlignment { Default, Element, Client, Form, Container }
 	public enum HAlign { Default, Left, Center, Right }
 	public enum VAlign { Default, Top, Middle, Bottom }
-	public enum TextTrimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
+	public enum TextTrimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath, EllipsisWordWithLineLimit }
 	public enum HeaderStyle { Default, Standard, XPThemed, WindowsXPCommand }
 	public enum Alpha { Default, Opaque, Transparent, UseAlphaLevel }
 	public enum ValueListDisplayStyle { Default, DisplayText, Picture, DisplayTextAndPicture, DataValue }
@@ -27,6 +27,9 @@ namespace Infragistics.Win
 	public enum AutoCompleteMode { Default, None, Append, Suggest, SuggestAppend }
 	public enum EmbeddableElementDisplayStyle { Default, Standard, Office2007 }
 	public enum ShowInkButton { Default, Always, Never, WhenInkAvailable }
+	public enum CheckStyle { None, CheckBox }
+	public enum DropDownStyle { Default, DropDown, DropDownList }
+	public enum ConditionOperator { Equals, NotEquals, LessThan, LessThanOrEqualTo, GreaterThan, GreaterThanOrEqualTo, Like, Match, NotLike, DoesNotMatch, StartsWith, DoesNotStartWith, EndsWith, DoesNotEndWith, Contains, DoesNotContain }
 
 	/// <summary>Font settings of an <see cref="Appearance"/>.</summary>
 	public class FontData
@@ -36,13 +39,15 @@ namespace Infragistics.Win
 		public DefaultableBoolean Bold { get; set; }
 		public DefaultableBoolean Italic { get; set; }
 		public DefaultableBoolean Underline { get; set; }
+		public DefaultableBoolean Strikeout { get; set; }
 
-		/// <summary>Bold as the designer writes it: "True", "False" or "Default".</summary>
-		public string BoldAsString
-		{
-			get { return Bold.ToString(); }
-			set { Bold = (DefaultableBoolean)Enum.Parse(typeof(DefaultableBoolean), value, true); }
-		}
+		// The *AsString forms are how the designer writes them: "True", "False" or "Default".
+		public string BoldAsString { get { return Bold.ToString(); } set { Bold = Parse(value); } }
+		public string ItalicAsString { get { return Italic.ToString(); } set { Italic = Parse(value); } }
+		public string UnderlineAsString { get { return Underline.ToString(); } set { Underline = Parse(value); } }
+		public string StrikeoutAsString { get { return Strikeout.ToString(); } set { Strikeout = Parse(value); } }
+
+		private static DefaultableBoolean Parse(string value) { return (DefaultableBoolean)Enum.Parse(typeof(DefaultableBoolean), value, true); }
 
 		/// <summary>The font <paramref name="baseFont"/> changed by what is set here.</summary>
 		public Font Apply(Font baseFont)
@@ -52,6 +57,7 @@ namespace Infragistics.Win
 			if (Bold == DefaultableBoolean.True) style |= FontStyle.Bold; else if (Bold == DefaultableBoolean.False) style &= ~FontStyle.Bold;
 			if (Italic == DefaultableBoolean.True) style |= FontStyle.Italic; else if (Italic == DefaultableBoolean.False) style &= ~FontStyle.Italic;
 			if (Underline == DefaultableBoolean.True) style |= FontStyle.Underline; else if (Underline == DefaultableBoolean.False) style &= ~FontStyle.Underline;
+			if (Strikeout == DefaultableBoolean.True) style |= FontStyle.Strikeout; else if (Strikeout == DefaultableBoolean.False) style &= ~FontStyle.Strikeout;
 			string name = string.IsNullOrEmpty(Name) ? baseFont.Name : Name;
 			float size = SizeInPoints > 0 ? SizeInPoints : baseFont.SizeInPoints;
 			if (style == baseFont.Style && name == baseFont.Name && size == baseFont.SizeInPoints) return baseFont;
@@ -66,23 +72,37 @@ namespace Infragistics.Win
 
 		public Appearance() { }
 		public Appearance(string key) { Key = key; }
+		public Appearance(string key, int id) { Key = key; }
 
 		public string Key { get; set; }
 		public Color BackColor { get; set; }
 		public Color BackColor2 { get; set; }
 		public Color ForeColor { get; set; }
 		public Color BorderColor { get; set; }
+		public Color BorderColor2 { get; set; }
+		public Color ForeColorDisabled { get; set; }
 		public GradientStyle BackGradientStyle { get; set; }
+		public GradientAlignment BackGradientAlignment { get; set; }
+		public Alpha BackColorAlpha { get; set; }
+		public int AlphaLevel { get; set; }
+		public System.Windows.Forms.Cursor Cursor { get; set; }
 		public object Image { get; set; }
+		public Image ImageBackground { get; set; }
 		public HAlign ImageHAlign { get; set; }
 		public VAlign ImageVAlign { get; set; }
 		public HAlign TextHAlign { get; set; }
 		public VAlign TextVAlign { get; set; }
 		public TextTrimming TextTrimming { get; set; }
 		public FontData FontData { get { return fontData; } }
+		public string TextHAlignAsString { get { return TextHAlign.ToString(); } set { TextHAlign = (HAlign)Enum.Parse(typeof(HAlign), value, true); } }
+		public string TextVAlignAsString { get { return TextVAlign.ToString(); } set { TextVAlign = (VAlign)Enum.Parse(typeof(VAlign), value, true); } }
 
-		/// <summary>The image as a picture, when one is set.</summary>
-		public Image ImageAsPicture { get { return Image as Image; } }
+		/// <summary>The values used while drawing.</summary>
+		public AppearanceData Data { get { return new AppearanceData { BackColor = BackColor, ForeColor = ForeColor, TextHAlign = TextHAlign, TextVAlign = TextVAlign }; } }
+
+		public void ResetBackColor() { BackColor = Color.Empty; }
+		public void ResetImage() { Image = null; }
+		public void ResetForeColor() { ForeColor = Color.Empty; }
 
 		/// <summary>Colours and font of this appearance put on a WinForms control (what is left at default stays).</summary>
 		public void ApplyTo(System.Windows.Forms.Control control)
@@ -106,6 +126,7 @@ namespace Infragistics.Win
 
 		public int Add(Appearance appearance) { items.Add(appearance); return items.Count - 1; }
 		public Appearance Add(string key) { var a = new Appearance(key); items.Add(a); return a; }
+		public bool Exists(string key) { return items.Exists(a => a.Key == key); }
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 	}
 
@@ -136,6 +157,7 @@ namespace Infragistics.Win
 		public ValueListItem this[int index] { get { return items[index]; } }
 
 		public ValueListItem Add(ValueListItem item) { items.Add(item); OnChanged(); return item; }
+		public ValueListItem Add(object dataValue) { return Add(new ValueListItem(dataValue)); }
 		public ValueListItem Add(object dataValue, string displayText) { return Add(new ValueListItem(dataValue, displayText)); }
 		public void AddRange(ValueListItem[] range) { items.AddRange(range); OnChanged(); }
 		public void Clear() { items.Clear(); OnChanged(); }

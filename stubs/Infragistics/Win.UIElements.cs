@@ -27,6 +27,13 @@ namespace Infragistics.Win
 			return null;
 		}
 
+		/// <summary>This element or the nearest parent of type <paramref name="type"/>.</summary>
+		public UIElement GetAncestor(Type type)
+		{
+			for (UIElement e = this; e != null; e = e.Parent) if (type.IsInstanceOfType(e)) return e;
+			return null;
+		}
+
 		/// <summary>The innermost element at <paramref name="point"/> (this one: elements have no children here).</summary>
 		public UIElement ElementFromPoint(Point point) { return Rect.IsEmpty || Rect.Contains(point) ? this : null; }
 	}
@@ -56,16 +63,16 @@ namespace Infragistics.Win
 	/// <summary>Appearance values used while one element is drawn.</summary>
 	public struct AppearanceData
 	{
-		public Color BackColor { get; set; }
-		public Color ForeColor { get; set; }
-		public VAlign TextVAlign { get; set; }
-		public HAlign TextHAlign { get; set; }
+		public Color BackColor;
+		public Color ForeColor;
+		public VAlign TextVAlign;
+		public HAlign TextHAlign;
 	}
 
 	public struct UIElementDrawParams
 	{
-		public UIElement Element { get; set; }
-		public AppearanceData AppearanceData { get; set; }
+		public UIElement Element;
+		public AppearanceData AppearanceData;
 	}
 
 	public interface IUIElementDrawFilter
