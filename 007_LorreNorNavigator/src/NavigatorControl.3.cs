@@ -23,6 +23,7 @@ using UltraGridRow = Infragistics.Win.UltraWinGrid.UltraGridRow;
 using UltraGridCell = Infragistics.Win.UltraWinGrid.UltraGridCell;
 using UltraGridColumn = Infragistics.Win.UltraWinGrid.UltraGridColumn;
 using UltraGridBand = Infragistics.Win.UltraWinGrid.UltraGridBand;
+using ColumnStyle = System.Windows.Forms.ColumnStyle;
 using Infragistics.Win.UltraWinTabControl;
 
 #endregion Using directives

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 using LorreNor.ThesAccess.Library.Configuration;
 
 

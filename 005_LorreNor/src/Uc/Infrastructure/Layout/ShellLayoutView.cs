@@ -22,6 +22,7 @@ using System.Threading.Tasks;
 using LorreNor.Uc.Infrastructure.Library.Services;
 using Infragistics.Practices.CompositeUI.WinForms;
 using Infragistics.Win;
+using Appearance = Infragistics.Win.Appearance;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinStatusBar;
