@@ -558,7 +558,8 @@ namespace Infragistics.Win.UltraWinGrid
 				SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoGenerateColumns = false, BackgroundColor = SystemColors.Window,
 				BorderStyle = BorderStyle.None,
 			};
-			view.CurrentCellChanged += (s, e) => { if (!filling) ActivateFromView(); };
+			// Only the user's moves (in the focused view) activate rows; the view makes its first cell current by itself when shown.
+			view.CurrentCellChanged += (s, e) => { if (!filling && view.Focused) ActivateFromView(); };
 			view.CellClick += (s, e) => { var c = CellAt(e.RowIndex, e.ColumnIndex); if (c != null) OnClickCell(new ClickCellEventArgs(c)); };
 			view.CellDoubleClick += (s, e) => { var r = RowAt(e.RowIndex); if (r != null) DoubleClickRow?.Invoke(this, new DoubleClickRowEventArgs(r)); };
 			view.CellValueChanged += OnViewCellValueChanged;
@@ -570,6 +571,7 @@ namespace Infragistics.Win.UltraWinGrid
 			view.MouseMove += (s, e) => OnMouseMove(e);
 			view.KeyDown += (s, e) => OnKeyDown(e);
 			view.KeyUp += (s, e) => OnKeyUp(e);
+			view.VisibleChanged += (s, e) => { if (view.Visible && view.IsHandleCreated) SelectInView(activeRow); };
 			view.Enter += (s, e) => OnEnter(e);
 			Controls.Add(view);
 		}
@@ -791,8 +793,9 @@ namespace Infragistics.Win.UltraWinGrid
 				foreach (DataGridViewRow vr in view.Rows)
 					if (vr.Tag == row && vr.Visible)
 					{
+						// The view takes a current cell only once it is shown (it makes it current on creation).
 						var first = view.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Visible);
-						if (first != null) view.CurrentCell = vr.Cells[first.Index];
+						if (first != null && view.IsHandleCreated && view.Visible) view.CurrentCell = vr.Cells[first.Index];
 						vr.Selected = true;
 						break;
 					}

@@ -784,9 +784,10 @@ namespace Infragistics.Win.UltraWinToolbars
 					foreach (RibbonGroup g in tab.Groups)
 					{
 						if (!g.Visible) continue;
-						var box = new GroupBox { Text = g.Caption ?? g.Key, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Padding = new Padding(2) };
-						var strip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, AutoSize = true, BackColor = Color.Transparent };
+						var strip = new ToolStrip { Dock = DockStyle.None, GripStyle = ToolStripGripStyle.Hidden, AutoSize = true, CanOverflow = false, Location = new Point(4, 16) };
 						AddTools(strip.Items, g.Tools, true);
+						Size size = strip.PreferredSize;
+						var box = new GroupBox { Text = g.Caption ?? g.Key, Size = new Size(Math.Max(size.Width + 8, TextRenderer.MeasureText(g.Caption ?? g.Key ?? string.Empty, flow.Font).Width + 16), size.Height + 22) };
 						box.Controls.Add(strip);
 						flow.Controls.Add(box);
 					}
