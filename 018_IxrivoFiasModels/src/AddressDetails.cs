@@ -4,6 +4,36 @@ using System;
 namespace Ixrivo.Fias.Models
 {
     /// <summary>
+    /// Wire form of address details: twelve strings named as the JSON fields.
+    /// </summary>
+    public class AddressDetails
+    {
+        public string postal_code { get; set; }
+
+        public string ifns_fl { get; set; }
+
+        public string ifns_ul { get; set; }
+
+        public string ifns_tfl { get; set; }
+
+        public string ifns_tul { get; set; }
+
+        public string okato { get; set; }
+
+        public string oktmo { get; set; }
+
+        public string kladr_code { get; set; }
+
+        public string cadastral_number { get; set; }
+
+        public string apart_building { get; set; }
+
+        public string remove_cadastr { get; set; }
+
+        public string oktmo_budget { get; set; }
+    }
+
+    /// <summary>
     /// Converts between the wire model with snake_case members and the IAddressDetails contract,
     /// copying all twelve string fields one to one.
     /// </summary>

@@ -5,6 +5,36 @@ using System.Linq;
 namespace Ixrivo.Fias.Models
 {
     /// <summary>
+    /// Wire form of an address item; the snake_case names are the JSON field names.
+    /// </summary>
+    public class AddressItem
+    {
+        public long object_id { get; set; }
+
+        public AddressLevel object_level_id { get; set; }
+
+        public int? operation_type_id { get; set; }
+
+        public Guid object_guid { get; set; }
+
+        public AddressType address_type { get; set; }
+
+        public string full_name { get; set; }
+
+        public int region_code { get; set; }
+
+        public bool is_active { get; set; }
+
+        public string path { get; set; }
+
+        public AddressDetails address_details { get; set; }
+
+        public ObjectRef successor_ref { get; set; }
+
+        public AddressPart[] hierarchy { get; set; }
+    }
+
+    /// <summary>
     /// Converts address items in both directions. Nested details, successor link and hierarchy are
     /// converted too, and a null nested member stays null.
     /// </summary>

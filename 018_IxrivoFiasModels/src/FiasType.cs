@@ -51,4 +51,42 @@ namespace Ixrivo.Fias.Models
             };
         }
     }
+
+    /// <summary>
+    /// Interface view of an address-type entry. form_code travels as a string on the wire and is
+    /// read back as a number; an empty or non-numeric code gives 0.
+    /// </summary>
+    internal class FiasTypeImplementation : IFiasType
+    {
+        public long Id { get; set; }
+
+        public AddressLevel Level { get; set; }
+
+        public string ShortName { get; set; }
+
+        public string Name { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsActive { get; set; }
+
+        public int FormCode { get; set; }
+
+        public DateTime? StartDate { get; set; }
+
+        public DateTime? EndDate { get; set; }
+
+        public FiasTypeImplementation(FiasType source)
+        {
+            Id = source.id;
+            Level = source.address_level;
+            ShortName = source.type_short_name;
+            Name = source.type_name;
+            Description = source.description;
+            IsActive = source.is_active;
+            FormCode = int.TryParse(source.form_code, out var formCode) ? formCode : 0;
+            StartDate = source.start_date;
+            EndDate = source.end_date;
+        }
+    }
 }
