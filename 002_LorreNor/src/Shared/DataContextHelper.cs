@@ -12,7 +12,7 @@ namespace LorreNor.Shared
 	[DebuggerDisplay("DataContextHelper: {this.Name} Count = {Count}")]
 	[DebuggerTypeProxy(typeof(DataContextDebugView))]
 	[Serializable]
-	public class DataContextHelper : IDataContextContainer
+	public class DataContextHelper : IDataContextContainer, IDataContext
 	{
 		/// <summary>
 		/// Wraps an existing context; every read and write on the helper goes to that one context.

@@ -3,7 +3,7 @@ namespace LorreNor.Shared
     using System;
     using System.Diagnostics;
     using LorreNor.CompositeEnvironment;
-    using LorreNor.CompositeEnvironment.EnviSupport;
+    using static LorreNor.CompositeEnvironment.EnviSupport;
 
     /// <summary>Утилиты для адаптирования контейнеров служб. Реализует обратную совместимость.</summary>
     internal static class ServiceCollectionAdapterFactory
