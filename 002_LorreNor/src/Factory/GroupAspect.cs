@@ -22,6 +22,15 @@ namespace LorreNor.Factory
 
         /// <summary>Abs Group</summary>
         [System.Obsolete("Неиспользуемый элемент CommonComponents.Factory.", true)]
-        Abs = 5
+        Abs = 5,
+
+        /// <summary>System Group: системные типы платформы</summary>
+        System = 6,
+
+        /// <summary>Singleton Group: типы, создаваемые в единственном экземпляре</summary>
+        Singleton = 7,
+
+        /// <summary>Primary Group: основные типы прикладных компонентов</summary>
+        Primary = 8
     }
 }

@@ -7,6 +7,11 @@ namespace LorreNor.GenericHost
         Reload      = 1,
 
         /// <summary>Этот член предназначен для завершения host-приложения</summary>
-        ShutDown    = 2
+        ShutDown    = 2,
+
+        /// <summary>
+        /// Завершение работы приложения без перезапуска (например, при потере SSO-токена).
+        /// </summary>
+        Finish      = 3
     }
 }

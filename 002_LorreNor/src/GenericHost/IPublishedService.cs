@@ -1,0 +1,9 @@
+namespace LorreNor.GenericHost
+{
+    /// <summary>
+    /// Маркер сервиса, публикуемого хостом (доступного через <see cref="IPublishedServices"/>).
+    /// </summary>
+    public interface IPublishedService
+    {
+    }
+}
