@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LorreNor.Utils.Internal;
 
 namespace LorreNor.Management
 {

@@ -1,0 +1,9 @@
+namespace LorreNor.ReportGenerator
+{
+	/// <summary>
+	/// Маркер UI-юнита отчета: такой тип обязан реализовать класс, помеченный <see cref="ReportUiUnitAttribute"/>.
+	/// </summary>
+	public interface IReportUiUnit
+	{
+	}
+}
