@@ -64,5 +64,15 @@ namespace LorreNor.Catalog
         /// Запрашиваемый ресурс не уникален.
         /// </summary>
         MultipleResults,
+
+        /// <summary>
+        /// Ошибка инфраструктуры каталога (сервис каталога не вернул результат).
+        /// </summary>
+        CatalogInfrastructureError,
+
+        /// <summary>
+        /// Запрос к каталогу выполнен с ошибкой.
+        /// </summary>
+        CatalogRequestFailed,
     }
 }

@@ -9,6 +9,11 @@ namespace LorreNor.Catalog
 	[Serializable]
 	public class CatalogException : Exception
 	{
+		public CatalogException(CatalogErrorCode errorCode)
+			: this(errorCode, GetDefaultErrorCodeMessage(errorCode))
+		{
+		}
+
 		public CatalogException(CatalogErrorCode errorCode, string message)
 			: base(message)
 		{
@@ -63,6 +68,10 @@ namespace LorreNor.Catalog
 					return "Запрашиваемый элемент каталога не найден.";
 				case CatalogErrorCode.MultipleResults:
 					return "Запрашиваемый элемент каталога не уникален.";
+				case CatalogErrorCode.CatalogInfrastructureError:
+					return "Ошибка инфраструктуры каталога.";
+				case CatalogErrorCode.CatalogRequestFailed:
+					return "Запрос к каталогу выполнен с ошибкой.";
 				default:
 					return "Неизвестная ошибка каталога.";
 			}

@@ -50,6 +50,18 @@ namespace LorreNor.Catalog
         Role = CatalogPurpose.Role,
 
         /// <summary> Любой каталог. </summary>
-        Any = System | Infra | Dynamic | Complementary | Role
+        Any = System | Infra | Dynamic | Complementary | Role,
+
+        /// <summary>Каталог мобильного (клиентского) рабочего места.</summary>
+        Mobile = 0x20,
+
+        /// <summary>Каталог хранилища.</summary>
+        Warehouse = 0x40,
+
+        /// <summary>Каталог сервисов.</summary>
+        Service = 0x80,
+
+        /// <summary>Каталог обработчиков.</summary>
+        Handler = 0x100
     }
 }
