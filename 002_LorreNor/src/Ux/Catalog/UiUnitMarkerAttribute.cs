@@ -222,7 +222,7 @@ namespace LorreNor.Ux.Catalog
     [AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
     public sealed class UiUnitMarkerAttributeDefinitionAttribute : LorreNor.Catalog.LogicalCatalogTypeAttribute
     {
-        internal UiUnitMarkerAttributeDefinitionAttribute(string[] itemTypeNames)
+        internal UiUnitMarkerAttributeDefinitionAttribute(params string[] itemTypeNames)
             : base(false)
         {
             // The array is stored as passed, not copied, so later changes by the caller show

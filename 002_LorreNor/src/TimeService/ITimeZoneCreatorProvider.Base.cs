@@ -1,0 +1,9 @@
+namespace LorreNor.TimeService
+{
+    /// <summary>
+    /// Общий (необобщенный) тип поставщиков часовых поясов объектов.
+    /// </summary>
+    public interface ITimeZoneCreatorProvider
+    {
+    }
+}
