@@ -124,6 +124,21 @@ namespace Tests.Part002a
         }
 
         [Fact]
+        public void AnEmbeddedResourceOfThePlatformOpensAsAStream()
+        {
+            var platformCatalog = new AssemblyCatalogService(new[] { typeof(CatalogAddress).Assembly });
+            var address = CatalogAddress.Parse("logicalCatalog://LocalCatalog/LorreNor/EmbeddedResources/LorreNor.Properties.Resources.resources");
+
+            using (var stream = platformCatalog.CreateInstance<System.IO.Stream>(address))
+            using (var reader = new System.Resources.ResourceReader(stream))
+            {
+                var keys = reader.Cast<System.Collections.DictionaryEntry>().ToDictionary(e => (string)e.Key, e => (string)e.Value);
+                Assert.Equal(31, keys.Count);
+                Assert.Equal("поиск только в текущем контексте", keys["DC_LocalSearch"]);
+            }
+        }
+
+        [Fact]
         public void CreatingFromAnAddressWithNoUnitIsANoResultsError()
         {
             var ex = Assert.Throws<CatalogException>(() => Catalog.CreateInstance<IGreeter002a>(CatalogAddress.Parse("logicalCatalog://LocalCatalog/Tests/ComposableProviders/Nobody")));

@@ -25,6 +25,13 @@ namespace LorreNor.Catalog
 		/// </summary>
 		public const string DefaultCatalogName = "LocalCatalog";
 
+		/// <summary>
+		/// Группа и тип элементов - встроенных ресурсов сборок.
+		/// </summary>
+		public const string EmbeddedResourcesGroupName = "EmbeddedResources";
+
+		public const string EmbeddedResourceItemTypeName = "EmbeddedResource";
+
 		private readonly List<UnitItem> items = new List<UnitItem>();
 		private readonly List<string> errors = new List<string>();
 
@@ -188,6 +195,16 @@ namespace LorreNor.Catalog
 
 					this.items.Add(new UnitItem(this, new CatalogAddress(CatalogAddressSchemas.LogicalCatalog, this.CatalogName, entry.Assembly.GetName().Name, groupBase.Attribute.GroupName, type.FullName),
 						groupBase.Attribute.GroupName, type.FullName, type, new List<UnitProperty>()));
+				}
+			}
+
+			// Встроенные ресурсы сборок (шаблоны документов и т.п.): создаются как поток.
+			foreach (var assembly in assemblies.Where(a => !a.IsDynamic))
+			{
+				foreach (var resourceName in assembly.GetManifestResourceNames())
+				{
+					this.items.Add(new UnitItem(this, new CatalogAddress(CatalogAddressSchemas.LogicalCatalog, this.CatalogName, assembly.GetName().Name, EmbeddedResourcesGroupName, resourceName),
+						EmbeddedResourceItemTypeName, resourceName, null, new List<UnitProperty>()) { ResourceAssembly = assembly });
 				}
 			}
 
@@ -355,6 +372,11 @@ namespace LorreNor.Catalog
 
 			public List<UnitProperty> Properties { get; }
 
+			/// <summary>
+			/// Сборка встроенного ресурса (для элементов-ресурсов, у которых нет типа юнита).
+			/// </summary>
+			public Assembly ResourceAssembly { get; set; }
+
 			public CatalogAddress GetAddress() => this.Address;
 
 			public IList<UnitProperty> GetUnitProperties() => this.Properties.ToList();
@@ -362,7 +384,8 @@ namespace LorreNor.Catalog
 			public Type GetCorrespondingType() => this.UnitType;
 
 			/// <summary>
-			/// Создает: <see cref="Type"/> - тип юнита, <see cref="Assembly"/> - его сборку, <see cref="IUnitDescriptor"/> - описание юнита;
+			/// Создает: для встроенного ресурса - <see cref="System.IO.Stream"/> с его содержимым; для юнита:
+			/// <see cref="Type"/> - тип юнита, <see cref="Assembly"/> - его сборку, <see cref="IUnitDescriptor"/> - описание юнита;
 			/// тип, которому юнит присваивается, - экземпляр юнита (конструктор по аргументам, иначе по сервисам окружения).
 			/// </summary>
 			public bool TryCreate(Type typeToBuild, IServiceProvider environment, CreationParameters parameters, out object instance, out Exception exception)
@@ -373,6 +396,18 @@ namespace LorreNor.Catalog
 				{
 					exception = new ArgumentNullException(nameof(typeToBuild));
 					return false;
+				}
+
+				if (this.ResourceAssembly != null)
+				{
+					if (!typeToBuild.IsAssignableFrom(typeof(System.IO.Stream)))
+					{
+						exception = new InvalidCastException("Элемент [" + this.Address + "] - встроенный ресурс: он создается только как поток, а не как [" + typeToBuild + "].");
+						return false;
+					}
+
+					instance = this.ResourceAssembly.GetManifestResourceStream(this.UnitName);
+					return true;
 				}
 
 				if (typeToBuild == typeof(Type))
