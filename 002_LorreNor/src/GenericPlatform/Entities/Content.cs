@@ -206,10 +206,10 @@ namespace LorreNor.GenericPlatform.Entities
         /// <returns>Метод возвращает контейнер для значения свойства.</returns>
         protected IReadWriteValueContainer<TValueType> RegisterScalarProperty<TValueType>(
             string name,
-            TValueType value)
+            TValueType defaultValue)
             where TValueType : AbstractPublishingType, new()
         {
-            return this.RegisterScalarProperty(name, value, string.Empty, string.Empty);
+            return this.RegisterScalarProperty(name, defaultValue, string.Empty, string.Empty);
         }
 
         /// <summary>
@@ -223,7 +223,7 @@ namespace LorreNor.GenericPlatform.Entities
         /// <returns>Метод возвращает контейнер для значения свойства.</returns>
         protected IReadWriteValueContainer<TValueType> RegisterScalarProperty<TValueType>(
             string name,
-            TValueType value,
+            TValueType defaultValue,
             string displayName,
             string description)
             where TValueType : AbstractPublishingType, new()
@@ -232,8 +232,8 @@ namespace LorreNor.GenericPlatform.Entities
                 throw new ArgumentNullException("name");
             // The container keeps this exact instance, and the check stops a null from taking the
             // place of the default.
-            if (value == null)
-                throw new ArgumentNullException("value");
+            if (defaultValue == null)
+                throw new ArgumentNullException("defaultValue");
 
             TypeMetadata typeMetadata;
             if (!ValueTypes.TryGetTypeMetadata(typeof(TValueType), out typeMetadata))
@@ -241,7 +241,7 @@ namespace LorreNor.GenericPlatform.Entities
 
             PropertyMetadata propertyMetadata = new PropertyMetadata(name, displayName, description);
             ScalarValueProperty<PropertyMetadata, TValueType> property
-                = new ScalarValueProperty<PropertyMetadata, TValueType>(propertyMetadata, value);
+                = new ScalarValueProperty<PropertyMetadata, TValueType>(propertyMetadata, defaultValue);
             propertyCollection.Add(property);
             return property;
         }

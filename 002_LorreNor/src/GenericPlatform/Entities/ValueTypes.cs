@@ -54,6 +54,7 @@ namespace LorreNor.GenericPlatform.Entities
 
         internal static bool TryGetTypeMetadata(Type type, out TypeMetadata metadata)
         {
+            PublishedTypeAttribute.EnsureRegistered(type);
             return CatalogMetadatas.TryGetValue(type, out metadata);
         }
 

@@ -157,7 +157,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
 			var service = (IInternalInstrumentationService)instrumentationService;
 			var messageType = Profiling.MadeMessageType("Csc-Core", new[] { nameof(ScenarioViewPresenter), caller, subject });
 
-			if (!service.ShouldProfile(level, Subtype.None, messageType))
+			if (!service.ShouldProfile(level, (int)Subtype.None, messageType))
 				return NullProfilingEntry.NullEntry;
 
 			return instrumentationService.CreateProfilingEntry(traceEventType, level, messageType);
