@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using LorreNor.GenericPlatform.Model.Common.Expressions;
 
 namespace LorreNor.GenericPlatform.Automation
 {
