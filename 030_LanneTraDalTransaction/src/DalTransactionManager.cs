@@ -11,7 +11,7 @@ namespace LanneTra.Dal.Transaction
         /// <summary>
         /// Static and unsynchronised, so it should be set once before any scope is created.
         /// </summary>
-        private static DalTransactionManager currentManager;
+        private static DalTransactionManager currentManager = new SystemDalTransactionManager();
 
 
         public abstract DalTransaction CurrentTransaction { get; }
