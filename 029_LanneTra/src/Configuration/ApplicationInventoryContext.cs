@@ -483,16 +483,16 @@ namespace LanneTra.Configuration
                     this.appInventoryFile.Change(_, appInventoryFilePath);
 
                     // body chain 2
-                    this.appInventoryHash.Change(_, inventoryWriteResult.GetInventoryHash(), computeHash: false);
-                    this.appInventoryXml.Change(_, inventoryWriteResult.GetInventoryXDocument(), computeHash: false);
+                    this.appInventoryHash.Change(_, inventoryWriteResult.GetInventoryHash(), needIncrementVersion: false);
+                    this.appInventoryXml.Change(_, inventoryWriteResult.GetInventoryXDocument(), needIncrementVersion: false);
 
                     // body chain 1
                     IDataItem<string> variablesDefsFilePath = this.variablesDefsFilePath.SetPath(_, dirPath).SetFile(_, VariablesDefsXmlFileName).Shot();
                     this.variablesDefsFile.Change(_, variablesDefsFilePath);
 
                     // body chain 2
-                    this.variablesDefsHash.Change(_, inventoryWriteResult.GetVariablesDefsHash(), computeHash: false);
-                    this.variablesDefsXml.Change(_, inventoryWriteResult.GetVariablesDefsXDocument(), computeHash: false);
+                    this.variablesDefsHash.Change(_, inventoryWriteResult.GetVariablesDefsHash(), needIncrementVersion: false);
+                    this.variablesDefsXml.Change(_, inventoryWriteResult.GetVariablesDefsXDocument(), needIncrementVersion: false);
 
                     if (!Directory.Exists(dirPath))
                     {
@@ -518,7 +518,7 @@ namespace LanneTra.Configuration
                     logContext.Info("Создан инвентаризационный пакет в [" + dirPath + "].");
                     // The time is set only when no exception occurred, so InventoryTime stays at
                     // the last completed refresh.
-                    this.appInventoryTime.Change(_, DateTime.UtcNow, computeHash: false);
+                    this.appInventoryTime.Change(_, DateTime.UtcNow, needIncrementVersion: false);
                 }
                 catch (Exception e)
                 {

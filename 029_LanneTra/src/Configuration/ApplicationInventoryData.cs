@@ -207,7 +207,7 @@ namespace LanneTra.Configuration
 
                 // A template whose file key cannot be formed is logged and skipped instead of
                 // ending the whole load.
-                if (!ConfigurationContext.Global.TryGetFileKey(in area, fileAttributes, out IConfigurationFileKey fileKey) )
+                if (!ConfigurationContext.Global.TryGetFileKey(area, fileAttributes, out IConfigurationFileKey fileKey) )
                 {
                     LogService.LogError("Не удалось сформировать ключ файла.");
                     continue;
@@ -241,7 +241,7 @@ namespace LanneTra.Configuration
 
                 // A variable whose key cannot be formed is logged and skipped, and loading carries
                 // on with the rest.
-                if (!ConfigurationContext.Global.TryGetVariableKey(in area, variableAttributes, out IConfigurationVariableKey variableKey))
+                if (!ConfigurationContext.Global.TryGetVariableKey(area, variableAttributes, out IConfigurationVariableKey variableKey))
                 {
                     LogService.LogError("Не удалось сформировать ключ переменной.");
                     continue;

@@ -23,6 +23,11 @@ namespace LanneTra.Configuration {
 			return ConfigurationEngine.Driver.TakeConfiguration(version, builder);
 		}
 
+		/// <summary>
+		/// Конфигурация последней версии главного приложения.
+		/// </summary>
+		public static T Take<T>() where T : ConfigurationDeclaration => Take<T>(LastVersion);
+
 		public static bool TryTake<T>(ConfigurationVersionInfo version, out T instance, out Exception exception, ConfigurationBuildHandler<T> builder = null) where T : ConfigurationDeclaration {
 			return ConfigurationEngine.Driver.TryTakeConfiguration(version, out instance, out exception, builder);
 		}

@@ -171,7 +171,7 @@ namespace LanneTra.Configuration
                 // initializeStatus: 0 = not yet processed, 1 = inventory loaded, -1 = last load
                 // failed.
                 if (this.initializeStatus == -1) return ConfigurationEngineStatus.Incorrect;
-                else if (this.initializeStatus == 1) return (this.LastVersion is null ? ConfigurationEngineStatus.Locked : ConfigurationEngineStatus.Initialized);
+                else if (this.initializeStatus == 1) return (this.LastVersion is null ? ConfigurationEngineStatus.Initialized : ConfigurationEngineStatus.Configured);
                 else return ConfigurationEngineStatus.Initial;
             }
         }

@@ -1,5 +1,4 @@
 using System;
-using LanneTra.Configuration.Verify;
 
 namespace LanneTra.Configuration
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LanneTra.Configuration.Verify;
 
 namespace LanneTra.Configuration
 {

@@ -20,7 +20,7 @@ internal sealed class ApplicationInventoryXmlWriter : VariablesDefsXmlWriter {
     public void StartAlerts() {
         // The alerts container begins on a new line. The templates and template containers do not.
         var alertsElement = CreateElement("alerts");
-        StartContainer(alertsElement, startInNewLine: true);
+        StartContainer(alertsElement, insertFirst: true);
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ internal sealed class ApplicationInventoryXmlWriter : VariablesDefsXmlWriter {
     public void StartTemplates() {
         // Пишем факт наличия шаблонов
         var templatesElement = CreateElement("templates");
-        StartContainer(templatesElement, startInNewLine: false);
+        StartContainer(templatesElement, insertFirst: false);
     }
 
     public void EndTemplates() {
@@ -82,7 +82,7 @@ internal sealed class ApplicationInventoryXmlWriter : VariablesDefsXmlWriter {
     public void StartTemplate(TemplateInventory templateInventory) {
         // Начинаем элемент шаблона
         var templateElement = CreateElement("template");
-        StartContainer(templateElement, startInNewLine: false);
+        StartContainer(templateElement, insertFirst: false);
 
         // Наименование файла шаблона
         var nameAttr = CreateAttribute("name");

@@ -51,7 +51,7 @@ namespace LanneTra.Configuration.Inventory
         public static bool TryReadFromXml(XElement element, ISharedConfigLogContext logContext, AlertAggregator alerts, out IncludeSetting includeSettings)
         {
             IXmlLineInfo xmlInfo = element;
-            ISharedConfigLogContext context = logContext.Derive($"[{element.Name}({xmlInfo.LineNumber};{xmlInfo.LinePosition})]", logFormatName: null);
+            ISharedConfigLogContext context = logContext.Derive($"[{element.Name}({xmlInfo.LineNumber};{xmlInfo.LinePosition})]", derivedSharedConfigLogWriter: null);
 
             // SingleOrDefault throws if an attribute repeats; LINQ to XML forbids duplicate
             // attribute names, so this gives null or the single value.

@@ -72,7 +72,7 @@ namespace LanneTra.Configuration.Inventory
 					}
 				}
 
-				foundTemplateInfoEnumerable = foundTemplateInfoGroups.Select(g => g.First());
+				foundTemplateInfoEnumerable = foundTemplateInfoGroups.Select(g => g.First()).ToList();
 				// Построение иерархии инвентаризации.
 				var inventoryIdCounter = new IdCounter();
 				foreach (var templateFileInfo in foundTemplateInfoEnumerable)
@@ -139,7 +139,7 @@ namespace LanneTra.Configuration.Inventory
 					}
 				}
 
-				foundTemplateInfoEnumerable = foundTemplateInfoGroups.Select(g => g.First());
+				foundTemplateInfoEnumerable = foundTemplateInfoGroups.Select(g => g.First()).ToList();
 				// Построение иерархии инвентаризации.
 				var inventoryIdCounter = new IdCounter();
 				foreach (var templateFileInfo in foundTemplateInfoEnumerable)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using LanneTra.Configuration.Log;
-using LanneTra.Core.Tools;
 
 namespace LanneTra.Configuration.Inventory
 {

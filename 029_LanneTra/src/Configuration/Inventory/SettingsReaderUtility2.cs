@@ -77,7 +77,7 @@ namespace LanneTra.Configuration.Inventory
 
         public SettingsBase Setting => setting;
 
-        public bool TryRead(bool checkFormatAtRoot)
+        public bool TryRead(bool checkFormatAtRoot = true)
         {
             try
             {

@@ -114,8 +114,7 @@ namespace LorreNor.Uc.Infrastructure.Library
             // With no declared configuration versions, LastOrDefault yields null and Take is
             // called with that null version.
             var lastConfigurationVersion = LanneTra.Configuration.ConfigurationDeclaration.ConfigurationVersions.LastOrDefault();
-            var unifiedAppConfig = ConfigurationDeclaration.Take<CorLibUcConfiguration>(lastConfigurationVersion,
-            context => { });
+            var unifiedAppConfig = ConfigurationDeclaration.Take<CorLibUcConfiguration>(lastConfigurationVersion);
             var applicationTitle = unifiedAppConfig.ApplicationTitle;
 			var windowTitleInfo = new ApplicationWindowTitleInfo(applicationTitle);
             subsystemManagerService.UnifiedClientInfo.FeatureContext.WindowTitleInfo = windowTitleInfo;

@@ -39,7 +39,7 @@ namespace LanneTra.SharedConfig.Configuration.Tracking
 		{
 			this.error = new DataItem<string >(context, null).Assign(nameof(PathItem) + nameof(error));
 			this.fullName = new DataItem<string >(context, null).Assign(nameof(PathItem) + nameof(fullName));
-			this.exists = new DataItem<bool >(context, false).Assign(nameof(PathItem) + nameof(exists));
+			this.exists = new DataItem<bool >(context, null).Assign(nameof(PathItem) + nameof(exists));
 			this.refreshTracker = new ChangeTracker(context);
 			// The initial state has version 0. Any state published later gets a counter value
 			// above 0, so it always compares as newer.
