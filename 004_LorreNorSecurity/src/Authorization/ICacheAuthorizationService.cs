@@ -1,5 +1,5 @@
 using System;
-using Csud.AccessControl.Contract;
+using LanneTra.Security.Authorization;
 
 namespace LorreNor.Security.Authorization
 {

@@ -10,10 +10,6 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 
-using LanneTra.Security.Passwords;
-using LanneTra.Security.Users;
-using LanneTra.Security.Grants;
-using LanneTra.Security.Objects;
 
 namespace LanneTra.Security.Authorization
 {

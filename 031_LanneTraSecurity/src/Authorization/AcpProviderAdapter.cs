@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using AuthorizationContext = LorreNor.Security.Authorization.AuthorizationContext;
+using PermissionObject = LorreNor.Security.Authorization.PermissionObject;
+using Operation = LorreNor.Security.Authorization.Operation;
 
 namespace LanneTra.Security.Authorization;
 

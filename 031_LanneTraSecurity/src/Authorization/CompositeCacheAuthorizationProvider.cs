@@ -6,6 +6,8 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using AuthorizationContext = LorreNor.Security.Authorization.AuthorizationContext;
+using PermissionObject = LorreNor.Security.Authorization.PermissionObject;
 
 namespace LanneTra.Security.Authorization
 {

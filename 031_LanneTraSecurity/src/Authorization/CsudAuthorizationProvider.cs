@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using LanneTra.Security.Authorization.CsudOld;
+using AuthorizationContext = LorreNor.Security.Authorization.AuthorizationContext;
+using PermissionObject = LorreNor.Security.Authorization.PermissionObject;
+using Operation = LorreNor.Security.Authorization.Operation;
+using PermissionType = LorreNor.Security.Authorization.PermissionType;
 
 namespace LanneTra.Security.Authorization
 {

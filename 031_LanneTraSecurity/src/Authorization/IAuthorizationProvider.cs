@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using AuthorizationContext = LorreNor.Security.Authorization.AuthorizationContext;
+using PermissionObject = LorreNor.Security.Authorization.PermissionObject;
 
 namespace LanneTra.Security.Authorization;
 
