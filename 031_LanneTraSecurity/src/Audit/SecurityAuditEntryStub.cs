@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using LanneTra.Security.Abstractions;
 
 namespace LanneTra.Security.Audit
 {

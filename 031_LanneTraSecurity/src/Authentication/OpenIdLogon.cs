@@ -11,6 +11,7 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
+using LanneTra.Security.Audit.Internal;
 using Microsoft.IdentityModel.Tokens;
 using LanneTra.Security.UserInfo;
 using LanneTra.Security.UserInfo.Helpers;

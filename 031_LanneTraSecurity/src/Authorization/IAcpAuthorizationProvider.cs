@@ -132,7 +132,7 @@ internal interface IAcpAuthorizationProvider
     SecurityAuthorizedStructContexts GetContexts(
         SecuritySubjectToken subjectToken,
         SecurityActivityToken activityToken,
-        SecurityGroupToken? groupToken,
+        SecurityGroupToken? groupToken = null,
         CancellationToken cancellationToken = default);
 
     /// <summary>

@@ -61,6 +61,15 @@ namespace LanneTra
             value = pair.Value;
         }
 
+        public static Dictionary<TKey, TValue> ToDictionary<TSource, TKey, TValue>(this IEnumerable<TSource> source,
+            Func<TSource, TKey> keySelector, Func<TSource, TValue> valueSelector, int capacity)
+        {
+            var result = new Dictionary<TKey, TValue>(capacity);
+            foreach (var item in source)
+                result.Add(keySelector(item), valueSelector(item));
+            return result;
+        }
+
         /// <summary>
         /// Первый элемент или null для пустой последовательности значимых типов.
         /// </summary>

@@ -9,11 +9,11 @@ using System.Text;
 using System.Text.Json;
 using System.Threading;
 using Microsoft.Extensions.Logging;
+using LanneTra.Security.Audit.Internal;
 using System.Text.Encodings.Web;
 using System.Text.Json.Serialization;
 using System.Web;
 using LanneTra;
-using LanneTra.Logging;
 using LanneTra.Security.UserInfo;
 
 namespace LanneTra.Security.UserInfo
