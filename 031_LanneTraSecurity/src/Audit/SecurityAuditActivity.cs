@@ -171,7 +171,7 @@ namespace LanneTra.Security.Audit
         /// <summary>
         /// <c>SecurityAuditAttribute</c> struct, representing an attribute for security auditing.
         /// </summary>
-        public SecurityAuditAttribute(SecurityAuditParameterType type, string name, string displayName)
+        public SecurityAuditAttribute(SecurityAuditParameterType type, string name, string displayName = null)
         {
             this.Type = type;
             this.Name = name;
