@@ -1,0 +1,97 @@
+using System;
+using System.Net;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading;
+using LanneTra.Security.Authentication;
+using Stubs.OpenIdProvider;
+using Stubs.UserDirectory;
+using Xunit;
+
+namespace Tests.PartLanneTra
+{
+    [Collection("LanneTra principal")]
+    public class OpenIdLogonTests
+    {
+        [Fact]
+        public void ServerLogonSetsThePrincipalFromTheProviderAndTheCompositeIdFromTheDirectory()
+        {
+            var certificate = new X509Certificate2(LanneTraTestData.Path("oidc-standin.pfx"), "standin");
+            using (TrustedByThisUser(certificate))
+            using (var provider = new OpenIdProviderStandIn(OpenIdData.FromJson(LanneTraTestData.Read("oidc-data.json")), certificate))
+            using (var directory = new UserDirectoryStandIn(LanneTraTestData.Read("users.json")))
+            {
+                OpenIdLogon logon = null;
+                try
+                {
+                    string settings = $@"{{""enable"":""true"",""host"":""{provider.Host}"",""port"":""{provider.Port}"",""realm"":""ekp"",
+                        ""clientId"":""ekp-shell"",""clientSecret"":""shell-secret"",""supportTokenValidation"":""true"",""validAudiences"":""ekp-shell"",
+                        ""username"":""ivanov"",""password"":""p@ss"",""userInfoAddressList"":""{directory.BaseAddress}""}}";
+                    logon = OpenIdLogon.PreserveServerLogon(settings, () => { });
+                    Assert.NotNull(logon);
+
+                    // The refresh loop parses each new token into the process principal and asks the
+                    // directory for the composite user id.
+                    for (int i = 0; i < 150 && AcpIdentityHelper.GetCurrent()?.FindFirst(AcpUserClaims.EsaipUserCompositeId) == null; i++)
+                        Thread.Sleep(100);
+                    var identity = AcpIdentityHelper.GetCurrent();
+                    Assert.IsType<AcpIdentity>(identity);
+                    Assert.Equal("ivanov", AcpIdentityHelper.CurrentUserName);
+                    Assert.Equal("S-1-5-21-100-200-300-1001", AcpIdentityHelper.CurrentUserSid);
+                    Assert.Equal("S-1-5-21-100-200-300-1001\nC-1001", AcpIdentityHelper.CurrentUserId);
+                    Assert.True(provider.TokensIssued >= 2);
+                }
+                finally
+                {
+                    logon?.StopRefresh();
+                    AcpPrincipal.SetAppDomainAcpPrincipal(null);
+                }
+            }
+        }
+
+        [Fact]
+        public void AWrongPasswordIsRefusedByTheProvider()
+        {
+            var certificate = new X509Certificate2(LanneTraTestData.Path("oidc-standin.pfx"), "standin");
+            using (TrustedByThisUser(certificate))
+            {
+                using (var provider = new OpenIdProviderStandIn(OpenIdData.FromJson(LanneTraTestData.Read("oidc-data.json")), certificate))
+                {
+                    string settings = $@"{{""enable"":""true"",""host"":""{provider.Host}"",""port"":""{provider.Port}"",""realm"":""ekp"",
+                        ""clientId"":""ekp-shell"",""clientSecret"":""shell-secret"",""username"":""ivanov"",""password"":""wrong""}}";
+                    var error = Assert.ThrowsAny<Exception>(() => OpenIdLogon.PreserveServerLogon(settings, () => { }));
+                    Assert.Contains("BadRequest", error.ToString());
+                }
+            }
+        }
+
+        /// <summary>
+        /// OpenSSL subject hash of the stand-in certificate (CN=localhost): the name its trust file has.
+        /// </summary>
+        private const string CertificateSubjectHash = "ce275665";
+
+        /// <summary>
+        /// This user trusts the stand-in's self-signed certificate while the test runs: Mono's TLS
+        /// looks for trusted roots in ~/.config/.mono/new-certs/Trust, one PEM file per subject hash.
+        /// </summary>
+        private static IDisposable TrustedByThisUser(X509Certificate2 certificate)
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "new-certs", "Trust");
+            string file = Path.Combine(folder, CertificateSubjectHash + ".0");
+            if (File.Exists(file))
+                return new Removal(() => { });
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(file, "-----BEGIN CERTIFICATE-----\n"
+                + Convert.ToBase64String(certificate.RawData, Base64FormattingOptions.InsertLineBreaks)
+                + "\n-----END CERTIFICATE-----\n");
+            return new Removal(() => File.Delete(file));
+        }
+
+        private sealed class Removal : IDisposable
+        {
+            private readonly Action action;
+            public Removal(Action action) => this.action = action;
+            public void Dispose() => action();
+        }
+    }
+}
