@@ -71,7 +71,6 @@ namespace Microsoft.Practices.CompositeUI.SmartParts
     /// A designer component that holds the smart-part infos of a view, one per info type, and
     /// hands out the one a workspace asks for.
     /// </summary>
-    [ProvideProperty("SmartPartInfo", typeof(object))]
     public class SmartPartInfoProvider : Component, ISmartPartInfoProvider
     {
         private readonly System.Collections.Generic.List<ISmartPartInfo> items = new System.Collections.Generic.List<ISmartPartInfo>();
