@@ -66,16 +66,3 @@ namespace Microsoft.Practices.ObjectBuilder
         }
     }
 }
-
-namespace Microsoft.Practices.ObjectBuilder
-{
-    /// <summary>
-    /// Makes an object on demand.
-    /// </summary>
-    public delegate T FactoryHandler<T>();
-
-    /// <summary>
-    /// Makes an object on demand from the data given at registration.
-    /// </summary>
-    public delegate T FactoryHandler<T, TData>(TData data);
-}
