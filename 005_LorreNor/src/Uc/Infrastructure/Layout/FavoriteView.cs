@@ -15,6 +15,7 @@ using LorreNor.Uc.Infrastructure.Interface;
 using LorreNor.Uc.Infrastructure.Interface.Contexts;
 using LorreNor.Uc.Infrastructure.Interface.Providers;
 using LorreNor.Uc.Infrastructure.Interface.Services;
+using LorreNor.Uc.Infrastructure.Interface.Layout;
 using LorreNor.Uc.Infrastructure.Library.Providers;
 using LorreNor.Uc.Infrastructure.Layout.UI;
 using Infragistics.Practices.CompositeUI.WinForms;

@@ -28,12 +28,14 @@ using LorreNor.Uc.Infrastructure.Interface.Commands;
 using LorreNor.Uc.Infrastructure.Interface.Contexts;
 using LorreNor.Uc.Infrastructure.Interface.Providers;
 using LorreNor.Uc.Infrastructure.Interface.Services;
+using LorreNor.Uc.Infrastructure.Interface.Layout;
 using LorreNor.Uc.Infrastructure.Layout.Providers;
 using LorreNor.Uc.Infrastructure.Library.Providers;
 using LorreNor.Alerting;
 using LorreNor.SecurityAudit;
 
 using Debug = System.Diagnostics.Debug;
+using Task = System.Threading.Tasks.Task;
 using LorreNor.Uc.Infrastructure.Layout;
 using LorreNor.Instrumentation.Sdk;
 

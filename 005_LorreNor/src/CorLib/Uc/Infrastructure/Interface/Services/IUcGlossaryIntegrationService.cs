@@ -7,6 +7,7 @@ using LorreNor.GenericPlatform;
 using LorreNor.Uc.Infrastructure.Interface.Contexts;
 using LorreNor.Uc.Infrastructure.Interface.Providers;
 using LorreNor.Uc.Infrastructure.Interface.Services;
+using LorreNor.Uc.Infrastructure.Interface.Layout;
 
 
 namespace LorreNor.CorLib.Uc.Infrastructure.Interface.Services

@@ -2,6 +2,7 @@ using System;
 using LorreNor.Uc;
 using LorreNor.Uc.Infrastructure.Interface;
 using LorreNor.Uc.Infrastructure.Interface.Services;
+using LorreNor.Uc.Infrastructure.Interface.Layout;
 
 namespace LorreNor.CorLib.Uc.Infrastructure.Interface.Services
 {

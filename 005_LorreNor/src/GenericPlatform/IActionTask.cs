@@ -1,0 +1,9 @@
+namespace LorreNor.GenericPlatform
+{
+    /// <summary>
+    /// Действие без параметра и результата.
+    /// </summary>
+    public interface IActionTask : IGenericTask
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using Microsoft.Practices.CompositeUI;
+
+namespace LorreNor.Uc.Infrastructure.Interface
+{
+	/// <summary>
+	/// Базовый класс презентера представления.
+	/// </summary>
+	/// <typeparam name="TView">Тип представления.</typeparam>
+	public abstract class Presenter<TView>
+	{
+		/// <summary>
+		/// Рабочий элемент, в котором создан презентер.
+		/// </summary>
+		[ServiceDependency]
+		public WorkItem WorkItem { get; set; }
+
+		/// <summary>
+		/// Представление презентера.
+		/// </summary>
+		public TView View { get; set; }
+	}
+}
