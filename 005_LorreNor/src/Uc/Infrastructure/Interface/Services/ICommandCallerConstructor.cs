@@ -6,7 +6,7 @@ namespace LorreNor.Uc.Infrastructure.Interface.Services
 	/// <summary>
 	/// Построитель вызывающих объектов команд.
 	/// </summary>
-	public interface ICommandCallerConstructor
+	public interface ICommandCallerConstructor : System.IDisposable
 	{
 		/// <summary>
 		/// Создание вызывающего объекта команды.
