@@ -1,3 +1,4 @@
+using LorreNor.Uc.Infrastructure.Interface.Services;
 using Microsoft.Practices.CompositeUI;
 
 namespace LorreNor.Uc.Infrastructure.Interface
@@ -18,5 +19,21 @@ namespace LorreNor.Uc.Infrastructure.Interface
 		/// Представление презентера.
 		/// </summary>
 		public TView View { get; set; }
+
+		/// <summary>
+		/// Сервис сообщений пользователю рабочего элемента.
+		/// </summary>
+		protected IUcMessageService UcMessageService
+		{
+			get { return WorkItem.Services.Get<IUcMessageService>(true); }
+		}
+
+		/// <summary>
+		/// Журнал событий рабочего элемента.
+		/// </summary>
+		protected IUcEventLogService UcEventLogService
+		{
+			get { return WorkItem.Services.Get<IUcEventLogService>(true); }
+		}
 	}
 }

@@ -8,7 +8,7 @@ namespace LorreNor.Uc.Infrastructure.Interface.Services
 	/// <summary>
 	/// Сервис поиска Клиента мультиподсистем: хранит поставщиков поиска всех подсистем.
 	/// </summary>
-	internal interface ISearchInternalService : ISearchProvider
+	public interface ISearchInternalService : ISearchProvider
 	{
 		/// <summary>
 		/// Поиск во всех источниках всех поставщиков.
