@@ -8,6 +8,7 @@ using LorreNor.Shared;
 using LorreNor.Uc.Infrastructure.Interface.Contexts;
 using LorreNor.Uc.Infrastructure.Interface.Services;
 using Microsoft.Practices.CompositeUI;
+using JetBrains.Annotations;
 
 namespace LorreNor.GenericPlatform
 {

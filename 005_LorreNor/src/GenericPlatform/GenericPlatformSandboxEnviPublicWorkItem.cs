@@ -5,7 +5,6 @@ namespace LorreNor.GenericPlatform
 	using LorreNor.GenericHost;
 	using LorreNor.Uc.Cab.Extension;
 	using LorreNor.Uc.Infrastructure.Interface.Services;
-	using LorreNor.Uc.Services;
 	using Microsoft.Practices.CompositeUI;
 
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using LorreNor.CorLib.Uc;
-using LorreNor.CorLib.Uc.DataPresentation.Print.Base;
 using LorreNor.Exception;
 using LorreNor.Instrumentation;
 

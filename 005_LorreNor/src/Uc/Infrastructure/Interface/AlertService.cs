@@ -42,7 +42,7 @@ namespace LorreNor.Uc.Infrastructure.Interface
                 ShortMessage = shortMessage,
                 Description = description,
                 ShowProgress = showProgress,
-                TaskPanelState = disableTaskPanel ? TaskPanelState.Disabled : TaskPanelState.Enabled,
+                TaskPanelState = disableTaskPanel ? TaskPanelState.Disable : TaskPanelState.Enable,
                 CanDismiss = canDismiss,
                 Button = CreateAlertButtonIfNotNull(button)
             };
@@ -74,7 +74,7 @@ namespace LorreNor.Uc.Infrastructure.Interface
             wSvc.Alert = new AlertInfo()
             {
                 ShowAlertPanel = false,
-                TaskPanelState = disableTaskPanel ? TaskPanelState.Disabled : TaskPanelState.Enabled
+                TaskPanelState = disableTaskPanel ? TaskPanelState.Disable : TaskPanelState.Enable
             };
         }
 

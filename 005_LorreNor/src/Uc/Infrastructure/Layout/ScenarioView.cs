@@ -16,7 +16,6 @@ using LorreNor.Uc.Infrastructure.Interface.Contexts;
 using LorreNor.Uc.Infrastructure.Interface.Layout;
 using LorreNor.Uc.Infrastructure.Interface.Providers;
 using LorreNor.Uc.Infrastructure.Interface.Services;
-using LorreNor.Uc.Infrastructure.Interface.UserTasks;
 using Infragistics.Practices.CompositeUI.WinForms;
 using Infragistics.Win;
 using Infragistics.Win.Misc;

@@ -242,7 +242,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
 
             // NoChange leaves the task pane's Enabled as it is. Enable sets it true, and any other
             // value sets it false.
-            if (windowsManagerInternalService.Alert.TaskPanelState != TaskPanelState.NoChange)
+            if (windowsManagerInternalService.Alert.TaskPanelState != TaskPanelState.Keep)
                 taskpaneWorkspace.Enabled = windowsManagerInternalService.Alert.TaskPanelState == TaskPanelState.Enable;
             infoPanel.Visible = windowsManagerInternalService.Alert.ShowAlertPanel;
 

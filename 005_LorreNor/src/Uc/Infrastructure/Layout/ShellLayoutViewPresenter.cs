@@ -3,7 +3,6 @@ using Microsoft.Practices.CompositeUI;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinDock;
-using LorreNor.Uc.Infrastructure.Constants;
 using LorreNor.Uc.Infrastructure.Interface.Services;
 
 namespace LorreNor.Uc.Infrastructure.Layout

@@ -1,13 +1,11 @@
 using System;
 using Infragistics.Practices.CompositeUI.WinForms;
 using Microsoft.Practices.CompositeUI.SmartParts;
-using LorreNor.Uc.Infrastructure.Interface.UiState;
 using Infragistics.Win.UltraWinDock;
 using Microsoft.Practices.ObjectBuilder;
 using LorreNor.Uc.Infrastructure.Interface.Services;
 using System.Diagnostics;
 using System.Drawing;
-using LorreNor.Uc.Infrastructure.Interface.Metadata;
 using LorreNor.Uc.Infrastructure.Interface.Contexts;
 using System.Windows.Forms;
 using System.ComponentModel;
@@ -17,7 +15,6 @@ using LorreNor.Uc.Infrastructure.Interface.Providers;
 using Microsoft.Practices.CompositeUI;
 using LorreNor.Uc.Infrastructure.Interface.Commands;
 using Microsoft.Practices.CompositeUI.Commands;
-using LorreNor.Uc.Infrastructure.Constants;
 
 namespace LorreNor.Uc.Infrastructure.Layout
 {
@@ -194,7 +191,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
                         IWindowInfo info = null;
                         if (windowsTreeService.TryGetWindow(control, out info))
                         {
-                            IWindowCloseContext reason = new WindowCloseContextBase(WindowCloseReason.CloseThisWindow, WindowCloseOriginator.User);
+                            WindowCloseContextBase reason = new WindowCloseContextBase(WindowCloseReason.CloseThisWindow, WindowCloseOriginator.User);
 
                             if (!windowsTreeService.TryCloseWindow(info, reason))
                             {

@@ -25,11 +25,9 @@ using LorreNor.GenericHost;
 using LorreNor.GenericPlatform;
 using LorreNor.Factory;
 using LanneTra.Configuration;
-using LorreNor.Uc.Infrastructure.Resources.Properties;
 using Infragistics.Win;
 using LorreNor.Uc.Infrastructure.Resources;
 using LanneTra.Security.Authorization;
-using LorreNor.Uc.Infrastructure.Library.SolutionProfile;
 using LorreNor.Alerting;
 namespace LorreNor.Uc.Infrastructure.Library
 {

@@ -1,12 +1,8 @@
 using System;
 using LorreNor.ExceptionHandling;
-using LorreNor.Uc.Infrastructure.CabContainer;
-using LorreNor.Uc.Infrastructure.Interface.Protocols;
 using LorreNor.Uc.Infrastructure.Library;
-using LorreNor.Uc.Infrastructure.Services;
 using Microsoft.Practices.CompositeUI;
 using LorreNor.Utils;
-using LorreNor.Utils.ThreadingSupport;
 
 namespace LorreNor.Uc.Infrastructure.Shell
 {

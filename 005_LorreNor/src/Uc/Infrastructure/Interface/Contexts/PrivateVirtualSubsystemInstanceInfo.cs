@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using LorreNor.GenericHost;
-using LorreNor.Uc.Infrastructure.Interface.BuildItems;
 using LorreNor.Uc.Infrastructure.Interface.Providers;
 using LorreNor.Uc.Infrastructure.Interface.Services;
 using JetBrains.Annotations;

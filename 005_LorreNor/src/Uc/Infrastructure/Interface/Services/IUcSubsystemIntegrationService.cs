@@ -1,5 +1,4 @@
 using LorreNor.Uc.Infrastructure.Interface.Contexts;
-using LorreNor.Uc.Infrastructure.Interface.Rules;
 
 namespace LorreNor.Uc.Infrastructure.Interface.Services
 {

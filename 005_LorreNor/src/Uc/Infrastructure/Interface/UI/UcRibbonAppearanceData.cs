@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using LorreNor.Uc.Cab.Extension.Data;
 
 namespace LorreNor.Uc.Infrastructure.Interface.UI
 {

@@ -20,7 +20,6 @@ using LorreNor.Uc.Infrastructure.Layout;
 using LorreNor.Factory;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.Services;
-using LorreNor.Uc.Infrastructure.Interface.Tools.Extensions;
 
 namespace LorreNor.Uc.Infrastructure.Library.Services
 {

@@ -5,7 +5,6 @@ namespace LorreNor.Uc.Infrastructure.Library.Services
     using System.Collections.Generic;
     using System.Security.Permissions;
     using System.Windows.Forms;
-    using LorreNor.Uc.Infrastructure.Abstraction;
     using LorreNor.Uc.Infrastructure.Interface.Contexts;
     using LorreNor.Uc.Infrastructure.Interface.Providers;
     using LorreNor.Uc.Infrastructure.Interface.Services;
