@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Ixrivo.Lorrara.Csr.VxEditControls16;
 using Ixrivo.Lorrara.Csr.CsrValidate;
 
-namespace Ixrivo.Lorrara.Rmo.VxEditForms
+namespace Ixrivo.Lorrara.Rmo.VxEditForms.FormList
 {
     /// <summary>
     /// Edit panel for one person record ("FL"); children dock to the top, so their vertical order

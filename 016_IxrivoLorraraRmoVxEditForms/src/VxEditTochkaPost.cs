@@ -4,7 +4,7 @@ using Ixrivo.Lorrara.Csr.VxEditControls16;
 using Ixrivo.Lorrara.Csr.CsrValidate;
 using System;
 
-namespace Ixrivo.Lorrara.Rmo.VxEditForms
+namespace Ixrivo.Lorrara.Rmo.VxEditForms.FormList
 {
   /// <summary>
   /// Panel for one supply point record; child editors bind to record fields by their
