@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Helpers;
+using LorreNor.ProcessFlow.Helpers;
 // ReSharper disable PossibleNullReferenceException
 
 namespace LorreNor.ProcessFlow

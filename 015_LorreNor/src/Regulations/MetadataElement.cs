@@ -9,7 +9,6 @@ using System.Text;
 
 using LorreNor.ProcessFlow.Helpers;
 using LorreNor.ProcessFlow.Serialization;
-using LorreNor.ProcessFlow.Utility;
 
 namespace LorreNor.Regulations
 {

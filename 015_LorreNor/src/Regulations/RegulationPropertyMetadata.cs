@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-using LorreNor.ProcessFlow.DataContainerDefinitions;
+using static LorreNor.ProcessFlow.DataContainerDefinitions;
 using DefaultValueAttribute = System.ComponentModel.DefaultValueAttribute;
 
 namespace LorreNor.Regulations

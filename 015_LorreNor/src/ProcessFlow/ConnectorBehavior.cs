@@ -1,0 +1,10 @@
+namespace LorreNor.ProcessFlow
+{
+    /// <summary>
+    /// Режим выполнения соединения.
+    /// </summary>
+    public enum ConnectorBehavior
+    {
+        Open,
+    }
+}

@@ -1,0 +1,14 @@
+namespace LorreNor.ProcessFlow
+{
+    /// <summary>
+    /// Тип элемента метамодели процесса.
+    /// </summary>
+    public enum ElementType
+    {
+        Abstract,
+        Model,
+        Step,
+        Port,
+        Connector,
+    }
+}

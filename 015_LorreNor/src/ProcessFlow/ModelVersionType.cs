@@ -1,0 +1,11 @@
+namespace LorreNor.ProcessFlow
+{
+    /// <summary>
+    /// Тип версии модели: целевая или версия с состоянием.
+    /// </summary>
+    public enum ModelVersionType
+    {
+        Target,
+        WithState,
+    }
+}

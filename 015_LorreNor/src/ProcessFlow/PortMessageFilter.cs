@@ -1,0 +1,11 @@
+namespace LorreNor.ProcessFlow
+{
+    /// <summary>
+    /// Фильтр сообщений входного порта.
+    /// </summary>
+    public enum PortMessageFilter
+    {
+        Default,
+        Operation,
+    }
+}

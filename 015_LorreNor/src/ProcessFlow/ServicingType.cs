@@ -1,0 +1,13 @@
+namespace LorreNor.ProcessFlow
+{
+    /// <summary>
+    /// Вид обслуживания шага (см. ServicingTypeCodes).
+    /// </summary>
+    public enum ServicingType
+    {
+        ManualServicing,
+        ManualCallingServicing,
+        CallingServicing,
+        AutomaticServicing,
+    }
+}
