@@ -80,9 +80,9 @@ namespace LorreNor.ProcessFlow
 		{
 			// The tag is checked before building, so a key of another type never becomes an id of
 			// this kind.
-			if (!IdentifierType.MessageEnvelope.IsValid(messageEnvelopeKey))
+			if (!IdentifierType.Message.IsValid(messageEnvelopeKey))
 			{
-				throw new InvalidKeyTypeException("Переданный идентификатор не является идентификатором сообщения.", messageEnvelopeKey, (byte)IdentifierType.MessageEnvelope);
+				throw new InvalidKeyTypeException("Переданный идентификатор не является идентификатором сообщения.", messageEnvelopeKey, (byte)IdentifierType.Message);
 			}
 			// Message ids have 0 in the metadata part, and ExtractMessageEnvelopeKeyFromId
 			// requires it to be 0.
@@ -102,7 +102,7 @@ namespace LorreNor.ProcessFlow
 			PublicIdentifier pid = new PublicIdentifier(publicId);
 			// Each failure has its own exception: a wrong tag gives InvalidKeyTypeException, and a
 			// right tag with a non-zero metadata part gives InvalidIdentifierTypeException.
-			if (IdentifierType.MessageEnvelope.IsValid(pid.UnitKey))
+			if (IdentifierType.Message.IsValid(pid.UnitKey))
 			{
 				if (pid.MetadataKey != 0L)
 				{
@@ -112,7 +112,7 @@ namespace LorreNor.ProcessFlow
 			}
 			else
 			{
-				throw new InvalidKeyTypeException("Переданный идентификатор не является идентификатором сообщения.", pid.UnitKey, (byte)IdentifierType.MessageEnvelope);
+				throw new InvalidKeyTypeException("Переданный идентификатор не является идентификатором сообщения.", pid.UnitKey, (byte)IdentifierType.Message);
 			}
 		}
 

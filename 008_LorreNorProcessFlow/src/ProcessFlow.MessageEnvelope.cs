@@ -261,9 +261,9 @@ namespace LorreNor.ProcessFlow
 		{
 			// A key of the wrong identifier type is refused before anything changes, so
 			// EnvelopeKey and the derived EnvelopeId keep their old values on failure.
-			if (!IdentifierHelpers.IsValid(IdentifierType.Envelope, newEnvelopeKey))
+			if (!IdentifierHelpers.IsValid(IdentifierType.Message, newEnvelopeKey))
 				throw new InvalidKeyTypeException("Идентификатор не является идентификатором операции", 
-					newEnvelopeKey, (byte)IdentifierType.Envelope);
+					newEnvelopeKey, (byte)IdentifierType.Message);
 
 			this.Context.EnvelopeKey = newEnvelopeKey;
 		}

@@ -15,10 +15,10 @@ namespace LorreNor.ProcessFlow
             // work-process type. A mismatched pair therefore fails with ArgumentException first.
             if (!IdentifierHelpers.IsConsistent(workProcessKey, workProcessId))
                 throw new ArgumentException("Публичный: [" + workProcessId + "] и приватный идентификаторы [" + workProcessKey + "] не консистентны.");
-            if (!IdentifierHelpers.IsValid(IdentifierType.WorkProcessGuid, workProcessKey))
-                throw new InvalidKeyTypeException("Идентификатор не является идентификатором рабочего процесса", workProcessKey, (byte)IdentifierType.WorkProcessGuid);
-            if (!IdentifierHelpers.IsValid(IdentifierType.WorkProcessGuid, workProcessId))
-                throw new InvalidIdentifierException("Идентификатор не является идентификатором рабочего процесса", workProcessKey, workProcessId, (byte)IdentifierType.WorkProcessGuid);
+            if (!IdentifierHelpers.IsValid(IdentifierType.WorkProcess, workProcessKey))
+                throw new InvalidKeyTypeException("Идентификатор не является идентификатором рабочего процесса", workProcessKey, (byte)IdentifierType.WorkProcess);
+            if (!IdentifierHelpers.IsValid(IdentifierType.WorkProcess, workProcessId))
+                throw new InvalidIdentifierException("Идентификатор не является идентификатором рабочего процесса", workProcessKey, workProcessId, (byte)IdentifierType.WorkProcess);
 
 			this.workProcessId = workProcessId;			
             this.workProcessKey = workProcessKey;

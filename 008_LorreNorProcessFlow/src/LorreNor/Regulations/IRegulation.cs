@@ -1,0 +1,9 @@
+namespace LorreNor.Regulations
+{
+	/// <summary>
+	/// Экземпляр регламента.
+	/// </summary>
+	public interface IRegulation
+	{
+	}
+}

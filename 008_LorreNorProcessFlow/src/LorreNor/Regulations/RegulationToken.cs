@@ -1,0 +1,10 @@
+namespace LorreNor.Regulations
+{
+	/// <summary>
+	/// Токен экземпляра регламента.
+	/// </summary>
+	[System.Serializable]
+	public sealed class RegulationToken
+	{
+	}
+}

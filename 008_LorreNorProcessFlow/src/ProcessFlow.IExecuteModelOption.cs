@@ -1,0 +1,9 @@
+namespace LorreNor.ProcessFlow
+{
+	/// <summary>
+	/// Опция запуска модели (маркер).
+	/// </summary>
+	public interface IExecuteModelOption
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace LorreNor.ProcessFlow
+{
+	/// <summary>
+	/// Окружение выполняющейся операции (реализует движок).
+	/// </summary>
+	public interface IOperationEnvironment
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace LorreNor.ProcessFlow
+{
+	/// <summary>
+	/// Сервис движка процессов.
+	/// </summary>
+	public interface IProcessFlowEngineService
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace LorreNor.ProcessFlow
+{
+	/// <summary>
+	/// Состояние стадии операции.
+	/// </summary>
+	public enum OperationStageStatus
+	{
+		Created,
+	}
+}

@@ -1,0 +1,9 @@
+namespace LorreNor.ProcessFlow
+{
+	/// <summary>
+	/// Модель поведения порта. Значения не названы вызывающим кодом.
+	/// </summary>
+	public enum PortBehavior
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace LorreNor.ProcessFlow
+{
+	/// <summary>
+	/// Режим порта (привязки). Значения не названы вызывающим кодом.
+	/// </summary>
+	public enum PortMode
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace LorreNor.ProcessFlow
+{
+	/// <summary>
+	/// Результат разблокировки операции. Значения не названы вызывающим кодом.
+	/// </summary>
+	public enum UnlockPublicResult
+	{
+	}
+}
