@@ -3,7 +3,6 @@ using LorreNor.GenericPlatform;
 using LorreNor.GenericPlatform.Entities;
 using LorreNor.Utils;
 using LorreNor.DocumentFlow;
-using LorreNor.DocumentFlow.Utils;
 
 namespace Lorrara.Tdf.Pdf
 {

@@ -1,5 +1,6 @@
 using System;
 using LorreNor.GenericPlatform.Entities;
+using LorreNor.DocumentFlow;
 
 namespace Lorrara.Tdf.Pdf;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UBS.FileMime;
 using LorreNor.DocumentFlow;
 using GalveBex.BlobInfrastructure;
-using GalveBex.CorLib;
 using GalveBex.Integration;
 
 namespace LorreNor.DocumentFlow

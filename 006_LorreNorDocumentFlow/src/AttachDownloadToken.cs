@@ -5,7 +5,6 @@ using LorreNor.CorLib;
 using LorreNor.Instrumentation;
 using LorreNor.Shared;
 using LorreNor.Utils;
-using LorreNor.Utils.Info;
 
 namespace LorreNor.DocumentFlow
 {

@@ -7,7 +7,6 @@ using LorreNor.CorLib;
 using LorreNor.Instrumentation;
 using LorreNor.Shared;
 using LorreNor.Utils;
-using LorreNor.Utils.Info;
 
 namespace LorreNor.DocumentFlow
 {

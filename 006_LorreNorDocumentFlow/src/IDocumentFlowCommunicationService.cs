@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using LorreNor.DocumentFlow.ComponentModel;
 using LorreNor.GenericPlatform.Communication;
 using LorreNor.GenericPlatform.Proxy;
-using CorLib.Components.Extensions;
 
 
 namespace LorreNor.DocumentFlow

@@ -1,4 +1,3 @@
-using LorreNor.DocumentFlow.Built.Serialization;
 using LorreNor.GenericPlatform.GenericServiceModel;
 using GalveBex.Integration;
 

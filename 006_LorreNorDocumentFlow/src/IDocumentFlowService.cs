@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using LorreNor.DocumentFlow.PersistentObjects;
-using LorreNor.DocumentFlow.PersistentStorage;
-using LorreNor.DocumentFlow.Serialization;
 using LorreNor.GenericPlatform.PersistentStorage;
-using CorLib.Collections.ConstrainedCollectionsGenerics;
-using GalveBex.DataTypes;
 using GalveBex.Integration;
 
 namespace LorreNor.DocumentFlow

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using LorreNor.DocumentFlow.ComponentModel;
 using LorreNor.GenericPlatform.Communication;
 using LorreNor.GenericPlatform.Proxy;
-using LorreNor.GenericPlatform.System;
 using GalveBex.Integration;
 
 namespace LorreNor.DocumentFlow

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using LorreNor.DocumentFlow.ComponentModel;
 
 namespace LorreNor.DocumentFlow
 {

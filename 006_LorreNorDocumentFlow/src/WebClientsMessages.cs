@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.Serialization;
 using LorreNor.Instrumentation;
-using LorreNor.Shared.Json;
+using Newtonsoft.Json;
 
 namespace LorreNor.DocumentFlow
 {
