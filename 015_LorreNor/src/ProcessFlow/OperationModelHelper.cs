@@ -3,6 +3,7 @@ namespace LorreNor.ProcessFlow
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using static MetadataElement;
 
     /// <summary>
     /// Вспомогательные методы для работы с моделью процесса.
