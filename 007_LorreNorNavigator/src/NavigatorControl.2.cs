@@ -127,7 +127,7 @@ namespace LorreNor.Navigator
                 // The caption image is animated with ImageAnimator, so each frame calls
                 // OnAnimateConditionsGridImage; the caption set on the line above must already
                 // hold the loading image or nothing is animated.
-                ImageAnimator.Animate(gridConditions.DisplayLayout.CaptionAppearance.Image, OnAnimateConditionsGridImage);
+                ImageAnimator.Animate((Image)gridConditions.DisplayLayout.CaptionAppearance.Image, OnAnimateConditionsGridImage);
 
                 // The list of load requests comes from GetLoadTemplatesOrders, so LoadTemplates
                 // and LoadAndExecute request the same templates.
@@ -232,10 +232,10 @@ namespace LorreNor.Navigator
                 gridConditions.Cursor = Cursors.AppStarting;
 
                 PopulateGridCaption(gridConditions, "Подготовка условий. Пожалуйста подождите...", Properties.Resources.Loading, SystemColors.ControlText);
-                ImageAnimator.Animate(gridConditions.DisplayLayout.CaptionAppearance.Image, OnAnimateConditionsGridImage);
+                ImageAnimator.Animate((Image)gridConditions.DisplayLayout.CaptionAppearance.Image, OnAnimateConditionsGridImage);
 
                 PopulateGridCaption(gridData, "Обновление данных. Пожалуйста подождите...", Properties.Resources.Loading, SystemColors.ControlText);
-                ImageAnimator.Animate(gridData.DisplayLayout.CaptionAppearance.Image, OnAnimateDataGridImage);
+                ImageAnimator.Animate((Image)gridData.DisplayLayout.CaptionAppearance.Image, OnAnimateDataGridImage);
 
                 DisablePanelButtons();
                 HideInfoLabels();
@@ -469,7 +469,7 @@ namespace LorreNor.Navigator
                                     Properties.Resources.Loading, SystemColors.ControlText);
 
                 //Проигрываем анимацию
-                ImageAnimator.Animate(gridData.DisplayLayout.CaptionAppearance.Image, OnAnimateDataGridImage);
+                ImageAnimator.Animate((Image)gridData.DisplayLayout.CaptionAppearance.Image, OnAnimateDataGridImage);
 
                 //Блокирвка кнопок на время выполнения запроса
                 DisablePanelButtons();

@@ -50,6 +50,9 @@ namespace Infragistics.Win.Misc
 		}
 
 		public bool WrapText { get { return !AutoEllipsis; } set { AutoEllipsis = !value; } }
+
+		/// <summary>The space around the text.</summary>
+		public new Size Padding { get { return new Size(base.Padding.Left, base.Padding.Top); } set { base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height); } }
 		public new UIElementBorderStyle BorderStyle { get; set; }
 		public bool UseAppStyling { get; set; }
 	}

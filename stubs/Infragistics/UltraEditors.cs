@@ -49,6 +49,7 @@ namespace Infragistics.Win.UltraWinEditors
 		public EditorButtonBase this[string key] { get { return items.First(b => b.Key == key); } }
 
 		public void Add(EditorButtonBase button) { button.Changed = changed; items.Add(button); changed(); }
+		public bool Exists(string key) { return items.Any(b => b.Key == key); }
 		public void Clear() { items.Clear(); changed(); }
 		internal IList<EditorButtonBase> Items { get { return items; } }
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
@@ -218,5 +219,8 @@ namespace Infragistics.Win.UltraWinEditors
 		public Color BorderShadowColor { get; set; }
 		public Color ImageTransparentColor { get; set; }
 		public new UIElementBorderStyle BorderStyle { get; set; }
+
+		/// <summary>The space around the image.</summary>
+		public new Size Padding { get { return new Size(base.Padding.Left, base.Padding.Top); } set { base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height); } }
 	}
 }

@@ -24,11 +24,25 @@ namespace Infragistics.Win.UltraWinExplorerBar
 		public Appearance HeaderAppearance { get { return header ?? (header = new Appearance()); } set { header = value; } }
 	}
 
+	public class Margins
+	{
+		public int Left { get; set; }
+		public int Top { get; set; }
+		public int Right { get; set; }
+		public int Bottom { get; set; }
+	}
+
 	public class GroupSettings
 	{
 		public GroupAppearances AppearancesSmall { get; } = new GroupAppearances();
 		public UIElementButtonStyle HeaderButtonStyle { get; set; }
 		public GroupStyle Style { get; set; }
+		public int ContainerHeight { get; set; }
+		public DefaultableBoolean HeaderVisible { get; set; }
+		public DefaultableBoolean HotTracking { get; set; }
+		public DefaultableBoolean ShowExpansionIndicator { get; set; }
+		public Margins ItemAreaInnerMargins { get; } = new Margins();
+		public string NavigationPaneCollapsedGroupAreaText { get; set; }
 	}
 
 	/// <summary>The panel a group shows.</summary>
@@ -73,6 +87,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
 		public void AddRange(UltraExplorerBarGroup[] groups) { foreach (var g in groups) Add(g); }
 		public void Remove(UltraExplorerBarGroup group) { if (items.Remove(group)) { group.Bar = null; bar.Relayout(); } }
 		public void Clear() { foreach (var g in items) g.Bar = null; items.Clear(); bar.Relayout(); }
+		public void ExpandAll() { foreach (var g in items) g.Expanded = true; }
 		internal IList<UltraExplorerBarGroup> Items { get { return items; } }
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 	}
@@ -222,7 +237,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
 					if (g.Container != null)
 					{
 						g.Container.Visible = g.Expanded;
-						if (g.Expanded) { int h = Math.Max(g.Container.Height, 20); g.Container.SetBounds(0, y, Width, h); y += h + GroupSpacing; }
+						if (g.Expanded) { int h = g.Settings.ContainerHeight > 0 ? g.Settings.ContainerHeight : Math.Max(g.Container.Height, 20); g.Container.SetBounds(0, y, Width, h); y += h + GroupSpacing; }
 					}
 				}
 			}

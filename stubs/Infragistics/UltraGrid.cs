@@ -256,7 +256,7 @@ namespace Infragistics.Win.UltraWinGrid
 			return w + 8;
 		}
 
-		public void PerformAutoResize(PerformAutoSizeType type) { Width = CalculateAutoResizeWidth(type, true); }
+		public void PerformAutoResize(PerformAutoSizeType type, bool includeHeader) { Width = CalculateAutoResizeWidth(type, includeHeader); }
 	}
 
 	public class ColumnsCollection : IEnumerable<UltraGridColumn>

@@ -11,6 +11,11 @@ namespace Infragistics.Excel
 {
 	public enum ExcelDefaultableBoolean { Default, True, False }
 
+	public class WorksheetCellFormat
+	{
+		public ExcelDefaultableBoolean WrapText { get; set; }
+	}
+
 	public class WorksheetCell
 	{
 		public object Value { get; set; }
@@ -20,12 +25,14 @@ namespace Infragistics.Excel
 	{
 		private readonly Dictionary<int, WorksheetCell> cells = new Dictionary<int, WorksheetCell>();
 		public IndexedList<WorksheetCell> Cells { get { return new IndexedList<WorksheetCell>(cells); } }
+		public WorksheetCellFormat CellFormat { get; } = new WorksheetCellFormat();
 	}
 
 	public class WorksheetColumn
 	{
 		public int Width { get; set; }
 		public ExcelDefaultableBoolean Hidden { get; set; }
+		public WorksheetCellFormat CellFormat { get; } = new WorksheetCellFormat();
 	}
 
 	/// <summary>Items by index, made on first use.</summary>

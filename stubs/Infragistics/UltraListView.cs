@@ -20,7 +20,7 @@ namespace Infragistics.Win.UltraWinListView
 	{
 		internal readonly ListViewItem Item;
 
-		public UltraListViewItem(object value) { Item = new ListViewItem(Convert.ToString(value)) { Tag = this }; Value = value; }
+		public UltraListViewItem(object value) { Item = new ListViewItem(Convert.ToString(value)) { Tag = this, Name = Convert.ToString(value) }; Value = value; }
 
 		public object Value { get; set; }
 		public object Tag { get; set; }
@@ -39,6 +39,7 @@ namespace Infragistics.Win.UltraWinListView
 		public UltraListViewItem Add(UltraListViewItem item) { owner.BaseItems.Add(item.Item); return item; }
 		public void AddRange(UltraListViewItem[] items) { foreach (var i in items) Add(i); }
 		public void Clear() { owner.BaseItems.Clear(); }
+		public bool Exists(string key) { return owner.BaseItems.ContainsKey(key); }
 
 		public IEnumerator<UltraListViewItem> GetEnumerator() { foreach (ListViewItem i in owner.BaseItems) yield return (UltraListViewItem)i.Tag; }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -59,7 +60,10 @@ namespace Infragistics.Win.UltraWinListView
 
 	public class ItemSettings
 	{
-		public DefaultableBoolean AllowEdit { get; set; }
+		private readonly UltraListView owner;
+		internal ItemSettings(UltraListView owner) { this.owner = owner; }
+		public DefaultableBoolean AllowEdit { get { return owner.LabelEdit ? DefaultableBoolean.True : DefaultableBoolean.False; } set { owner.LabelEdit = value == DefaultableBoolean.True; } }
+		public bool HideSelection { get { return owner.HideSelection; } set { owner.HideSelection = value; } }
 	}
 
 	public class ViewSettingsDetails
@@ -70,7 +74,9 @@ namespace Infragistics.Win.UltraWinListView
 		public ColumnAutoSizeMode ColumnAutoSizeMode { get; set; }
 		public CheckBoxStyle CheckBoxStyle { get { return owner.CheckBoxes ? CheckBoxStyle.CheckBox : CheckBoxStyle.None; } set { owner.CheckBoxes = value != CheckBoxStyle.None; } }
 		public AutoFitColumns AutoFitColumns { get; set; }
-		public bool ColumnHeadersVisible { get { return owner.HeaderStyle != ColumnHeaderStyle.None; } set { owner.HeaderStyle = value ? ColumnHeaderStyle.Nonclickable : ColumnHeaderStyle.None; } }
+		public HeaderStyle ColumnHeaderStyle { get; set; }
+		public bool FullRowSelect { get { return owner.FullRowSelect; } set { owner.FullRowSelect = value; } }
+		public Size ImageSize { get; set; }
 	}
 
 	/// <summary>A details list view with checkable items.</summary>
@@ -83,6 +89,7 @@ namespace Infragistics.Win.UltraWinListView
 			Items = new UltraListViewItemsCollection(this);
 			MainColumn = new UltraListViewMainColumn(this);
 			ViewSettingsDetails = new ViewSettingsDetails(this);
+			ItemSettings = new ItemSettings(this);
 		}
 
 		public event EventHandler<ItemCheckStateChangedEventArgs> ItemCheckStateChanged;
@@ -91,7 +98,7 @@ namespace Infragistics.Win.UltraWinListView
 		public new UltraListViewItemsCollection Items { get; }
 		public UltraListViewMainColumn MainColumn { get; }
 		public ViewSettingsDetails ViewSettingsDetails { get; }
-		public ItemSettings ItemSettings { get; } = new ItemSettings();
+		public ItemSettings ItemSettings { get; }
 		public Color ImageTransparentColor { get; set; }
 		public bool UseAppStyling { get; set; }
 		public new UIElementBorderStyle BorderStyle { get { return borderStyle; } set { borderStyle = value; base.BorderStyle = value == UIElementBorderStyle.None ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; } }

@@ -43,6 +43,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		public string KeyTip { get; set; }
 		public int MergeOrder { get; set; }
 		public Shortcut Shortcut { get; set; }
+		public ToolDisplayStyle DisplayStyle { get; set; }
 		public bool Enabled { get { return enabled; } set { enabled = value; Changed(); } }
 		private bool enabled = true;
 		public bool Visible { get { return visible; } set { visible = value; Changed(); } }

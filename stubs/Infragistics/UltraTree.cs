@@ -139,7 +139,7 @@ namespace Infragistics.Win.UltraWinTree
 
 		public bool Contains(UltraTreeNode node) { return items.Contains(node); }
 		public void Add(UltraTreeNode node) { owner.ChangeSelection(() => items.Add(node)); }
-		public void AddRange(UltraTreeNode[] nodes) { owner.ChangeSelection(() => items.AddRange(nodes)); }
+		public void AddRange(UltraTreeNode[] nodes, bool clearExisting) { owner.ChangeSelection(() => { if (clearExisting) items.Clear(); items.AddRange(nodes); }); }
 		public void Remove(UltraTreeNode node) { owner.ChangeSelection(() => items.Remove(node)); }
 		public void Clear() { owner.ChangeSelection(() => items.Clear()); }
 

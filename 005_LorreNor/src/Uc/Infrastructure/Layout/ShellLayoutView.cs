@@ -1620,7 +1620,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
                         contolContainerTool.Control = null;
                         contolContainerTool.ControlName = contextAsPopupControlContainer.ControlName;
                     }
-                    contolContainerTool.DropDownArrowStyle = contextAsPopupControlContainer.DropDownArrowStyle;
+                    contolContainerTool.DropDownArrowStyle = (DropDownArrowStyle)contextAsPopupControlContainer.DropDownArrowStyle;
                 }
 
                 var contextAsCheckButton = context as UcRibbonCheckButtonToolContext;
@@ -1650,7 +1650,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
                 {
                     RootToolsCollection rootToolsCollection = ribbon.ToolbarsManager.Tools;
                     var popupMenuTool = ((PopupMenuTool)tool);
-                    popupMenuTool.DropDownArrowStyle = contextAsPopup.DropDownArrowStyle;
+                    popupMenuTool.DropDownArrowStyle = (DropDownArrowStyle)contextAsPopup.DropDownArrowStyle;
                     // The popup's list is rebuilt on each refresh. Keys with no root tool yet are
                     // skipped, so a tool created later appears only after the next refresh of this
                     // popup.
@@ -1806,9 +1806,9 @@ namespace LorreNor.Uc.Infrastructure.Layout
                 if (item.Caption != null) pTool.InstanceProps.Caption = item.Caption;
                 if (item.ButtonGroup != null) pTool.InstanceProps.ButtonGroup = item.ButtonGroup;
                 pTool.InstanceProps.IsFirstInGroup = item.IsFirstInGroup;
-                pTool.InstanceProps.DisplayStyle = item.DisplayStyle;
-                pTool.InstanceProps.MinimumSizeOnRibbon = item.MinimumSize;
-                pTool.InstanceProps.PreferredSizeOnRibbon = item.PreferredSize;
+                pTool.InstanceProps.DisplayStyle = (ToolDisplayStyle)item.DisplayStyle;
+                pTool.InstanceProps.MinimumSizeOnRibbon = (RibbonToolSize)item.MinimumSize;
+                pTool.InstanceProps.PreferredSizeOnRibbon = (RibbonToolSize)item.PreferredSize;
                 pTool.InstanceProps.RecentlyUsed = item.RecentlyUsed;
                 pTool.InstanceProps.KeyTip = item.KeyTip;
                 item.ResetChanged();
@@ -2310,9 +2310,9 @@ namespace LorreNor.Uc.Infrastructure.Layout
                     current.Caption = group.Text;
                     current.MergeOrder = group.Order;
                     current.KeyTip = group.KeyTip;
-                    current.PreferredToolSize = group.PreferredToolSize;
-                    current.LayoutAlignment = group.LayoutAlignment;
-                    current.LayoutDirection = group.LayoutDirection;
+                    current.PreferredToolSize = (RibbonToolSize)group.PreferredToolSize;
+                    current.LayoutAlignment = (RibbonGroupLayoutAlignment)group.LayoutAlignment;
+                    current.LayoutDirection = (RibbonGroupToolLayoutDirection)group.LayoutDirection;
                     current.DialogBoxLauncherKey = group.DialogBoxLaucherKey;
 
                     // Tool lists are rebuilt on each refresh. Keys without a root tool are skipped
@@ -2326,9 +2326,9 @@ namespace LorreNor.Uc.Infrastructure.Layout
                         if (item.Caption != null) parent.InstanceProps.Caption = item.Caption;
                         if (item.ButtonGroup != null) parent.InstanceProps.ButtonGroup = item.ButtonGroup;
                         parent.InstanceProps.IsFirstInGroup = item.IsFirstInGroup;
-                        parent.InstanceProps.DisplayStyle = item.DisplayStyle;
-                        parent.InstanceProps.MinimumSizeOnRibbon = item.MinimumSize;
-                        parent.InstanceProps.PreferredSizeOnRibbon = item.PreferredSize;
+                        parent.InstanceProps.DisplayStyle = (ToolDisplayStyle)item.DisplayStyle;
+                        parent.InstanceProps.MinimumSizeOnRibbon = (RibbonToolSize)item.MinimumSize;
+                        parent.InstanceProps.PreferredSizeOnRibbon = (RibbonToolSize)item.PreferredSize;
                         parent.InstanceProps.RecentlyUsed = item.RecentlyUsed;
                         parent.InstanceProps.KeyTip = item.KeyTip;
                     }
