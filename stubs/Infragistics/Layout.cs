@@ -28,8 +28,11 @@ namespace Infragistics.Win.Misc
 	using Infragistics.Win.Layout;
 
 	/// <summary>Lays the controls of its container out in one row, aligned as set.</summary>
-	public class UltraFlowLayoutManager : Component
+	public class UltraFlowLayoutManager : Component, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { container?.PerformLayout(); }
+
 		private Control container;
 
 		public UltraFlowLayoutManager() { }
@@ -60,8 +63,11 @@ namespace Infragistics.Win.Misc
 	}
 
 	/// <summary>Places each control of its container in the grid cell its constraint names.</summary>
-	public class UltraGridBagLayoutManager : Component
+	public class UltraGridBagLayoutManager : Component, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { container?.PerformLayout(); }
+
 		private readonly Dictionary<Control, GridBagConstraint> constraints = new Dictionary<Control, GridBagConstraint>();
 		private Control container;
 
@@ -76,17 +82,25 @@ namespace Infragistics.Win.Misc
 
 		public void SetGridBagConstraint(Control control, GridBagConstraint constraint) { constraints[control] = constraint; container?.PerformLayout(); }
 
+		/// <summary>Columns are as wide as their widest control and rows as high as their highest; the grid is centred.</summary>
 		private void OnLayout(object sender, LayoutEventArgs e)
 		{
-			if (constraints.Count == 0) return;
-			int cols = constraints.Values.Max(c => c.OriginX) + 1, rows = constraints.Values.Max(c => c.OriginY) + 1;
+			var placed = constraints.Where(p => p.Key.Parent == container && p.Key.Visible).ToList();
+			if (placed.Count == 0) return;
+			int cols = placed.Max(p => p.Value.OriginX) + 1, rows = placed.Max(p => p.Value.OriginY) + 1;
+			var widths = new int[cols];
+			var heights = new int[rows];
+			foreach (var p in placed)
+			{
+				widths[p.Value.OriginX] = Math.Max(widths[p.Value.OriginX], p.Key.Width + p.Key.Margin.Horizontal);
+				heights[p.Value.OriginY] = Math.Max(heights[p.Value.OriginY], p.Key.Height + p.Key.Margin.Vertical);
+			}
 			Rectangle area = container.DisplayRectangle;
-			int cw = area.Width / cols, rh = area.Height / rows;
-			foreach (var pair in constraints)
+			int left = area.Left + Math.Max(0, (area.Width - widths.Sum()) / 2), top = area.Top + Math.Max(0, (area.Height - heights.Sum()) / 2);
+			foreach (var pair in placed)
 			{
 				Control c = pair.Key;
-				if (c.Parent != container) continue;
-				var cell = new Rectangle(area.Left + pair.Value.OriginX * cw, area.Top + pair.Value.OriginY * rh, cw, rh);
+				var cell = new Rectangle(left + widths.Take(pair.Value.OriginX).Sum(), top + heights.Take(pair.Value.OriginY).Sum(), widths[pair.Value.OriginX], heights[pair.Value.OriginY]);
 				int x = cell.Left + (cell.Width - c.Width) / 2, y = cell.Top + (cell.Height - c.Height) / 2;
 				switch (pair.Value.Anchor)
 				{

@@ -89,8 +89,11 @@ namespace Infragistics.Win.Misc
 	}
 
 	/// <summary>A group box whose colours come from its appearance.</summary>
-	public class UltraGroupBox : GroupBox
+	public class UltraGroupBox : GroupBox, ISupportInitialize
 	{
+		public void BeginInit() { SuspendLayout(); }
+		public void EndInit() { ResumeLayout(); }
+
 		private Appearance appearance;
 
 		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; value?.ApplyTo(this); } }

@@ -114,8 +114,11 @@ namespace Infragistics.Win.UltraWinEditors
 	}
 
 	/// <summary>A text editor: a TextBox with editor buttons; Value is its text.</summary>
-	public class UltraTextEditor : UserControl
+	public class UltraTextEditor : UserControl, ISupportInitialize
 	{
+		public void BeginInit() { SuspendLayout(); }
+		public void EndInit() { ResumeLayout(); }
+
 		private readonly TextBox textBox = new TextBox { Dock = DockStyle.Fill, BorderStyle = System.Windows.Forms.BorderStyle.None };
 		private readonly EditorButtonsHost buttons;
 		private Appearance appearance;
@@ -165,8 +168,11 @@ namespace Infragistics.Win.UltraWinEditors
 	}
 
 	/// <summary>A combo box whose items are value-list items; Value is the selected item's data value.</summary>
-	public class UltraComboEditor : ComboBox
+	public class UltraComboEditor : ComboBox, ISupportInitialize
 	{
+		public void BeginInit() { BeginUpdate(); }
+		public void EndInit() { EndUpdate(); }
+
 		private readonly ValueListItemsCollection items = new ValueListItemsCollection();
 
 		public UltraComboEditor()

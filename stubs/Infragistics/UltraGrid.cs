@@ -151,6 +151,7 @@ namespace Infragistics.Win.UltraWinGrid
 	{
 		private readonly List<ValueList> items = new List<ValueList>();
 		public ValueList Add(string key) { var v = new ValueList(key); items.Add(v); return v; }
+		public ValueList this[string key] { get { return items.First(v => v.Key == key); } }
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 	}
 
@@ -770,7 +771,12 @@ namespace Infragistics.Win.UltraWinGrid
 					DataGridViewRow vr = view.Rows[i];
 					vr.Tag = r;
 					vr.Visible = !r.Hidden;
-					foreach (DataGridViewColumn vc in view.Columns) vr.Cells[vc.Index].Value = ViewValue(r.Cells[(UltraGridColumn)vc.Tag]);
+					foreach (DataGridViewColumn vc in view.Columns)
+					{
+						UltraGridCell cell = r.Cells[(UltraGridColumn)vc.Tag];
+						vr.Cells[vc.Index].Value = ViewValue(cell);
+						if (cell.Activation != Activation.AllowEdit) vr.Cells[vc.Index].ReadOnly = true;
+					}
 					if (r.HasCellAppearance)
 					{
 						if (!r.CellAppearance.BackColor.IsEmpty) vr.DefaultCellStyle.BackColor = r.CellAppearance.BackColor;

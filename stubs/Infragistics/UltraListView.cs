@@ -80,8 +80,11 @@ namespace Infragistics.Win.UltraWinListView
 	}
 
 	/// <summary>A details list view with checkable items.</summary>
-	public class UltraListView : ListView
+	public class UltraListView : ListView, ISupportInitialize
 	{
+		public void BeginInit() { BeginUpdate(); }
+		public void EndInit() { EndUpdate(); }
+
 		public UltraListView()
 		{
 			base.View = System.Windows.Forms.View.Details;

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win;
@@ -165,8 +166,11 @@ namespace Infragistics.Win.UltraWinTree
 	public delegate void AfterNodeChangedEventHandler(object sender, NodeEventArgs e);
 
 	/// <summary>A TreeView with keyed nodes, an active node and a set of selected nodes.</summary>
-	public class UltraTree : TreeView
+	public class UltraTree : TreeView, ISupportInitialize
 	{
+		public void BeginInit() { BeginUpdate(); }
+		public void EndInit() { EndUpdate(); }
+
 		private readonly TreeNodesCollection nodes;
 		private readonly SelectedNodesCollection selectedNodes;
 		private Override treeOverride = new Override();
