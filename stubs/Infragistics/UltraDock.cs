@@ -170,7 +170,7 @@ namespace Infragistics.Win.UltraWinDock
 		{
 			if (tabs != null || hostControl == null) return;
 			tabs = new TabControl { Dock = DockStyle.Fill, ShowToolTips = true };
-			closeButton = new Button { Text = "\u00D7", Width = 22, Height = 20, FlatStyle = FlatStyle.Flat, Anchor = AnchorStyles.Top | AnchorStyles.Right };
+			closeButton = new Button { Text = "X", Width = 22, Height = 20, FlatStyle = FlatStyle.Flat, Anchor = AnchorStyles.Top | AnchorStyles.Right };
 			closeButton.Location = new Point(hostControl.ClientSize.Width - closeButton.Width - 2, 1);
 			closeButton.Click += (s, e) =>
 			{

@@ -240,9 +240,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			return b;
 		}
 
-		internal void FillMenu(ToolStripItemCollection items)
+		internal void FillMenu(ToolStripItemCollection items) { FillMenu(items, Tools); }
+
+		/// <summary>Menu items for the visible <paramref name="tools"/>; clicking one raises its ToolClick.</summary>
+		internal static void FillMenu(ToolStripItemCollection items, IEnumerable<ToolBase> tools)
 		{
-			foreach (ToolBase t in Tools)
+			foreach (ToolBase t in tools)
 			{
 				if (!t.SharedProps.Visible) continue;
 				if (t.InstanceProps.IsFirstInGroup && items.Count > 0) items.Add(new ToolStripSeparator());
@@ -595,7 +598,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		public UltraToolbarsManager ToolbarsManager
 		{
 			get { return manager; }
-			set { manager = value; value?.Invalidate(); }
+			set { manager?.DockAreas.Remove(this); manager = value; if (value != null) { value.DockAreas.Add(this); value.Invalidate(); } }
 		}
 	}
 
@@ -613,6 +616,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		private UltraToolbarsManager activeMdiChildManager;
 		private readonly List<RibbonTab> mergedTabs = new List<RibbonTab>();
 		private readonly List<ToolBase> mergedTools = new List<ToolBase>();
+		internal readonly List<UltraToolbarsDockArea> DockAreas = new List<UltraToolbarsDockArea>();
 
 		public UltraToolbarsManager() : this(null) { }
 
@@ -736,15 +740,13 @@ namespace Infragistics.Win.UltraWinToolbars
 				if (p.Tag == tab) { ribbonView.SelectedTab = p; return; }
 		}
 
+		/// <summary>The top dock area given to this manager, else a panel at the top of DockWithinContainer.</summary>
 		private Control Host()
 		{
+			var area = DockAreas.FirstOrDefault(a => a.DockedPosition == DockedPosition.Top && !a.IsDisposed);
+			if (area != null) return area;
 			Control container = dockWithinContainer;
 			if (container == null) return null;
-			foreach (Control c in container.Controls)
-			{
-				var area = c as UltraToolbarsDockArea;
-				if (area != null && area.ToolbarsManager == this && area.DockedPosition == DockedPosition.Top) return area;
-			}
 			if (ownHost == null || ownHost.IsDisposed)
 			{
 				ownHost = new Panel { Dock = DockStyle.Top };
@@ -799,12 +801,31 @@ namespace Infragistics.Win.UltraWinToolbars
 				ribbonView.SelectedIndexChanged += (s, e) => { var t = ribbonView.SelectedTab?.Tag as RibbonTab; if (t != null && ribbon.SelectedTab != t) ribbon.SelectedTab = t; };
 				host.Controls.Add(ribbonView);
 				height += ribbonView.Height;
+				// The application menu button and the quick access toolbar share a strip above the tabs.
 				var qat = new ToolStrip { Dock = DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden };
+				var menu = ribbon.ApplicationMenu;
+				if (menu.ToolAreaLeft.Tools.Count + menu.ToolAreaRight.Tools.Count + menu.FooterToolbar.Tools.Count > 0)
+				{
+					var appButton = new ToolStripDropDownButton(ribbon.Caption ?? string.Empty, ribbon.ApplicationMenuButtonImage) { ToolTipText = menu.ToolTipText, DisplayStyle = ribbon.ApplicationMenuButtonImage != null ? ToolStripItemDisplayStyle.Image : ToolStripItemDisplayStyle.Text };
+					if (appButton.Image == null) appButton.Text = "\u2261";
+					AddMenuTools(appButton.DropDownItems, menu.ToolAreaLeft.Tools);
+					AddMenuTools(appButton.DropDownItems, menu.ToolAreaRight.Tools);
+					AddMenuTools(appButton.DropDownItems, menu.FooterToolbar.Tools);
+					qat.Items.Add(appButton);
+				}
 				AddTools(qat.Items, ribbon.QuickAccessToolbar.Tools, false);
+				AddTools(qat.Items, ribbon.TabItemToolbar.Tools, false);
 				if (qat.Items.Count > 0) { host.Controls.Add(qat); height += qat.PreferredSize.Height; } else qat.Dispose();
 			}
 			host.Height = height;
 			host.ResumeLayout(true);
+		}
+
+		private static void AddMenuTools(ToolStripItemCollection items, ToolsCollection placed)
+		{
+			if (placed.Count == 0) return;
+			if (items.Count > 0) items.Add(new ToolStripSeparator());
+			PopupMenuTool.FillMenu(items, placed);
 		}
 
 		private static void AddTools(ToolStripItemCollection items, ToolsCollection placed, bool large)
