@@ -43,8 +43,11 @@ namespace Infragistics.Win.UltraWinDock
 	/// <summary>A pane of a dock manager.</summary>
 	public abstract class DockablePaneBase
 	{
+		private string text;
+
 		public string Key { get; set; }
-		public string Text { get; set; }
+		public string Text { get { return text; } set { text = value; TextChanged(); } }
+		internal virtual void TextChanged() { }
 		public PaneSettings Settings { get; } = new PaneSettings();
 
 		/// <summary>The area pane that holds this pane (the manager's one tab area here).</summary>
@@ -62,12 +65,15 @@ namespace Infragistics.Win.UltraWinDock
 		public DockableControlPane(string key, string text, Control control) { Key = key; Text = text; Control = control; }
 
 		public Control Control { get; }
-		public string ToolTipCaption { get; set; }
+		public string ToolTipCaption { get { return toolTip; } set { toolTip = value; TextChanged(); } }
+		private string toolTip;
 		public bool Pinned { get; set; } = true;
 		public Size FlyoutSize { get; set; }
 		public Control Parent { get { return Page; } }
 		internal TabPage Page;
 		internal UltraDockManager Manager;
+
+		internal override void TextChanged() { if (Page != null) { Page.Text = Text ?? Key; Page.ToolTipText = ToolTipCaption; } }
 
 		/// <summary>Brings the pane forward and raises the manager's PaneActivate.</summary>
 		public void Activate() { Manager?.ActivatePane(this); }
@@ -107,8 +113,6 @@ namespace Infragistics.Win.UltraWinDock
 		public UltraDockManager(IContainer container) { container?.Add(this); }
 
 		public event PaneEventHandler AfterDockChange;
-		public event EventHandler<ControlPaneEventArgs> PaneActivate;
-		public event EventHandler<CancelablePaneButtonEventArgs> BeforePaneButtonClick;
 
 		public Control HostControl { get { return hostControl; } set { hostControl = value; } }
 		public PaneSettings DefaultPaneSettings { get; } = new PaneSettings();
@@ -126,9 +130,6 @@ namespace Infragistics.Win.UltraWinDock
 		public DefaultableBoolean ShowUnpinnedTabAreas { get; set; }
 		public WindowStyle WindowStyle { get; set; }
 		public bool UseDefaultContextMenus { get; set; }
-
-		/// <summary>The panes, in the order they were docked.</summary>
-		public IList<DockableControlPane> ControlPanes { get { return panes.AsReadOnly(); } }
 
 		public DockablePaneBase PaneFromKey(string key) { return panes.FirstOrDefault(p => p.Key == key); }
 
@@ -159,12 +160,9 @@ namespace Infragistics.Win.UltraWinDock
 			AfterDockChange?.Invoke(this, new PaneEventArgs(pane));
 		}
 
-		/// <summary>Refreshes a pane's tab text from the pane.</summary>
-		public void RefreshPane(DockableControlPane pane) { if (pane.Page != null) { pane.Page.Text = pane.Text ?? pane.Key; pane.Page.ToolTipText = pane.ToolTipCaption; } }
-
-		protected virtual void OnBeforePaneButtonClick(CancelablePaneButtonEventArgs e) { BeforePaneButtonClick?.Invoke(this, e); }
+		protected virtual void OnBeforePaneButtonClick(CancelablePaneButtonEventArgs e) { }
 		protected virtual void OnBeforeShowFlyout(CancelableControlPaneEventArgs e) { }
-		protected virtual void OnPaneActivate(ControlPaneEventArgs e) { PaneActivate?.Invoke(this, e); }
+		protected virtual void OnPaneActivate(ControlPaneEventArgs e) { }
 
 		private void EnsureView()
 		{

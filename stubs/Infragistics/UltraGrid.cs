@@ -301,6 +301,8 @@ namespace Infragistics.Win.UltraWinGrid
 		public FilterComparisionOperator ComparisionOperator { get; }
 		public object CompareValue { get; }
 
+		public override string ToString() { return ComparisionOperator + " '" + CompareValue + "'"; }
+
 		internal bool Matches(object value)
 		{
 			string a = Convert.ToString(value) ?? string.Empty, b = Convert.ToString(CompareValue) ?? string.Empty;
@@ -533,7 +535,7 @@ namespace Infragistics.Win.UltraWinGrid
 	public class ClickCellEventArgs : EventArgs { public ClickCellEventArgs(UltraGridCell cell) { Cell = cell; } public UltraGridCell Cell { get; } }
 	public class RowEventArgs : EventArgs { public RowEventArgs(UltraGridRow row) { Row = row; } public UltraGridRow Row { get; } }
 	public class DoubleClickRowEventArgs : EventArgs { public DoubleClickRowEventArgs(UltraGridRow row) { Row = row; } public UltraGridRow Row { get; } }
-	public class InitializeRowEventArgs : EventArgs { public InitializeRowEventArgs(UltraGridRow row, bool reInitialize) { Row = row; ReInitialize = reInitialize; } public UltraGridRow Row { get; } public bool ReInitialize { get; } }
+	public class InitializeRowEventArgs : EventArgs { public InitializeRowEventArgs(UltraGridRow row) { Row = row; } public UltraGridRow Row { get; } }
 	public class InitializeLayoutEventArgs : EventArgs { public InitializeLayoutEventArgs(UltraGridLayout layout) { Layout = layout; } public UltraGridLayout Layout { get; } }
 	public class AfterRowFilterChangedEventArgs : EventArgs { public AfterRowFilterChangedEventArgs(UltraGridColumn column, ColumnFilter newColumnFilter) { Column = column; NewColumnFilter = newColumnFilter; } public UltraGridColumn Column { get; } public ColumnFilter NewColumnFilter { get; } }
 
@@ -585,9 +587,6 @@ namespace Infragistics.Win.UltraWinGrid
 		public event EventHandler<AfterRowFilterChangedEventArgs> AfterRowFilterChanged;
 		public event EventHandler<UIElementEventArgs> MouseEnterElement;
 		public event EventHandler<UIElementEventArgs> MouseLeaveElement;
-		public event EventHandler<InitializeLayoutEventArgs> InitializeLayout;
-		public event EventHandler<InitializeRowEventArgs> InitializeRow;
-		public event EventHandler<ClickCellEventArgs> ClickCell;
 
 		public UltraGridLayout DisplayLayout { get { return layout; } }
 		public RowsCollection Rows { get { return rows; } }
@@ -595,7 +594,6 @@ namespace Infragistics.Win.UltraWinGrid
 		public bool UseAppStyling { get; set; }
 		public DefaultableBoolean UseOsThemes { get; set; }
 		public string DisplayMember { get; set; }
-		public string ValueMember { get; set; }
 
 		/// <summary>The data shown: a list, an IListSource (DataTable, DataSet's first table) or an ITypedList.</summary>
 		public object DataSource
@@ -636,9 +634,9 @@ namespace Infragistics.Win.UltraWinGrid
 		public void BeginInit() { initializing = true; }
 		public void EndInit() { initializing = false; RefreshView(); }
 
-		protected virtual void OnInitializeLayout(InitializeLayoutEventArgs e) { InitializeLayout?.Invoke(this, e); }
-		protected virtual void OnInitializeRow(InitializeRowEventArgs e) { InitializeRow?.Invoke(this, e); }
-		protected virtual void OnClickCell(ClickCellEventArgs e) { ClickCell?.Invoke(this, e); }
+		protected virtual void OnInitializeLayout(InitializeLayoutEventArgs e) { }
+		protected virtual void OnInitializeRow(InitializeRowEventArgs e) { }
+		protected virtual void OnClickCell(ClickCellEventArgs e) { }
 
 		internal UltraGridCell CellFromPoint(Point p)
 		{
@@ -647,6 +645,31 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		private UltraGridBand Band { get { return layout.Bands[0]; } }
+
+		private UltraGridFilterRow filterRow;
+
+		/// <summary>The row of filter cells shown above the data when row filtering is allowed with a filter row.</summary>
+		private UltraGridFilterRow FilterRow
+		{
+			get
+			{
+				bool allowed = layout.Override.AllowRowFiltering == DefaultableBoolean.True || Band.Override.AllowRowFiltering == DefaultableBoolean.True;
+				if (!allowed || layout.Override.FilterUIType == FilterUIType.HeaderIcons) return null;
+				return filterRow ?? (filterRow = new UltraGridFilterRow(this, Band));
+			}
+		}
+
+		/// <summary>A filter cell's text becomes the column's filter: rows whose cell contains it stay.</summary>
+		private void FilterCellChanged(UltraGridCell cell)
+		{
+			ColumnFilter filter = Band.ColumnFilters[cell.Column];
+			string text = Convert.ToString(cell.Value);
+			BeginInvoke((Action)(() =>
+			{
+				filter.FilterConditions.Clear();
+				if (!string.IsNullOrEmpty(text)) filter.FilterConditions.Add(FilterComparisionOperator.Contains, text);
+			}));
+		}
 
 		internal int RowHeight(UltraGridRow row)
 		{
@@ -682,7 +705,7 @@ namespace Infragistics.Win.UltraWinGrid
 			if (list != null)
 				for (int i = 0; i < list.Count; i++) rows.Items.Add(new UltraGridRow(this, band, list[i], i));
 			if (dataSource != null) OnInitializeLayout(new InitializeLayoutEventArgs(layout));
-			foreach (var r in rows.Items) OnInitializeRow(new InitializeRowEventArgs(r, false));
+			foreach (var r in rows.Items) OnInitializeRow(new InitializeRowEventArgs(r));
 			ApplyFilters();
 			RefreshView();
 		}
@@ -691,7 +714,7 @@ namespace Infragistics.Win.UltraWinGrid
 
 		internal void RefreshRows(RefreshRow action)
 		{
-			if (action == UltraWinGrid.RefreshRow.FireInitializeRow) foreach (var r in rows.Items) OnInitializeRow(new InitializeRowEventArgs(r, true));
+			if (action == UltraWinGrid.RefreshRow.FireInitializeRow) foreach (var r in rows.Items) OnInitializeRow(new InitializeRowEventArgs(r));
 			RefreshView();
 		}
 
@@ -728,10 +751,11 @@ namespace Infragistics.Win.UltraWinGrid
 			object v = view.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
 			filling = true;
 			try { cell.Value = v; } finally { filling = false; }
+			if (cell.IsFilterRowCell) { FilterCellChanged(cell); return; }
 			AfterCellUpdate?.Invoke(this, new CellEventArgs(cell));
 		}
 
-		private static object ViewValue(UltraGridCell cell) { return cell.Column.Style == ColumnStyle.CheckBox ? cell.Value : (object)cell.Text; }
+		private static object ViewValue(UltraGridCell cell) { return cell.Column.Style == ColumnStyle.CheckBox && !cell.IsFilterRowCell ? cell.Value : (object)cell.Text; }
 
 		/// <summary>Rebuilds the DataGridView from the columns and the filtered-in rows.</summary>
 		internal void RefreshView()
@@ -764,7 +788,10 @@ namespace Infragistics.Win.UltraWinGrid
 					var last = view.Columns.Cast<DataGridViewColumn>().LastOrDefault(c => c.Visible);
 					if (last != null) last.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 				}
-				foreach (UltraGridRow r in rows.Items)
+				var shown = new List<UltraGridRow>();
+				if (FilterRow != null) shown.Add(FilterRow);
+				shown.AddRange(rows.Items);
+				foreach (UltraGridRow r in shown)
 				{
 					if (r.IsFilteredOut && layout.Override.RowFilterAction != RowFilterAction.AppearancesOnly) continue;
 					int i = view.Rows.Add();
@@ -776,6 +803,12 @@ namespace Infragistics.Win.UltraWinGrid
 						UltraGridCell cell = r.Cells[(UltraGridColumn)vc.Tag];
 						vr.Cells[vc.Index].Value = ViewValue(cell);
 						if (cell.Activation != Activation.AllowEdit) vr.Cells[vc.Index].ReadOnly = true;
+					}
+					if (r is UltraGridFilterRow)
+					{
+						vr.Frozen = true;
+						vr.DefaultCellStyle.BackColor = Color.LightYellow;
+						foreach (DataGridViewCell vcell in vr.Cells) vcell.ReadOnly = false;
 					}
 					if (r.HasCellAppearance)
 					{
@@ -812,7 +845,7 @@ namespace Infragistics.Win.UltraWinGrid
 		private void ActivateFromView()
 		{
 			var r = RowAt(view.CurrentCell?.RowIndex ?? -1);
-			if (r == null || r == activeRow) return;
+			if (r == null || r == activeRow || r is UltraGridFilterRow) return;
 			if (layout.Override.SelectTypeRow != SelectType.None) { Selected.Rows.Clear(); Selected.Rows.Add(r); }
 			ActiveRow = r;
 		}
@@ -850,18 +883,6 @@ namespace Infragistics.Win.UltraWinGrid
 		public AutoCompleteMode AutoCompleteMode { get; set; }
 
 		public override string Text { get { return textBox.Text; } set { textBox.Text = value; } }
-
-		/// <summary>The value of the picked row (its ValueMember, else its DisplayMember, else the row's item).</summary>
-		public object Value
-		{
-			get
-			{
-				var r = ActiveRow;
-				if (r == null) return null;
-				string member = !string.IsNullOrEmpty(ValueMember) ? ValueMember : DisplayMember;
-				return !string.IsNullOrEmpty(member) && r.Cells.Exists(member) ? r.Cells[member].Value : r.ListObject;
-			}
-		}
 
 		protected virtual void OnValueChanged(EventArgs e) { ValueChanged?.Invoke(this, e); }
 

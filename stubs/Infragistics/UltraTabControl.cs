@@ -126,8 +126,7 @@ namespace Infragistics.Win.UltraWinTabControl
 
 	public class SelectedTabChangedEventArgs : EventArgs
 	{
-		public SelectedTabChangedEventArgs(UltraTab previousSelectedTab, UltraTab tab) { PreviousSelectedTab = previousSelectedTab; Tab = tab; }
-		public UltraTab PreviousSelectedTab { get; }
+		public SelectedTabChangedEventArgs(UltraTab tab) { Tab = tab; }
 		public UltraTab Tab { get; }
 	}
 
@@ -135,8 +134,7 @@ namespace Infragistics.Win.UltraWinTabControl
 
 	public class ActiveTabChangedEventArgs : EventArgs
 	{
-		public ActiveTabChangedEventArgs(UltraTab previousActiveTab, UltraTab tab) { PreviousActiveTab = previousActiveTab; Tab = tab; }
-		public UltraTab PreviousActiveTab { get; }
+		public ActiveTabChangedEventArgs(UltraTab tab) { Tab = tab; }
 		public UltraTab Tab { get; }
 	}
 
@@ -182,12 +180,11 @@ namespace Infragistics.Win.UltraWinTabControl
 			set
 			{
 				if (value == activeTab) return;
-				UltraTab previous = activeTab;
 				activeTab = value;
 				ShowActivePage();
 				SelectHeader();
-				ActiveTabChanged?.Invoke(this, new ActiveTabChangedEventArgs(previous, value));
-				SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(previous, value));
+				ActiveTabChanged?.Invoke(this, new ActiveTabChangedEventArgs(value));
+				SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value));
 			}
 		}
 

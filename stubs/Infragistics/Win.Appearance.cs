@@ -105,7 +105,7 @@ namespace Infragistics.Win
 		public void ResetForeColor() { ForeColor = Color.Empty; }
 
 		/// <summary>Colours and font of this appearance put on a WinForms control (what is left at default stays).</summary>
-		public void ApplyTo(System.Windows.Forms.Control control)
+		internal void ApplyTo(System.Windows.Forms.Control control)
 		{
 			if (control == null) return;
 			if (!BackColor.IsEmpty) control.BackColor = BackColor;
@@ -179,7 +179,7 @@ namespace Infragistics.Win
 		public ValueListDisplayStyle DisplayStyle { get; set; }
 
 		/// <summary>The display text of <paramref name="dataValue"/>, or null when the list does not hold it.</summary>
-		public string GetText(object dataValue)
+		internal string GetText(object dataValue)
 		{
 			foreach (ValueListItem item in items)
 				if (Equals(item.DataValue, dataValue) || (item.DataValue != null && dataValue != null && item.DataValue.ToString() == dataValue.ToString()))
