@@ -230,7 +230,8 @@ namespace Infragistics.Win.UltraWinGrid
 		public bool IsBound { get { return Property != null; } }
 		public bool Hidden { get { return hidden; } set { hidden = value; Changed(); } }
 		public int Width { get { return width; } set { width = value; Changed(); } }
-		public string Format { get; set; }
+		public string Format { get { return format; } set { format = value; Changed(); } }
+		private string format;
 		public ColumnStyle Style { get; set; }
 		public CellClickAction CellClickAction { get; set; }
 		public Activation CellActivation { get; set; }
@@ -332,8 +333,8 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public int Count { get { return items.Count; } }
 		public FilterCondition this[int index] { get { return items[index]; } }
-		public void Add(FilterComparisionOperator op, object value) { items.Add(new FilterCondition(op, value)); filter.Changed(); }
-		public void Clear() { items.Clear(); filter.Changed(); }
+		internal void Clear() { items.Clear(); filter.Changed(); }
+		internal void SetSilently(FilterCondition only) { items.Clear(); if (only != null) items.Add(only); }
 		public IEnumerator<FilterCondition> GetEnumerator() { return items.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
@@ -359,6 +360,13 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		internal void Changed() { Owner?.Band.Layout?.Grid?.FiltersChanged(Column, this); }
+
+		/// <summary>Replaces the conditions by one "contains <paramref name="text"/>" condition (none for empty text), with one change.</summary>
+		internal void SetContains(string text)
+		{
+			FilterConditions.SetSilently(string.IsNullOrEmpty(text) ? null : new FilterCondition(FilterComparisionOperator.Contains, text));
+			Changed();
+		}
 	}
 
 	public class ColumnFiltersCollection : IEnumerable<ColumnFilter>
@@ -575,8 +583,14 @@ namespace Infragistics.Win.UltraWinGrid
 			view.KeyDown += (s, e) => OnKeyDown(e);
 			view.KeyUp += (s, e) => OnKeyUp(e);
 			view.VisibleChanged += (s, e) => { if (view.Visible && view.IsHandleCreated) SelectInView(activeRow); };
-			view.Enter += (s, e) => OnEnter(e);
+			// Focus from the keyboard puts the view's current cell on the active row (a click sets it itself).
+			view.Enter += (s, e) => { if (Control.MouseButtons == MouseButtons.None) MoveCurrentCellToActiveRow(); OnEnter(e); };
 			Controls.Add(view);
+			Controls.Add(filterPanel);
+			view.BringToFront();
+			view.ColumnWidthChanged += (s, e) => PlaceFilterBoxes();
+			view.Scroll += (s, e) => PlaceFilterBoxes();
+			view.SizeChanged += (s, e) => PlaceFilterBoxes();
 		}
 
 		public event EventHandler AfterRowActivate;
@@ -646,29 +660,52 @@ namespace Infragistics.Win.UltraWinGrid
 
 		private UltraGridBand Band { get { return layout.Bands[0]; } }
 
-		private UltraGridFilterRow filterRow;
+		private readonly Panel filterPanel = new Panel { Dock = DockStyle.Top, Height = 22, Visible = false };
+		private readonly Dictionary<UltraGridColumn, TextBox> filterBoxes = new Dictionary<UltraGridColumn, TextBox>();
+		private bool syncingBoxes;
 
-		/// <summary>The row of filter cells shown above the data when row filtering is allowed with a filter row.</summary>
-		private UltraGridFilterRow FilterRow
+		/// <summary>Whether a row of filter boxes is shown above the data (row filtering allowed with a filter row).</summary>
+		private bool FilterRowShown
 		{
 			get
 			{
 				bool allowed = layout.Override.AllowRowFiltering == DefaultableBoolean.True || Band.Override.AllowRowFiltering == DefaultableBoolean.True;
-				if (!allowed || layout.Override.FilterUIType == FilterUIType.HeaderIcons) return null;
-				return filterRow ?? (filterRow = new UltraGridFilterRow(this, Band));
+				return allowed && layout.Override.FilterUIType != FilterUIType.HeaderIcons;
 			}
 		}
 
-		/// <summary>A filter cell's text becomes the column's filter: rows whose cell contains it stay.</summary>
-		private void FilterCellChanged(UltraGridCell cell)
+		/// <summary>One filter box per visible column, placed under its header; typed text filters the column (rows whose cell contains it stay).</summary>
+		private void RefreshFilterBoxes()
 		{
-			ColumnFilter filter = Band.ColumnFilters[cell.Column];
-			string text = Convert.ToString(cell.Value);
-			BeginInvoke((Action)(() =>
+			filterPanel.Visible = FilterRowShown;
+			var visible = view.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => (UltraGridColumn)c.Tag).ToList();
+			foreach (var gone in filterBoxes.Keys.Where(c => !visible.Contains(c) || !filterPanel.Visible).ToList()) { filterPanel.Controls.Remove(filterBoxes[gone]); filterBoxes[gone].Dispose(); filterBoxes.Remove(gone); }
+			if (!filterPanel.Visible) return;
+			syncingBoxes = true;
+			try { foreach (var pair in filterBoxes) if (Band.ColumnFilters[pair.Key].FilterConditions.Count == 0 && pair.Value.Text.Length > 0) pair.Value.Text = string.Empty; }
+			finally { syncingBoxes = false; }
+			foreach (UltraGridColumn column in visible)
 			{
-				filter.FilterConditions.Clear();
-				if (!string.IsNullOrEmpty(text)) filter.FilterConditions.Add(FilterComparisionOperator.Contains, text);
-			}));
+				if (filterBoxes.ContainsKey(column)) continue;
+				var box = new TextBox { BackColor = Color.LightYellow, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle };
+				UltraGridColumn c = column;
+				box.TextChanged += (s, e) => { if (!syncingBoxes) Band.ColumnFilters[c].SetContains(box.Text); };
+				filterBoxes[column] = box;
+				filterPanel.Controls.Add(box);
+			}
+			PlaceFilterBoxes();
+		}
+
+		private void PlaceFilterBoxes()
+		{
+			foreach (DataGridViewColumn vc in view.Columns)
+			{
+				TextBox box;
+				if (!vc.Visible || !filterBoxes.TryGetValue((UltraGridColumn)vc.Tag, out box)) continue;
+				Rectangle r = view.IsHandleCreated ? view.GetColumnDisplayRectangle(vc.Index, false) : Rectangle.Empty;
+				box.Visible = !r.IsEmpty || !view.IsHandleCreated;
+				box.SetBounds(r.IsEmpty ? 0 : r.X, 0, r.IsEmpty ? vc.Width : r.Width, filterPanel.Height);
+			}
 		}
 
 		internal int RowHeight(UltraGridRow row)
@@ -751,11 +788,10 @@ namespace Infragistics.Win.UltraWinGrid
 			object v = view.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
 			filling = true;
 			try { cell.Value = v; } finally { filling = false; }
-			if (cell.IsFilterRowCell) { FilterCellChanged(cell); return; }
 			AfterCellUpdate?.Invoke(this, new CellEventArgs(cell));
 		}
 
-		private static object ViewValue(UltraGridCell cell) { return cell.Column.Style == ColumnStyle.CheckBox && !cell.IsFilterRowCell ? cell.Value : (object)cell.Text; }
+		private static object ViewValue(UltraGridCell cell) { return cell.Column.Style == ColumnStyle.CheckBox ? cell.Value : (object)cell.Text; }
 
 		/// <summary>Rebuilds the DataGridView from the columns and the filtered-in rows.</summary>
 		internal void RefreshView()
@@ -788,10 +824,7 @@ namespace Infragistics.Win.UltraWinGrid
 					var last = view.Columns.Cast<DataGridViewColumn>().LastOrDefault(c => c.Visible);
 					if (last != null) last.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 				}
-				var shown = new List<UltraGridRow>();
-				if (FilterRow != null) shown.Add(FilterRow);
-				shown.AddRange(rows.Items);
-				foreach (UltraGridRow r in shown)
+				foreach (UltraGridRow r in rows.Items)
 				{
 					if (r.IsFilteredOut && layout.Override.RowFilterAction != RowFilterAction.AppearancesOnly) continue;
 					int i = view.Rows.Add();
@@ -804,12 +837,6 @@ namespace Infragistics.Win.UltraWinGrid
 						vr.Cells[vc.Index].Value = ViewValue(cell);
 						if (cell.Activation != Activation.AllowEdit) vr.Cells[vc.Index].ReadOnly = true;
 					}
-					if (r is UltraGridFilterRow)
-					{
-						vr.Frozen = true;
-						vr.DefaultCellStyle.BackColor = Color.LightYellow;
-						foreach (DataGridViewCell vcell in vr.Cells) vcell.ReadOnly = false;
-					}
 					if (r.HasCellAppearance)
 					{
 						if (!r.CellAppearance.BackColor.IsEmpty) vr.DefaultCellStyle.BackColor = r.CellAppearance.BackColor;
@@ -818,6 +845,7 @@ namespace Infragistics.Win.UltraWinGrid
 				}
 			}
 			finally { filling = false; }
+			RefreshFilterBoxes();
 			SelectInView(activeRow);
 		}
 
@@ -832,9 +860,9 @@ namespace Infragistics.Win.UltraWinGrid
 				foreach (DataGridViewRow vr in view.Rows)
 					if (vr.Tag == row && vr.Visible)
 					{
-						// The view takes a current cell only once it is shown (it makes it current on creation).
-						var first = view.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Visible);
-						if (first != null && view.IsHandleCreated && view.Visible) view.CurrentCell = vr.Cells[first.Index];
+						// The row is selected and scrolled to; the view's current cell follows it when the view gets
+						// the focus (setting it earlier makes Mono's view scroll by a row).
+						if (view.IsHandleCreated && view.Visible && view.DisplayedRowCount(false) > 0 && !vr.Displayed && vr.Visible) view.FirstDisplayedScrollingRowIndex = vr.Index;
 						vr.Selected = true;
 						break;
 					}
@@ -842,10 +870,21 @@ namespace Infragistics.Win.UltraWinGrid
 			finally { filling = false; }
 		}
 
+		private void MoveCurrentCellToActiveRow()
+		{
+			if (activeRow == null || view.CurrentCell?.OwningRow?.Tag == activeRow) return;
+			var first = view.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Visible);
+			var vr = view.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Tag == activeRow && r.Visible);
+			if (first == null || vr == null) return;
+			filling = true;
+			try { view.CurrentCell = vr.Cells[first.Index]; }
+			finally { filling = false; }
+		}
+
 		private void ActivateFromView()
 		{
 			var r = RowAt(view.CurrentCell?.RowIndex ?? -1);
-			if (r == null || r == activeRow || r is UltraGridFilterRow) return;
+			if (r == null || r == activeRow) return;
 			if (layout.Override.SelectTypeRow != SelectType.None) { Selected.Rows.Clear(); Selected.Rows.Add(r); }
 			ActiveRow = r;
 		}
