@@ -146,6 +146,9 @@ namespace Infragistics.Win.UltraWinDock
 			AfterDockChange?.Invoke(this, new PaneEventArgs(pane));
 		}
 
+		/// <summary>Shows a pane's current text and tooltip on its tab.</summary>
+		public void RefreshPane(DockableControlPane pane) { pane.TextChanged(); }
+
 		internal void ActivatePane(DockableControlPane pane)
 		{
 			if (tabs != null && pane.Page != null && tabs.SelectedTab != pane.Page) tabs.SelectedTab = pane.Page;
