@@ -108,6 +108,19 @@ namespace LorreNor.Catalog
 			}
 		}
 
+		// Тип, поле которого ссылается на недоступную сборку (например, System.Printing в Mono), не загружается: в индекс не входит.
+		private static bool IsAssignable(Type baseType, Type type)
+		{
+			try
+			{
+				return baseType.IsAssignableFrom(type);
+			}
+			catch (TypeLoadException)
+			{
+				return false;
+			}
+		}
+
 		private void BuildIndex(IList<Assembly> assemblies)
 		{
 			var log = new IndexLog(this.errors);
@@ -190,7 +203,7 @@ namespace LorreNor.Catalog
 				foreach (var entry in types)
 				{
 					var type = entry.Type;
-					if (type == groupBase.Type || !type.IsClass || type.IsAbstract || type.ContainsGenericParameters || !groupBase.Type.IsAssignableFrom(type))
+					if (type == groupBase.Type || !type.IsClass || type.IsAbstract || type.ContainsGenericParameters || !IsAssignable(groupBase.Type, type))
 						continue;
 
 					this.items.Add(new UnitItem(this, new CatalogAddress(CatalogAddressSchemas.LogicalCatalog, this.CatalogName, entry.Assembly.GetName().Name, groupBase.Attribute.GroupName, type.FullName),

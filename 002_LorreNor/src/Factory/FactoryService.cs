@@ -72,7 +72,7 @@ namespace LorreNor.Factory
             var result = new List<TypeCatalogBase>();
             foreach (var type in types)
             {
-                if (!type.IsClass || type.IsAbstract || type.ContainsGenericParameters || !typeof(TypeCatalogBase).IsAssignableFrom(type))
+                if (!type.IsClass || type.IsAbstract || type.ContainsGenericParameters || !type.IsSubclassOf(typeof(TypeCatalogBase)))
                     continue;
                 if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
                     continue;
