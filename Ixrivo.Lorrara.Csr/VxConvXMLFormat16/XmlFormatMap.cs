@@ -22,7 +22,7 @@ namespace Ixrivo.Lorrara.Csr.VxConvXMLFormat16
         {
             { "FamFL", "Фамилия" }, { "NameFL", "Имя" }, { "OtchFL", "Отчество" }, { "INN", "ИНН" },
             { "OGRN", "ОГРН" }, { "OGRNIP", "ОГРНИП" }, { "NameP", "НаимПолн" }, { "NameC", "НаимСокр" },
-            { "Email", "ЭлПочта" }, { "EMail", "ЭлПочта" }, { "Phone", "Телефон" }, { "IdVidOtpr", "ВидЗаяв" },
+            { "Email", "ЭлПочта" }, { "EMail", "АдрЭлПочты" }, { "Phone", "Телефон" }, { "IdVidOtpr", "ВидЗаяв" },
             { "IdVidDolgn", "Должность" }, { "IdStatus", "Причина" }, { "DescObjBef", "ОбъектРанее" },
             { "Power", "Мощность" }, { "PowerOwn", "МощностьСобств" }, { "NamePoint", "НаимТочки" },
             { "NetWorkOrgName", "НаимСетОрг" }, { "NetWorkOrgOGRN", "ОГРНСетОрг" }, { "IdSex", "Пол" },

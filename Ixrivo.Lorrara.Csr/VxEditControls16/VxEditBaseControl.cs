@@ -250,7 +250,7 @@ namespace Ixrivo.Lorrara.Csr.VxEditControls16
 
         protected override void LoadValue()
         {
-            Value = Record.GetValue(CSRRecordFieldName);
+            Value = Record == null ? "" : Record.GetValue(CSRRecordFieldName);
         }
 
         public override void SaveValue()

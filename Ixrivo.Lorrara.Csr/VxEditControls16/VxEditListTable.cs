@@ -16,7 +16,7 @@ namespace Ixrivo.Lorrara.Csr.VxEditControls16
     public class VxEditListTable : VxEditBaseControl
     {
         protected Panel pCaption;
-        /// <summary>Holds the edit controls of the chosen record (in ClientArea).</summary>
+        /// <summary>Holds the edit controls of the chosen record (in ClientArea); hidden while none is chosen.</summary>
         public UltraPanel Panel;
         protected UltraPanel pBlock;
         protected ListBox listBox;
@@ -45,9 +45,12 @@ namespace Ixrivo.Lorrara.Csr.VxEditControls16
             lPoint.Location = new Point(4, 12);
             pCaption.Controls.AddRange(new Control[] { lPoint, lCaption, lVxList, lVxForm, listBox, bAddList, bDeleteList });
             splitter1 = new Splitter { Dock = DockStyle.Top, Height = 3 };
+            // pBlock fills the list below its caption; Panel inside it holds the chosen record's
+            // controls and is shown only while a record is chosen.
+            pBlock = new UltraPanel { Dock = DockStyle.Fill };
             Panel = new UltraPanel { Dock = DockStyle.Fill };
-            pBlock = Panel;
-            Controls.Add(Panel);
+            pBlock.ClientArea.Controls.Add(Panel);
+            Controls.Add(pBlock);
             Controls.Add(splitter1);
             Controls.Add(pCaption);
 
@@ -87,7 +90,7 @@ namespace Ixrivo.Lorrara.Csr.VxEditControls16
         /// <summary>The record the panel's controls are bound to, or null.</summary>
         public CsrRecord CurrentRecord { get; private set; }
 
-        private IEnumerable<VxEditBaseControl> PanelEditors { get { return EditorsIn(Panel.ClientArea); } }
+        private IEnumerable<VxEditBaseControl> PanelEditors { get { return EditorsIn(pBlock.ClientArea); } }
 
         public override void Bind(CsrRecord parent, CSRObjectGVxod gvxod)
         {
@@ -135,7 +138,7 @@ namespace Ixrivo.Lorrara.Csr.VxEditControls16
         private void ShowSelected()
         {
             int i = listBox.SelectedIndex;
-            Panel.Enabled = i >= 0;
+            Panel.Visible = i >= 0;
             CurrentRecord = i >= 0 ? records[i] : null;
             foreach (var c in PanelEditors.ToList())
                 c.Bind(i >= 0 ? records[i] : null, GVxod);
@@ -192,7 +195,7 @@ namespace Ixrivo.Lorrara.Csr.VxEditControls16
             {
                 CurrentRecord = records[i];
                 foreach (var c in PanelEditors.ToList()) c.Bind(records[i], GVxod);
-                foreach (var v in AllEditors(Panel.ClientArea))
+                foreach (var v in AllEditors(pBlock.ClientArea))
                 {
                     string m = checkEditor(v);
                     if (m != "")

@@ -69,7 +69,7 @@ namespace PPDGR2
             b.Click += (s, e) =>
             {
                 try { click(s, e); }
-                catch (Exception ex) { MessageBox.Show(ex.Message, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error); }
+                catch (Exception ex) { Console.Error.WriteLine(ex); MessageBox.Show(ex.Message, "Ошибка", MessageBoxButtons.OK, MessageBoxIcon.Error); }
             };
             return b;
         }

@@ -625,7 +625,7 @@ namespace PPDGR2
                             throw new ApplicationException("Просмотр: " + ex.Message);
                         }
                     }
-                    catch (ApplicationException ex)
+                    catch (ApplicationException ex) when (!(ex is System.Reflection.TargetInvocationException)) // Mono wraps the failed COM creation in this ApplicationException
                     {
                         throw ex;
                     }
