@@ -25,11 +25,9 @@ using LorreNor.GenericHost;
 using LorreNor.GenericPlatform;
 using LorreNor.Factory;
 using LanneTra.Configuration;
-using LorreNor.Uc.Infrastructure.Resources.Properties;
 using Infragistics.Win;
 using LorreNor.Uc.Infrastructure.Resources;
 using LanneTra.Security.Authorization;
-using LorreNor.Uc.Infrastructure.Library.SolutionProfile;
 using LorreNor.Alerting;
 namespace LorreNor.Uc.Infrastructure.Library
 {
@@ -114,8 +112,7 @@ namespace LorreNor.Uc.Infrastructure.Library
             // With no declared configuration versions, LastOrDefault yields null and Take is
             // called with that null version.
             var lastConfigurationVersion = LanneTra.Configuration.ConfigurationDeclaration.ConfigurationVersions.LastOrDefault();
-            var unifiedAppConfig = ConfigurationDeclaration.Take<CorLibUcConfiguration>(lastConfigurationVersion,
-            context => { });
+            var unifiedAppConfig = ConfigurationDeclaration.Take<CorLibUcConfiguration>(lastConfigurationVersion);
             var applicationTitle = unifiedAppConfig.ApplicationTitle;
 			var windowTitleInfo = new ApplicationWindowTitleInfo(applicationTitle);
             subsystemManagerService.UnifiedClientInfo.FeatureContext.WindowTitleInfo = windowTitleInfo;
