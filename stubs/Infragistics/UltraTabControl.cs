@@ -121,7 +121,7 @@ namespace Infragistics.Win.UltraWinTabControl
 
 	public class TabPageMargins
 	{
-		public void ForceSerialization() { }
+		public bool ForceSerialization { get; set; }
 	}
 
 	public class SelectedTabChangedEventArgs : EventArgs
