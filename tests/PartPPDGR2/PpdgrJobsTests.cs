@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using Ixrivo.Lorrara.Csr.CsrObjects;
+using Ixrivo.Lorrara.Csr.VxEditControls16;
+using Ixrivo.Lorrara.Rmo.VxEditForms;
+using Infragistics.Win.UltraWinTabControl;
+using PPDGR2;
+using Xunit;
+
+namespace Tests.PartPPDGR2
+{
+    /// <summary>The jobs of PPDGR2, run through its main window and formAction as the user runs them.</summary>
+    public class PpdgrJobsTests : IDisposable
+    {
+        static readonly string DataDir = Path.Combine(Path.GetDirectoryName(typeof(PpdgrJobsTests).Assembly.Location), "PartPPDGR2", "data");
+        static readonly string[] XsdNames =
+        {
+            "RO_R11001_1_700_01_05_03_02", "RO_R13014_1_731_01_05_02_03", "RO_R21001_1_713_01_05_03_01", "RO_R24001_1_715_01_05_03_01",
+        };
+
+        readonly string root;
+        readonly MainForm main;
+
+        public PpdgrJobsTests()
+        {
+            root = Path.Combine(Path.GetTempPath(), "ppdgr_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "spr", "XSD"));
+            Directory.CreateDirectory(Path.Combine(root, "out"));
+            Directory.CreateDirectory(Path.Combine(root, "docs"));
+            foreach (var n in XsdNames)
+                File.Copy(Path.Combine(DataDir, "RO_form.xsd"), Path.Combine(root, "spr", "XSD", n + ".xsd"));
+            var s = PPDGR2.Properties.Settings.Default;
+            s.Spr_path = Path.Combine(root, "spr");
+            s.Out_path = Path.Combine(root, "out");
+            s.Doc_path = Path.Combine(root, "docs");
+            s.PDF = false;
+            main = new MainForm();
+        }
+
+        public void Dispose()
+        {
+            main.Dispose();
+            try { Directory.Delete(root, true); } catch (IOException) { }
+        }
+
+        static IEnumerable<Control> All(Control c)
+        {
+            foreach (Control x in c.Controls)
+            {
+                yield return x;
+                foreach (var y in All(x)) yield return y;
+            }
+        }
+
+        static VxEditFieldControl Field(Control form, string name)
+        {
+            return All(form).OfType<VxEditFieldControl>().First(f => f.CSRRecordFieldName == name);
+        }
+
+        [Fact]
+        public void SettingsAreSavedAndReadBackAndAnEmptyFolderIsRefused()
+        {
+            using (var f = new FrmSettings())
+            {
+                string message;
+                f.SetValues(Path.Combine(root, "spr"), "", Path.Combine(root, "docs"), false, "", "Заявитель", "http://127.0.0.1/spas");
+                Assert.False(f.TryApply(out message));
+                Assert.Equal("Прежде чем приступить к работе, необходимо настроить пути к рабочим каталогам", message);
+
+                f.SetValues(Path.Combine(root, "spr"), Path.Combine(root, "out2"), Path.Combine(root, "docs"), true, "AB12", "Нотариус", "http://127.0.0.1/spas");
+                Assert.True(f.TryApply(out message));
+            }
+            PPDGR2.Properties.Settings.Default.Reload();
+            Assert.Equal(Path.Combine(root, "out2"), PPDGR2.Properties.Settings.Default.Out_path);
+            Assert.True(Directory.Exists(Path.Combine(root, "out2")));
+            Assert.True(PPDGR2.Properties.Settings.Default.PDF);
+            Assert.Equal("Нотариус", PPDGR2.Properties.Settings.Default.Signer_Type);
+        }
+
+        [Fact]
+        public void NewCreatesAnApplicationOfEveryFormCodeWithoutTheDocumentTabs()
+        {
+            foreach (string code in MainForm.FormCodes)
+            {
+                Assert.True(main.NewForm(code), code);
+                // The kind the new application gets maps back to the same form (Latin or Cyrillic first letter).
+                Assert.Equal(code.Substring(1), formAction.WhatForm(main.mainCSRObject.IdVidReg.Value).Substring(1));
+                foreach (UltraTab t in main.form.tabControl.Tabs)
+                    if (t.Text == "Документы" || t.Text == "Комментарий") Assert.False(t.Visible, code + " " + t.Text);
+            }
+        }
+
+        [Fact]
+        public void AFieldFilledInIsSavedToDg2AndReadBack()
+        {
+            Assert.True(main.NewForm("P21001"));
+            Field(main.form, "FamFL").Value = "ПЕТРОВ";
+            string file = Path.Combine(root, "docs", "app.dg2");
+            formAction.SaveBeforeExit(main.form, main.mainCSRObject, file);
+
+            // Read back the way loadForm does: node by node into a new application.
+            var obj = new CSRObjectGVxod();
+            using (var reader = new XmlTextReader(File.OpenRead(file)) { WhitespaceHandling = WhitespaceHandling.None })
+                while (reader.Read())
+                    Assert.True(obj.DeSerialize(reader));
+            Assert.Equal("Р21001", formAction.WhatForm(obj.IdVidReg.Value));
+            var form = new Ixrivo.Lorrara.Csr.VxEditFormsIP16.R21001();
+            form.Bind(obj);
+            Assert.Equal("ПЕТРОВ", Field(form, "FamFL").Value);
+        }
+
+        [Fact]
+        public void AnApplicationXmlOfM70001IsImportedAndShown()
+        {
+            main.ImportXml(Path.Combine(DataDir, "M70001_import.xml"));
+            Assert.IsType<M70001>(main.form);
+            Assert.Equal("ПЕТРОВ", Field(main.form, "FamFL").Value);
+            Assert.Equal("304770000012345", Field(main.form, "OGRNIP").Value);
+            // The address is shown with the one-line text the FIAS processor made of its parts.
+            Assert.Equal("101000, регион 77, МОСКВА, ТВЕРСКАЯ, д. 1, кв. 5", Field(main.form, "AdrText").Value);
+        }
+
+        [Fact]
+        public void AFilledApplicationIsExportedAsXmlThatPassesItsSchema()
+        {
+            Assert.True(main.NewForm("P11001"));
+            Field(main.form, "NameP").Value = "ООО РОМАШКА";
+            Field(main.form, "IdVidOtpr").Value = "1";
+            Field(main.form, "FamFL").Value = "ИВАНОВ";
+            Field(main.form, "NameFL").Value = "ИВАН";
+
+            string xml = formAction.uploadForm(main.form, main.mainCSRObject, "ППДГР_test", false);
+
+            Assert.Contains("КодФорм=\"Р11001\"", xml);
+            Assert.Contains("<СвЮЛ НаимПолн=\"ООО РОМАШКА\">", xml);
+            Assert.Contains("Фамилия=\"ИВАНОВ\"", xml);
+        }
+
+        [Fact]
+        public void PrintReportsTheMissingPrintModule()
+        {
+            Assert.True(main.NewForm("P13014"));
+            Field(main.form, "OGRN").Value = "1027700000000";
+            Field(main.form, "IdVidOtpr").Value = "1";
+            Field(main.form, "FamFL").Value = "ИВАНОВ";
+            Field(main.form, "NameFL").Value = "ИВАН";
+
+            var ex = Assert.Throws<ApplicationException>(() => formAction.printForm(main.form, main.mainCSRObject, "1", 0));
+            Assert.StartsWith("Не найден модуль печати", ex.Message);
+        }
+    }
+}
