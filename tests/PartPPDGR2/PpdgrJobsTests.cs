@@ -17,7 +17,8 @@ namespace Tests.PartPPDGR2
     /// <summary>The jobs of PPDGR2, run through its main window and formAction as the user runs them.</summary>
     public class PpdgrJobsTests : IDisposable
     {
-        static readonly string DataDir = Path.Combine(Path.GetDirectoryName(typeof(PpdgrJobsTests).Assembly.Location), "PartPPDGR2", "data");
+        // CodeBase, not Location: the runner may shadow-copy the assembly without its data folder.
+        static readonly string DataDir = Path.Combine(Path.GetDirectoryName(new Uri(typeof(PpdgrJobsTests).Assembly.CodeBase).LocalPath), "PartPPDGR2", "data");
         static readonly string[] XsdNames =
         {
             "RO_R11001_1_700_01_05_03_02", "RO_R13014_1_731_01_05_02_03", "RO_R21001_1_713_01_05_03_01", "RO_R24001_1_715_01_05_03_01",
