@@ -180,17 +180,21 @@ namespace LorreNor.Catalog
 				InvokeStage(markerType, "AfterMakeIndex", uiContext, log);
 			}
 
-			// Производные базовых типов групп.
-			var groupBases = types
-				.Select(t => new { t.Type, Attribute = (LogicalCatalogGroupBaseItemAttribute)Attribute.GetCustomAttribute(t.Type, typeof(LogicalCatalogGroupBaseItemAttribute), false) })
-				.Where(t => t.Attribute != null)
-				.ToList();
-			foreach (var groupBase in groupBases)
+			// Производные базовых типов групп. Типы, которые не загружаются в этой среде (их сборки-зависимости недоступны), пропускаются.
+			var groupBases = new List<KeyValuePair<Type, LogicalCatalogGroupBaseItemAttribute>>();
+			foreach (var entry in types)
+			{
+				var attribute = TryLoad(() => (LogicalCatalogGroupBaseItemAttribute)Attribute.GetCustomAttribute(entry.Type, typeof(LogicalCatalogGroupBaseItemAttribute), false));
+				if (attribute != null)
+					groupBases.Add(new KeyValuePair<Type, LogicalCatalogGroupBaseItemAttribute>(entry.Type, attribute));
+			}
+
+			foreach (var groupBase in groupBases.Select(g => new { Type = g.Key, Attribute = g.Value }))
 			{
 				foreach (var entry in types)
 				{
 					var type = entry.Type;
-					if (type == groupBase.Type || !type.IsClass || type.IsAbstract || type.ContainsGenericParameters || !groupBase.Type.IsAssignableFrom(type))
+					if (type == groupBase.Type || !TryLoad(() => type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && groupBase.Type.IsAssignableFrom(type)))
 						continue;
 
 					this.items.Add(new UnitItem(this, new CatalogAddress(CatalogAddressSchemas.LogicalCatalog, this.CatalogName, entry.Assembly.GetName().Name, groupBase.Attribute.GroupName, type.FullName),
@@ -210,6 +214,22 @@ namespace LorreNor.Catalog
 
 			foreach (var item in this.items)
 				item.Address.MakeReadOnly();
+		}
+
+		private static T TryLoad<T>(Func<T> read)
+		{
+			try
+			{
+				return read();
+			}
+			catch (TypeLoadException)
+			{
+				return default(T);
+			}
+			catch (System.IO.FileNotFoundException)
+			{
+				return default(T);
+			}
 		}
 
 		private static bool TryGetDefinition(Type markerType, out string group, out string itemType)

@@ -63,7 +63,7 @@ namespace LorreNor.ExceptionHandling
 
             // No policy names are passed here, so the service applies whatever handling its
             // one-argument overload defines.
-            handlingService.HandleException(handlingContext);
+            handlingService.HandleException(handlingContext, null);
 
 			return handlingContext;
 		}
@@ -86,7 +86,7 @@ namespace LorreNor.ExceptionHandling
 
             handlingContext.UserFriendlyMessage = userFriendlyMessage != null ? userFriendlyMessage : string.Empty;
 
-            handlingService.HandleException(handlingContext);
+            handlingService.HandleException(handlingContext, null);
 
 			return handlingContext;
 		}
