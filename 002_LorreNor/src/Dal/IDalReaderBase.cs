@@ -1,0 +1,9 @@
+namespace LorreNor.Dal
+{
+	/// <summary>
+	/// Общий (необобщенный) тип читателей результатов команд (<c>IDalReader&lt;TTypedRecord&gt;</c>).
+	/// </summary>
+	public interface IDalReaderBase
+	{
+	}
+}
