@@ -1,43 +1,18 @@
 using System;
-using System.Text;
 
 namespace LorreNor.Shared
 {
     /// <summary>
-    /// Хэш Пирсона произвольной длины (каждый байт результата - отдельная цепочка по таблице перестановки).
-    /// Строки хэшируются в кодировке UTF-8.
+    /// Хэш Пирсона произвольной длины для кода платформы; считается общим вычислителем <see cref="LanneTra.PearsonHash"/>
+    /// (тот же алгоритм и таблица, что у аудита безопасности). Строки хэшируются в кодировке UTF-8.
     /// </summary>
     public sealed class PearsonHash
     {
-        private static readonly byte[] Table = CreateTable();
-
-        private readonly byte[] state;
+        private readonly LanneTra.PearsonHash hash;
 
         private PearsonHash(int hashSize)
         {
-            if (hashSize <= 0) throw new ArgumentOutOfRangeException(nameof(hashSize));
-            this.state = new byte[hashSize];
-            for (var i = 0; i < hashSize; i++)
-                this.state[i] = Table[i & 0xFF];
-        }
-
-        private static byte[] CreateTable()
-        {
-            // Фиксированная перестановка 0..255 (Фишер-Йейтс на линейном конгруэнтном генераторе с постоянным зерном).
-            var table = new byte[256];
-            for (var i = 0; i < 256; i++)
-                table[i] = (byte)i;
-            uint seed = 0x2545F491;
-            for (var i = 255; i > 0; i--)
-            {
-                seed = unchecked(seed * 1664525u + 1013904223u);
-                var j = (int)((seed >> 8) % (uint)(i + 1));
-                var tmp = table[i];
-                table[i] = table[j];
-                table[j] = tmp;
-            }
-
-            return table;
+            this.hash = LanneTra.PearsonHash.Create(hashSize);
         }
 
         /// <summary>
@@ -45,56 +20,33 @@ namespace LorreNor.Shared
         /// </summary>
         public static PearsonHash Create(int hashSize) => new PearsonHash(hashSize);
 
-        public void AddToHash(ReadOnlySpan<byte> data)
-        {
-            for (var k = 0; k < data.Length; k++)
-            {
-                var b = data[k];
-                for (var i = 0; i < this.state.Length; i++)
-                    this.state[i] = Table[this.state[i] ^ b];
-            }
-        }
+        public void AddToHash(ReadOnlySpan<byte> data) => this.hash.AddToHash(data);
 
         public void AddToHash(byte[] data, int offset, int count)
         {
             if (data == null) throw new ArgumentNullException(nameof(data));
-            this.AddToHash(new ReadOnlySpan<byte>(data, offset, count));
+            this.hash.AddToHash(new ReadOnlySpan<byte>(data, offset, count));
         }
 
         public void AddToHash(string value)
         {
             if (value == null) throw new ArgumentNullException(nameof(value));
-            this.AddToHash(Encoding.UTF8.GetBytes(value));
+            this.hash.AddToHash(value);
         }
 
         /// <summary>
         /// Текущее значение хэша (копия).
         /// </summary>
-        public byte[] GetHashResult() => (byte[])this.state.Clone();
+        public byte[] GetHashResult() => this.hash.GetHashResult();
 
-        public static byte[] Calculate(int hashSize, byte[] data)
-        {
-            var hash = Create(hashSize);
-            hash.AddToHash(data ?? throw new ArgumentNullException(nameof(data)));
-            return hash.GetHashResult();
-        }
+        public static byte[] Calculate(int hashSize, byte[] data) => LanneTra.PearsonHash.Calculate(hashSize, data ?? throw new ArgumentNullException(nameof(data)));
 
-        public static byte[] Calculate(int hashSize, string value)
-        {
-            var hash = Create(hashSize);
-            hash.AddToHash(value);
-            return hash.GetHashResult();
-        }
+        public static byte[] Calculate(int hashSize, string value) => LanneTra.PearsonHash.Calculate(hashSize, value ?? throw new ArgumentNullException(nameof(value)));
 
         /// <summary>
         /// Пишет хэш данных размером <c>hash.Length</c> в <paramref name="hash"/>.
         /// </summary>
-        public static void Calculate(ReadOnlySpan<byte> data, Span<byte> hash)
-        {
-            var calculator = Create(hash.Length);
-            calculator.AddToHash(data);
-            calculator.state.CopyTo(hash);
-        }
+        public static void Calculate(ReadOnlySpan<byte> data, Span<byte> hash) => LanneTra.PearsonHash.Calculate(data, hash);
 
         public static int CalculateInt(string value) => BitConverter.ToInt32(Calculate(sizeof(int), value), 0);
 
