@@ -27,7 +27,7 @@ namespace LorreNor.GenericPlatform
         {
             elements = commandElements ?? throw new ArgumentNullException(nameof(commandElements));
             // A null Values falls back to a fresh empty list.
-            dataContainer = commandElements.Values ?? new List<TElement>();
+            dataContainer = (IList<TElement>)commandElements.Values ?? new List<TElement>();
         }
 
         public bool HasData
@@ -80,7 +80,7 @@ namespace LorreNor.GenericPlatform
         public void SetDataContainer(IGenericCommandElements<TElement> newElements)
         {
             elements = newElements ?? throw new ArgumentNullException("newElements");
-            dataContainer = newElements.Values ?? new List<TElement>();
+            dataContainer = (IList<TElement>)newElements.Values ?? new List<TElement>();
         }
     }
 }

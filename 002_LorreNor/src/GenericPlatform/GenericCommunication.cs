@@ -7,7 +7,6 @@ using System.Text;
 using System.Linq;
 using LorreNor.Instrumentation;
 using LorreNor.Communication;
-using LorreNor.Host;
 using LorreNor.Utils;
 using LorreNor.Catalog;
 

@@ -8,7 +8,7 @@ namespace LorreNor.GenericPlatform
     /// Usually a NetworkConfigurationError, ServerCommunicationFailure or ServerAuthenticationFailure.
     /// </summary>
     [Serializable]
-    public class GenericCommunicationException : Communication.CommunicationException
+    public class GenericCommunicationException : LorreNor.Communication.CommunicationException
     {
         //
         // For guidelines regarding the creation of new exception types, see

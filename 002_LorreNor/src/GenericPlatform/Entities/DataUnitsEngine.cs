@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Reflection;
 
 #nullable enable
 
@@ -96,6 +97,67 @@ namespace LorreNor.GenericPlatform.Entities
                 providers.Add(provider);
                 return providers.Count - 1;
             }
+        }
+
+        /// <summary>
+        /// Регистрирует провайдеры всех классов сборки, отмеченных <see cref="DataUnitsImplementationAttribute"/>.
+        /// </summary>
+        internal int RegisterImplementations(Assembly assembly, DataUnitsEnvironment environment)
+        {
+            if (assembly == null)
+                throw new ArgumentNullException(nameof(assembly));
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                types = Array.FindAll(ex.Types, t => t != null);
+            }
+            var count = 0;
+            foreach (var type in types)
+            {
+                if (type.IsDefined(typeof(DataUnitsImplementationAttribute), false))
+                    count += RegisterImplementation(type, environment);
+            }
+            return count;
+        }
+
+        /// <summary>
+        /// Регистрирует методы класса, отмеченные <see cref="DataUnitsProviderAttribute"/>; возвращает их число.
+        /// </summary>
+        internal int RegisterImplementation(Type type, DataUnitsEnvironment environment)
+        {
+            if (type == null)
+                throw new ArgumentNullException(nameof(type));
+            if (environment == null)
+                throw new ArgumentNullException(nameof(environment));
+            object? target = null;
+            var count = 0;
+            foreach (var method in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                var attribute = (DataUnitsProviderAttribute?)Attribute.GetCustomAttribute(method, typeof(DataUnitsProviderAttribute), false);
+                if (attribute == null)
+                    continue;
+                var parameters = method.GetParameters();
+                if (method.ReturnType != typeof(bool) || parameters.Length != 4
+                    || parameters[0].ParameterType != typeof(DataUnitsEnvironment)
+                    || parameters[1].ParameterType.IsByRef
+                    || !parameters[2].IsOut
+                    || !parameters[3].IsOut || parameters[3].ParameterType.GetElementType() != typeof(Exception))
+                {
+                    throw new InvalidOperationException("Метод [" + type + "." + method.Name + "] не является провайдером единицы данных: ожидается bool "
+                        + method.Name + "(DataUnitsEnvironment, TParameter, out TResult, out Exception).");
+                }
+                if (!method.IsStatic && target == null)
+                    target = Activator.CreateInstance(type, true);
+                var providerType = typeof(MethodDataUnitProviderInstance<,>).MakeGenericType(parameters[1].ParameterType, parameters[2].ParameterType.GetElementType()!);
+                var provider = (IDataUnitProviderInstance)Activator.CreateInstance(providerType, new DataUnitToken(attribute.Key, true), method.IsStatic ? null : target, method, environment)!;
+                RegisterProvider(provider);
+                count++;
+            }
+            return count;
         }
 
         public IEnumerable<DataUnitProviderMetadata> SelectProviders(DataUnitToken token)
