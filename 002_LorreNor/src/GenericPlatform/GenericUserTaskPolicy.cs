@@ -86,7 +86,7 @@ namespace LorreNor.GenericPlatform
         /// Like the array overload, but also walks each policy's direct inner list and applies the
         /// filters; a filter with HandleIfFound set drops the matched policy.
         /// </summary>
-        internal static GenericUserTaskPolicy Build(IList<GenericUserTaskPolicy> policies, params PolicyFilter[] filters)
+        internal static GenericUserTaskPolicy Build(IList<GenericUserTaskPolicy> policies, params PolicyFilter[] arrayFilter)
         {
             if (policies == null) return Empty;
 
@@ -139,9 +139,9 @@ namespace LorreNor.GenericPlatform
 
                 // Every filter is checked; the last one that matches decides whether the policy is
                 // dropped.
-                for (var filterIndex = 0; filterIndex < filters.Length; filterIndex++)
+                for (var filterIndex = 0; filterIndex < arrayFilter.Length; filterIndex++)
                 {
-                    PolicyFilter filter = filters[filterIndex];
+                    PolicyFilter filter = arrayFilter[filterIndex];
                     if (filter == null) continue;
                     if (filter.CheckPolicy(genericUserTaskPolicy)) handle = filter.HandleIfFound;
                 }
@@ -209,6 +209,8 @@ namespace LorreNor.GenericPlatform
 
         internal sealed class EmptyGenericUserTaskPolicy : GenericUserTaskPolicy
         {
+            public EmptyGenericUserTaskPolicy() : base(nameof(Empty)) { }
+
             private readonly ReadOnlyCollection<GenericUserTaskPolicy> genericUserTaskPolicies1 = new ReadOnlyCollection<GenericUserTaskPolicy>(ArrayHelpers<GenericUserTaskPolicy>.Empty);
 
             internal override IList<GenericUserTaskPolicy> Policies => ArrayHelpers<GenericUserTaskPolicy>.Empty;
@@ -261,6 +263,8 @@ namespace LorreNor.GenericPlatform
         internal class PolicyFilter<TPolicy> : PolicyFilter
             where TPolicy : GenericUserTaskPolicy
         {
+            public PolicyFilter(bool handleIfFound = true) : base(p => p is TPolicy, handleIfFound) { }
+
             public new TPolicy Policy => base.Policy as TPolicy;
         }
 

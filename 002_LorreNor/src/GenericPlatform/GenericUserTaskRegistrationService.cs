@@ -116,7 +116,7 @@ namespace LorreNor.GenericPlatform
                 policies, arrayFilter: visibleFilter);
             var status = visibleFilter.Policy == null ? GenericUserTaskAvailabilityStatus.Available : GenericUserTaskAvailabilityStatus.Disabled;
 
-            var folder = new GenericUserTaskFolderInternal(parentFolderLocal, displayName, description, order, status, policy, newFolderAddress);
+            var folder = new GenericUserTaskFolderInternal(parentFolderLocal, displayName, description, order, status, policy, newFolderAddress.ToString());
             // On a duplicate, the folder already registered is returned through result and the new
             // object is dropped.
             parentFolderLocal.TryAddChildFolder(folder, out var result);
@@ -147,7 +147,7 @@ namespace LorreNor.GenericPlatform
                 policies, arrayFilter: visibleFilter);
             var status = visibleFilter.Policy == null ? GenericUserTaskAvailabilityStatus.Available : GenericUserTaskAvailabilityStatus.Disabled;
 
-            var folder = new GenericUserTaskFolderInternal(parentFolderLocal, displayName, description, order, status, policy, childAddress);
+            var folder = new GenericUserTaskFolderInternal(parentFolderLocal, displayName, description, order, status, policy, childAddress.ToString());
             parentFolderLocal.TryAddChildFolder(folder, out var result);
             return result;
         }

@@ -8,7 +8,8 @@ namespace LorreNor.GenericPlatform
         /// </summary>
         Available = 0,
         Invisible = 1,
-        Unavailable = 2
+        Unavailable = 2,
+        Disabled = Invisible
     }
 
     /// <summary>Пользовательская задача.</summary>
