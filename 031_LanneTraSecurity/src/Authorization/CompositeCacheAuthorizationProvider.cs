@@ -490,7 +490,7 @@ namespace LanneTra.Security.Authorization
                             AuthorizationCompareStatus status = primaryProviderResult.HasEqualResultWith(secondaryProviderResult)
                                 ? tooLongPredicate(primaryProviderResult.RequestDuration, secondaryProviderResult.RequestDuration)
                                     ? AuthorizationCompareStatus.TooLong
-                                    : AuthorizationCompareStatus.Matched
+                                    : AuthorizationCompareStatus.Match
                                 : AuthorizationCompareStatus.Missmatch;
 
                             // statusesToLog is a flag set, so any overlap with the computed status

@@ -71,6 +71,16 @@ namespace LanneTra
         }
 
         /// <summary>
+        /// Массив, упорядоченный по возрастанию (строки - порядково).
+        /// </summary>
+        public static string[] AsSorted(this string[] array)
+        {
+            var result = (string[])array.Clone();
+            Array.Sort(result, StringComparer.Ordinal);
+            return result;
+        }
+
+        /// <summary>
         /// Первый элемент или null для пустой последовательности значимых типов.
         /// </summary>
         public static T? FirstOrNull<T>(this IEnumerable<T> source) where T : struct

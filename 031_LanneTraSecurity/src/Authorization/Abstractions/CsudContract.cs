@@ -55,3 +55,24 @@ namespace LanneTra.Security.Authorization
         public uint[] UserIds { get; set; }
     }
 }
+
+namespace LanneTra.Security.Authorization
+{
+    /// <summary>
+    /// Разрешение для пакетной проверки в старом контракте: тип ('O' - операция, 'R' - роль), подсистема, имя.
+    /// </summary>
+    public class PermissionString
+    {
+        public char Type { get; set; }
+        public string Subsystem { get; set; }
+        public string Name { get; set; }
+    }
+
+    /// <summary>
+    /// Разрешение со структурным контекстом.
+    /// </summary>
+    public class PermissionStringWithContext : PermissionString
+    {
+        public ushort Context { get; set; }
+    }
+}
