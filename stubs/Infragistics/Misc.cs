@@ -50,6 +50,9 @@ namespace Infragistics.Win.Misc
 		}
 
 		public bool WrapText { get { return !AutoEllipsis; } set { AutoEllipsis = !value; } }
+
+		/// <summary>The space around the text.</summary>
+		public new Size Padding { get { return new Size(base.Padding.Left, base.Padding.Top); } set { base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height); } }
 		public new UIElementBorderStyle BorderStyle { get; set; }
 		public bool UseAppStyling { get; set; }
 	}
@@ -86,8 +89,11 @@ namespace Infragistics.Win.Misc
 	}
 
 	/// <summary>A group box whose colours come from its appearance.</summary>
-	public class UltraGroupBox : GroupBox
+	public class UltraGroupBox : GroupBox, ISupportInitialize
 	{
+		public void BeginInit() { SuspendLayout(); }
+		public void EndInit() { ResumeLayout(); }
+
 		private Appearance appearance;
 
 		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; value?.ApplyTo(this); } }
