@@ -22,6 +22,7 @@ using System.Threading.Tasks;
 using LorreNor.Uc.Infrastructure.Library.Services;
 using Infragistics.Practices.CompositeUI.WinForms;
 using Infragistics.Win;
+using Appearance = Infragistics.Win.Appearance;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinStatusBar;
@@ -242,7 +243,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
 
             // NoChange leaves the task pane's Enabled as it is. Enable sets it true, and any other
             // value sets it false.
-            if (windowsManagerInternalService.Alert.TaskPanelState != TaskPanelState.NoChange)
+            if (windowsManagerInternalService.Alert.TaskPanelState != TaskPanelState.Keep)
                 taskpaneWorkspace.Enabled = windowsManagerInternalService.Alert.TaskPanelState == TaskPanelState.Enable;
             infoPanel.Visible = windowsManagerInternalService.Alert.ShowAlertPanel;
 
