@@ -13,6 +13,7 @@ namespace Microsoft.Practices.CompositeUI.WinForms
     public class DeckWorkspace : Control, IComposableWorkspace<Control, SmartPartInfo>
     {
         private readonly WorkspaceComposer<Control, SmartPartInfo> composer;
+        private readonly System.Collections.Generic.HashSet<Control> hidden = new System.Collections.Generic.HashSet<Control>();
 
         public DeckWorkspace()
         {
@@ -43,6 +44,7 @@ namespace Microsoft.Practices.CompositeUI.WinForms
 
         protected virtual void OnActivate(Control smartPart)
         {
+            hidden.Remove(smartPart);
             smartPart.Show();
             smartPart.BringToFront();
         }
@@ -59,21 +61,26 @@ namespace Microsoft.Practices.CompositeUI.WinForms
 
         protected virtual void OnHide(Control smartPart)
         {
+            hidden.Add(smartPart);
             smartPart.Hide();
             ActivateTopmost(smartPart);
         }
 
         protected virtual void OnClose(Control smartPart)
         {
+            hidden.Remove(smartPart);
             Controls.Remove(smartPart);
             ActivateTopmost(smartPart);
         }
 
+        /// <summary>
+        /// Activates the smart part on top of the deck (the first in z-order) that is not hidden.
+        /// </summary>
         private void ActivateTopmost(Control leaving)
         {
             foreach (Control control in Controls)
             {
-                if (!ReferenceEquals(control, leaving) && control.Visible && composer.Contains(control))
+                if (!ReferenceEquals(control, leaving) && !hidden.Contains(control) && composer.Contains(control))
                 {
                     composer.Activate(control);
                     return;
