@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.Contracts;
 using LorreNor.Utils;
+using JetBrains.Annotations;
 
 namespace LorreNor.Shared
 {
