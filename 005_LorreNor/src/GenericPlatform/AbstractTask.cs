@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
-using LorreNor.Exception;
 
 namespace LorreNor.GenericPlatform
 {

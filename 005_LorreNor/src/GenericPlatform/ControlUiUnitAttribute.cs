@@ -7,7 +7,6 @@ namespace LorreNor.GenericPlatform
 	using System.Linq;
 	using LorreNor.Catalog;
 	using LorreNor.Catalog.Units;
-	using LorreNor.GenericPlatform.Core;
 	using UC = System.Windows.Forms.UserControl;
 	using WPFUC = System.Windows.Controls.UserControl;
 

@@ -4,7 +4,6 @@ namespace LorreNor.GenericPlatform
 	using System.Collections.Generic;
 	using LorreNor.Catalog;
 	using LorreNor.Catalog.Units;
-	using LorreNor.GenericPlatform.Core;
 
     /// <summary>
     /// Атрбут исполнительного модуля библиотеки общих компонентов

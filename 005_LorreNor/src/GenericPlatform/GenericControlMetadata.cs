@@ -4,7 +4,6 @@ namespace LorreNor.GenericPlatform
     using System.Diagnostics;
     using LorreNor.Catalog;
     using LorreNor.Catalog.Units;
-    using LorreNor.GenericPlatform.Core;
 
     /// <summary>
     /// Описывает компонент управления(панель) в коллекции <see cref="GenericControlCollection"/>.

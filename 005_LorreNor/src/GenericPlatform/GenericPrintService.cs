@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using LorreNor.CorLib.Uc;
-using LorreNor.Exception;
 using LorreNor.Instrumentation;
 
 namespace LorreNor.GenericPlatform

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.Contracts;
 using LorreNor.Utils;
-using JetBrains.Annotations;
 
 namespace LorreNor.Shared
 {

@@ -17,7 +17,6 @@ using LorreNor.AsyncEx;
 using LorreNor.CorLib.Uc;
 using LorreNor.CorLib.Uc.Infrastructure.Interface.Services;
 using LorreNor.CorLib.Uc.Infrastructure.Layout;
-using LorreNor.Generic;
 using LorreNor.GenericPlatform;
 using LorreNor.Instrumentation;
 using LorreNor.Security.Authorization;

@@ -1,9 +1,5 @@
 using LorreNor.Instrumentation;
-using LorreNor.Instrumentation.Model;
-using LorreNor.Logging;
-using LorreNor.Mesh.Communication;
 using LorreNor.Shared;
-using LorreNor.Web.Rest;
 using System;
 using System.Collections.Specialized;
 using System.Diagnostics;

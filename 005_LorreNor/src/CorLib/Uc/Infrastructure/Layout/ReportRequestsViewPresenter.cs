@@ -1,5 +1,3 @@
-using LorreNor.Communication.Contracts.Configuration;
-using LorreNor.Localization;
 using LorreNor.Uc;
 using LorreNor.Uc.Infrastructure.Interface;
 using LorreNor.Uc.Infrastructure.Interface.Contexts;

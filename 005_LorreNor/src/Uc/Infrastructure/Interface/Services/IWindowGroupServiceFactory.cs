@@ -1,4 +1,5 @@
 using Microsoft.Practices.CompositeUI.Collections;
+using Microsoft.Practices.CompositeUI;
 
 namespace LorreNor.Uc.Infrastructure.Interface.Services
 {
