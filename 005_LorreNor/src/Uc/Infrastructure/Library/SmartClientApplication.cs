@@ -26,7 +26,6 @@ using LorreNor.GenericPlatform;
 using LorreNor.Factory;
 using LanneTra.Configuration;
 using Infragistics.Win;
-using LorreNor.Uc.Infrastructure.Resources;
 using LanneTra.Security.Authorization;
 using LorreNor.Alerting;
 namespace LorreNor.Uc.Infrastructure.Library
@@ -80,6 +79,7 @@ namespace LorreNor.Uc.Infrastructure.Library
             RootWorkItem.Services.Add<IInstrumentationService>(instrumentationService);
             RootWorkItem.Services.Add<LorreNor.Shared.IContextService>(this.contextService);
             this.exceptionHandlingService = ((IReadOnlyServiceCollection)rootPublisher).Get<IExceptionHandlingService>();
+            UcExceptionPolicy.Service = this.exceptionHandlingService;
             var exceptionPolicy = ((IReadOnlyServiceCollection)rootPublisher).Get<LorreNor.ExceptionHandling.IExceptionPolicy>();
             RootWorkItem.Services.Add<LorreNor.ExceptionHandling.IExceptionPolicy>(exceptionPolicy);
             RootWorkItem.Services.Add<IExceptionHandlingService>(this.exceptionHandlingService);

@@ -157,7 +157,7 @@ namespace LorreNor.Uc.Infrastructure.Shell
 
                     var dataContext = new DataContextHelper(new DataContext());
                     Exception error;
-                    commandService.TryExecuteCommand(rootWorkItem, this, new CommandNodeEventArgs("onclick", node, dataContext.InternalContext), out error);
+                    commandService.TryExecuteCommand(rootWorkItem, this, new CommandNodeEventArgs("onclick", node, dataContext.InternalContext, null), out error);
                 }
             }
 

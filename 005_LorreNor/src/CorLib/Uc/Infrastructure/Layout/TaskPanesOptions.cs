@@ -4,6 +4,7 @@ using LorreNor.Uc.Infrastructure.Interface.Services;
 
 namespace LorreNor.CorLib.Uc.Infrastructure.Layout
 {
+    using Resources = LorreNor.CorLib.Uc.Properties.Resources;
     /// <summary>
     /// Registers the task-pane tooltip delay option, measured in seconds, and reads it back in
     /// milliseconds.

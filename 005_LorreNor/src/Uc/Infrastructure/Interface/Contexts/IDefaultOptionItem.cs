@@ -23,6 +23,11 @@ namespace LorreNor.Uc.Infrastructure.Interface.Contexts
 	public interface IDefaultOptionItem
 	{
 		/// <summary>
+		/// Имя настройки.
+		/// </summary>
+		String Name { get; }
+
+		/// <summary>
 		/// Описание настройки.
 		/// </summary>
 		String Description { get; }

@@ -36,7 +36,7 @@ namespace LorreNor.Uc.Infrastructure.Interface.Contexts
             versionBuildItem = new Shared.ValidatableDataContextItem<int>("VersionBuild", 0);
             versionMinorItem = new Shared.ValidatableDataContextItem<int>("VersionMinor", 0);
             versionMajorItem = new Shared.ValidatableDataContextItem<int>("VersionMajor", 0);
-            windowListTitleItem = new Shared.ValidatableDataContextItem<string>("WindowListTitle", null);
+            windowListTitleItem = new Shared.ValidatableDataContextItem<string>("WindowListTitle", (string)null);
             // The about collection is the only item with validation. Setting it to null throws
             // ArgumentNullException named "AboutInfoCollection". An empty list is allowed.
             aboutInfoCollectionItem = new Shared.ValidatableDataContextItem<ReadOnlyCollection<AboutItemInfo>>("AboutInfoCollection",

@@ -11,6 +11,7 @@ using LorreNor.Uc.Infrastructure.Interface.Services;
 using LorreNor.Uc.Infrastructure.Interface.Contexts;
 using LorreNor.Uc.Infrastructure.Interface.Commands;
 using LorreNor.Uc.UiAutomation;
+using AutomationEvent = LorreNor.Uc.UiAutomation.AutomationEvent;
 
 namespace LorreNor.Uc.Infrastructure.Library.Services
 {

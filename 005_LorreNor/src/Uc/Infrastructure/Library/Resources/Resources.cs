@@ -1,8 +1,8 @@
-namespace LorreNor.Uc.Infrastructure.Resources
+namespace LorreNor.Uc.Infrastructure.Library.Resources
 {
     /// <summary>
     /// Строки оповещений оболочки о запросах хоста (смена конфигурации, версии, потеря единого входа).
-    /// Читаются из ресурса "LorreNor.Uc.Infrastructure.Resources.Resources" (Resources.resx рядом).
+    /// Читаются из ресурса "LorreNor.Uc.Infrastructure.Library.Resources.Resources" (Resources.resx рядом).
     /// </summary>
     internal class Resources
     {
@@ -13,7 +13,7 @@ namespace LorreNor.Uc.Infrastructure.Resources
             get
             {
                 if (resourceMan == null)
-                    resourceMan = new global::System.Resources.ResourceManager("LorreNor.Uc.Infrastructure.Resources.Resources", typeof(Resources).Assembly);
+                    resourceMan = new global::System.Resources.ResourceManager("LorreNor.Uc.Infrastructure.Library.Resources.Resources", typeof(Resources).Assembly);
                 return resourceMan;
             }
         }
