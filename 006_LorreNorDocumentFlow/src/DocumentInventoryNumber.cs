@@ -25,6 +25,14 @@ namespace LorreNor.DocumentFlow
 			this.inventoryNumber = inventoryNumber;
 		}
 
+		/// <summary>
+		/// Скалярный (простой) тип.
+		/// </summary>
+		internal override bool IsPrimitive
+		{
+			get { return true; }
+		}
+
 		public static DocumentInventoryNumber Parse(Guid value)
 		{
 			return new DocumentInventoryNumber(value);
