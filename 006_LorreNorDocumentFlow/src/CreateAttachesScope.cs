@@ -36,8 +36,8 @@ namespace LorreNor.DocumentFlow
 			// Starts empty, not null, so the null guards below only fire if the container is later
 			// replaced by null.
 			this.innerContainer = new ProcessingContainer<AttachDefinition, AttachDefinitionProcessingStatus>(
-				initialStatus: AttachDefinitionProcessingStatus.WaitingToProcess,
-				source: Array.Empty<AttachDefinition>());
+				toProcessStatus: AttachDefinitionProcessingStatus.WaitingToProcess,
+				keys: Array.Empty<AttachDefinition>());
 		}
 
 		/// <summary>
@@ -184,8 +184,8 @@ namespace LorreNor.DocumentFlow
 			innerContainer = innerContainer != null
 				? innerContainer.Concat(attachDefinitions)
 				: new ProcessingContainer<AttachDefinition, AttachDefinitionProcessingStatus>(
-					initialStatus: AttachDefinitionProcessingStatus.WaitingToProcess,
-					source: attachDefinitions
+					toProcessStatus: AttachDefinitionProcessingStatus.WaitingToProcess,
+					keys: attachDefinitions
 				);
 		}
 
