@@ -21,7 +21,8 @@ namespace Infragistics.Win.Misc
 		public string Caption { get; set; }
 		public string Text { get; set; }
 		public Image Image { get; set; }
-		public Stream Sound { get; set; }
+		/// <summary>The sound played when the window opens: a wave stream or a wave file name.</summary>
+		public object Sound { get; set; }
 	}
 
 	public class DesktopAlertClosedEventArgs : EventArgs
@@ -98,13 +99,15 @@ namespace Infragistics.Win.Misc
 			PlaySound(info.Sound);
 		}
 
-		private static void PlaySound(Stream sound)
+		private static void PlaySound(object sound)
 		{
 			if (sound == null) return;
 			try
 			{
-				if (sound.CanSeek) sound.Position = 0;
-				new System.Media.SoundPlayer(sound).Play();
+				var stream = sound as Stream;
+				if (stream != null && stream.CanSeek) stream.Position = 0;
+				var player = stream != null ? new System.Media.SoundPlayer(stream) : new System.Media.SoundPlayer(sound.ToString());
+				player.Play();
 			}
 			catch (Exception) { }
 		}
