@@ -44,7 +44,7 @@ namespace Infragistics.Win.UltraWinGrid
 	public enum FilterUIType { Default, HeaderIcons, FilterRow }
 	public enum FilterLogicalOperator { And, Or }
 	public enum LabelPosition { Default, None, Top, Bottom, Left, Right, LabelOnly }
-	public enum FilterComparisionOperator { Equals, NotEquals, LessThan, LessThanOrEqualTo, GreaterThan, GreaterThanOrEqualTo, Like, NotLike, Contains, DoesNotContain, StartsWith, EndsWith }
+	internal enum FilterComparisionOperator { Equals, NotEquals, LessThan, LessThanOrEqualTo, GreaterThan, GreaterThanOrEqualTo, Like, NotLike, Contains, DoesNotContain, StartsWith, EndsWith }
 
 	/// <summary>Look and behaviour settings of the grid or of one band; they keep what is set.</summary>
 	public class UltraGridOverride
@@ -297,10 +297,10 @@ namespace Infragistics.Win.UltraWinGrid
 	/// <summary>One condition of a column filter.</summary>
 	public class FilterCondition
 	{
-		public FilterCondition(FilterComparisionOperator comparisionOperator, object compareValue) { ComparisionOperator = comparisionOperator; CompareValue = compareValue; }
+		internal FilterCondition(FilterComparisionOperator comparisionOperator, object compareValue) { ComparisionOperator = comparisionOperator; CompareValue = compareValue; }
 
-		public FilterComparisionOperator ComparisionOperator { get; }
-		public object CompareValue { get; }
+		internal FilterComparisionOperator ComparisionOperator { get; }
+		internal object CompareValue { get; }
 
 		public override string ToString() { return ComparisionOperator + " '" + CompareValue + "'"; }
 
@@ -350,7 +350,7 @@ namespace Infragistics.Win.UltraWinGrid
 		public UltraGridColumn Column { get; }
 		public string Key { get { return Column.Key; } }
 		public FilterConditionsCollection FilterConditions { get; }
-		public FilterLogicalOperator LogicalOperator { get; set; }
+		internal FilterLogicalOperator LogicalOperator { get; set; }
 
 		internal bool Passes(UltraGridRow row)
 		{
@@ -474,7 +474,7 @@ namespace Infragistics.Win.UltraWinGrid
 		public CellsCollection Cells { get; }
 		public bool IsDataRow { get { return !(this is UltraGridFilterRow); } }
 		public bool Hidden { get; set; }
-		public bool IsFilteredOut { get; internal set; }
+		internal bool IsFilteredOut { get; set; }
 		public bool Selected { get { return Grid != null && Grid.Selected.Rows.Contains(this); } set { if (Grid == null) return; if (value) Grid.Selected.Rows.Add(this); else Grid.Selected.Rows.Remove(this); } }
 		public bool HasCellAppearance { get { return cellAppearance != null; } }
 		public Appearance CellAppearance { get { return cellAppearance ?? (cellAppearance = new Appearance()); } set { cellAppearance = value; } }

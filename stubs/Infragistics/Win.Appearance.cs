@@ -37,9 +37,9 @@ namespace Infragistics.Win
 		public string Name { get; set; }
 		public float SizeInPoints { get; set; }
 		public DefaultableBoolean Bold { get; set; }
-		public DefaultableBoolean Italic { get; set; }
-		public DefaultableBoolean Underline { get; set; }
-		public DefaultableBoolean Strikeout { get; set; }
+		internal DefaultableBoolean Italic { get; set; }
+		internal DefaultableBoolean Underline { get; set; }
+		internal DefaultableBoolean Strikeout { get; set; }
 
 		// The *AsString forms are how the designer writes them: "True", "False" or "Default".
 		public string BoldAsString { get { return Bold.ToString(); } set { Bold = Parse(value); } }
