@@ -131,6 +131,9 @@ namespace Infragistics.Win.UltraWinDock
 		public WindowStyle WindowStyle { get; set; }
 		public bool UseDefaultContextMenus { get; set; }
 
+		/// <summary>The panes, in the order they were docked.</summary>
+		public IList<DockableControlPane> ControlPanes { get { return panes.AsReadOnly(); } }
+
 		public DockablePaneBase PaneFromKey(string key) { return panes.FirstOrDefault(p => p.Key == key); }
 
 		/// <summary>Docks <paramref name="pane"/> into the host and shows it.</summary>
