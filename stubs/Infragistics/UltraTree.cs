@@ -22,7 +22,24 @@ namespace Infragistics.Win.UltraWinTree
 	{
 		private Appearance nodeAppearance, selectedNodeAppearance, expandedNodeAppearance, activeNodeAppearance, hotTrackingNodeAppearance;
 
-		public Appearance NodeAppearance { get { return nodeAppearance ?? (nodeAppearance = new Appearance()); } set { nodeAppearance = value; } }
+		/// <summary>Raised when the node appearance is replaced or changes.</summary>
+		internal event Action Changed;
+
+		public Appearance NodeAppearance
+		{
+			get { if (nodeAppearance == null) NodeAppearance = new Appearance(); return nodeAppearance; }
+			set
+			{
+				if (nodeAppearance != null) nodeAppearance.Changed -= OnChanged;
+				nodeAppearance = value;
+				if (value != null) value.Changed += OnChanged;
+				OnChanged();
+			}
+		}
+
+		internal bool HasNodeAppearance { get { return nodeAppearance != null; } }
+
+		private void OnChanged() { Changed?.Invoke(); }
 		public Appearance SelectedNodeAppearance { get { return selectedNodeAppearance ?? (selectedNodeAppearance = new Appearance()); } set { selectedNodeAppearance = value; } }
 		public Appearance ExpandedNodeAppearance { get { return expandedNodeAppearance ?? (expandedNodeAppearance = new Appearance()); } set { expandedNodeAppearance = value; } }
 		public Appearance ActiveNodeAppearance { get { return activeNodeAppearance ?? (activeNodeAppearance = new Appearance()); } set { activeNodeAppearance = value; } }
@@ -49,7 +66,12 @@ namespace Infragistics.Win.UltraWinTree
 		/// <summary>The text shown; a derived node may compute it (the view shows it as of when the node is added).</summary>
 		public new virtual string Text { get { return base.Text; } set { base.Text = value; } }
 
-		internal void ShowText() { if (base.Text != Text) base.Text = Text; foreach (TreeNode n in base.Nodes) (n as UltraTreeNode)?.ShowText(); }
+		internal void ShowText()
+		{
+			if (base.Text != Text) base.Text = Text;
+			Control?.ApplyNodeAppearance(this);
+			foreach (TreeNode n in base.Nodes) (n as UltraTreeNode)?.ShowText();
+		}
 		public new TreeNodesCollection Nodes { get { return nodes ?? (nodes = new TreeNodesCollection(base.Nodes, this)); } }
 		public new UltraTreeNode Parent { get { return base.Parent as UltraTreeNode; } }
 		public UltraTree Control { get { return TreeView as UltraTree; } }
@@ -60,10 +82,12 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			get
 			{
-				if (nodeOverride == null) { nodeOverride = new Override(); }
+				if (nodeOverride == null) { nodeOverride = new Override(); nodeOverride.Changed += () => Control?.ApplyNodeAppearance(this); }
 				return nodeOverride;
 			}
 		}
+
+		internal bool HasOverride { get { return nodeOverride != null; } }
 
 		public bool Expanded
 		{
@@ -183,6 +207,7 @@ namespace Infragistics.Win.UltraWinTree
 		{
 			nodes = new TreeNodesCollection(base.Nodes, null);
 			selectedNodes = new SelectedNodesCollection(this);
+			treeOverride.Changed += ApplyNodeAppearance;
 			HideSelection = false;
 		}
 
@@ -193,7 +218,32 @@ namespace Infragistics.Win.UltraWinTree
 
 		public new TreeNodesCollection Nodes { get { return nodes; } }
 		public SelectedNodesCollection SelectedNodes { get { return selectedNodes; } }
-		public Override Override { get { return treeOverride; } set { treeOverride = value ?? new Override(); } }
+		public Override Override
+		{
+			get { return treeOverride; }
+			set { treeOverride.Changed -= ApplyNodeAppearance; treeOverride = value ?? new Override(); treeOverride.Changed += ApplyNodeAppearance; ApplyNodeAppearance(); }
+		}
+
+		/// <summary>Shows every node with the tree's node appearance (font, colours) and its own, where set.</summary>
+		private void ApplyNodeAppearance()
+		{
+			Font font = treeOverride.HasNodeAppearance ? treeOverride.NodeAppearance.FontData.Apply(Font) : Font;
+			ItemHeight = Math.Max(font.Height, Font.Height) + 3;
+			foreach (TreeNode n in AllNodes(base.Nodes)) ApplyNodeAppearance(n as UltraTreeNode);
+		}
+
+		internal void ApplyNodeAppearance(UltraTreeNode node)
+		{
+			if (node == null) return;
+			Appearance own = node.HasOverride && node.Override.HasNodeAppearance ? node.Override.NodeAppearance : null;
+			Appearance tree = treeOverride.HasNodeAppearance ? treeOverride.NodeAppearance : null;
+			Font font = Font;
+			if (tree != null) font = tree.FontData.Apply(font);
+			if (own != null) font = own.FontData.Apply(font);
+			node.NodeFont = font == Font ? null : font;
+			Color fore = own != null && !own.ForeColor.IsEmpty ? own.ForeColor : tree != null ? tree.ForeColor : Color.Empty;
+			node.ForeColor = fore;
+		}
 		public new UIElementBorderStyle BorderStyle { get { return borderStyle; } set { borderStyle = value; base.BorderStyle = value == UIElementBorderStyle.None ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; } }
 		public new Scrollbar Scrollable { get { return scrollable; } set { scrollable = value; base.Scrollable = value != Scrollbar.Hide; } }
 		private Scrollbar scrollable;

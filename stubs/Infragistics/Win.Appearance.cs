@@ -34,12 +34,21 @@ namespace Infragistics.Win
 	/// <summary>Font settings of an <see cref="Appearance"/>.</summary>
 	public class FontData
 	{
-		public string Name { get; set; }
-		public float SizeInPoints { get; set; }
-		public DefaultableBoolean Bold { get; set; }
-		internal DefaultableBoolean Italic { get; set; }
-		internal DefaultableBoolean Underline { get; set; }
-		internal DefaultableBoolean Strikeout { get; set; }
+		private string name;
+		private float sizeInPoints;
+		private DefaultableBoolean bold, italic, underline, strikeout;
+
+		/// <summary>Raised when a setting changes (the controls showing it re-apply it).</summary>
+		internal event Action Changed;
+
+		private void OnChanged() { dirty = true; Changed?.Invoke(); }
+
+		public string Name { get { return name; } set { name = value; OnChanged(); } }
+		public float SizeInPoints { get { return sizeInPoints; } set { sizeInPoints = value; OnChanged(); } }
+		public DefaultableBoolean Bold { get { return bold; } set { bold = value; OnChanged(); } }
+		internal DefaultableBoolean Italic { get { return italic; } set { italic = value; OnChanged(); } }
+		internal DefaultableBoolean Underline { get { return underline; } set { underline = value; OnChanged(); } }
+		internal DefaultableBoolean Strikeout { get { return strikeout; } set { strikeout = value; OnChanged(); } }
 
 		// The *AsString forms are how the designer writes them: "True", "False" or "Default".
 		public string BoldAsString { get { return Bold.ToString(); } set { Bold = Parse(value); } }
@@ -50,9 +59,10 @@ namespace Infragistics.Win
 		private static DefaultableBoolean Parse(string value) { return (DefaultableBoolean)Enum.Parse(typeof(DefaultableBoolean), value, true); }
 
 		/// <summary>The font <paramref name="baseFont"/> changed by what is set here.</summary>
-		public Font Apply(Font baseFont)
+		internal Font Apply(Font baseFont)
 		{
 			if (baseFont == null) return null;
+			if (lastBase == baseFont && lastResult != null && !dirty) return lastResult;
 			FontStyle style = baseFont.Style;
 			if (Bold == DefaultableBoolean.True) style |= FontStyle.Bold; else if (Bold == DefaultableBoolean.False) style &= ~FontStyle.Bold;
 			if (Italic == DefaultableBoolean.True) style |= FontStyle.Italic; else if (Italic == DefaultableBoolean.False) style &= ~FontStyle.Italic;
@@ -60,9 +70,15 @@ namespace Infragistics.Win
 			if (Strikeout == DefaultableBoolean.True) style |= FontStyle.Strikeout; else if (Strikeout == DefaultableBoolean.False) style &= ~FontStyle.Strikeout;
 			string name = string.IsNullOrEmpty(Name) ? baseFont.Name : Name;
 			float size = SizeInPoints > 0 ? SizeInPoints : baseFont.SizeInPoints;
-			if (style == baseFont.Style && name == baseFont.Name && size == baseFont.SizeInPoints) return baseFont;
-			return new Font(name, size, style);
+			lastBase = baseFont;
+			dirty = false;
+			lastResult = style == baseFont.Style && name == baseFont.Name && size == baseFont.SizeInPoints ? baseFont : new Font(name, size, style);
+			return lastResult;
 		}
+
+		// The last font made, kept until a setting changes.
+		private Font lastBase, lastResult;
+		private bool dirty;
 	}
 
 	/// <summary>Look of an element: colours, image, font and alignment. Keeps what is set on it.</summary>
@@ -70,14 +86,20 @@ namespace Infragistics.Win
 	{
 		private readonly FontData fontData = new FontData();
 
-		public Appearance() { }
-		public Appearance(string key) { Key = key; }
-		public Appearance(string key, int id) { Key = key; }
+		public Appearance() { fontData.Changed += () => Changed?.Invoke(); }
+		public Appearance(string key) : this() { Key = key; }
+		public Appearance(string key, int id) : this() { Key = key; }
+
+		/// <summary>Raised when the colours, image or font change (the controls showing it re-apply it).</summary>
+		internal event Action Changed;
+
+		private Color backColor, foreColor;
+		private object image;
 
 		public string Key { get; set; }
-		public Color BackColor { get; set; }
+		public Color BackColor { get { return backColor; } set { backColor = value; Changed?.Invoke(); } }
 		public Color BackColor2 { get; set; }
-		public Color ForeColor { get; set; }
+		public Color ForeColor { get { return foreColor; } set { foreColor = value; Changed?.Invoke(); } }
 		public Color BorderColor { get; set; }
 		public Color BorderColor2 { get; set; }
 		public Color ForeColorDisabled { get; set; }
@@ -86,7 +108,7 @@ namespace Infragistics.Win
 		public Alpha BackColorAlpha { get; set; }
 		public int AlphaLevel { get; set; }
 		public System.Windows.Forms.Cursor Cursor { get; set; }
-		public object Image { get; set; }
+		public object Image { get { return image; } set { image = value; Changed?.Invoke(); } }
 		public Image ImageBackground { get; set; }
 		public HAlign ImageHAlign { get; set; }
 		public VAlign ImageVAlign { get; set; }
