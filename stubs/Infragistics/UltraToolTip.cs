@@ -46,16 +46,20 @@ namespace Infragistics.Win.UltraWinToolTip
 		public ToolTipImage ToolTipImage { get; set; }
 		public ToolTipTextStyle ToolTipTextStyle { get; set; }
 
-		/// <summary>The tooltip info of <paramref name="control"/>, made on first use.</summary>
+		/// <summary>The tooltip info of <paramref name="control"/>, made on first use; it shows while the mouse rests on the control.</summary>
 		public UltraToolTipInfo GetUltraToolTip(Control control)
 		{
 			UltraToolTipInfo info;
-			if (!infos.TryGetValue(control, out info)) infos[control] = info = new UltraToolTipInfo();
+			if (!infos.TryGetValue(control, out info))
+			{
+				infos[control] = info = new UltraToolTipInfo();
+				control.MouseHover += (s, e) => ShowToolTip(control);
+				control.MouseLeave += (s, e) => HideToolTip();
+			}
 			return info;
 		}
 
-		/// <summary>Shows the tooltip of <paramref name="control"/> at the mouse position.</summary>
-		public void ShowToolTip(Control control)
+		private void ShowToolTip(Control control)
 		{
 			var info = GetUltraToolTip(control);
 			if (info.Enabled == DefaultableBoolean.False || string.IsNullOrEmpty(info.TextToShow)) return;
