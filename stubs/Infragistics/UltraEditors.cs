@@ -205,6 +205,7 @@ namespace Infragistics.Win.UltraWinEditors
 			var args = new CancelEventArgs();
 			BeforeDropDown?.Invoke(this, args);
 			base.OnDropDown(e);
+			if (args.Cancel) BeginInvoke((Action)(() => DroppedDown = false));
 		}
 
 		protected override void OnDropDownClosed(EventArgs e) { base.OnDropDownClosed(e); AfterCloseUp?.Invoke(this, e); }
