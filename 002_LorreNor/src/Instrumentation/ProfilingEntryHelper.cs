@@ -106,8 +106,12 @@ namespace LorreNor.Instrumentation
     /// <summary>
     /// Построение типов сообщений профилирования.
     /// </summary>
-    public static class Profiling
+    public class Profiling
     {
+        protected Profiling()
+        {
+        }
+
         /// <summary>
         /// Склеивает префикс и непустые части через дефис: ("Csc-Core", "A", "B") → "Csc-Core-A-B".
         /// </summary>

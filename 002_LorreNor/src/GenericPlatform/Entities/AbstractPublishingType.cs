@@ -12,9 +12,12 @@ namespace LorreNor.GenericPlatform.Entities
     public abstract class AbstractPublishingType
     {
         /// <summary>
-        /// Признак простого (скалярного) типа.
+        /// Признак простого (скалярного) типа; комплексный контент переопределяет его.
         /// </summary>
-        internal abstract bool IsPrimitive { get; }
+        internal virtual bool IsPrimitive
+        {
+            get { return true; }
+        }
 
         /// <summary>
         /// Метаданные типа (из <see cref="PublishedTypeAttribute"/>).
@@ -22,6 +25,38 @@ namespace LorreNor.GenericPlatform.Entities
         public TypeMetadata Metadata
         {
             get { return ValueTypes.GetTypeMetadata(GetType()); }
+        }
+
+        /// <summary>
+        /// Представление значения.
+        /// </summary>
+        public string? DisplayName
+        {
+            get { return GetDisplayNameInternal(); }
+        }
+
+        /// <summary>
+        /// Описание значения.
+        /// </summary>
+        public string? Description
+        {
+            get { return GetDescriptionInternal(); }
+        }
+
+        /// <summary>
+        /// По умолчанию — представление опубликованного типа.
+        /// </summary>
+        protected virtual string? GetDisplayNameInternal()
+        {
+            return Metadata.DisplayName;
+        }
+
+        /// <summary>
+        /// По умолчанию описания нет.
+        /// </summary>
+        protected virtual string? GetDescriptionInternal()
+        {
+            return null;
         }
     }
 
@@ -52,11 +87,6 @@ namespace LorreNor.GenericPlatform.Entities
             set { typedValue = value; }
         }
 
-        internal override bool IsPrimitive
-        {
-            get { return true; }
-        }
-
         Type IAbstractPublishingValueType.ValueType
         {
             get { return typeof(T); }
@@ -74,12 +104,12 @@ namespace LorreNor.GenericPlatform.Entities
 
         string? IAbstractPublishingValueType.DisplayName
         {
-            get { return Metadata.DisplayName; }
+            get { return DisplayName; }
         }
 
         string? IAbstractPublishingValueType.Description
         {
-            get { return null; }
+            get { return Description; }
         }
 
         public override bool Equals(object? obj)
