@@ -43,4 +43,13 @@ namespace LorreNor.GenericPlatform.Proxy
 
         public Type TargetType { get; }
     }
+
+    /// <summary>
+    /// Метод контракта исполняется в процессе вызывающей стороны и не передается по каналу
+    /// сервиса.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = false)]
+    public sealed class LocalMethodAttribute : Attribute
+    {
+    }
 }
