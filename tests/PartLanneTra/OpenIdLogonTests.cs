@@ -40,6 +40,14 @@ namespace Tests.PartLanneTra
                     Assert.Equal("S-1-5-21-100-200-300-1001", AcpIdentityHelper.CurrentUserSid);
                     Assert.Equal("S-1-5-21-100-200-300-1001\nC-1001", AcpIdentityHelper.CurrentUserId);
                     Assert.True(provider.TokensIssued >= 2);
+
+                    // A token the provider issued to another client of the realm validates offline
+                    // against the provider's published keys; a tampered one does not.
+                    string token = RequestToken(provider);
+                    Assert.Equal(OpenIdLogon.TokenValidationResult.Valid, logon.ValidateAccessToken(token));
+                    var parts = token.Split('.');
+                    string tampered = parts[0] + "." + parts[1].Substring(0, parts[1].Length - 2) + "AA." + parts[2];
+                    Assert.NotEqual(OpenIdLogon.TokenValidationResult.Valid, logon.ValidateAccessToken(tampered));
                 }
                 finally
                 {
@@ -62,6 +70,24 @@ namespace Tests.PartLanneTra
                     var error = Assert.ThrowsAny<Exception>(() => OpenIdLogon.PreserveServerLogon(settings, () => { }));
                     Assert.Contains("BadRequest", error.ToString());
                 }
+            }
+        }
+
+        private static string RequestToken(OpenIdProviderStandIn provider)
+        {
+            using (var client = new System.Net.Http.HttpClient())
+            {
+                var form = new System.Net.Http.FormUrlEncodedContent(new[]
+                {
+                    new System.Collections.Generic.KeyValuePair<string, string>("grant_type", "password"),
+                    new System.Collections.Generic.KeyValuePair<string, string>("username", "ivanov"),
+                    new System.Collections.Generic.KeyValuePair<string, string>("password", "p@ss"),
+                    new System.Collections.Generic.KeyValuePair<string, string>("client_id", "ekp-shell"),
+                    new System.Collections.Generic.KeyValuePair<string, string>("client_secret", "shell-secret"),
+                });
+                var response = client.PostAsync($"https://{provider.Host}:{provider.Port}/auth/realms/ekp/protocol/openid-connect/token", form).Result;
+                var json = System.Text.Json.Nodes.JsonNode.Parse(response.Content.ReadAsStringAsync().Result);
+                return (string)json["access_token"];
             }
         }
 
