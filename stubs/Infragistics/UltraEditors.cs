@@ -49,6 +49,7 @@ namespace Infragistics.Win.UltraWinEditors
 		public EditorButtonBase this[string key] { get { return items.First(b => b.Key == key); } }
 
 		public void Add(EditorButtonBase button) { button.Changed = changed; items.Add(button); changed(); }
+		public bool Exists(string key) { return items.Any(b => b.Key == key); }
 		public void Clear() { items.Clear(); changed(); }
 		internal IList<EditorButtonBase> Items { get { return items; } }
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
@@ -113,8 +114,11 @@ namespace Infragistics.Win.UltraWinEditors
 	}
 
 	/// <summary>A text editor: a TextBox with editor buttons; Value is its text.</summary>
-	public class UltraTextEditor : UserControl
+	public class UltraTextEditor : UserControl, ISupportInitialize
 	{
+		public void BeginInit() { SuspendLayout(); }
+		public void EndInit() { ResumeLayout(); }
+
 		private readonly TextBox textBox = new TextBox { Dock = DockStyle.Fill, BorderStyle = System.Windows.Forms.BorderStyle.None };
 		private readonly EditorButtonsHost buttons;
 		private Appearance appearance;
@@ -164,8 +168,11 @@ namespace Infragistics.Win.UltraWinEditors
 	}
 
 	/// <summary>A combo box whose items are value-list items; Value is the selected item's data value.</summary>
-	public class UltraComboEditor : ComboBox
+	public class UltraComboEditor : ComboBox, ISupportInitialize
 	{
+		public void BeginInit() { BeginUpdate(); }
+		public void EndInit() { EndUpdate(); }
+
 		private readonly ValueListItemsCollection items = new ValueListItemsCollection();
 
 		public UltraComboEditor()
@@ -218,5 +225,8 @@ namespace Infragistics.Win.UltraWinEditors
 		public Color BorderShadowColor { get; set; }
 		public Color ImageTransparentColor { get; set; }
 		public new UIElementBorderStyle BorderStyle { get; set; }
+
+		/// <summary>The space around the image.</summary>
+		public new Size Padding { get { return new Size(base.Padding.Left, base.Padding.Top); } set { base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height); } }
 	}
 }
