@@ -68,7 +68,8 @@ namespace Microsoft.Practices.CompositeUI
         }
 
         /// <summary>
-        /// Loads the modules the root's <see cref="IModuleEnumerator"/> lists.
+        /// Loads the modules the root's <see cref="IModuleEnumerator"/> lists, when the application
+        /// registered one.
         /// </summary>
         protected virtual void LoadModules()
         {

@@ -267,7 +267,6 @@ namespace Microsoft.Practices.CompositeUI
         protected virtual void InitializeRootWorkItemInternalServices()
         {
             services.AddNew<ModuleLoaderService, IModuleLoaderService>();
-            services.AddNew<ReflectionModuleEnumerator, IModuleEnumerator>();
             services.AddNew<WorkItemActivationService, IWorkItemActivationService>();
         }
 

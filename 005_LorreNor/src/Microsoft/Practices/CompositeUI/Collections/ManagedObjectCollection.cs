@@ -221,14 +221,24 @@ namespace Microsoft.Practices.CompositeUI.Collections
             bool removed = false;
             lock (syncObject)
             {
+                List<string> ids = new List<string>();
                 foreach (KeyValuePair<object, object> pair in locator)
                 {
                     DependencyResolutionLocatorKey key = pair.Key as DependencyResolutionLocatorKey;
                     if (key != null && key.Type == typeof(TItem) && ReferenceEquals(pair.Value, item))
                     {
                         locator.Remove(key);
+                        ids.Add(key.ID);
                         removed = true;
                     }
+                }
+                // The builder keeps a new object also under its own type and the same id; that
+                // entry goes with it.
+                foreach (KeyValuePair<object, object> pair in locator)
+                {
+                    DependencyResolutionLocatorKey key = pair.Key as DependencyResolutionLocatorKey;
+                    if (key != null && ReferenceEquals(pair.Value, item) && ids.Contains(key.ID))
+                        locator.Remove(key);
                 }
             }
             if (!removed)

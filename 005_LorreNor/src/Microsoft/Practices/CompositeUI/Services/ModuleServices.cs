@@ -169,46 +169,4 @@ namespace Microsoft.Practices.CompositeUI.Services
             return types.Where(t => t.IsClass && !t.IsAbstract && typeof(IModule).IsAssignableFrom(t));
         }
     }
-
-    /// <summary>
-    /// Lists the module assemblies (those marked with <see cref="ModuleAttribute"/>) lying in the
-    /// application's folder.
-    /// </summary>
-    public class ReflectionModuleEnumerator : IModuleEnumerator
-    {
-        private string basePath = AppDomain.CurrentDomain.BaseDirectory;
-
-        public string BasePath
-        {
-            get { return basePath; }
-            set { basePath = value; }
-        }
-
-        public IModuleInfo[] EnumerateModules()
-        {
-            List<IModuleInfo> modules = new List<IModuleInfo>();
-            if (string.IsNullOrEmpty(basePath) || !Directory.Exists(basePath))
-                return modules.ToArray();
-            foreach (string file in Directory.GetFiles(basePath, "*.dll"))
-            {
-                try
-                {
-                    AssemblyName name = AssemblyName.GetAssemblyName(file);
-                    Assembly assembly = Assembly.ReflectionOnlyLoadFrom(file);
-                    if (CustomAttributeData.GetCustomAttributes(assembly).Any(a => a.Constructor.DeclaringType.FullName == typeof(ModuleAttribute).FullName))
-                        modules.Add(new ModuleInfo(name));
-                }
-                catch (BadImageFormatException)
-                {
-                }
-                catch (FileLoadException)
-                {
-                }
-                catch (NotSupportedException)
-                {
-                }
-            }
-            return modules.ToArray();
-        }
-    }
 }
