@@ -13,7 +13,7 @@ namespace Microsoft.Practices.CompositeUI
     /// this work item, then its parent's services (unless the parent is hidden), then the outside
     /// service provider the work item was initialised with.
     /// </summary>
-    public class ServiceCollection : IEnumerable<KeyValuePair<Type, object>>
+    public class ServiceCollection : IServiceProvider, IEnumerable<KeyValuePair<Type, object>>
     {
         private readonly ILifetimeContainer container;
         private readonly IReadWriteLocator locator;
@@ -152,6 +152,14 @@ namespace Microsoft.Practices.CompositeUI
             if (ensureExists)
                 throw new ServiceMissingException(string.Format(CultureInfo.CurrentCulture, Resources.ServiceMissing, serviceType));
             return null;
+        }
+
+        /// <summary>
+        /// The service registered under the type, or null.
+        /// </summary>
+        public object GetService(Type serviceType)
+        {
+            return Get(serviceType, false);
         }
 
         public bool TryGet(Type serviceType, out object service)

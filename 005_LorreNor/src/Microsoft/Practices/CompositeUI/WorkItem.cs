@@ -46,6 +46,7 @@ namespace Microsoft.Practices.CompositeUI
         private CommandHandlerCollection commandHandlers;
         private CommandChangedHandlerCollection commandChangedHandlers;
         private readonly object handlersLock = new object();
+        private readonly object syncObject = new object();
 
         public WorkItem()
             : this(false, null)
@@ -110,6 +111,14 @@ namespace Microsoft.Practices.CompositeUI
         public bool IsInitialized
         {
             get { return initialized; }
+        }
+
+        /// <summary>
+        /// The object code working with this work item from several threads locks on.
+        /// </summary>
+        public object SyncObject
+        {
+            get { return syncObject; }
         }
 
         public State State
