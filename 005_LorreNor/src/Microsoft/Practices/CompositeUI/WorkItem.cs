@@ -306,7 +306,7 @@ namespace Microsoft.Practices.CompositeUI
             services = new ServiceCollection(lifetime, locator, builder,
                 visibleParent == null ? null : visibleParent.services, () => outerServiceProvider);
             items = new ManagedObjectCollection<object>(lifetime, locator, builder, SearchMode.Local, null, null);
-            smartParts = new ManagedObjectCollection<object>(lifetime, locator, builder, SearchMode.Local, null, IsSmartPart);
+            smartParts = new SmartPartCollection(lifetime, locator, builder);
             workItems = new ManagedObjectCollection<WorkItem>(lifetime, locator, builder, SearchMode.Local, null, null);
             workspaces = new ManagedObjectCollection<IWorkspace>(lifetime, locator, builder, SearchMode.Up, null, null,
                 visibleParent == null ? null : visibleParent.workspaces);
@@ -318,11 +318,6 @@ namespace Microsoft.Practices.CompositeUI
             uiExtensionSites = new UIExtensionSiteCollection(visibleParent == null ? null : visibleParent.uiExtensionSites);
             providers = new ProviderCollection(lifetime, locator, builder, visibleParent == null ? null : visibleParent.providers);
             initialized = true;
-        }
-
-        private static bool IsSmartPart(object item)
-        {
-            return item != null && item.GetType().IsDefined(typeof(SmartPartAttribute), true);
         }
 
         private void EnsureInitialized()

@@ -257,6 +257,13 @@ namespace Microsoft.Practices.CompositeUI.Collections
                 Remove(pair.Value);
         }
 
+        /// <summary>
+        /// Called with an object about to be added, before the filter is asked about it.
+        /// </summary>
+        protected virtual void OnAdding(TItem item)
+        {
+        }
+
         protected virtual void OnAdded(TItem item)
         {
             EventHandler<DataEventArgs<TItem>> handler = Added;
@@ -296,6 +303,7 @@ namespace Microsoft.Practices.CompositeUI.Collections
                     item = builder.BuildUp(locator, typeToBuild, id, item);
                 }
 
+                OnAdding((TItem)item);
                 if (filter != null && !filter((TItem)item))
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture,
                         "The object of type {0} does not belong in this collection.", item.GetType()), "item");
