@@ -1,0 +1,193 @@
+// These tests need the work item in the build; it waits on two members HandlerProxy uses from 002
+// (IProfilingEntry.CreateCheckpoint with an event type, LorreNor.ExceptionHandling.DiagnosticResult).
+// Drop the #if once Microsoft/Practices/CompositeUI/WorkItem.cs compiles.
+#if CAB_WORKITEM_IN_BUILD
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using LorreNor.ExceptionHandling;
+using LorreNor.Instrumentation;
+using LorreNor.Uc.Infrastructure.Library.Services;
+using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.BuilderStrategies;
+using Microsoft.Practices.CompositeUI.Commands;
+using Microsoft.Practices.ObjectBuilder;
+using Xunit;
+
+namespace Tests.PartCab
+{
+    /// <summary>
+    /// Commands as the shell's command service runs them through WorkItem.Commands: the
+    /// [CommandHandler] methods of the objects built in the work items run, status changes reach
+    /// the command's invokers and its [CommandChangedHandler] methods.
+    /// </summary>
+    public class CabCommandTests
+    {
+        private const string ShowJournal = "command: UnifiedClient.CAI.Interface.ShowServiceJournal";
+        private const string LocalRefresh = "command:UnifiedClient.CAI.Layout.JournalRefresh";
+
+        /// <summary>
+        /// The host's exception handling; the commands here never reach it.
+        /// </summary>
+        private sealed class CabHostExceptionHandling : IExceptionHandlingService
+        {
+            public IExceptionHandlingHistory CreateHandlingHistory() { throw new NotSupportedException(); }
+            public IExceptionHandlingContext CreateHandlingContext(Exception exceptionToHandle, IServiceProvider serviceProvider, IExceptionHandlingHistory history, string eventName) { throw new NotSupportedException(); }
+            public IExceptionHandlingContext CreateHandlingContext(Exception exceptionToHandle, IServiceProvider serviceProvider, IExceptionHandlingHistory history, string eventName, IProfilingEntry profilingEntry) { throw new NotSupportedException(); }
+            public void HandleException(IExceptionHandlingContext context, string policyNames) { throw new NotSupportedException(); }
+        }
+
+        public class CabJournalView
+        {
+            public int Shown;
+            public int Refreshed;
+            public object LastSender;
+            public int StatusChanges;
+
+            [CommandHandler(ShowJournal)]
+            public void OnShowJournal(object sender, EventArgs e)
+            {
+                Shown++;
+                LastSender = sender;
+            }
+
+            [CommandHandler(LocalRefresh, CommandScope.Local)]
+            public void OnRefresh(object sender, EventArgs e)
+            {
+                Refreshed++;
+            }
+
+            [CommandChangedHandler(ShowJournal)]
+            public void OnShowJournalChanged(object sender, EventArgs e)
+            {
+                StatusChanges++;
+            }
+        }
+
+        public class CabFailingView
+        {
+            [CommandHandler("command: Cab.Fails")]
+            public void OnFail(object sender, EventArgs e)
+            {
+                throw new InvalidOperationException("журнал недоступен");
+            }
+        }
+
+        /// <summary>
+        /// Shows a command's status on a toolbar button and runs the command when it is clicked.
+        /// </summary>
+        private sealed class CabButtonAdapter : CommandAdapter
+        {
+            private readonly ToolStripButton button;
+
+            public CabButtonAdapter(ToolStripButton button)
+            {
+                this.button = button;
+                button.Click += (s, e) => FireCommand(s, e);
+            }
+
+            public override void OnCommandChanged(Command command)
+            {
+                button.Enabled = command.Status == CommandStatus.Enabled;
+                button.Visible = command.Status != CommandStatus.Unavailable;
+            }
+        }
+
+        private static WorkItem NewRoot()
+        {
+            var builder = new Builder();
+            builder.Strategies.AddNew<CommandStrategy>(BuilderStage.Initialization);
+            builder.Policies.SetDefault<ISingletonPolicy>(new SingletonPolicy(true));
+            builder.Policies.SetDefault<ObjectBuiltNotificationPolicy>(new ObjectBuiltNotificationPolicy());
+            builder.Policies.SetDefault<IDependencyResolverPolicy>(new WorkItemDependencyResolverPolicy());
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(builder);
+            root.Services.Add<IInstrumentationService>(new InstrumentationService());
+            root.Services.Add<IExceptionHandlingService>(new CabHostExceptionHandling());
+            // Status handlers run on the UI thread, the one the shell's request queue knows.
+            root.Services.AddNew<ShellRequestsQueueService>().UiThreadId = Thread.CurrentThread.ManagedThreadId;
+            root.BuildUp();
+            return root;
+        }
+
+        [Fact]
+        public void ACommandRunsItsHandlerAndItsStatusChangesReachItsInvokers()
+        {
+            WorkItem root = NewRoot();
+            var view = root.Items.AddNew<CabJournalView>();
+            Exception exception;
+
+            CommandExecutionResult result = root.Commands.TryExecute(ShowJournal, CommandHandlerLookupFlag.Directed, this, EventArgs.Empty, "Журнал", out exception);
+
+            Assert.Equal(CommandExecutionResult.Success, result);
+            Assert.Null(exception);
+            Assert.Equal(1, view.Shown);
+            Assert.Same(this, view.LastSender);
+
+            var button = new ToolStripButton("Журнал");
+            root.Commands[ShowJournal].AddCommandAdapter(new CabButtonAdapter(button));
+            result = root.Commands.TryChangeStatus(ShowJournal, CommandHandlerLookupFlag.Directed, CommandStatus.Disabled, this, EventArgs.Empty, null, out exception);
+
+            Assert.Equal(CommandExecutionResult.Success, result);
+            Assert.False(button.Enabled);
+            Assert.Equal(1, view.StatusChanges);
+
+            result = root.Commands.TryExecute(ShowJournal, CommandHandlerLookupFlag.Directed, this, EventArgs.Empty, null, out exception);
+            Assert.Equal(CommandExecutionResult.CommandIsNotEnabled, result);
+            Assert.Equal(1, view.Shown);
+
+            root.Commands.TryChangeStatus(ShowJournal, CommandHandlerLookupFlag.Directed, CommandStatus.Enabled, this, EventArgs.Empty, null, out exception);
+            button.PerformClick();
+            Assert.True(button.Enabled);
+            Assert.Equal(2, view.Shown);
+        }
+
+        [Fact]
+        public void ADirectedCommandFromAChildReachesTheParentsHandlerButALocalOneDoesNot()
+        {
+            WorkItem root = NewRoot();
+            var view = root.Items.AddNew<CabJournalView>();
+            var child = root.WorkItems.AddNew<WorkItem>("Subsystem");
+            Exception exception;
+
+            Assert.Equal(CommandExecutionResult.Success,
+                child.Commands.TryExecute(ShowJournal, CommandHandlerLookupFlag.Directed, this, EventArgs.Empty, null, out exception));
+            Assert.Equal(1, view.Shown);
+
+            Assert.Equal(CommandExecutionResult.NoHandlersFound,
+                child.Commands.TryExecute(LocalRefresh, CommandHandlerLookupFlag.Local, this, EventArgs.Empty, null, out exception));
+            Assert.Equal(CommandExecutionResult.Success,
+                root.Commands.TryExecute(LocalRefresh, CommandHandlerLookupFlag.Local, this, EventArgs.Empty, null, out exception));
+            Assert.Equal(1, view.Refreshed);
+        }
+
+        [Fact]
+        public void AHandlerThatThrowsIsReportedAsAnExecutionErrorWithItsException()
+        {
+            WorkItem root = NewRoot();
+            root.Items.AddNew<CabFailingView>();
+            Exception exception;
+
+            CommandExecutionResult result = root.Commands.TryExecute("command: Cab.Fails", CommandHandlerLookupFlag.Directed, this, EventArgs.Empty, null, out exception);
+
+            Assert.Equal(CommandExecutionResult.ExecutionError, result);
+            Assert.IsType<InvalidOperationException>(exception);
+            Assert.Throws<InvalidOperationException>(() => root.Commands.Execute("command: Cab.Fails"));
+        }
+
+        [Fact]
+        public void ARemovedHandlerNoLongerRuns()
+        {
+            WorkItem root = NewRoot();
+            var view = root.Items.AddNew<CabJournalView>();
+            root.Items.Remove(view);
+            Exception exception;
+
+            CommandExecutionResult result = root.Commands.TryExecute(ShowJournal, CommandHandlerLookupFlag.Directed, this, EventArgs.Empty, null, out exception);
+
+            Assert.Equal(CommandExecutionResult.NoHandlersFound, result);
+            Assert.Equal(0, view.Shown);
+        }
+    }
+}
+#endif
