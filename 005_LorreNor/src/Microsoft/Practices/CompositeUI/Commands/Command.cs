@@ -16,7 +16,7 @@ namespace Microsoft.Practices.CompositeUI.Commands
     /// Global takes the global handlers of every work item of the hierarchy.
     /// </summary>
     [DebuggerDisplay("Command: {Name} ({Status})")]
-    public class Command
+    public class Command : IBuilderAware
     {
         private readonly List<CommandAdapter> adapters = new List<CommandAdapter>();
         private WorkItem workItem;
@@ -75,6 +75,19 @@ namespace Microsoft.Practices.CompositeUI.Commands
         public IList<CommandAdapter> Adapters
         {
             get { lock (adapters) return adapters.ToArray(); }
+        }
+
+        /// <summary>
+        /// A command made without a name takes the id it is added to the commands under.
+        /// </summary>
+        public virtual void OnBuiltUp(string id)
+        {
+            if (Name == null)
+                Name = id;
+        }
+
+        public virtual void OnTearingDown()
+        {
         }
 
         public void SetDefaultCommandHandlersFilter(CommandHandlerLookupFlag handlerFilter)
