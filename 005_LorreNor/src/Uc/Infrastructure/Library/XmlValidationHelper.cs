@@ -22,6 +22,15 @@ namespace LorreNor.Uc.Infrastructure.Library
         private static XmlReaderSettings GetSettings(string xml, string xsdResourceName, string schemaUri)
         {
             var settings = new XmlReaderSettings();
+            // The schema is the byte[] resource of that name; the reader then rejects profiles
+            // that do not match it.
+            var schema = CorLib.Uc.Properties.Resources.ResourceManager.GetObject(xsdResourceName) as byte[];
+            if (schema != null)
+            {
+                using (var schemaStream = new MemoryStream(schema))
+                    settings.Schemas.Add(schemaUri, XmlReader.Create(schemaStream));
+                settings.ValidationType = ValidationType.Schema;
+            }
             return settings;
         }
     }
