@@ -151,6 +151,7 @@ namespace Infragistics.Win.UltraWinGrid
 	{
 		private readonly List<ValueList> items = new List<ValueList>();
 		public ValueList Add(string key) { var v = new ValueList(key); items.Add(v); return v; }
+		public ValueList this[string key] { get { return items.First(v => v.Key == key); } }
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 	}
 
@@ -256,7 +257,7 @@ namespace Infragistics.Win.UltraWinGrid
 			return w + 8;
 		}
 
-		public void PerformAutoResize(PerformAutoSizeType type) { Width = CalculateAutoResizeWidth(type, true); }
+		public void PerformAutoResize(PerformAutoSizeType type, bool includeHeader) { Width = CalculateAutoResizeWidth(type, includeHeader); }
 	}
 
 	public class ColumnsCollection : IEnumerable<UltraGridColumn>
@@ -558,7 +559,8 @@ namespace Infragistics.Win.UltraWinGrid
 				SelectionMode = DataGridViewSelectionMode.FullRowSelect, AutoGenerateColumns = false, BackgroundColor = SystemColors.Window,
 				BorderStyle = BorderStyle.None,
 			};
-			view.CurrentCellChanged += (s, e) => { if (!filling) ActivateFromView(); };
+			// Only the user's moves (in the focused view) activate rows; the view makes its first cell current by itself when shown.
+			view.CurrentCellChanged += (s, e) => { if (!filling && view.Focused) ActivateFromView(); };
 			view.CellClick += (s, e) => { var c = CellAt(e.RowIndex, e.ColumnIndex); if (c != null) OnClickCell(new ClickCellEventArgs(c)); };
 			view.CellDoubleClick += (s, e) => { var r = RowAt(e.RowIndex); if (r != null) DoubleClickRow?.Invoke(this, new DoubleClickRowEventArgs(r)); };
 			view.CellValueChanged += OnViewCellValueChanged;
@@ -570,6 +572,7 @@ namespace Infragistics.Win.UltraWinGrid
 			view.MouseMove += (s, e) => OnMouseMove(e);
 			view.KeyDown += (s, e) => OnKeyDown(e);
 			view.KeyUp += (s, e) => OnKeyUp(e);
+			view.VisibleChanged += (s, e) => { if (view.Visible && view.IsHandleCreated) SelectInView(activeRow); };
 			view.Enter += (s, e) => OnEnter(e);
 			Controls.Add(view);
 		}
@@ -768,7 +771,12 @@ namespace Infragistics.Win.UltraWinGrid
 					DataGridViewRow vr = view.Rows[i];
 					vr.Tag = r;
 					vr.Visible = !r.Hidden;
-					foreach (DataGridViewColumn vc in view.Columns) vr.Cells[vc.Index].Value = ViewValue(r.Cells[(UltraGridColumn)vc.Tag]);
+					foreach (DataGridViewColumn vc in view.Columns)
+					{
+						UltraGridCell cell = r.Cells[(UltraGridColumn)vc.Tag];
+						vr.Cells[vc.Index].Value = ViewValue(cell);
+						if (cell.Activation != Activation.AllowEdit) vr.Cells[vc.Index].ReadOnly = true;
+					}
 					if (r.HasCellAppearance)
 					{
 						if (!r.CellAppearance.BackColor.IsEmpty) vr.DefaultCellStyle.BackColor = r.CellAppearance.BackColor;
@@ -791,8 +799,9 @@ namespace Infragistics.Win.UltraWinGrid
 				foreach (DataGridViewRow vr in view.Rows)
 					if (vr.Tag == row && vr.Visible)
 					{
+						// The view takes a current cell only once it is shown (it makes it current on creation).
 						var first = view.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Visible);
-						if (first != null) view.CurrentCell = vr.Cells[first.Index];
+						if (first != null && view.IsHandleCreated && view.Visible) view.CurrentCell = vr.Cells[first.Index];
 						vr.Selected = true;
 						break;
 					}

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win;
@@ -139,7 +140,7 @@ namespace Infragistics.Win.UltraWinTree
 
 		public bool Contains(UltraTreeNode node) { return items.Contains(node); }
 		public void Add(UltraTreeNode node) { owner.ChangeSelection(() => items.Add(node)); }
-		public void AddRange(UltraTreeNode[] nodes) { owner.ChangeSelection(() => items.AddRange(nodes)); }
+		public void AddRange(UltraTreeNode[] nodes, bool clearExisting) { owner.ChangeSelection(() => { if (clearExisting) items.Clear(); items.AddRange(nodes); }); }
 		public void Remove(UltraTreeNode node) { owner.ChangeSelection(() => items.Remove(node)); }
 		public void Clear() { owner.ChangeSelection(() => items.Clear()); }
 
@@ -165,8 +166,11 @@ namespace Infragistics.Win.UltraWinTree
 	public delegate void AfterNodeChangedEventHandler(object sender, NodeEventArgs e);
 
 	/// <summary>A TreeView with keyed nodes, an active node and a set of selected nodes.</summary>
-	public class UltraTree : TreeView
+	public class UltraTree : TreeView, ISupportInitialize
 	{
+		public void BeginInit() { BeginUpdate(); }
+		public void EndInit() { EndUpdate(); }
+
 		private readonly TreeNodesCollection nodes;
 		private readonly SelectedNodesCollection selectedNodes;
 		private Override treeOverride = new Override();
