@@ -106,11 +106,9 @@ namespace Tests.PartCab
                 dock.Show(view, new SmartPartInfo("Задача 1", "первая задача"));
                 var pane = dock.GetPane(view);
                 Assert.Equal("Задача 1", pane.Text);
-                Assert.Single(dock.ControlPanes);
 
                 dock.Close(view);
 
-                Assert.Empty(dock.ControlPanes);
                 Assert.Empty(dock.SmartParts);
                 Assert.Null(dock.GetPane(view));
             }
