@@ -208,6 +208,12 @@ namespace Tests.PartCab
 
                 Assert.Same(root, child.Parent);
                 Assert.Same(root.WorkItems["Subsystem"], child);
+                // Every standard subsystem comes with the same id.
+                var another = new WorkItem();
+                another.SmartInitializeWorkItem(root, "Subsystem", null);
+                Assert.Equal("Subsystem", another.ID);
+                Assert.Same(root, another.Parent);
+                Assert.Same(child, root.WorkItems["Subsystem"]);
                 Assert.NotNull(child.Services.Get<ICabGreetingService>());
                 Assert.Null(isolated.Services.Get<ICabGreetingService>());
                 Assert.Same(hostInstrumentation, isolated.Services.Get<IInstrumentationService>());

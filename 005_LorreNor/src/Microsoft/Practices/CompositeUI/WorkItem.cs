@@ -254,7 +254,8 @@ namespace Microsoft.Practices.CompositeUI
 
         /// <summary>
         /// Sets the work item up under <paramref name="parentWorkItem"/> with the id and the outside
-        /// services given. Without a parent only the id and the outside services are kept; the
+        /// services given (services of its own come first, then the parent's unless hidden, then
+        /// the outside ones). Without a parent only the id and the outside services are kept; the
         /// application completes such a root with <see cref="InitializeRootWorkItem"/>.
         /// </summary>
         internal virtual void SmartInitializeWorkItem(WorkItem parentWorkItem, string id, IServiceProvider serviceProvider)
@@ -267,7 +268,10 @@ namespace Microsoft.Practices.CompositeUI
                     this.id = id;
                 return;
             }
-            parentWorkItem.WorkItems.Add(this, id);
+            // Several subsystems come with the same id: the id names the work item, and the
+            // parent keys it by the id only while the id is free there.
+            this.id = id;
+            parentWorkItem.WorkItems.Add(this, id != null && !parentWorkItem.WorkItems.Contains(id) ? id : null);
         }
 
         /// <summary>
@@ -289,7 +293,8 @@ namespace Microsoft.Practices.CompositeUI
                 throw new InvalidOperationException("The work item is already initialized.");
             this.builder = parentWorkItem.builder;
             this.parent = parentWorkItem;
-            this.id = id;
+            if (this.id == null)
+                this.id = id;
             InitializeFields(hideParent ? null : parentWorkItem);
             if (hideParent)
                 InitializeRootWorkItemInternalServices();
@@ -337,7 +342,7 @@ namespace Microsoft.Practices.CompositeUI
 
         public virtual void OnBuiltUp(string id)
         {
-            if (id != null)
+            if (this.id == null)
                 this.id = id;
         }
 
