@@ -106,11 +106,11 @@ namespace Tests.PartCab
                 dock.Show(view, new SmartPartInfo("Задача 1", "первая задача"));
                 var pane = dock.GetPane(view);
                 Assert.Equal("Задача 1", pane.Text);
-                Assert.Single(dock.ControlPanes);
+                Assert.Same(pane, dock.PaneFromKey(pane.Key));
 
                 dock.Close(view);
 
-                Assert.Empty(dock.ControlPanes);
+                Assert.Null(dock.PaneFromKey(pane.Key));
                 Assert.Empty(dock.SmartParts);
                 Assert.Null(dock.GetPane(view));
             }
