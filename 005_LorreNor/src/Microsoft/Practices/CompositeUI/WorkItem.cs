@@ -46,6 +46,7 @@ namespace Microsoft.Practices.CompositeUI
         private CommandHandlerCollection commandHandlers;
         private CommandChangedHandlerCollection commandChangedHandlers;
         private readonly object handlersLock = new object();
+        private readonly object syncObject = new object();
 
         public WorkItem()
             : this(false, null)
@@ -110,6 +111,14 @@ namespace Microsoft.Practices.CompositeUI
         public bool IsInitialized
         {
             get { return initialized; }
+        }
+
+        /// <summary>
+        /// The object code working with this work item from several threads locks on.
+        /// </summary>
+        public object SyncObject
+        {
+            get { return syncObject; }
         }
 
         public State State
@@ -267,7 +276,6 @@ namespace Microsoft.Practices.CompositeUI
         protected virtual void InitializeRootWorkItemInternalServices()
         {
             services.AddNew<ModuleLoaderService, IModuleLoaderService>();
-            services.AddNew<ReflectionModuleEnumerator, IModuleEnumerator>();
             services.AddNew<WorkItemActivationService, IWorkItemActivationService>();
         }
 
@@ -298,7 +306,7 @@ namespace Microsoft.Practices.CompositeUI
             services = new ServiceCollection(lifetime, locator, builder,
                 visibleParent == null ? null : visibleParent.services, () => outerServiceProvider);
             items = new ManagedObjectCollection<object>(lifetime, locator, builder, SearchMode.Local, null, null);
-            smartParts = new ManagedObjectCollection<object>(lifetime, locator, builder, SearchMode.Local, null, IsSmartPart);
+            smartParts = new SmartPartCollection(lifetime, locator, builder);
             workItems = new ManagedObjectCollection<WorkItem>(lifetime, locator, builder, SearchMode.Local, null, null);
             workspaces = new ManagedObjectCollection<IWorkspace>(lifetime, locator, builder, SearchMode.Up, null, null,
                 visibleParent == null ? null : visibleParent.workspaces);
@@ -310,11 +318,6 @@ namespace Microsoft.Practices.CompositeUI
             uiExtensionSites = new UIExtensionSiteCollection(visibleParent == null ? null : visibleParent.uiExtensionSites);
             providers = new ProviderCollection(lifetime, locator, builder, visibleParent == null ? null : visibleParent.providers);
             initialized = true;
-        }
-
-        private static bool IsSmartPart(object item)
-        {
-            return item != null && item.GetType().IsDefined(typeof(SmartPartAttribute), true);
         }
 
         private void EnsureInitialized()
