@@ -221,14 +221,24 @@ namespace Microsoft.Practices.CompositeUI.Collections
             bool removed = false;
             lock (syncObject)
             {
+                List<string> ids = new List<string>();
                 foreach (KeyValuePair<object, object> pair in locator)
                 {
                     DependencyResolutionLocatorKey key = pair.Key as DependencyResolutionLocatorKey;
                     if (key != null && key.Type == typeof(TItem) && ReferenceEquals(pair.Value, item))
                     {
                         locator.Remove(key);
+                        ids.Add(key.ID);
                         removed = true;
                     }
+                }
+                // The builder keeps a new object also under its own type and the same id; that
+                // entry goes with it.
+                foreach (KeyValuePair<object, object> pair in locator)
+                {
+                    DependencyResolutionLocatorKey key = pair.Key as DependencyResolutionLocatorKey;
+                    if (key != null && ReferenceEquals(pair.Value, item) && ids.Contains(key.ID))
+                        locator.Remove(key);
                 }
             }
             if (!removed)
@@ -245,6 +255,13 @@ namespace Microsoft.Practices.CompositeUI.Collections
         {
             foreach (KeyValuePair<string, TItem> pair in LocalItems(true))
                 Remove(pair.Value);
+        }
+
+        /// <summary>
+        /// Called with an object about to be added, before the filter is asked about it.
+        /// </summary>
+        protected virtual void OnAdding(TItem item)
+        {
         }
 
         protected virtual void OnAdded(TItem item)
@@ -286,6 +303,7 @@ namespace Microsoft.Practices.CompositeUI.Collections
                     item = builder.BuildUp(locator, typeToBuild, id, item);
                 }
 
+                OnAdding((TItem)item);
                 if (filter != null && !filter((TItem)item))
                     throw new ArgumentException(string.Format(CultureInfo.CurrentCulture,
                         "The object of type {0} does not belong in this collection.", item.GetType()), "item");
