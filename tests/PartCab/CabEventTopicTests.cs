@@ -1,7 +1,3 @@
-// These tests need the work item in the build; it waits on two members HandlerProxy uses from 002
-// (IProfilingEntry.CreateCheckpoint with an event type, LorreNor.ExceptionHandling.DiagnosticResult).
-// Drop the #if once Microsoft/Practices/CompositeUI/WorkItem.cs compiles.
-#if CAB_WORKITEM_IN_BUILD
 using System;
 using LorreNor.Instrumentation;
 using Microsoft.Practices.CompositeUI;
@@ -125,4 +121,3 @@ namespace Tests.PartCab
         }
     }
 }
-#endif

@@ -78,6 +78,29 @@ namespace LorreNor.Instrumentation
         }
 
         /// <summary>
+        /// Добавляет контрольную точку с типом события, без описания.
+        /// </summary>
+        public static IRealtimeMonitoringPropertiesItem CreateCheckpoint(this IProfilingEntry profilingEntry, string name, TraceEventType eventType)
+        {
+            if (profilingEntry == null)
+                throw new ArgumentNullException(nameof(profilingEntry));
+            return profilingEntry.CreateCheckpoint(name, eventType, null);
+        }
+
+        /// <summary>
+        /// Добавляет контрольную точку с типом события, описанием и исключением (его текст - значение "Exception").
+        /// </summary>
+        public static IRealtimeMonitoringPropertiesItem CreateCheckpoint(this IProfilingEntry profilingEntry, string name, TraceEventType eventType, string description, Exception exception)
+        {
+            if (profilingEntry == null)
+                throw new ArgumentNullException(nameof(profilingEntry));
+            var checkpoint = profilingEntry.CreateCheckpoint(name, eventType, description);
+            if (exception != null)
+                checkpoint.Add(new RealtimeMonitoringScalarItem("Exception", exception.ToString()));
+            return checkpoint;
+        }
+
+        /// <summary>
         /// Записывает метод профилирования через сервис; если тип сообщения не задан, им
         /// становится <paramref name="messageType"/>.
         /// </summary>
