@@ -355,7 +355,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
         private void RefreshFavorites()
         {
             // The tree is rebuilt by the refresh the presenter places, not here.
-            presenter.PlaceRefreshRequest(disableControls: false);
+            presenter.PlaceRefreshRequest(false);
         }
 
         private void RemoveFavorite()
@@ -368,7 +368,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
                 favoriteTreeProvider.Remove(node.FavoriteNodeInfo);
             }
 
-            presenter.PlaceRefreshRequest(disableControls: false);
+            presenter.PlaceRefreshRequest(false);
         }
 
         private void favoriteTree_GotFocus(object sender, EventArgs e)

@@ -397,7 +397,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
                 leaf = node.Nodes == null || node.Nodes.Count == 0;
                 if (node.Parent is NavigationTreeNode parentNode)
                 {
-                    path = parentNode.NodeContext.GetPath();
+                    path = parentNode.NodeContext.GetPath("\\");
                 }
             }
             bool enabled = node?.NodeContext?.Unit is GenericPlatform.GenericUserTaskNode;

@@ -172,7 +172,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
                         }
 
                         Exception ex;
-                        bool executed = commandService.TryExecuteCommand(
+                        CommandExecutionResult executed = commandService.TryExecuteCommand(
                             workItem, this, new CommandNodeEventArgs(
                                 "onclick", showWindowTree
                                 , CommandHandlerLookupFlag.Directed
