@@ -64,7 +64,7 @@ namespace LorreNor.Uc.Infrastructure.Library.Services
         /// <summary>
         /// Объект ui automation (для клиентских тестов). Инициализируется ленивой инициализацией.
         /// </summary>
-        private WindowUiAutomationElement uiAutomationElement;
+        private object uiAutomationElement; // typed object: the element type needs UI Automation assemblies, absent on Mono
 
         /// <summary>
         /// Конструктор создаёт экземпляр класса описывающего окно.
@@ -377,7 +377,7 @@ namespace LorreNor.Uc.Infrastructure.Library.Services
         {
             // The element is built on first call and cached, so later calls ignore
             // hostWindowHandle and keep the handle passed the first time.
-            return uiAutomationElement ?? (uiAutomationElement = new WindowUiAutomationElement(this, hostWindowHandle));
+            return (WindowUiAutomationElement)(uiAutomationElement ?? (uiAutomationElement = new WindowUiAutomationElement(this, hostWindowHandle)));
         }
 
         internal string WorkspaceName
