@@ -46,6 +46,7 @@ namespace Microsoft.Practices.CompositeUI
         private CommandHandlerCollection commandHandlers;
         private CommandChangedHandlerCollection commandChangedHandlers;
         private readonly object handlersLock = new object();
+        private readonly object syncObject = new object();
 
         public WorkItem()
             : this(false, null)
@@ -110,6 +111,14 @@ namespace Microsoft.Practices.CompositeUI
         public bool IsInitialized
         {
             get { return initialized; }
+        }
+
+        /// <summary>
+        /// The object code working with this work item from several threads locks on.
+        /// </summary>
+        public object SyncObject
+        {
+            get { return syncObject; }
         }
 
         public State State
@@ -245,7 +254,8 @@ namespace Microsoft.Practices.CompositeUI
 
         /// <summary>
         /// Sets the work item up under <paramref name="parentWorkItem"/> with the id and the outside
-        /// services given. Without a parent only the id and the outside services are kept; the
+        /// services given (services of its own come first, then the parent's unless hidden, then
+        /// the outside ones). Without a parent only the id and the outside services are kept; the
         /// application completes such a root with <see cref="InitializeRootWorkItem"/>.
         /// </summary>
         internal virtual void SmartInitializeWorkItem(WorkItem parentWorkItem, string id, IServiceProvider serviceProvider)
@@ -258,7 +268,10 @@ namespace Microsoft.Practices.CompositeUI
                     this.id = id;
                 return;
             }
-            parentWorkItem.WorkItems.Add(this, id);
+            // Several subsystems come with the same id: the id names the work item, and the
+            // parent keys it by the id only while the id is free there.
+            this.id = id;
+            parentWorkItem.WorkItems.Add(this, id != null && !parentWorkItem.WorkItems.Contains(id) ? id : null);
         }
 
         /// <summary>
@@ -267,7 +280,6 @@ namespace Microsoft.Practices.CompositeUI
         protected virtual void InitializeRootWorkItemInternalServices()
         {
             services.AddNew<ModuleLoaderService, IModuleLoaderService>();
-            services.AddNew<ReflectionModuleEnumerator, IModuleEnumerator>();
             services.AddNew<WorkItemActivationService, IWorkItemActivationService>();
         }
 
@@ -281,7 +293,8 @@ namespace Microsoft.Practices.CompositeUI
                 throw new InvalidOperationException("The work item is already initialized.");
             this.builder = parentWorkItem.builder;
             this.parent = parentWorkItem;
-            this.id = id;
+            if (this.id == null)
+                this.id = id;
             InitializeFields(hideParent ? null : parentWorkItem);
             if (hideParent)
                 InitializeRootWorkItemInternalServices();
@@ -298,7 +311,7 @@ namespace Microsoft.Practices.CompositeUI
             services = new ServiceCollection(lifetime, locator, builder,
                 visibleParent == null ? null : visibleParent.services, () => outerServiceProvider);
             items = new ManagedObjectCollection<object>(lifetime, locator, builder, SearchMode.Local, null, null);
-            smartParts = new ManagedObjectCollection<object>(lifetime, locator, builder, SearchMode.Local, null, IsSmartPart);
+            smartParts = new SmartPartCollection(lifetime, locator, builder);
             workItems = new ManagedObjectCollection<WorkItem>(lifetime, locator, builder, SearchMode.Local, null, null);
             workspaces = new ManagedObjectCollection<IWorkspace>(lifetime, locator, builder, SearchMode.Up, null, null,
                 visibleParent == null ? null : visibleParent.workspaces);
@@ -310,11 +323,6 @@ namespace Microsoft.Practices.CompositeUI
             uiExtensionSites = new UIExtensionSiteCollection(visibleParent == null ? null : visibleParent.uiExtensionSites);
             providers = new ProviderCollection(lifetime, locator, builder, visibleParent == null ? null : visibleParent.providers);
             initialized = true;
-        }
-
-        private static bool IsSmartPart(object item)
-        {
-            return item != null && item.GetType().IsDefined(typeof(SmartPartAttribute), true);
         }
 
         private void EnsureInitialized()
@@ -334,7 +342,7 @@ namespace Microsoft.Practices.CompositeUI
 
         public virtual void OnBuiltUp(string id)
         {
-            if (id != null)
+            if (this.id == null)
                 this.id = id;
         }
 
