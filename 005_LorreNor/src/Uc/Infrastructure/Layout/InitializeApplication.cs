@@ -142,7 +142,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
 
 			// Floating windows opened through "WindowWorkspace" are owned by the shell's form.
 			rootWorkItem.Workspaces.Add(
-				new WindowWorkspace(workspaceView.ParentForm), "WindowWorkspace");
+				new Microsoft.Practices.CompositeUI.WinForms.WindowWorkspace(workspaceView.ParentForm), "WindowWorkspace");
 
 			pe.CreateCheckpoint(
 				MethodBase.GetCurrentMethod()?.Name, string.Empty);

@@ -1,4 +1,4 @@
-namespace LorreNor.Uc.Infrastructure.Interface.Services
+namespace LorreNor.Uc
 {
 	/// <summary>
 	/// Сервис пользовательских настроек, хранимых в файлах.
@@ -9,6 +9,6 @@ namespace LorreNor.Uc.Infrastructure.Interface.Services
 		/// Получает сохраненные настройки контейнера или добавляет переданный контейнер.
 		/// </summary>
 		TContainer GetOrAddOptions<TContainer>(TContainer defaultContainer)
-			where TContainer : LorreNor.Uc.UcSmartOptionsContainer;
+			where TContainer : UcSmartOptionsContainer;
 	}
 }
