@@ -200,7 +200,7 @@ namespace LorreNor.DocumentFlow
 
 			// Combines the 16-byte hashes of all items in container order, so reordering the same
 			// attachments changes the result.
-			var result = CachedBlobExtensions.PearsonHash.Create(16);
+			var result = PearsonHash.Create(16);
 			foreach (var attachment in innerContainer.Items)
 				result.AddToHash(attachment.Key.Hash.ToByteArray(), 0, 16);
 
