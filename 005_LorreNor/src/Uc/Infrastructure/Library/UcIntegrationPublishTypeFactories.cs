@@ -1,0 +1,25 @@
+using LorreNor.CorLib.Uc.Infrastructure.Interface.Services;
+using LorreNor.Factory;
+using LorreNor.Uc.Infrastructure.Interface.Providers;
+using LorreNor.Uc.Infrastructure.Library.Providers;
+
+namespace LorreNor.Uc.Infrastructure.Library
+{
+	/// <summary>
+	/// Публикует реализации, которые оболочка создает через сервис фабрик: подключение ядра, интеграции с глоссарием
+	/// и рейтингом и фабрику поставщика общей подсистемы.
+	/// </summary>
+	class UcIntegrationPublishTypeFactories : TypeCatalogBase
+	{
+		public UcIntegrationPublishTypeFactories()
+			: base("", GroupAspect.System, new TypeFactory[]
+				{
+					new TypeFactory<ICoreUcIntegration, CoreUcIntegration>(),
+					new TypeFactory<IUcGlossaryIntegrationService, UcGlossaryIntegrationService>(),
+					new TypeFactory<IUcRatingIntegrationService, UcRatingIntegrationService>(),
+					new TypeFactory<SubsystemProviderFactoryBase, GenericSubsystemProviderFactory>(),
+				})
+		{
+		}
+	}
+}
