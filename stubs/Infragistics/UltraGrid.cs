@@ -230,7 +230,8 @@ namespace Infragistics.Win.UltraWinGrid
 		public bool IsBound { get { return Property != null; } }
 		public bool Hidden { get { return hidden; } set { hidden = value; Changed(); } }
 		public int Width { get { return width; } set { width = value; Changed(); } }
-		public string Format { get; set; }
+		public string Format { get { return format; } set { format = value; Changed(); } }
+		private string format;
 		public ColumnStyle Style { get; set; }
 		public CellClickAction CellClickAction { get; set; }
 		public Activation CellActivation { get; set; }
@@ -301,6 +302,8 @@ namespace Infragistics.Win.UltraWinGrid
 		public FilterComparisionOperator ComparisionOperator { get; }
 		public object CompareValue { get; }
 
+		public override string ToString() { return ComparisionOperator + " '" + CompareValue + "'"; }
+
 		internal bool Matches(object value)
 		{
 			string a = Convert.ToString(value) ?? string.Empty, b = Convert.ToString(CompareValue) ?? string.Empty;
@@ -330,8 +333,8 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public int Count { get { return items.Count; } }
 		public FilterCondition this[int index] { get { return items[index]; } }
-		public void Add(FilterComparisionOperator op, object value) { items.Add(new FilterCondition(op, value)); filter.Changed(); }
-		public void Clear() { items.Clear(); filter.Changed(); }
+		internal void Clear() { items.Clear(); filter.Changed(); }
+		internal void SetSilently(FilterCondition only) { items.Clear(); if (only != null) items.Add(only); }
 		public IEnumerator<FilterCondition> GetEnumerator() { return items.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
@@ -357,6 +360,13 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		internal void Changed() { Owner?.Band.Layout?.Grid?.FiltersChanged(Column, this); }
+
+		/// <summary>Replaces the conditions by one "contains <paramref name="text"/>" condition (none for empty text), with one change.</summary>
+		internal void SetContains(string text)
+		{
+			FilterConditions.SetSilently(string.IsNullOrEmpty(text) ? null : new FilterCondition(FilterComparisionOperator.Contains, text));
+			Changed();
+		}
 	}
 
 	public class ColumnFiltersCollection : IEnumerable<ColumnFilter>
@@ -533,7 +543,7 @@ namespace Infragistics.Win.UltraWinGrid
 	public class ClickCellEventArgs : EventArgs { public ClickCellEventArgs(UltraGridCell cell) { Cell = cell; } public UltraGridCell Cell { get; } }
 	public class RowEventArgs : EventArgs { public RowEventArgs(UltraGridRow row) { Row = row; } public UltraGridRow Row { get; } }
 	public class DoubleClickRowEventArgs : EventArgs { public DoubleClickRowEventArgs(UltraGridRow row) { Row = row; } public UltraGridRow Row { get; } }
-	public class InitializeRowEventArgs : EventArgs { public InitializeRowEventArgs(UltraGridRow row, bool reInitialize) { Row = row; ReInitialize = reInitialize; } public UltraGridRow Row { get; } public bool ReInitialize { get; } }
+	public class InitializeRowEventArgs : EventArgs { public InitializeRowEventArgs(UltraGridRow row) { Row = row; } public UltraGridRow Row { get; } }
 	public class InitializeLayoutEventArgs : EventArgs { public InitializeLayoutEventArgs(UltraGridLayout layout) { Layout = layout; } public UltraGridLayout Layout { get; } }
 	public class AfterRowFilterChangedEventArgs : EventArgs { public AfterRowFilterChangedEventArgs(UltraGridColumn column, ColumnFilter newColumnFilter) { Column = column; NewColumnFilter = newColumnFilter; } public UltraGridColumn Column { get; } public ColumnFilter NewColumnFilter { get; } }
 
@@ -573,8 +583,14 @@ namespace Infragistics.Win.UltraWinGrid
 			view.KeyDown += (s, e) => OnKeyDown(e);
 			view.KeyUp += (s, e) => OnKeyUp(e);
 			view.VisibleChanged += (s, e) => { if (view.Visible && view.IsHandleCreated) SelectInView(activeRow); };
-			view.Enter += (s, e) => OnEnter(e);
+			// Focus from the keyboard puts the view's current cell on the active row (a click sets it itself).
+			view.Enter += (s, e) => { if (Control.MouseButtons == MouseButtons.None) MoveCurrentCellToActiveRow(); OnEnter(e); };
 			Controls.Add(view);
+			Controls.Add(filterPanel);
+			view.BringToFront();
+			view.ColumnWidthChanged += (s, e) => PlaceFilterBoxes();
+			view.Scroll += (s, e) => PlaceFilterBoxes();
+			view.SizeChanged += (s, e) => PlaceFilterBoxes();
 		}
 
 		public event EventHandler AfterRowActivate;
@@ -585,9 +601,6 @@ namespace Infragistics.Win.UltraWinGrid
 		public event EventHandler<AfterRowFilterChangedEventArgs> AfterRowFilterChanged;
 		public event EventHandler<UIElementEventArgs> MouseEnterElement;
 		public event EventHandler<UIElementEventArgs> MouseLeaveElement;
-		public event EventHandler<InitializeLayoutEventArgs> InitializeLayout;
-		public event EventHandler<InitializeRowEventArgs> InitializeRow;
-		public event EventHandler<ClickCellEventArgs> ClickCell;
 
 		public UltraGridLayout DisplayLayout { get { return layout; } }
 		public RowsCollection Rows { get { return rows; } }
@@ -595,7 +608,6 @@ namespace Infragistics.Win.UltraWinGrid
 		public bool UseAppStyling { get; set; }
 		public DefaultableBoolean UseOsThemes { get; set; }
 		public string DisplayMember { get; set; }
-		public string ValueMember { get; set; }
 
 		/// <summary>The data shown: a list, an IListSource (DataTable, DataSet's first table) or an ITypedList.</summary>
 		public object DataSource
@@ -636,9 +648,9 @@ namespace Infragistics.Win.UltraWinGrid
 		public void BeginInit() { initializing = true; }
 		public void EndInit() { initializing = false; RefreshView(); }
 
-		protected virtual void OnInitializeLayout(InitializeLayoutEventArgs e) { InitializeLayout?.Invoke(this, e); }
-		protected virtual void OnInitializeRow(InitializeRowEventArgs e) { InitializeRow?.Invoke(this, e); }
-		protected virtual void OnClickCell(ClickCellEventArgs e) { ClickCell?.Invoke(this, e); }
+		protected virtual void OnInitializeLayout(InitializeLayoutEventArgs e) { }
+		protected virtual void OnInitializeRow(InitializeRowEventArgs e) { }
+		protected virtual void OnClickCell(ClickCellEventArgs e) { }
 
 		internal UltraGridCell CellFromPoint(Point p)
 		{
@@ -647,6 +659,54 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		private UltraGridBand Band { get { return layout.Bands[0]; } }
+
+		private readonly Panel filterPanel = new Panel { Dock = DockStyle.Top, Height = 22, Visible = false };
+		private readonly Dictionary<UltraGridColumn, TextBox> filterBoxes = new Dictionary<UltraGridColumn, TextBox>();
+		private bool syncingBoxes;
+
+		/// <summary>Whether a row of filter boxes is shown above the data (row filtering allowed with a filter row).</summary>
+		private bool FilterRowShown
+		{
+			get
+			{
+				bool allowed = layout.Override.AllowRowFiltering == DefaultableBoolean.True || Band.Override.AllowRowFiltering == DefaultableBoolean.True;
+				return allowed && layout.Override.FilterUIType != FilterUIType.HeaderIcons;
+			}
+		}
+
+		/// <summary>One filter box per visible column, placed under its header; typed text filters the column (rows whose cell contains it stay).</summary>
+		private void RefreshFilterBoxes()
+		{
+			filterPanel.Visible = FilterRowShown;
+			var visible = view.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => (UltraGridColumn)c.Tag).ToList();
+			foreach (var gone in filterBoxes.Keys.Where(c => !visible.Contains(c) || !filterPanel.Visible).ToList()) { filterPanel.Controls.Remove(filterBoxes[gone]); filterBoxes[gone].Dispose(); filterBoxes.Remove(gone); }
+			if (!filterPanel.Visible) return;
+			syncingBoxes = true;
+			try { foreach (var pair in filterBoxes) if (Band.ColumnFilters[pair.Key].FilterConditions.Count == 0 && pair.Value.Text.Length > 0) pair.Value.Text = string.Empty; }
+			finally { syncingBoxes = false; }
+			foreach (UltraGridColumn column in visible)
+			{
+				if (filterBoxes.ContainsKey(column)) continue;
+				var box = new TextBox { BackColor = Color.LightYellow, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle };
+				UltraGridColumn c = column;
+				box.TextChanged += (s, e) => { if (!syncingBoxes) Band.ColumnFilters[c].SetContains(box.Text); };
+				filterBoxes[column] = box;
+				filterPanel.Controls.Add(box);
+			}
+			PlaceFilterBoxes();
+		}
+
+		private void PlaceFilterBoxes()
+		{
+			foreach (DataGridViewColumn vc in view.Columns)
+			{
+				TextBox box;
+				if (!vc.Visible || !filterBoxes.TryGetValue((UltraGridColumn)vc.Tag, out box)) continue;
+				Rectangle r = view.IsHandleCreated ? view.GetColumnDisplayRectangle(vc.Index, false) : Rectangle.Empty;
+				box.Visible = !r.IsEmpty || !view.IsHandleCreated;
+				box.SetBounds(r.IsEmpty ? 0 : r.X, 0, r.IsEmpty ? vc.Width : r.Width, filterPanel.Height);
+			}
+		}
 
 		internal int RowHeight(UltraGridRow row)
 		{
@@ -682,7 +742,7 @@ namespace Infragistics.Win.UltraWinGrid
 			if (list != null)
 				for (int i = 0; i < list.Count; i++) rows.Items.Add(new UltraGridRow(this, band, list[i], i));
 			if (dataSource != null) OnInitializeLayout(new InitializeLayoutEventArgs(layout));
-			foreach (var r in rows.Items) OnInitializeRow(new InitializeRowEventArgs(r, false));
+			foreach (var r in rows.Items) OnInitializeRow(new InitializeRowEventArgs(r));
 			ApplyFilters();
 			RefreshView();
 		}
@@ -691,7 +751,7 @@ namespace Infragistics.Win.UltraWinGrid
 
 		internal void RefreshRows(RefreshRow action)
 		{
-			if (action == UltraWinGrid.RefreshRow.FireInitializeRow) foreach (var r in rows.Items) OnInitializeRow(new InitializeRowEventArgs(r, true));
+			if (action == UltraWinGrid.RefreshRow.FireInitializeRow) foreach (var r in rows.Items) OnInitializeRow(new InitializeRowEventArgs(r));
 			RefreshView();
 		}
 
@@ -785,6 +845,7 @@ namespace Infragistics.Win.UltraWinGrid
 				}
 			}
 			finally { filling = false; }
+			RefreshFilterBoxes();
 			SelectInView(activeRow);
 		}
 
@@ -799,13 +860,24 @@ namespace Infragistics.Win.UltraWinGrid
 				foreach (DataGridViewRow vr in view.Rows)
 					if (vr.Tag == row && vr.Visible)
 					{
-						// The view takes a current cell only once it is shown (it makes it current on creation).
-						var first = view.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Visible);
-						if (first != null && view.IsHandleCreated && view.Visible) view.CurrentCell = vr.Cells[first.Index];
+						// The row is selected and scrolled to; the view's current cell follows it when the view gets
+						// the focus (setting it earlier makes Mono's view scroll by a row).
+						if (view.IsHandleCreated && view.Visible && view.DisplayedRowCount(false) > 0 && !vr.Displayed && vr.Visible) view.FirstDisplayedScrollingRowIndex = vr.Index;
 						vr.Selected = true;
 						break;
 					}
 			}
+			finally { filling = false; }
+		}
+
+		private void MoveCurrentCellToActiveRow()
+		{
+			if (activeRow == null || view.CurrentCell?.OwningRow?.Tag == activeRow) return;
+			var first = view.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Visible);
+			var vr = view.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Tag == activeRow && r.Visible);
+			if (first == null || vr == null) return;
+			filling = true;
+			try { view.CurrentCell = vr.Cells[first.Index]; }
 			finally { filling = false; }
 		}
 
@@ -850,18 +922,6 @@ namespace Infragistics.Win.UltraWinGrid
 		public AutoCompleteMode AutoCompleteMode { get; set; }
 
 		public override string Text { get { return textBox.Text; } set { textBox.Text = value; } }
-
-		/// <summary>The value of the picked row (its ValueMember, else its DisplayMember, else the row's item).</summary>
-		public object Value
-		{
-			get
-			{
-				var r = ActiveRow;
-				if (r == null) return null;
-				string member = !string.IsNullOrEmpty(ValueMember) ? ValueMember : DisplayMember;
-				return !string.IsNullOrEmpty(member) && r.Cells.Exists(member) ? r.Cells[member].Value : r.ListObject;
-			}
-		}
 
 		protected virtual void OnValueChanged(EventArgs e) { ValueChanged?.Invoke(this, e); }
 
