@@ -1,13 +1,11 @@
 using LorreNor.CorLib.Uc.Infrastructure.Interface.Services;
 using LorreNor.Factory;
-using LorreNor.Uc.Infrastructure.Interface.Providers;
-using LorreNor.Uc.Infrastructure.Library.Providers;
 
 namespace LorreNor.Uc.Infrastructure.Library
 {
 	/// <summary>
 	/// Публикует реализации, которые оболочка создает через сервис фабрик: подключение ядра, интеграции с глоссарием
-	/// и рейтингом и фабрику поставщика общей подсистемы.
+	/// и рейтингом.
 	/// </summary>
 	class UcIntegrationPublishTypeFactories : TypeCatalogBase
 	{
@@ -17,7 +15,6 @@ namespace LorreNor.Uc.Infrastructure.Library
 					new TypeFactory<ICoreUcIntegration, CoreUcIntegration>(),
 					new TypeFactory<IUcGlossaryIntegrationService, UcGlossaryIntegrationService>(),
 					new TypeFactory<IUcRatingIntegrationService, UcRatingIntegrationService>(),
-					new TypeFactory<SubsystemProviderFactoryBase, GenericSubsystemProviderFactory>(),
 				})
 		{
 		}
