@@ -297,6 +297,14 @@ namespace LorreNor.Catalog
 		}
 
 		/// <summary>
+		/// Проверяет, что адрес записывается в строку, которая разбирается без ошибок.
+		/// </summary>
+		public bool Validate()
+		{
+			return TryParse(this.ToString(), out _, out _) == CatalogAddressParseCode.Success;
+		}
+
+		/// <summary>
 		/// Добавляет фильтр по свойству юнита.
 		/// </summary>
 		public void AddQueryPropertyFilter(string name, string value)

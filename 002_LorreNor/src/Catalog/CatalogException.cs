@@ -14,6 +14,11 @@ namespace LorreNor.Catalog
 		{
 		}
 
+		public CatalogException(string message)
+			: this(CatalogErrorCode.Undefined, message)
+		{
+		}
+
 		public CatalogException(CatalogErrorCode errorCode, string message)
 			: base(message)
 		{
