@@ -158,10 +158,10 @@ internal class RootReportViewModel : INotifyPropertyChanged, IDisposable
         if (!context.ReportGeneratorService.TryGetReport(context.RequestToken, out request))
             return new AsyncResult(null, "Заявка с заданным описателем не найдена.");
 
-        if (request.Status == ReportStatus.Failed)
+        if (request.Status == ReportStatus.Error)
             return new AsyncResult(null, "Печатная форма недоступна.");
 
-        if (request.Status != ReportStatus.Finished)
+        if (request.Status != ReportStatus.Executed)
             return new AsyncResult(null, "Исполнение заявки еще не завершено. Печатная форма недоступна.");
 
         // Only the first file of the "StiReportDocument" type is used. The blob is read by request
