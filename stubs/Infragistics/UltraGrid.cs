@@ -896,6 +896,12 @@ namespace Infragistics.Win.UltraWinGrid
 
 	public enum UltraComboStyle { DropDown, DropDownList }
 
+	/// <summary>Check boxes of the combo's rows: the member holding each row's check state.</summary>
+	public class CheckedListSettings
+	{
+		public string CheckStateMember { get; set; }
+	}
+
 	/// <summary>A text box whose drop-down is the grid of its data source; picking a row sets the value.</summary>
 	public class UltraCombo : UltraGridBase
 	{
@@ -920,6 +926,16 @@ namespace Infragistics.Win.UltraWinGrid
 		public UltraComboStyle DropDownStyle { get { return style; } set { style = value; textBox.ReadOnly = value == UltraComboStyle.DropDownList; } }
 		private UltraComboStyle style;
 		public AutoCompleteMode AutoCompleteMode { get; set; }
+		public EmbeddableElementDisplayStyle DisplayStyle { get; set; }
+		public CheckedListSettings CheckedListSettings { get; } = new CheckedListSettings();
+		/// <summary>When set, leaving the combo with a text that no row shows is refused.</summary>
+		public bool LimitToList { get; set; }
+
+		protected override void OnValidating(CancelEventArgs e)
+		{
+			if (LimitToList && textBox.Text.Length > 0 && !Rows.Any(r => DisplayText(r) == textBox.Text)) e.Cancel = true;
+			base.OnValidating(e);
+		}
 
 		public override string Text { get { return textBox.Text; } set { textBox.Text = value; } }
 

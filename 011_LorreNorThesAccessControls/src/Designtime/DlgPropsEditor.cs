@@ -3,7 +3,6 @@ using System.Windows.Forms.Design;
 
 using System.ComponentModel.Design;
 using LorreNor.ThesAccess.Library;
-using LorreNor.ThesAccess.Library.Design;
 using LorreNor.ThesAccess.Library.Configuration;
 
 

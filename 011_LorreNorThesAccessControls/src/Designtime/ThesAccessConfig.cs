@@ -42,7 +42,7 @@ namespace LorreNor.ThesAccess.Controls.Designtime
 			configFileMap.ExeConfigFilename       = pathToConfig;
 			// ConfigurationUserLevel.None opens only the given file, with no roaming or local user
 			// overrides merged in.
-			Configuration configuration           = ConfigurationManager.OpenMappedExeConfiguration(configFileMap, ConfigurationUserLevel.None);
+			System.Configuration.Configuration configuration = ConfigurationManager.OpenMappedExeConfiguration(configFileMap, ConfigurationUserLevel.None);
 
 			// получить секцию сервиса
 			_serviceSection                       = configuration.Sections[SectionName] as ServiceSection;
