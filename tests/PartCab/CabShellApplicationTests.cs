@@ -1,7 +1,3 @@
-// These tests need the work item in the build; it waits on two members HandlerProxy uses from 002
-// (IProfilingEntry.CreateCheckpoint with an event type, LorreNor.ExceptionHandling.DiagnosticResult).
-// Drop the #if once Microsoft/Practices/CompositeUI/WorkItem.cs compiles.
-#if CAB_WORKITEM_IN_BUILD
 using System;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
@@ -208,6 +204,12 @@ namespace Tests.PartCab
 
                 Assert.Same(root, child.Parent);
                 Assert.Same(root.WorkItems["Subsystem"], child);
+                // Every standard subsystem comes with the same id.
+                var another = new WorkItem();
+                another.SmartInitializeWorkItem(root, "Subsystem", null);
+                Assert.Equal("Subsystem", another.ID);
+                Assert.Same(root, another.Parent);
+                Assert.Same(child, root.WorkItems["Subsystem"]);
                 Assert.NotNull(child.Services.Get<ICabGreetingService>());
                 Assert.Null(isolated.Services.Get<ICabGreetingService>());
                 Assert.Same(hostInstrumentation, isolated.Services.Get<IInstrumentationService>());
@@ -249,4 +251,3 @@ namespace Tests.PartCab
         }
     }
 }
-#endif
