@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using LorreNor.Navigator.Designers;
 using LorreNor.Templates;
 using LorreNor.Templates.Navigator;
 using LorreNor.Templates.Query;

@@ -536,6 +536,7 @@ namespace Infragistics.Win.UltraWinGrid
 	{
 		public CellUIElement(UIElement parent, UltraGridCell cell) : base(parent, cell) { Cell = cell; }
 		public UltraGridCell Cell { get; }
+		public UltraGridColumn Column { get { return Cell?.Column; } }
 	}
 
 	public class CellEventArgs : EventArgs { public CellEventArgs(UltraGridCell cell) { Cell = cell; } public UltraGridCell Cell { get; } }

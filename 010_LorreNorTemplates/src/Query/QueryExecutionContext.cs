@@ -1,0 +1,29 @@
+using System;
+using LorreNor.Shared;
+
+namespace LorreNor.Templates.Query
+{
+    /// <summary>
+    /// What a query template is executed with: the query template address, the addresses of the
+    /// condition templates applied to it, and the parameter values.
+    /// </summary>
+    [Serializable]
+    public class QueryExecutionContext
+    {
+        public QueryExecutionContext(string queryAddress, string[] conditionAddresses, IDataContext parameters)
+        {
+            if (string.IsNullOrEmpty(queryAddress))
+                throw new ArgumentNullException(nameof(queryAddress));
+            QueryAddress = queryAddress;
+            ConditionAddresses = conditionAddresses ?? new string[0];
+            Parameters = parameters;
+        }
+
+        public string QueryAddress { get; }
+
+        public string[] ConditionAddresses { get; }
+
+        /// <summary>Parameter values of the query, or null.</summary>
+        public IDataContext Parameters { get; }
+    }
+}
