@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using LorreNor.Templates;
-using LorreNor.Templates.Engine;
 using LorreNor.Templates.Navigator;
 using LorreNor.Templates.Query;
 using LorreNor.Shared;

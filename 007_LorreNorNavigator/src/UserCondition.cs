@@ -158,7 +158,7 @@ namespace LorreNor.Navigator
                 // Without a list template address no list can be attached at all; with one, the
                 // state depends on whether a list is connected.
                 if (navigatorColumn.ListTemplateAddress == null) return ConnectedListStates.Unavailable;
-                return navigatorColumn.ConnectedList == null ? ConnectedListStates.Available : ConnectedListStates.Connected;
+                return navigatorColumn.ConnectedList == null ? ConnectedListStates.NotConnected : ConnectedListStates.Connected;
             }
         }
 

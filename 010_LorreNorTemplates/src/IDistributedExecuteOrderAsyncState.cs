@@ -1,7 +1,7 @@
 using System;
 using LorreNor.Validation;
 
-namespace LorreNor.Templates.Engine
+namespace LorreNor.Templates
 {
     /// <summary>
     /// The state an asynchronous order execution carries (IAsyncResult.AsyncState): the engine that

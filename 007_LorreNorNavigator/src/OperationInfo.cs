@@ -1,7 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 
-namespace LorreNor.Templates
+namespace LorreNor.Navigator
 {
     /// <summary>
     /// An operator or function a query condition pattern offers: its id and caption, how many
