@@ -36,6 +36,11 @@ namespace LorreNor.DataExporters
                 throw new ArgumentNullException(nameof(columns));
             if (string.IsNullOrWhiteSpace(sheetName))
                 sheetName = "Лист1";
+            foreach (var column in columns)
+            {
+                if (column.ColumnIndex >= reader.FieldCount)
+                    throw new ArgumentException("Колонка [" + column.ColumnName + "] (" + column.ColumnIndex + ") отсутствует в экспортируемых данных.", nameof(columns));
+            }
 
             using (var file = File.Create(path))
             using (var zip = new ZipOutputStream(file))
