@@ -31,6 +31,10 @@ namespace LorreNor.GenericPlatform
         Widgets = 1,
         Regular = 2,
         Analytic = 3,
-        Single = 4
+        Single = 4,
+        Transaction = 5,
+        List = 6,
+        Report = 7,
+        ElectronicDocument = 8
     }
 }

@@ -10,6 +10,11 @@ namespace LorreNor.Instrumentation
     public enum InstrumentationLevel
     {
         /// <devdoc>
+        /// Record nothing.
+        /// </devdoc>
+        Off = 0,
+
+        /// <devdoc>
         /// Record only messages which have the <see cref="InstrumentationLevel.Normal"/> priority.
         /// </devdoc>
         Normal = 1,

@@ -187,6 +187,28 @@ namespace LorreNor.Instrumentation
     }
 
     /// <summary>
+    /// Категории записей сервисов (уровни сообщений, как в <see cref="InstrumentationCategories"/>).
+    /// </summary>
+    public enum ServiceEntryCategoryDescriptor
+    {
+        /// <summary>
+        /// Исключение (уровень сбоев).
+        /// </summary>
+        Exception = InstrumentationCategories.Faults,
+    }
+
+    /// <summary>
+    /// Приоритеты обработки записей профилирования.
+    /// </summary>
+    public static class HandlingPriority
+    {
+        /// <summary>
+        /// Без приоритета.
+        /// </summary>
+        public const int None = 0;
+    }
+
+    /// <summary>
     /// Значение для мониторинга, выводимое через ToString.
     /// </summary>
     [Serializable]

@@ -4,6 +4,7 @@ namespace LorreNor.Shared
     using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Collections.Specialized;
+    using System.Text;
     using System.Threading;
 
     /// <summary>
@@ -107,6 +108,32 @@ namespace LorreNor.Shared
         /// </summary>
         public virtual void InvokeCommunicationResultSafe(NameValueCollection webHeaderCollection)
         {
+        }
+
+        /// <summary>
+        /// Значение заголовка телеметрии исходящего запроса: сессия, связанная сессия, компьютер, токен аудита
+        /// и члены контекста (новые первыми) в виде "ключ=значение;", значения экранированы для заголовка.
+        /// Без контекста — пустая строка.
+        /// </summary>
+        protected static string SerializeTelemetryHeader(ContextData contextData)
+        {
+            if (contextData == null)
+                return string.Empty;
+            var sb = new StringBuilder();
+            AppendTelemetryItem(sb, "s.id", contextData.SessionId);
+            AppendTelemetryItem(sb, "rs.id", contextData.RelatedSessionId);
+            AppendTelemetryItem(sb, "cn", contextData.ComputerName);
+            AppendTelemetryItem(sb, "t.id", contextData.Token?.ToString());
+            for (var member = contextData.Member; member != null; member = member.Parent)
+                AppendTelemetryItem(sb, member.Key, member.Value);
+            return sb.ToString();
+        }
+
+        private static void AppendTelemetryItem(StringBuilder sb, string key, string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return;
+            sb.Append(Uri.EscapeDataString(key)).Append('=').Append(Uri.EscapeDataString(value)).Append(';');
         }
 
         public void InvokeSafe(IDictionary<string, string> webHeaderCollection)
