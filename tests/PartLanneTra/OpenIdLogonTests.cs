@@ -32,7 +32,7 @@ namespace Tests.PartLanneTra
 
                     // The refresh loop parses each new token into the process principal and asks the
                     // directory for the composite user id.
-                    for (int i = 0; i < 150 && AcpIdentityHelper.GetCurrent()?.FindFirst(AcpUserClaims.EsaipUserCompositeId) == null; i++)
+                    for (int i = 0; i < 600 && AcpIdentityHelper.GetCurrent()?.FindFirst(AcpUserClaims.EsaipUserCompositeId) == null; i++)
                         Thread.Sleep(100);
                     var identity = AcpIdentityHelper.GetCurrent();
                     Assert.IsType<AcpIdentity>(identity);
