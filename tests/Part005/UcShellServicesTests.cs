@@ -1,7 +1,3 @@
-// Compiled once the shell services are in the build: they wait on 002's GenericUserTaskIcon
-// members Transaction, List, Report and ElectronicDocument (used by 005's NavigationNodeContext).
-// Remove this #if and its #endif when those land; the tests pass with them (verified locally).
-#if UC_SHELL_SERVICES_IN_BUILD
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -212,4 +208,3 @@ namespace Tests.Part005
         }
     }
 }
-#endif
