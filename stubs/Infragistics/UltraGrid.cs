@@ -195,7 +195,7 @@ namespace Infragistics.Win.UltraWinGrid
 		internal UltraGridColumn Column;
 		private Appearance appearance;
 
-		public string Caption { get { return caption ?? Column?.Key; } set { caption = value; Column?.Changed(); } }
+		public string Caption { get { return caption ?? Column?.Property?.DisplayName ?? Column?.Key; } set { caption = value; Column?.Changed(); } }
 		private string caption;
 		public string ToolTipText { get; set; }
 		public int VisiblePosition { get; set; }

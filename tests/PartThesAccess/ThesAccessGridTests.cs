@@ -1,0 +1,100 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using LorreNor.ThesAccess;
+using LorreNor.ThesAccess.Controls;
+using LorreNor.ThesAccess.Library.ServiceModel;
+using Xunit;
+
+namespace Tests.PartThesAccess
+{
+    /// <summary>The grid's background load completes through the UI thread's message loop: run alone.</summary>
+    [CollectionDefinition("ThesAccess UI", DisableParallelization = true)]
+    public class ThesAccessUiCollection
+    {
+    }
+
+    [Collection("ThesAccess UI")]
+    public class ThesAccessGridTests
+    {
+        /// <summary>
+        /// The UI thread's context: work posted to it (the background worker's completion) waits in a queue
+        /// and runs on the UI thread when the loop below pumps it, as a message loop does.
+        /// </summary>
+        private sealed class UiQueueContext : SynchronizationContext
+        {
+            private readonly System.Collections.Concurrent.BlockingCollection<Tuple<SendOrPostCallback, object>> queue = new System.Collections.Concurrent.BlockingCollection<Tuple<SendOrPostCallback, object>>();
+
+            public override void Post(SendOrPostCallback d, object state) { queue.Add(Tuple.Create(d, state)); }
+
+            public override void Send(SendOrPostCallback d, object state) { d(state); }
+
+            public void RunUntil(Func<bool> done, TimeSpan timeout)
+            {
+                var deadline = DateTime.UtcNow + timeout;
+                while (!done() && DateTime.UtcNow < deadline)
+                {
+                    Tuple<SendOrPostCallback, object> work;
+                    while (queue.TryTake(out work)) work.Item1(work.Item2);
+                    Application.DoEvents();
+                    Thread.Sleep(5);
+                }
+            }
+        }
+
+        [Fact]
+        public void TheGridLoadsTheClassifierInTheBackgroundAndShowsItsRows()
+        {
+            Exception failure = null;
+            var thread = new Thread(() =>
+            {
+                try
+                {
+                var table = new DataTable();
+                table.Columns.Add("Code", typeof(int)).Caption = "Код";
+                table.Columns.Add("Name", typeof(string)).Caption = "Наименование";
+                table.Rows.Add(77, "Москва");
+                table.Rows.Add(78, "Санкт-Петербург");
+                var service = new DataTableClassifierService();
+                service.Register("default", "Regions", table);
+
+                using (var form = new Form())
+                {
+                    var context = new UiQueueContext();
+                    var grid = new ThesAccessGrid { Dock = DockStyle.Fill };
+                    form.Controls.Add(grid);
+                    form.Show();
+                    SynchronizationContext.SetSynchronizationContext(context);
+                    grid.ThesAccess.Service = service;
+                    grid.ThesAccess.NamedConfig = "default";
+                    grid.ThesAccess.ClassifierName = "Regions";
+                    grid.ThesAccess.Sorts.Add(new ControlSortOrder("Code", SortOrderDirection.Descending));
+
+                    bool populated = false;
+                    grid.AfterPopulate += (s, e) => populated = true;
+                    grid.Populate();
+                    Assert.False(grid.Enabled);
+                    context.RunUntil(() => populated, TimeSpan.FromSeconds(20));
+
+                    Assert.True(populated, "the load did not complete");
+                    Assert.True(grid.Enabled);
+                    Assert.Equal(2, grid.Rows.Count);
+                    Assert.Equal("Санкт-Петербург", ((IDataItem)grid.Rows[0].ListObject).GetValue<string>("Name"));
+                    Assert.Equal("Наименование", grid.DisplayLayout.Bands[0].Columns["Name"].Header.Caption);
+                }
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (failure != null)
+                throw new Exception("UI thread failed", failure);
+        }
+    }
+}
