@@ -34,7 +34,8 @@ namespace LorreNor.GenericPlatform
 		/// <summary>
 		/// Область печати приложения
 		/// </summary>
-		private GenericContentControl printControl;
+		// object, not the WPF control type, so the service loads where WPF is absent (Mono).
+		private object printControl;
 		/// <summary>
 		/// Очередь на печать контентов
 		/// </summary>
@@ -170,7 +171,7 @@ namespace LorreNor.GenericPlatform
 					if (context.Context == null || context.Context.PrintState == ContentPrintState.NotStarted)
 					{
 						// Устанавливаем следующий контент для печати и далее будет проверяться процесс печати
-						printControl.GenericContent = context;
+						((GenericContentControl)printControl).GenericContent = context;
 						printingItem = context;
 					}
 				}

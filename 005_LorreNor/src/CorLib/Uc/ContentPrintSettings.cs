@@ -25,7 +25,7 @@ namespace LorreNor.CorLib.Uc
             // For PrintMode None, PrintQueue may be null, so callers must check the mode before
             // using the queue.
             this.PrintMode = printMode;
-            this.PrintQueue = queue;
+            this.printQueue = queue;
         }
 
         /// <summary>
@@ -41,7 +41,10 @@ namespace LorreNor.CorLib.Uc
         /// <summary>
         /// Получает очередь печати, на которую будет отправлен контент на печать 
         /// </summary>
-        public PrintQueue PrintQueue { get; }
+        public PrintQueue PrintQueue => (PrintQueue)this.printQueue;
+
+        // object, not PrintQueue, so the class loads where System.Printing is absent (Mono).
+        private readonly object printQueue;
 
         /// <summary>
         /// Получает режим печати

@@ -1371,7 +1371,15 @@ namespace LorreNor.Uc.Infrastructure.Layout
             private bool commandSetVisible;
 
             private ToolBase tool;
-            private ButtonToolUiElement? buttonToolUiElement;
+            // object, not the UI Automation element type, so the controller loads where UI Automation is absent (Mono).
+            private object buttonToolUiElement;
+
+            // Methods of their own: only they fail to compile where UI Automation is absent (Mono), inside the callers' try.
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            private static object CreateUiElement(ButtonTool buttonTool, IntPtr hostWindowHandle) => new ButtonToolUiElement(buttonTool, hostWindowHandle);
+
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            private static void PerformAutomationInvoke(object element) => ((ButtonToolUiElement)element)?.PerformAutomationInvoke();
 
             public ButtonController(ICommandCallerConstructor callerConstructor, ShellLayoutView view, UcRibbonToolContext context)
             {
@@ -1747,7 +1755,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
                         // Needs the parent form's window handle. Any failure, such as the view
                         // having no parent form yet, leaves the element null, and click
                         // notifications are then skipped.
-                        buttonToolUiElement = new ButtonToolUiElement(buttonTool, view.ParentForm.Handle);
+                        buttonToolUiElement = CreateUiElement(buttonTool, view.ParentForm.Handle);
                     }
                     catch
                     {
@@ -1859,7 +1867,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
                 // swallowed so they never keep the command from running.
                 try
                 {
-                     buttonToolUiElement?.PerformAutomationInvoke();
+                     PerformAutomationInvoke(buttonToolUiElement);
                 }
                 catch
                 {
