@@ -8,6 +8,7 @@ using LanneTra.Security.Authentication;
 using LorreNor.Catalog;
 using LorreNor.ExceptionHandling;
 using LorreNor.GenericHost;
+using LorreNor.GenericPlatform;
 using LorreNor.Instrumentation;
 using LorreNor.Management;
 using LorreNor.Security.Authorization;
@@ -64,7 +65,9 @@ namespace Shell
             root.Add<IApplicationHost>(host);
             root.Add<IHostInfoService>(IniasApplication.HostInfoService);
             root.Add<IManagementService>(new HostManagementService());
-            root.Add<IStrategyEventService>(new HostStrategyEventService());
+            var strategyEvents = new HostStrategyEventService();
+            root.Add<IStrategyEventService>(strategyEvents);
+            root.Add<IGenericPlatformPackageService>(new HostPlatformPackageService(strategyEvents));
             root.Add<ICatalogService>(new AssemblyCatalogService(new[] { typeof(ShellApplication).Assembly, typeof(Program).Assembly }));
             root.Add<IAuthorizationService>(authorizationService);
             engine = new HostEngineService(IniasApplication.HostName, GenericHostHelpers.GetRootPublisher(root), ConfigurationManager.AppSettings["StartMode"]);
