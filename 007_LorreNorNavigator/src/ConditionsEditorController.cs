@@ -8,6 +8,7 @@ namespace LorreNor.Navigator {
 	
 	using LorreNor.Shared;
 	using LorreNor.Templates;
+	using LorreNor.Templates.Navigator;
 	using LorreNor.Templates.Query;
 	using LorreNor.Validation;
 	

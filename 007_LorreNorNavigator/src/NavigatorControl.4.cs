@@ -13,7 +13,6 @@ using System.Threading;
 using System.Windows.Forms;
 using LorreNor.DataExporters;
 using LorreNor.Instrumentation;
-using LorreNor.Templates.Engine;
 using LorreNor.Templates.Types;
 using LorreNor.Uc.Infrastructure.Interface.Contexts;
 using LorreNor.Uc.Infrastructure.Interface.Services;

@@ -6,12 +6,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using LorreNor.DataExporters;
-using LorreNor.Templates.Infrastructure.Engine;
-using LorreNor.Templates.Infrastructure.Presentation.Entities;
-using LorreNor.Templates.Infrastructure.Presentation.Entities.Sorting;
-using LorreNor.Templates.Infrastructure.Query.Contracts;
-using LorreNor.Templates.Infrastructure.Query.Entities.Where;
-using LorreNor.Templates.Infrastructure.Query.Entities.With;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 

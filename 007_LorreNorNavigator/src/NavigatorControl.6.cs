@@ -1,15 +1,7 @@
-using LorreNor.ConditionsEditor;
-using LorreNor.ConditionsEditor.Templates;
-using LorreNor.Extract;
 using LorreNor.Instrumentation;
-using LorreNor.Navigator.Exceptions;
-using LorreNor.Query.Presenter.Models;
 using LorreNor.Templates;
-using LorreNor.Templates.Executor;
-using LorreNor.Templates.Executor.Concrete;
 using LorreNor.Templates.Query;
 using LorreNor.Templates.Types;
-using LorreNor.Triggers;
 using LorreNor.Uc.Infrastructure.Interface.Services;
 using LorreNor.Utils;
 using Infragistics.Excel;
