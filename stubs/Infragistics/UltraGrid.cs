@@ -142,6 +142,8 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public new UIElement ElementFromPoint(Point point)
 		{
+			UltraGridColumn header = grid.HeaderColumnFromPoint(point);
+			if (header != null) return new HeaderUIElement(this, header);
 			UltraGridCell cell = grid.CellFromPoint(point);
 			return cell == null ? (UIElement)this : new CellUIElement(this, cell);
 		}
@@ -539,6 +541,9 @@ namespace Infragistics.Win.UltraWinGrid
 		public UltraGridColumn Column { get { return Cell?.Column; } }
 	}
 
+	/// <summary>A column header; its context is the column.</summary>
+	public class HeaderUIElement : UIElement { public HeaderUIElement(UIElement parent, UltraGridColumn column) : base(parent, column) { } }
+
 	public class CellEventArgs : EventArgs { public CellEventArgs(UltraGridCell cell) { Cell = cell; } public UltraGridCell Cell { get; } }
 	public delegate void CellEventHandler(object sender, CellEventArgs e);
 	public class ClickCellEventArgs : EventArgs { public ClickCellEventArgs(UltraGridCell cell) { Cell = cell; } public UltraGridCell Cell { get; } }
@@ -652,6 +657,12 @@ namespace Infragistics.Win.UltraWinGrid
 		protected virtual void OnInitializeLayout(InitializeLayoutEventArgs e) { }
 		protected virtual void OnInitializeRow(InitializeRowEventArgs e) { }
 		protected virtual void OnClickCell(ClickCellEventArgs e) { }
+
+		internal UltraGridColumn HeaderColumnFromPoint(Point p)
+		{
+			var hit = view.HitTest(p.X, p.Y);
+			return hit.Type == DataGridViewHitTestType.ColumnHeader && hit.ColumnIndex >= 0 ? view.Columns[hit.ColumnIndex].Tag as UltraGridColumn : null;
+		}
 
 		internal UltraGridCell CellFromPoint(Point p)
 		{

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Infragistics.Win.UltraWinGrid;
+using LorreNor.Navigator;
+using LorreNor.Templates.Types;
+using Xunit;
+
+namespace Tests.PartNavigator
+{
+    public class DataPresentationControllerTests
+    {
+        private static DataTable Data()
+        {
+            var table = new DataTable();
+            table.Columns.Add("ID", typeof(int));
+            table.Columns.Add("NAME", typeof(string));
+            table.Columns.Add("CREATED", typeof(System.DateTime));
+            table.Rows.Add(1, "Иванов", System.DateTime.Today);
+            return table;
+        }
+
+        [Fact]
+        public void GridShowsOnlyTheTemplatesColumnsInTemplateOrderWithTheirCaptions()
+        {
+            var template = new PresentationTemplateType
+            {
+                Header = new List<HeaderType>
+                {
+                    new HeaderType { Name = "created", Caption = "Дата", Format = "dd.MM.yyyy", TooltipText = "Дата создания" },
+                    new HeaderType { Name = "NAME", Caption = "Фамилия" },
+                }
+            };
+            var container = new PresentationTemplateContainerType();
+            container.PresentationTemplate.Add(template);
+            var controller = new DataPresentationController();
+            using (var grid = new UltraGrid())
+            {
+                grid.DataSource = Data();
+
+                controller.SetPresentation(new EmptyServices(), "ctx", grid, container);
+
+                ColumnsCollection columns = grid.DisplayLayout.Bands[0].Columns;
+                Assert.True(columns["ID"].Hidden);
+                Assert.False(columns["NAME"].Hidden);
+                Assert.Equal("Фамилия", columns["NAME"].Header.Caption);
+                Assert.Equal("dd.MM.yyyy", columns["CREATED"].Format);
+                Assert.Equal("Дата создания", columns["CREATED"].Header.ToolTipText);
+                Assert.True(columns["CREATED"].Header.VisiblePosition < columns["NAME"].Header.VisiblePosition);
+                Assert.Same(container, controller.GetPresentation(grid));
+
+                controller.Reset(grid);
+                Assert.Null(controller.GetPresentation(grid));
+            }
+        }
+
+        private sealed class EmptyServices : System.IServiceProvider
+        {
+            public object GetService(System.Type serviceType) => null;
+        }
+    }
+}
