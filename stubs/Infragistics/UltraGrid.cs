@@ -275,6 +275,7 @@ namespace Infragistics.Win.UltraWinGrid
 		public UltraGridColumn this[string key] { get { var c = items.FirstOrDefault(x => x.Key == key); if (c == null) throw new KeyNotFoundException(key); return c; } }
 
 		public bool Exists(string key) { return items.Any(x => x.Key == key); }
+		public int IndexOf(string key) { return items.FindIndex(x => x.Key == key); }
 
 		public UltraGridColumn Add(string key) { return Add(key, null); }
 
