@@ -116,7 +116,8 @@ namespace Infragistics.Win.UltraWinTabControl
 	{
 		private readonly UltraTabControl owner;
 		internal SharedControlsCollection(UltraTabControl owner) { this.owner = owner; }
-		public void AddRange(Control[] controls) { owner.SharedControlsPage?.Controls.AddRange(controls); }
+		internal readonly List<Control> Items = new List<Control>();
+		public void AddRange(Control[] controls) { Items.AddRange(controls); owner.SharedControlsPage?.Controls.AddRange(controls); }
 	}
 
 	public class TabPageMargins
@@ -233,7 +234,7 @@ namespace Infragistics.Win.UltraWinTabControl
 					page.Dock = DockStyle.Fill;
 					page.BringToFront();
 					if (sharedPage != null)
-						foreach (Control sc in sharedPage.Controls.Cast<Control>().ToArray()) page.Controls.Add(sc);
+						foreach (Control sc in sharedPage.Controls.Cast<Control>().Concat(SharedControls.Items).Distinct().ToArray()) page.Controls.Add(sc);
 				}
 			}
 			if (sharedPage != null) sharedPage.Visible = false;
