@@ -814,8 +814,22 @@ namespace Infragistics.Win.UltraWinToolbars
 					qat.Items.Add(appButton);
 				}
 				AddTools(qat.Items, ribbon.QuickAccessToolbar.Tools, false);
-				AddTools(qat.Items, ribbon.TabItemToolbar.Tools, false);
-				if (qat.Items.Count > 0) { host.Controls.Add(qat); height += qat.PreferredSize.Height; } else qat.Dispose();
+				// The tab item toolbar sits at the right end of the row, beside the quick access toolbar.
+				var tabItems = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow, AutoSize = false };
+				AddTools(tabItems.Items, ribbon.TabItemToolbar.Tools, false);
+				tabItems.Size = tabItems.PreferredSize;
+				if (qat.Items.Count + tabItems.Items.Count > 0)
+				{
+					var row = new Panel { Dock = DockStyle.Top, Width = host.ClientSize.Width, Height = Math.Max(qat.PreferredSize.Height, tabItems.PreferredSize.Height) };
+					qat.Dock = DockStyle.Fill;
+					tabItems.Location = new Point(row.Width - tabItems.Width, 0);
+					tabItems.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+					row.Controls.Add(tabItems);
+					row.Controls.Add(qat);
+					host.Controls.Add(row);
+					height += row.Height;
+				}
+				else { qat.Dispose(); tabItems.Dispose(); }
 			}
 			host.Height = height;
 			host.ResumeLayout(true);

@@ -592,6 +592,8 @@ namespace LorreNor.Uc.Infrastructure.Library.Services
             var callerConstructor = new WindowCommandCallerConstructor();
             WindowInfo window = windows.Add(ucWindowInfo, internalSubsystemId, subsystem.Info, callerConstructor, Publicator);
             callerConstructor.AttachToWindow(window);
+            // The window's ribbon set is shown and hidden by the visualization manager as the window is activated.
+            workItem.Services.Get<IVesManagerInternalService>(false)?.AddSet(internalSubsystemId, window.UiVisualization);
             window.CanHasChilds = true;
             ucWindowInfo.State = UcWindowInfoState.Registered;
 
@@ -776,6 +778,7 @@ namespace LorreNor.Uc.Infrastructure.Library.Services
                 // the collection refuses to remove a window that still has children.
                 foreach (IWindowInfo child in window.Nodes)
                     RemoveWindow((WindowInfo)child);
+                workItem.Services.Get<IVesManagerInternalService>(false)?.RemoveSet(window.SubsystemId, window.UiVisualization);
                 windows.Remove(window);
             }
         }
