@@ -171,19 +171,21 @@ namespace Infragistics.Win.Misc
 			return null;
 		}
 
-		public void Show(Control owner) { Show(owner, new Point(0, owner.Height)); }
+		public void Show(Control owner) { Show(owner, owner.PointToScreen(new Point(0, owner.Height))); }
 
-		/// <summary>Shows the popup control at <paramref name="location"/> (client coordinates of <paramref name="owner"/>).</summary>
+		/// <summary>Shows the popup control (hidden on its form until shown here) at <paramref name="location"/> (screen coordinates, as the callers compute it).</summary>
 		public void Show(Control owner, Point location)
 		{
 			if (PopupControl == null) return;
 			Close();
+			PopupControl.Visible = true;
+			PopupControl.Location = Point.Empty;
 			var host = new ToolStripControlHost(PopupControl) { AutoSize = false, Size = PopupControl.Size, Margin = Padding.Empty, Padding = Padding.Empty };
 			dropDown = new ToolStripDropDown { Padding = Padding.Empty };
 			dropDown.Items.Add(host);
 			dropDown.Closed += (s, e) => shownFor.Remove(PopupControl);
 			shownFor[PopupControl] = this;
-			dropDown.Show(owner, location);
+			dropDown.Show(owner, owner.PointToClient(location));
 			Opened?.Invoke(this, EventArgs.Empty);
 		}
 
