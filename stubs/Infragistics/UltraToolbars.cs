@@ -103,7 +103,8 @@ namespace Infragistics.Win.UltraWinToolbars
 		public InstanceProps InstanceProps { get { return instanceProps; } }
 		public ToolsCollection ParentCollection { get; internal set; }
 		public ToolBase UnderlyingTool { get; internal set; }
-		public Rectangle Bounds { get { return item != null ? item.Bounds : Rectangle.Empty; } }
+		/// <summary>The tool's bounds on the screen (its caller places a popup there).</summary>
+		public Rectangle Bounds { get { return item == null ? Rectangle.Empty : item.Owner != null ? item.Owner.RectangleToScreen(item.Bounds) : item.Bounds; } }
 
 		/// <summary>The manager this tool belongs to, through its collection.</summary>
 		public UltraToolbarsManager Manager { get { return manager ?? ParentCollection?.Manager; } internal set { manager = value; } }
