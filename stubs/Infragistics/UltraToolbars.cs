@@ -103,7 +103,8 @@ namespace Infragistics.Win.UltraWinToolbars
 		public InstanceProps InstanceProps { get { return instanceProps; } }
 		public ToolsCollection ParentCollection { get; internal set; }
 		public ToolBase UnderlyingTool { get; internal set; }
-		public Rectangle Bounds { get { return item != null ? item.Bounds : Rectangle.Empty; } }
+		/// <summary>The tool's bounds on the screen (its caller places a popup there).</summary>
+		public Rectangle Bounds { get { return item == null ? Rectangle.Empty : item.Owner != null ? item.Owner.RectangleToScreen(item.Bounds) : item.Bounds; } }
 
 		/// <summary>The manager this tool belongs to, through its collection.</summary>
 		public UltraToolbarsManager Manager { get { return manager ?? ParentCollection?.Manager; } internal set { manager = value; } }
@@ -814,8 +815,22 @@ namespace Infragistics.Win.UltraWinToolbars
 					qat.Items.Add(appButton);
 				}
 				AddTools(qat.Items, ribbon.QuickAccessToolbar.Tools, false);
-				AddTools(qat.Items, ribbon.TabItemToolbar.Tools, false);
-				if (qat.Items.Count > 0) { host.Controls.Add(qat); height += qat.PreferredSize.Height; } else qat.Dispose();
+				// The tab item toolbar sits at the right end of the row, beside the quick access toolbar.
+				var tabItems = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow, AutoSize = false };
+				AddTools(tabItems.Items, ribbon.TabItemToolbar.Tools, false);
+				tabItems.Size = tabItems.PreferredSize;
+				if (qat.Items.Count + tabItems.Items.Count > 0)
+				{
+					var row = new Panel { Dock = DockStyle.Top, Width = host.ClientSize.Width, Height = Math.Max(qat.PreferredSize.Height, tabItems.PreferredSize.Height) };
+					qat.Dock = DockStyle.Fill;
+					tabItems.Location = new Point(row.Width - tabItems.Width, 0);
+					tabItems.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+					row.Controls.Add(tabItems);
+					row.Controls.Add(qat);
+					host.Controls.Add(row);
+					height += row.Height;
+				}
+				else { qat.Dispose(); tabItems.Dispose(); }
 			}
 			host.Height = height;
 			host.ResumeLayout(true);
