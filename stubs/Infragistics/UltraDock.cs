@@ -132,7 +132,6 @@ namespace Infragistics.Win.UltraWinDock
 		public bool UseDefaultContextMenus { get; set; }
 
 		/// <summary>The panes, in the order they were docked.</summary>
-		public IList<DockableControlPane> ControlPanes { get { return panes.AsReadOnly(); } }
 
 		public DockablePaneBase PaneFromKey(string key) { return panes.FirstOrDefault(p => p.Key == key); }
 
