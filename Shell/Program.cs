@@ -13,6 +13,7 @@ using LorreNor.Instrumentation;
 using LorreNor.Management;
 using LorreNor.Security.Authorization;
 using LorreNor.Shared;
+using LorreNor.Uc.Infrastructure.Interface.Services;
 using LorreNor.Uc.Infrastructure.Shell;
 using Stubs.AcpServer;
 
@@ -70,6 +71,7 @@ namespace Shell
             root.Add<IGenericPlatformPackageService>(new HostPlatformPackageService(strategyEvents));
             root.Add<ICatalogService>(new AssemblyCatalogService(new[] { typeof(ShellApplication).Assembly, typeof(Program).Assembly }));
             root.Add<IAuthorizationService>(authorizationService);
+            root.Add<IAboutInfoService>(new HostAboutInfoService());
             engine = new HostEngineService(IniasApplication.HostName, GenericHostHelpers.GetRootPublisher(root), ConfigurationManager.AppSettings["StartMode"]);
             root.Add(engine);
             return root;
@@ -79,7 +81,7 @@ namespace Shell
         /// Вход пользователя (вместо входа через сервер единого входа): пользователь из appSettings
         /// "LanneTra.Acp.UserName" и "LanneTra.Acp.UserSid", если они заданы.
         /// </summary>
-        private static void SignIn()
+        internal static void SignIn()
         {
             var sid = ConfigurationManager.AppSettings["LanneTra.Acp.UserSid"];
             if (string.IsNullOrEmpty(sid))

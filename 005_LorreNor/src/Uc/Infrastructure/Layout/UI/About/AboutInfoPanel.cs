@@ -209,7 +209,7 @@ namespace LorreNor.Uc.Infrastructure.Layout.UI.About
         private void BtnCopyToClipboardClick(object sender, EventArgs e)
         {
             //Если нажат Control, то показываем отладочную информацию
-            if ((Keyboard.Modifiers & System.Windows.Input.ModifierKeys.Control) != 0)
+            if ((ModifierKeys & Keys.Control) != 0)
             {
                 string msg = "";
 
