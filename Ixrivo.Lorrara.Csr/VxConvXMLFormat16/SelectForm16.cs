@@ -52,14 +52,20 @@ namespace Ixrivo.Lorrara.Csr.VxConvXMLFormat16
             obj.IdVidReg.Value = int.TryParse(d.GetAttribute("ВидРег"), out vid) && vid != 0 ? vid : code;
             if (d.HasAttribute("ЭлПочта")) obj.EMail.Value = d.GetAttribute("ЭлПочта");
             foreach (XmlElement e in d.ChildNodes.OfType<XmlElement>())
-                ReadRecord(e, obj, ref err, fias);
+                ReadRecord(e, obj, ref err, fias, form.StartsWith("M"));
         }
 
-        static void ReadRecord(XmlElement e, CsrRecord parent, ref string err, IFiasProcessor2 fias)
+        static void ReadRecord(XmlElement e, CsrRecord parent, ref string err, IFiasProcessor2 fias, bool mForm)
         {
             CsrRecord r = parent.AddRecord(XmlFormatMap.CsrName(XmlFormatMap.Records, e.Name));
+            string name, kind;
             foreach (XmlAttribute a in e.Attributes)
-                r.SetValue(XmlFormatMap.CsrName(XmlFormatMap.Fields, a.Name), a.Value);
+            {
+                name = XmlFormatMap.CsrName(XmlFormatMap.Fields, a.Name);
+                r.SetValue(name == "Email" && XmlFormatMap.EMailRecords.Contains(r.RecordName) ? "EMail" : name, a.Value);
+            }
+            if (mForm && r.RecordName == "GOtpr" && XmlFormatMap.MinerSenderKinds.TryGetValue(r.GetValue("IdVidOtpr"), out kind))
+                r.SetValue("IdVidOtpr", kind);
             if (r.RecordName == "AdrObj" && r.GetValue("AdrText") == "")
             {
                 var parts = e.Attributes.Cast<XmlAttribute>().ToDictionary(a => a.Name, a => a.Value);
@@ -69,7 +75,7 @@ namespace Ixrivo.Lorrara.Csr.VxConvXMLFormat16
                     r.SetValue("AdrText", fias.FormatAddress(parts));
             }
             foreach (XmlElement c in e.ChildNodes.OfType<XmlElement>())
-                ReadRecord(c, r, ref err, fias);
+                ReadRecord(c, r, ref err, fias, mForm);
         }
     }
 }

@@ -22,13 +22,19 @@ namespace Ixrivo.Lorrara.Csr.VxConvXMLFormat16
         {
             { "FamFL", "Фамилия" }, { "NameFL", "Имя" }, { "OtchFL", "Отчество" }, { "INN", "ИНН" },
             { "OGRN", "ОГРН" }, { "OGRNIP", "ОГРНИП" }, { "NameP", "НаимПолн" }, { "NameC", "НаимСокр" },
-            { "Email", "ЭлПочта" }, { "EMail", "АдрЭлПочты" }, { "Phone", "Телефон" }, { "IdVidOtpr", "ВидЗаяв" },
+            { "Email", "ЭлПочта" }, { "EMail", "ЭлПочта" }, { "Phone", "Телефон" }, { "IdVidOtpr", "ВидЗаяв" },
             { "IdVidDolgn", "Должность" }, { "IdStatus", "Причина" }, { "DescObjBef", "ОбъектРанее" },
             { "Power", "Мощность" }, { "PowerOwn", "МощностьСобств" }, { "NamePoint", "НаимТочки" },
             { "NetWorkOrgName", "НаимСетОрг" }, { "NetWorkOrgOGRN", "ОГРНСетОрг" }, { "IdSex", "Пол" },
             { "Num", "НомПП" }, { "Id", "НомРеестр" }, { "AdrText", "АдрТекст" },
             { "DtBirth", "ДатаРожд" }, { "IdCitizen", "Гражданство" }, { "DocSer", "СерНомДок" },
         };
+
+        /// <summary>The records whose forms bind the e-mail (ЭлПочта) as "EMail"; the others bind "Email".</summary>
+        public static readonly string[] EMailRecords = { "GOtpr", "Contact" };
+
+        /// <summary>The applicant kinds of the M-forms: ВидЗаяв of the file (1 - майнер, 2 - оператор) and the value their applicant page keeps.</summary>
+        public static readonly Dictionary<string, string> MinerSenderKinds = new Dictionary<string, string> { { "1", "70" }, { "2", "80" } };
 
         /// <summary>The CSR name of an XML name: the first entry giving that XML name, else the name itself.</summary>
         public static string CsrName(Dictionary<string, string> map, string xmlName)

@@ -32,6 +32,15 @@ namespace Ixrivo.Lorrara.Csr.VxEditControls16
             lCaption = new Label { AutoSize = false, Location = new Point(20, 6), Size = new Size(200, 18) };
             Controls.Add(lPoint);
             Controls.Add(lCaption);
+            // The caption stands right of its number wherever it is placed, keeping its right edge.
+            EventHandler besidePoint = (s, e) =>
+            {
+                int left = lPoint.Right + 2;
+                if (lCaption.Parent == lPoint.Parent && lCaption.Left > lPoint.Left && lCaption.Left < left)
+                    lCaption.SetBounds(left, lCaption.Top, Math.Max(20, lCaption.Right - left), lCaption.Height);
+            };
+            lPoint.SizeChanged += besidePoint;
+            lCaption.LocationChanged += besidePoint;
             CSRRecordName = "";
             CSRRecordType = "";
             CSRRecordFieldName = "";

@@ -25,7 +25,7 @@ namespace Tests.PartPPDGR2
             }
         }
 
-        static VxEditFieldControl Field(Control form, string name)
+        internal static VxEditFieldControl Field(Control form, string name)
         {
             return All(form).OfType<VxEditFieldControl>().First(f => f.CSRRecordFieldName == name);
         }

@@ -105,8 +105,19 @@ namespace PPDGR2
 
         public void OpenForm()
         {
-            if (formAction.loadForm(ref form, ref mainCSRObject, ref EditFileName, false)) ShowForm();
-            else ShowStatus();
+            CSRObjectGVxod shown = mainCSRObject;
+            string shownFile = EditFileName;
+            bool opened;
+            // A file that is not XML stops the reader: the application on screen stays the window's.
+            try { opened = formAction.loadForm(ref form, ref mainCSRObject, ref EditFileName, false); }
+            catch { mainCSRObject = shown; EditFileName = shownFile; throw; }
+            if (opened) ShowForm();
+            else
+            {
+                // A failed open has disposed the form: no form is open then, as before the first "Создать".
+                if (form == null || form.IsDisposed) { form = null; mainCSRObject = null; }
+                ShowStatus();
+            }
         }
 
         public void SaveForm()

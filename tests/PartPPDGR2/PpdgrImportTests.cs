@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Ixrivo.Lorrara.Csr.VxEditControls16;
+using Ixrivo.Lorrara.Rmo.VxEditForms;
+using PPDGR2;
+using Xunit;
+using static Tests.PartPPDGR2.PpdgrRulesTests;
+
+namespace Tests.PartPPDGR2
+{
+    /// <summary>An application XML imported through the main window, and the window after an Open that failed.</summary>
+    public class PpdgrImportTests : IDisposable
+    {
+        static readonly string M70001File = Path.Combine(Path.GetDirectoryName(new Uri(typeof(PpdgrImportTests).Assembly.CodeBase).LocalPath), "PartPPDGR2", "data", "M70001_import.xml");
+
+        readonly MainForm main = new MainForm();
+        readonly string wrongFile = Path.Combine(Path.GetTempPath(), "ppdgr_" + Guid.NewGuid().ToString("N") + ".dg2");
+
+        public void Dispose()
+        {
+            main.Dispose();
+            File.Delete(wrongFile);
+        }
+
+        [Fact]
+        public void TheApplicantsEMailIsShownOnTheApplicantPage()
+        {
+            main.ImportXml(M70001File);
+            Assert.Equal("PETROV@EXAMPLE.RU", Field(main.form, "EMail").Value);
+        }
+
+        [Fact]
+        public void TheApplicantKindOfTheFileTicksItsItemOnTheApplicantPage()
+        {
+            main.ImportXml(M70001File);
+            var kind = (VxEditCase)Field(main.form, "IdVidOtpr");
+            Assert.Equal("1 - майнер", kind.Items[kind.CheckedIndex].DisplayText);
+        }
+
+        [Fact]
+        public void AfterAFailedOpenNoFormIsOpenAndAnImportWorks()
+        {
+            main.ImportXml(M70001File);
+            File.WriteAllText(wrongFile, "<Файл/>");
+            main.EditFileName = wrongFile;   // the Open dialog offers this file
+            var accept = new Timer { Interval = 100 };
+            // The Open dialog and the "Ошибка десериализации" message are answered as a user would.
+            accept.Tick += (s, e) =>
+            {
+                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f != main && f.AcceptButton != null).ToList())
+                    f.AcceptButton.PerformClick();
+            };
+            accept.Start();
+            try { main.OpenForm(); }
+            finally { accept.Dispose(); }
+
+            Assert.Null(main.form);
+            main.ImportXml(M70001File);
+            Assert.IsType<M70001>(main.form);
+        }
+    }
+}
