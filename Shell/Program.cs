@@ -98,7 +98,7 @@ namespace Shell
         /// Сервис авторизации: по адресу сервиса контроля доступа из appSettings, а без него - на сервере-заменителе,
         /// который отвечает по данным файла Shell.acp.json рядом с программой.
         /// </summary>
-        private static IDisposable StartAcpServer(out IAuthorizationService authorizationService)
+        internal static IDisposable StartAcpServer(out IAuthorizationService authorizationService)
         {
             if (!string.IsNullOrEmpty(ConfigurationManager.AppSettings[AuthorizationService.ServiceUrlSetting]))
             {

@@ -83,11 +83,6 @@ namespace Stubs.OpenIdProvider
         /// </summary>
         public string Issuer => $"https://{Host}/auth/realms/{data.Realm}";
 
-        /// <summary>
-        /// Number of token requests answered (any grant).
-        /// </summary>
-        public int TokensIssued;
-
         public void Dispose()
         {
             stopped = true;
@@ -240,7 +235,6 @@ namespace Stubs.OpenIdProvider
             if (user == null)
                 return (400, JsonSerializer.Serialize(new { error = "invalid_grant" }));
 
-            Interlocked.Increment(ref TokensIssued);
             string accessToken = Sign(Claims(user, client.ClientId));
             string refreshToken = Guid.NewGuid().ToString("N");
             accessTokens[accessToken] = user;

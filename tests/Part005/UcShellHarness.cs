@@ -1,223 +1,132 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Xml.Linq;
-using LorreNor.ExceptionHandling;
-using LorreNor.Instrumentation;
-using LorreNor.Management;
-using LorreNor.Uc.Infrastructure.Interface.Contexts;
-using LorreNor.Uc.Infrastructure.Interface.Providers;
+using System.IO;
+using System.Reflection;
+using System.Security.Claims;
+using LanneTra.Security.Authentication;
+using LorreNor.Security.Authorization;
+using LorreNor.Shared;
+using LorreNor.Uc.Infrastructure.Interface.Constants;
 using LorreNor.Uc.Infrastructure.Interface.Services;
-using LorreNor.Uc.Infrastructure.Library;
-using LorreNor.Uc.Infrastructure.Library.Providers;
 using LorreNor.Uc.Infrastructure.Library.Services;
-using LorreNor.Uc.Infrastructure.Library.VirtualSubsystem;
+using LorreNor.Uc.Infrastructure.Shell;
 using Microsoft.Practices.CompositeUI;
-using Microsoft.Practices.CompositeUI.WinForms;
 
 namespace Tests.Part005
 {
     /// <summary>
-    /// The shell's root work item with the services the shell registers in
-    /// SmartClientApplication.AddServices (windows manager, subsystem manager, options, event log,
-    /// messages, commands, visual state), built by the in-tree CAB application. The host services
-    /// the shell receives from its host (instrumentation, exception handling, management) are the
-    /// plain ones below; the task windows are shown in a DeckWorkspace named "TaskWindowWorkspace".
-    /// The subsystem manager holds the shell's own virtual subsystem only (the generic subsystem
-    /// needs the host engine).
+    /// The shell started as Shell's Main starts it: the user signed in from Shell.exe.config, the access-control answers of
+    /// Shell.acp.json, the root services of Program.CreateRootServices and the shell application's own Run (what
+    /// MainInEnvironment calls, without its message boxes; the host's message loop is not run). The client hosting and the
+    /// signed-in user are process-wide, so the shell runs in an application domain of its own that reads the program's
+    /// config; a test's body runs there through <see cref="Run"/>.
     /// </summary>
-    internal sealed class UcShellHarness : CabApplication<WorkItem>, IDisposable
+    internal sealed class UcShellHarness : IDisposable
     {
-        private Action release;
+        private static AppDomain shellDomain;
 
-        public UcShellHarness(string logName)
+        private readonly IDisposable acpServer;
+        private readonly ShellApplication application;
+
+        private UcShellHarness(string userSid, bool needCheckAccess)
         {
-            LogName = logName;
-            Run();
-        }
-
-        public string LogName { get; }
-
-        public Guid ShellSubsystemId { get; private set; }
-
-        public ShellSubsystems Subsystems { get; private set; }
-
-        public WindowsManagerInternalService Windows { get; private set; }
-
-        public DeckWorkspace TaskWindows { get; private set; }
-
-        public ExceptionHandlingRecorder ExceptionHandling { get; } = new ExceptionHandlingRecorder();
-
-        protected override void AddServices()
-        {
-            base.AddServices();
-            WorkItem root = RootWorkItem;
-            root.Services.Add<IInstrumentationService>(new InstrumentationService());
-            root.Services.Add<IExceptionHandlingService>(ExceptionHandling);
-            root.Services.Add<IManagementService>(new ManagementRecorder());
-
-            var shellSubsystem = new PrivateVirtualSubsystemInstanceInfo(Guid.NewGuid(), new InstanceProvider(
-                new SubsystemInstanceInfoContext("PrivSS: UC", "ЕКП", "Единое Клиентское Приложение")));
-            ShellSubsystemId = shellSubsystem.PrivateId;
-
-            root.Services.Add<IUcResourceManagersService>(new UcResourceManagersService(null));
-            root.Services.AddNew<UcMessageService, IUcMessageService>();
-            root.Services.AddNew<SubsystemsRuntimeInfoService, ISubsystemsRuntimeInfoService>();
-            Subsystems = new ShellSubsystems(root, shellSubsystem);
-            Subsystems.UnifiedClientInfo.FeatureContext.LogNameFragment = LogName;
-            root.Services.Add<ISubsystemManagerService>(Subsystems);
-            root.Services.AddNew<UcOptionsInternalService, IUcOptionsInternalService>();
-            root.Services.AddNew<UcVisualStateInternalService, IUcVisualStateInternalService>();
-            root.Services.AddNew<SubsystemNavigationInternalService, ISubsystemNavigationInternalService>();
-            root.Services.AddNew<UcCommandService, IUcCommandService>();
-            Windows = (WindowsManagerInternalService)root.Services.AddNew<WindowsManagerInternalService, IWindowsManagerInternalService>();
-            root.Services.Add<IWindowsTreeService>(Windows);
-            var eventLog = root.Services.AddNew<UcEventLogInternalService, IUcEventLogInternalService>();
-            root.Services.Add<IUcEventLogService>(new UcEventLogService(Guid.Empty, eventLog));
-            root.Providers.AddNew<UcMessageEventLogProvider, IUcMessageProvider>(typeof(UcMessageEventLogProvider).FullName);
-
-            TaskWindows = new DeckWorkspace();
-            root.Workspaces.Add(TaskWindows, "TaskWindowWorkspace");
+            IniasApplication.NeedCheckAccess = needCheckAccess;
+            if (userSid == null)
+                Shell.Program.SignIn();
+            else
+                AcpPrincipal.SetAppDomainAcpPrincipal(AcpPrincipal.Create(new AcpIdentity(new[]
+                {
+                    new Claim(AcpUserClaims.EsaipUserName, "operator"),
+                    new Claim(AcpUserClaims.EsaipUserSid, userSid),
+                }, AcpUserClaims.EsaipUserName)));
+            acpServer = Shell.Program.StartAcpServer(out var authorizationService);
+            var root = Shell.Program.CreateRootServices(authorizationService, out _);
+            application = (ShellApplication)Activator.CreateInstance(typeof(ShellApplication),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { root }, null);
+            try
+            {
+                application.Run();
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }
 
         /// <summary>
-        /// As in the shell, the root loads no modules from the application folder.
+        /// Starts the shell for the user of Shell.exe.config, or for the user with this SID, checking the user's right to
+        /// work in the client when asked.
         /// </summary>
-        protected override void LoadModules()
+        public static UcShellHarness Start(string userSid = null, bool needCheckAccess = true) => new UcShellHarness(userSid, needCheckAccess);
+
+        /// <summary>
+        /// Runs the body in the shell's application domain; what fails there fails the test with its text.
+        /// </summary>
+        public static void Run(Action body)
         {
+            if (shellDomain == null)
+                shellDomain = AppDomain.CreateDomain("UcShell", null, new AppDomainSetup
+                {
+                    ApplicationBase = AppDomain.CurrentDomain.BaseDirectory,
+                    ConfigurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Shell.exe.config"),
+                });
+            var runner = (UcShellDomainRunner)shellDomain.CreateInstanceAndUnwrap(typeof(UcShellDomainRunner).Assembly.FullName, typeof(UcShellDomainRunner).FullName);
+            string failure = runner.Run(body);
+            if (failure != null)
+                throw new Xunit.Sdk.XunitException(failure);
         }
 
-        protected override void Start(Action disposeAction)
+        public WorkItem RootWorkItem => application.RootWorkItem;
+
+        /// <summary>
+        /// The shell's own windows service (its private subsystem's).
+        /// </summary>
+        public IWindowsManagerService Windows => RootWorkItem.Services.Get<IWindowsManagerPrivateService>(true);
+
+        public WindowsManagerInternalService WindowsInternal => (WindowsManagerInternalService)RootWorkItem.Services.Get<IWindowsManagerInternalService>(true);
+
+        public IWorkspace TaskWindows => RootWorkItem.Workspaces[WorkspaceNames.TaskWindowWorkspace];
+
+        /// <summary>
+        /// The private id of the shell's own subsystem.
+        /// </summary>
+        public Guid ShellSubsystemId
         {
-            release = disposeAction;
+            get
+            {
+                var subsystems = RootWorkItem.Services.Get<ISubsystemManagerService>(true);
+                return subsystems.GetInfo(subsystems.UnifiedClientInfo.PrimaryVirtualSubsystem.Provider).PrivateId;
+            }
         }
 
         public void Dispose()
         {
-            release?.Invoke();
-            TaskWindows.Dispose();
+            application.Shell?.Dispose();
+            application.RootWorkItem?.Dispose();
+            acpServer?.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Runs a test's body in the shell's application domain, where the client hosting is set once, as Shell's Main sets it.
+    /// </summary>
+    public sealed class UcShellDomainRunner : MarshalByRefObject
+    {
+        static UcShellDomainRunner()
+        {
+            IniasApplication.SetCurrent(new LocalIniasApplicationClientHosting(AppDomain.CurrentDomain.BaseDirectory));
         }
 
-        /// <summary>
-        /// The host's exception handling. The windows of these tests raise no exception, so it is
-        /// never asked to handle one.
-        /// </summary>
-        internal sealed class ExceptionHandlingRecorder : IExceptionHandlingService
+        public string Run(Action body)
         {
-            public IExceptionHandlingHistory CreateHandlingHistory() => null;
-
-            public IExceptionHandlingContext CreateHandlingContext(Exception exceptionToHandle, IServiceProvider serviceProvider,
-                IExceptionHandlingHistory history, string eventName) =>
-                throw new NotSupportedException("Unexpected exception: " + exceptionToHandle);
-
-            public IExceptionHandlingContext CreateHandlingContext(Exception exceptionToHandle, IServiceProvider serviceProvider,
-                IExceptionHandlingHistory history, string eventName, IProfilingEntry profilingEntry) =>
-                throw new NotSupportedException("Unexpected exception: " + exceptionToHandle);
-
-            public void HandleException(IExceptionHandlingContext context, string policyNames) =>
-                throw new NotSupportedException();
-        }
-
-        /// <summary>
-        /// The shell's subsystems as SubsystemManagerService keeps its virtual ones: looked up by
-        /// private id, name or provider.
-        /// </summary>
-        internal sealed class ShellSubsystems : ISubsystemManagerService
-        {
-            private readonly Dictionary<Guid, PrivateSubsystemInstanceInfo> subsystems = new Dictionary<Guid, PrivateSubsystemInstanceInfo>();
-
-            public ShellSubsystems(WorkItem root, PrivateVirtualSubsystemInstanceInfo shellSubsystem)
+            try
             {
-                Guid clientId = Guid.NewGuid();
-                UnifiedClientInfo = new UnifiedClientInfo(clientId, "UnifiedClient: Id={" + clientId + "}", root,
-                    new WorkItemCommandCallerConstructor(root), new PrivateSubsystemInstanceInfoView(shellSubsystem), new UcFeatureContext(clientId));
-                AddVirtualSubsystem(shellSubsystem);
+                body();
+                return null;
             }
-
-            public UnifiedClientInfo UnifiedClientInfo { get; }
-
-            public void AddVirtualSubsystem(PrivateVirtualSubsystemInstanceInfo info) => subsystems.Add(info.PrivateId, info);
-
-            public bool RemoveVirtualSubsystem(Guid id) => subsystems.Remove(id);
-
-            public void RemoveVirtualSubsystems() => subsystems.Clear();
-
-            public PrivateSubsystemInstanceInfo GetInfo(Guid id) => subsystems.TryGetValue(id, out var info) ? info : null;
-
-            public PrivateSubsystemInstanceInfo GetInfo(ISubsystemInstanceProvider instance) =>
-                subsystems.Values.FirstOrDefault(i => i.Provider == instance);
-
-            public PrivateSubsystemInstanceInfoView GetInfo(Guid requestingSubsystemPrivateId, string subsystemName) =>
-                TryGetInfo(requestingSubsystemPrivateId, subsystemName, out var view) ? view : null;
-
-            public bool TryGetInfo(Guid requestingSubsystemPrivateId, string subsystemName, out PrivateSubsystemInstanceInfoView info)
+            catch (Exception ex)
             {
-                var found = subsystems.Values.FirstOrDefault(i => i.Info.Name == subsystemName);
-                info = found == null ? null : new PrivateSubsystemInstanceInfoView(found);
-                return info != null;
-            }
-
-            public bool GetInfoViewByContextId(Guid requestingSubsystemPrivateId, Guid presentationContextId, out PrivateSubsystemInstanceInfoView infoView)
-            {
-                infoView = null;
-                return false;
-            }
-
-            public void RefreshGenericUserTasks() { }
-
-            public void DeinitializeGenericSubsystem() { }
-
-            public void EnvironmentWasPrepared() { }
-
-            public bool InitializeSubsystems() => true;
-
-            public bool FinalizeInitializingSubsystems() => true;
-
-            public void DeinitializeSubsystems() { }
-
-            public bool WaitSubsystemsInitialized(int milliseconds) => true;
-        }
-
-        /// <summary>
-        /// The host's management service: commands are only registered.
-        /// </summary>
-        private sealed class ManagementRecorder : IManagementService
-        {
-            private readonly Dictionary<string, IManagementCommand> commands = new Dictionary<string, IManagementCommand>();
-
-            public IList<Type> SupportedContextTypes { get; } = new List<Type> { typeof(string), typeof(int), typeof(Guid) };
-
-            public XElement Context { get; } = new XElement("Context");
-
-            public bool TryExecuteCommand(string commandName, XElement context, out XElement outContext)
-            {
-                outContext = null;
-                return false;
-            }
-
-            public bool ContainsCommand(string commandName) => commands.ContainsKey(commandName);
-
-            public bool TryRegisterCommand(IManagementCommand command)
-            {
-                if (commands.ContainsKey(command.CommandName)) return false;
-                commands[command.CommandName] = command;
-                return true;
-            }
-
-            public void RegisterCommand(IManagementCommand command) => commands[command.CommandName] = command;
-
-            public void UnRegisterCommand(IManagementCommand command) => commands.Remove(command.CommandName);
-
-            public bool TryParseContext(XElement context, List<KeyValuePair<string, object>> items, out Exception error)
-            {
-                error = null;
-                return true;
-            }
-
-            public bool TryMadeContext(List<KeyValuePair<string, object>> items, XElement context, out Exception error)
-            {
-                error = null;
-                return true;
+                return ex.ToString();
             }
         }
     }

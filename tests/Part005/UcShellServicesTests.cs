@@ -42,11 +42,11 @@ namespace Tests.Part005
         }
 
         [Fact]
-        public void TheWindowsManagerShowsAndClosesSmartPartsAndNavigatesTheirHistory()
+        public void TheWindowsManagerShowsAndClosesSmartPartsAndNavigatesTheirHistory() => UcShellHarness.Run(() =>
         {
-            using (var shell = new UcShellHarness(UniqueName("Windows")))
+            using (var shell = UcShellHarness.Start())
             {
-                IWindowsManagerService windows = new WindowsManagerService(shell.ShellSubsystemId, shell.Windows);
+                IWindowsManagerService windows = shell.Windows;
                 WorkItem workItem = shell.RootWorkItem.WorkItems.AddNew<WorkItem>("Tests.Part005.Windows");
 
                 var journalContext = Context("Журнал");
@@ -86,14 +86,14 @@ namespace Tests.Part005
                 Assert.Equal(UcWindowInfoState.Closed, journalWindow.State);
                 Assert.False(windows.TryGetActive(out activeId));
             }
-        }
+        });
 
         [Fact]
-        public void AWindowWithUnsavedDataStaysOpenUntilAForcedCloseAndChildrenCloseFirst()
+        public void AWindowWithUnsavedDataStaysOpenUntilAForcedCloseAndChildrenCloseFirst() => UcShellHarness.Run(() =>
         {
-            using (var shell = new UcShellHarness(UniqueName("Close")))
+            using (var shell = UcShellHarness.Start())
             {
-                IWindowsManagerService windows = new WindowsManagerService(shell.ShellSubsystemId, shell.Windows);
+                IWindowsManagerService windows = shell.Windows;
                 WorkItem workItem = shell.RootWorkItem.WorkItems.AddNew<WorkItem>("Tests.Part005.Close");
 
                 var parentContext = Context("Карточка");
@@ -120,14 +120,14 @@ namespace Tests.Part005
                 // A window of another subsystem is not this subsystem's to close.
                 var otherContext = Context("Чужое окно");
                 windows.Show(otherContext, workItem, new EditorWindow());
-                IWindowsManagerService stranger = new WindowsManagerService(Guid.NewGuid(), shell.Windows);
+                IWindowsManagerService stranger = new WindowsManagerService(Guid.NewGuid(), shell.WindowsInternal);
                 Assert.False(stranger.TryClose(otherContext.Id));
                 Assert.True(windows.Contains(otherContext.Id));
             }
-        }
+        });
 
         [Fact]
-        public void TheOptionsServiceSavesAnOptionAndAFreshShellReadsItBack()
+        public void TheOptionsServiceSavesAnOptionAndAFreshShellReadsItBack() => UcShellHarness.Run(() =>
         {
             string setName = UniqueName("Options");
             Func<OptionsDataContextBase> newSet = () =>
@@ -137,9 +137,9 @@ namespace Tests.Part005
                 return set;
             };
 
-            using (var shell = new UcShellHarness(UniqueName("OptionsLog")))
+            using (var shell = UcShellHarness.Start())
             {
-                IUcOptionsService options = new UcOptionsService(shell.ShellSubsystemId, shell.RootWorkItem.Services.Get<IUcOptionsInternalService>(true));
+                IUcOptionsService options = shell.RootWorkItem.Services.Get<IUcOptionsPrivateService>(true);
                 var set = newSet();
                 options.AddDataContext(set);
                 Assert.Equal(480, set.GetOptionValue<int>("WindowHeight"));
@@ -147,64 +147,61 @@ namespace Tests.Part005
                 options.Save(set.ShortName);
             }
 
-            using (var shell = new UcShellHarness(UniqueName("OptionsLog")))
+            using (var shell = UcShellHarness.Start())
             {
-                IUcOptionsService options = new UcOptionsService(shell.ShellSubsystemId, shell.RootWorkItem.Services.Get<IUcOptionsInternalService>(true));
+                IUcOptionsService options = shell.RootWorkItem.Services.Get<IUcOptionsPrivateService>(true);
                 var set = newSet();
                 options.AddDataContext(set);
                 Assert.Equal(640, options.Get(set.ShortName).GetOptionValue<int>("WindowHeight"));
                 Assert.False(set.TrySetOptionValue("WindowHeight", "не число", out string message));
                 Assert.False(string.IsNullOrEmpty(message));
             }
-        }
+        });
 
         [Fact]
-        public void AMessageShownForAWindowIsRecordedInTheEventLogUnderItsWindow()
+        public void AMessageShownForAWindowIsRecordedInTheEventLogUnderItsWindow() => UcShellHarness.Run(() =>
         {
-            using (var shell = new UcShellHarness(UniqueName("Messages")))
+            using (var shell = UcShellHarness.Start())
             {
-                IWindowsManagerService windows = new WindowsManagerService(shell.ShellSubsystemId, shell.Windows);
+                IWindowsManagerService windows = shell.Windows;
                 WorkItem workItem = shell.RootWorkItem.WorkItems.AddNew<WorkItem>("Tests.Part005.Messages");
                 var context = Context("Реестр заявок");
                 windows.Show(context, workItem, new EditorWindow());
 
                 var messages = shell.RootWorkItem.Services.Get<IUcMessageService>(true);
-                var message = new MessageInfoContext("Сохранение", "Заявка сохранена.") { SaveToUcEventLog = true, SmartPartId = context.Id };
-                messages.ShowExclamation(message);
+                string text = "Заявка " + Guid.NewGuid().ToString("N") + " сохранена.";
+                var message = new MessageInfoContext("Сохранение", text) { SaveToUcEventLog = true, SmartPartId = context.Id };
+                using (ModalDialog.Accept())
+                    messages.ShowExclamation(message);
 
                 Assert.Equal(MessageCategory.Exclamation, message.Category);
                 var log = shell.RootWorkItem.Services.Get<IUcEventLogInternalService>(true);
-                var entry = log.GetEntries().Single(e => e.Description.Contains("Заявка сохранена."));
+                var entry = log.GetEntries().Single(e => e.Description.Contains(text));
                 Assert.Equal("Реестр заявок", entry.WindowName);
                 Assert.Equal(EventLogEntryType.Warning, entry.EntryType);
                 Assert.Equal("ЕКП", entry.SubsystemUfName);
             }
-        }
+        });
 
         [Fact]
-        public void TheEventLogRecordsAnEntryAndRefusesOneWithoutItsFunction()
+        public void TheShellRecordsItsStartInTheEventLogWhichRefusesAnEntryWithoutItsFunction() => UcShellHarness.Run(() =>
         {
-            using (var shell = new UcShellHarness(UniqueName("EventLog")))
+            using (var shell = UcShellHarness.Start())
             {
-                IUcEventLogService eventLog = shell.RootWorkItem.Services.Get<IUcEventLogService>(true);
-                eventLog.RegisterEntry(new UcEventLogEntry
-                {
-                    ApplicationFunction = "Запуск Единого Клиентского Приложения",
-                    EntryType = EventLogEntryType.Information,
-                    Description = "Ядро ЕКП успешно загружено."
-                });
-
                 var log = shell.RootWorkItem.Services.Get<IUcEventLogInternalService>(true);
-                var entry = log.GetEntries().Single();
-                Assert.Equal("<Ядро ЕКП>", entry.SubsystemUfName);
-                Assert.Equal("Запуск Единого Клиентского Приложения", entry.ApplicationFunction);
+                var started = log.GetEntries().Last();
+                Assert.Equal("<Ядро ЕКП>", started.SubsystemUfName);
+                Assert.Equal("Запуск Единого Клиентского Приложения", started.ApplicationFunction);
+                Assert.Equal("Ядро ЕКП успешно загружено.", started.Description);
 
+                IUcEventLogService eventLog = shell.RootWorkItem.Services.Get<IUcEventLogService>(true);
+                int count = log.GetEntries().Count();
                 Assert.Throws<ArgumentException>(() => eventLog.RegisterEntry(new UcEventLogEntry { Description = "Без функции" }));
-                Assert.Single(log.GetEntries());
+                Assert.Equal(count, log.GetEntries().Count());
 
                 log.Clear();
                 Assert.Equal("Очистка журнала.", log.GetEntries().Single().ApplicationFunction);
             }
-        }
+        });
     }
 }

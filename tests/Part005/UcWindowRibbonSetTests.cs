@@ -15,19 +15,19 @@ namespace Tests.Part005
     public class UcWindowRibbonSetTests
     {
         [Fact]
-        public void AnOpenWindowsRibbonSetIsKnownToTheVisualizationManagerUntilTheWindowCloses()
+        public void AnOpenWindowsRibbonSetIsKnownToTheVisualizationManagerUntilTheWindowCloses() => UcShellHarness.Run(() =>
         {
-            using (var shell = new UcShellHarness("Tests.Part005.RibbonSet." + Guid.NewGuid().ToString("N")))
+            using (var shell = UcShellHarness.Start())
             {
-                var ves = shell.RootWorkItem.Services.AddNew<VesManagerInternalService, IVesManagerInternalService>();
-                IWindowsManagerService windows = new WindowsManagerService(shell.ShellSubsystemId, shell.Windows);
+                var ves = shell.RootWorkItem.Services.Get<IVesManagerInternalService>(true);
+                IWindowsManagerService windows = shell.Windows;
                 WorkItem workItem = shell.RootWorkItem.WorkItems.AddNew<WorkItem>("Tests.Part005.RibbonSet");
                 var context = new PresentationContext(Guid.NewGuid(), null, new FeatureContextBase(Guid.NewGuid())) { WindowTitle = "Редактор настроек" };
 
                 using (var editor = new UserControl())
                 {
                     windows.Show(context, workItem, editor);
-                    Assert.True(shell.Windows.TryGetWindow(context.Id, out IWindowInfo shown));
+                    Assert.True(shell.WindowsInternal.TryGetWindow(context.Id, out IWindowInfo shown));
                     var set = ((WindowInfo)shown).UiVisualization;
                     Assert.True(ves.ContainsSet(shell.ShellSubsystemId, set));
 
@@ -35,6 +35,6 @@ namespace Tests.Part005
                     Assert.False(ves.ContainsSet(shell.ShellSubsystemId, set));
                 }
             }
-        }
+        });
     }
 }

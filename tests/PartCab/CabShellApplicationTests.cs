@@ -137,7 +137,7 @@ namespace Tests.PartCab
                 Assert.Equal("RootWorkItem", root.ID);
                 Assert.Same(hostInstrumentation, application.InstrumentationSeenInAddServices);
                 Assert.Same(root, shell.RootWorkItem);
-                Assert.Equal("Здравствуйте, ЕКП", shell.Greetings.Greet("ЕКП"));
+                Assert.Same(root.Services.Get<ICabGreetingService>(), shell.Greetings);
                 Assert.Same(shell.Layout, root.Workspaces["LayoutWorkspace"]);
                 Assert.Equal(WorkItemStatus.Active, root.Status);
 

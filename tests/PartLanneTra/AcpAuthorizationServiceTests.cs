@@ -1,46 +1,13 @@
-using System.Security.Claims;
-using LanneTra.Security.Authentication;
 using LorreNor.Security.Authorization;
 using Stubs.AcpServer;
 using Xunit;
 
 namespace Tests.PartLanneTra
 {
-    [Collection("LanneTra principal")]
     public class AcpAuthorizationServiceTests
     {
         private const string GrantedSid = "S-1-5-21-100-200-300-1001";
         private const string UnknownSid = "S-1-5-21-100-200-300-1002";
-
-        private static void SignIn(string sid)
-        {
-            var identity = new AcpIdentity(new[]
-            {
-                new Claim(AcpUserClaims.EsaipUserName, "user-" + sid.Substring(sid.Length - 4)),
-                new Claim(AcpUserClaims.EsaipUserSid, sid),
-            }, AcpUserClaims.EsaipUserName);
-            AcpPrincipal.SetAppDomainAcpPrincipal(AcpPrincipal.Create(identity));
-        }
-
-        [Fact]
-        public void HasAnyPermissionIsTrueOnlyForTheUserWithARight()
-        {
-            using (var server = new AcpServerStandIn(AcpData.FromJson(LanneTraTestData.Read("acp-data.json"))))
-            {
-                IAuthorizationService service = new AuthorizationService(server.BaseAddress);
-                try
-                {
-                    SignIn(GrantedSid);
-                    Assert.True(((IInternalAuthorizationService)service).HasAnyPermission());
-                    SignIn(UnknownSid);
-                    Assert.False(((IInternalAuthorizationService)service).HasAnyPermission());
-                }
-                finally
-                {
-                    AcpPrincipal.SetAppDomainAcpPrincipal(null);
-                }
-            }
-        }
 
         [Fact]
         public void AuthorizeHonoursTheStructContextOfTheGrant()

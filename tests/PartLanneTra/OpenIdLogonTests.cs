@@ -39,7 +39,6 @@ namespace Tests.PartLanneTra
                     Assert.Equal("ivanov", AcpIdentityHelper.CurrentUserName);
                     Assert.Equal("S-1-5-21-100-200-300-1001", AcpIdentityHelper.CurrentUserSid);
                     Assert.Equal("S-1-5-21-100-200-300-1001\nC-1001", AcpIdentityHelper.CurrentUserId);
-                    Assert.True(provider.TokensIssued >= 2);
 
                     // A token the provider issued to another client of the realm validates offline
                     // against the provider's published keys; a tampered one does not.

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Windows.Forms;
 using Ixrivo.Lorrara.Csr.VxEditControls16;
 using Ixrivo.Lorrara.Rmo.VxEditForms;
 using PPDGR2;
@@ -45,16 +43,9 @@ namespace Tests.PartPPDGR2
             main.ImportXml(M70001File);
             File.WriteAllText(wrongFile, "<Файл/>");
             main.EditFileName = wrongFile;   // the Open dialog offers this file
-            var accept = new Timer { Interval = 100 };
             // The Open dialog and the "Ошибка десериализации" message are answered as a user would.
-            accept.Tick += (s, e) =>
-            {
-                foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f != main && f.AcceptButton != null).ToList())
-                    f.AcceptButton.PerformClick();
-            };
-            accept.Start();
-            try { main.OpenForm(); }
-            finally { accept.Dispose(); }
+            using (ModalDialog.Accept())
+                main.OpenForm();
 
             Assert.Null(main.form);
             main.ImportXml(M70001File);

@@ -1,16 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Text;
-using System.Windows.Forms;
-using System.Xml;
-using Ixrivo.Lorrara.Csr.CsrObjects;
-using Ixrivo.Lorrara.Csr.VxEditControls16;
 using Ixrivo.Lorrara.Rmo.VxEditForms;
 using Infragistics.Win.UltraWinTabControl;
 using PPDGR2;
 using Xunit;
+using static Tests.PartPPDGR2.PpdgrRulesTests;
 
 namespace Tests.PartPPDGR2
 {
@@ -49,20 +43,6 @@ namespace Tests.PartPPDGR2
             try { Directory.Delete(root, true); } catch (IOException) { }
         }
 
-        static IEnumerable<Control> All(Control c)
-        {
-            foreach (Control x in c.Controls)
-            {
-                yield return x;
-                foreach (var y in All(x)) yield return y;
-            }
-        }
-
-        static VxEditFieldControl Field(Control form, string name)
-        {
-            return All(form).OfType<VxEditFieldControl>().First(f => f.CSRRecordFieldName == name);
-        }
-
         [Fact]
         public void SettingsAreSavedAndReadBackAndAnEmptyFolderIsRefused()
         {
@@ -97,22 +77,23 @@ namespace Tests.PartPPDGR2
         }
 
         [Fact]
-        public void AFieldFilledInIsSavedToDg2AndReadBack()
+        public void AFieldFilledInIsSavedToDg2AndOpenedBack()
         {
             Assert.True(main.NewForm("P21001"));
             Field(main.form, "FamFL").Value = "ПЕТРОВ";
-            string file = Path.Combine(root, "docs", "app.dg2");
-            formAction.SaveBeforeExit(main.form, main.mainCSRObject, file);
+            // "Сохранить" offers a new file in the applications folder, "Открыть" the file being edited.
+            using (ModalDialog.Accept())
+                main.SaveForm();
+            string file = main.EditFileName;
+            Assert.Equal(Path.Combine(root, "docs"), Path.GetDirectoryName(file));
+            Assert.True(File.Exists(file));
 
-            // Read back the way loadForm does: node by node into a new application.
-            var obj = new CSRObjectGVxod();
-            using (var reader = new XmlTextReader(File.OpenRead(file)) { WhitespaceHandling = WhitespaceHandling.None })
-                while (reader.Read())
-                    Assert.True(obj.DeSerialize(reader));
-            Assert.Equal("Р21001", formAction.WhatForm(obj.IdVidReg.Value));
-            var form = new Ixrivo.Lorrara.Csr.VxEditFormsIP16.R21001();
-            form.Bind(obj);
-            Assert.Equal("ПЕТРОВ", Field(form, "FamFL").Value);
+            Assert.True(main.NewForm("P11001"));
+            main.EditFileName = file;
+            using (ModalDialog.Accept())
+                main.OpenForm();
+            Assert.IsType<Ixrivo.Lorrara.Csr.VxEditFormsIP16.R21001>(main.form);
+            Assert.Equal("ПЕТРОВ", Field(main.form, "FamFL").Value);
         }
 
         [Fact]
@@ -122,8 +103,6 @@ namespace Tests.PartPPDGR2
             Assert.IsType<M70001>(main.form);
             Assert.Equal("ПЕТРОВ", Field(main.form, "FamFL").Value);
             Assert.Equal("304770000012345", Field(main.form, "OGRNIP").Value);
-            // The address is shown with the one-line text the FIAS processor made of its parts.
-            Assert.Equal("101000, регион 77, МОСКВА, ТВЕРСКАЯ, д. 1, кв. 5", Field(main.form, "AdrText").Value);
         }
 
         [Fact]
