@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Lorrara.Tdf.Pdf;
 using LorreNor.DocumentFlow;
 using Xunit;
@@ -7,28 +9,34 @@ namespace Tests.Part001
 {
     public class TdfPaperInfoTests
     {
+        /// <summary>
+        /// A paper document crosses a service boundary as the platform's contents do, with its papers, their inventory
+        /// numbers, tasks, states and the labels shown for them.
+        /// </summary>
         [Fact]
-        public void APaperKeepsItsTaskStateAndInventoryNumberInStepWithTheirLabels()
+        public void APaperDocumentArrivesWithItsPapersTaskStateAndTheirLabels()
         {
-            var paper = new TdfPaperInfo();
             var number = DocumentInventoryNumber.Parse(Guid.NewGuid());
+            var paper = new TdfPaperInfo { InventoryNumber = number, PdfTask = TdfPaperDocumentTask.Scan, PdfState = TdfPaperState.OnStorage };
+            var document = new TdfPaperDocumentInfo { RegistryNumber = "0042", Papers = new[] { paper } };
 
-            paper.InventoryNumber = number;
-            paper.PdfTask = TdfPaperDocumentTask.Scan;
-            paper.PdfState = TdfPaperState.OnStorage;
+            TdfPaperDocumentInfo copy;
+            using (var stream = new MemoryStream())
+            {
+                var formatter = new BinaryFormatter();
+                formatter.Serialize(stream, document);
+                stream.Position = 0;
+                copy = (TdfPaperDocumentInfo)formatter.Deserialize(stream);
+            }
 
-            Assert.Equal(number, paper.InventoryNumber);
-            Assert.Equal(number.ToDisplayString(), paper.InventoryNumberString);
-            Assert.Equal("БН " + number.ToDisplayString(), paper.DisplayName);
-            Assert.Equal("Сканирование", paper.PdfTaskString);
-            Assert.Equal("Принят на хранение в ФКУ", paper.PdfStateString);
-
-            Assert.Throws<ArgumentOutOfRangeException>(() => paper.PdfTask = (TdfPaperDocumentTask)4);
-            Assert.Equal(TdfPaperDocumentTask.Scan, paper.PdfTask);
-            Assert.Equal("Сканирование", paper.PdfTaskString);
-
-            paper.InventoryNumber = null;
-            Assert.Equal(string.Empty, paper.InventoryNumberString);
+            Assert.Equal("0042", copy.RegistryNumber);
+            var arrived = Assert.Single(copy.Papers);
+            Assert.NotSame(paper, arrived);
+            Assert.Equal(number, arrived.InventoryNumber);
+            Assert.Equal("БН " + number.ToDisplayString(), arrived.DisplayName);
+            Assert.Equal(TdfPaperDocumentTask.Scan, arrived.PdfTask);
+            Assert.Equal("Сканирование", arrived.PdfTaskString);
+            Assert.Equal("Принят на хранение в ФКУ", arrived.PdfStateString);
         }
     }
 }

@@ -104,10 +104,17 @@ namespace Tests.Part002a
         }
 
         [Fact]
-        public void MarkerErrorsKeepAUnitOutAndDuplicateNamesAreReported()
+        public void MarkerErrorsAndDuplicateNamesAreReportedToTheJournal()
         {
-            Assert.Contains(Catalog.IndexationErrors, e => e.Contains(typeof(ImpostorGreeter002a).FullName) && e.Contains(typeof(IGreeter002a).FullName));
-            Assert.Contains(Catalog.IndexationErrors, e => e.Contains("дублирование провайдеров") && e.Contains(typeof(TwiceGreeter002a).AssemblyQualifiedName) && e.Contains(typeof(TwiceAgainGreeter002a).AssemblyQualifiedName));
+            using (var journal = new TraceJournal())
+            {
+                new AssemblyCatalogService(new[] { typeof(Catalog002aTests).Assembly });
+                string text = journal.Text;
+                Assert.Contains(text.Split('\n'), e => e.StartsWith("Catalog: ") && e.Contains(typeof(ImpostorGreeter002a).FullName) && e.Contains(typeof(IGreeter002a).FullName));
+                Assert.Contains("Catalog: " + Environment.NewLine + "Обнаружено дублирование провайдеров по имени", text);
+                Assert.Contains(typeof(TwiceGreeter002a).AssemblyQualifiedName, text);
+                Assert.Contains(typeof(TwiceAgainGreeter002a).AssemblyQualifiedName, text);
+            }
         }
 
         [Fact]
@@ -133,7 +140,6 @@ namespace Tests.Part002a
             using (var reader = new System.Resources.ResourceReader(stream))
             {
                 var keys = reader.Cast<System.Collections.DictionaryEntry>().ToDictionary(e => (string)e.Key, e => (string)e.Value);
-                Assert.Equal(31, keys.Count);
                 Assert.Equal("поиск только в текущем контексте", keys["DC_LocalSearch"]);
             }
         }

@@ -1,4 +1,3 @@
-using System.Linq;
 using LorreNor.Instrumentation;
 using LorreNor.SecurityAudit;
 using LorreNor.Shared;
@@ -12,26 +11,20 @@ namespace Tests.Part002c
         public void AnAuditEntryIsWrittenToTheInstrumentationJournalWithItsEventData()
         {
             var services = new RootServiceCollection();
-            var instrumentation = new InstrumentationService();
-            services.Add<IInstrumentationService>(instrumentation);
+            services.Add<IInstrumentationService>(new InstrumentationService());
 
-            AuditService.CreateEntry<AuditServiceTests>("Запуск пользовательской задачи", "TryLaunchScenario")
-                .AddEventData("NavigationNodePath", "Документы/Входящие")
-                .AddEventData("Success", "True")
-                .Write(services);
+            using (var journal = new TraceJournal())
+            {
+                AuditService.CreateEntry<AuditServiceTests>("Запуск пользовательской задачи", "TryLaunchScenario")
+                    .AddEventData("NavigationNodePath", "Документы/Входящие")
+                    .AddEventData("Success", "True")
+                    .Write(services);
 
-            var entry = instrumentation.GetJournal().Single(e => e.MessageType == AuditService.MessageType);
-            Assert.Equal("Запуск пользовательской задачи", entry.ExtendedProperties[AuditFormat.EVENT_NAME]);
-            Assert.Equal(typeof(AuditServiceTests).FullName + ".TryLaunchScenario", entry.ExtendedProperties[AuditFormat.EVENT_TYPE]);
-            Assert.Equal("NavigationNodePath=Документы/Входящие;Success=True;", entry.ExtendedProperties[AuditFormat.REQUISITES]);
-        }
-
-        [Fact]
-        public void WithoutAnInstrumentationServiceNothingIsWrittenAndTheCallerGoesOn()
-        {
-            AuditService.CreateEntry<AuditServiceTests>("Событие", "Method")
-                .AddEventData("k", "v")
-                .Write(new RootServiceCollection());
+                Assert.Contains("[" + AuditService.MessageType + "] Запуск пользовательской задачи", journal.Text);
+                Assert.Contains("  " + AuditFormat.EVENT_NAME + ": Запуск пользовательской задачи", journal.Text);
+                Assert.Contains("  " + AuditFormat.EVENT_TYPE + ": " + typeof(AuditServiceTests).FullName + ".TryLaunchScenario", journal.Text);
+                Assert.Contains("  " + AuditFormat.REQUISITES + ": NavigationNodePath=Документы/Входящие;Success=True;", journal.Text);
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using System.Windows.Forms;
 using LorreNor.ExceptionHandling;
 using LorreNor.Instrumentation;
 using LorreNor.Uc.Infrastructure.Library.Services;
@@ -15,7 +14,7 @@ namespace Tests.PartCab
     /// <summary>
     /// Commands as the shell's command service runs them through WorkItem.Commands: the
     /// [CommandHandler] methods of the objects built in the work items run, status changes reach
-    /// the command's invokers and its [CommandChangedHandler] methods.
+    /// the command's [CommandChangedHandler] methods.
     /// </summary>
     public class CabCommandTests
     {
@@ -69,26 +68,6 @@ namespace Tests.PartCab
             }
         }
 
-        /// <summary>
-        /// Shows a command's status on a toolbar button and runs the command when it is clicked.
-        /// </summary>
-        private sealed class CabButtonAdapter : CommandAdapter
-        {
-            private readonly ToolStripButton button;
-
-            public CabButtonAdapter(ToolStripButton button)
-            {
-                this.button = button;
-                button.Click += (s, e) => FireCommand(s, e);
-            }
-
-            public override void OnCommandChanged(Command command)
-            {
-                button.Enabled = command.Status == CommandStatus.Enabled;
-                button.Visible = command.Status != CommandStatus.Unavailable;
-            }
-        }
-
         private static WorkItem NewRoot()
         {
             var builder = new Builder();
@@ -107,7 +86,7 @@ namespace Tests.PartCab
         }
 
         [Fact]
-        public void ACommandRunsItsHandlerAndItsStatusChangesReachItsInvokers()
+        public void ACommandRunsItsHandlerAndADisabledOneRunsNothing()
         {
             WorkItem root = NewRoot();
             var view = root.Items.AddNew<CabJournalView>();
@@ -120,12 +99,12 @@ namespace Tests.PartCab
             Assert.Equal(1, view.Shown);
             Assert.Same(this, view.LastSender);
 
-            var button = new ToolStripButton("Журнал");
-            root.Commands[ShowJournal].AddCommandAdapter(new CabButtonAdapter(button));
+            // The command as the shell's command service gets it: made on the first request, it keeps its status.
+            Command command = root.Commands[ShowJournal];
             result = root.Commands.TryChangeStatus(ShowJournal, CommandHandlerLookupFlag.Directed, CommandStatus.Disabled, this, EventArgs.Empty, null, out exception);
 
             Assert.Equal(CommandExecutionResult.Success, result);
-            Assert.False(button.Enabled);
+            Assert.Equal(CommandStatus.Disabled, command.Status);
             Assert.Equal(1, view.StatusChanges);
 
             result = root.Commands.TryExecute(ShowJournal, CommandHandlerLookupFlag.Directed, this, EventArgs.Empty, null, out exception);
@@ -133,8 +112,7 @@ namespace Tests.PartCab
             Assert.Equal(1, view.Shown);
 
             root.Commands.TryChangeStatus(ShowJournal, CommandHandlerLookupFlag.Directed, CommandStatus.Enabled, this, EventArgs.Empty, null, out exception);
-            button.PerformClick();
-            Assert.True(button.Enabled);
+            root.Commands.Execute(ShowJournal);
             Assert.Equal(2, view.Shown);
         }
 

@@ -97,7 +97,7 @@ namespace Tests.PartCab
         }
 
         [Fact]
-        public void ClosingAPaneWithItsCloseButtonClosesItsSmartPartInTheDockWorkspace()
+        public void ClosingASmartPartInTheDockWorkspaceRemovesItsPane()
         {
             using (var host = new UserControl())
             {

@@ -50,36 +50,5 @@ namespace Tests.PartFias
             Assert.Null(blank.Address.Address.Region);
             Assert.Null(blank.SenderCode);
         }
-
-        [Fact]
-        public void StructuredAddressFactoryBuildsNestedParts()
-        {
-            var factory = new ServiceCollection().AddStructuredAddressFactory().BuildServiceProvider()
-                .GetRequiredService<IStructuredAddressFactory>();
-            var address = factory.CreateStructuredAddress((a, f) =>
-            {
-                a.City = f.CreateAO("Тула", "г");
-                a.Street = f.CreateAO(s => s.Name = "Ленина");
-                a.House = f.CreateHouse(h =>
-                {
-                    h.Number = "10";
-                    h.Additional1 = f.CreateEstate("2", "корп");
-                });
-                a.Flat = f.CreateEstate("15", "кв");
-            });
-            Assert.Equal("Тула", address.City.Name);
-            Assert.Null(address.Street.TypeName);
-            Assert.Equal("10", address.House.Number);
-            Assert.Equal("2", address.House.Additional1.Number);
-            Assert.Equal("корп", address.House.Additional1.TypeName);
-            Assert.Equal("15", address.Flat.Number);
-            Assert.Null(address.Region);
-
-            var other = StructuredAddressFactoryExtension.Create();
-            Assert.NotSame(factory, other);
-            var ao = other.CreateAO("Тверская");
-            Assert.Equal("Тверская", ao.Name);
-            Assert.Null(ao.TypeName);
-        }
     }
 }

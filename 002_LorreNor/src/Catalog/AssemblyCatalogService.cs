@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 
@@ -16,7 +17,7 @@ namespace LorreNor.Catalog
 	/// <remarks>
 	/// Адрес юнита: <c>logicalCatalog://{каталог}/{имя сборки}/{группа}/{имя юнита}</c>; группа - первая группа из
 	/// <see cref="UnitMarkerAttributeDefinitionAttribute"/> (для UI-юнитов - тип элемента), тип элемента - первый тип из определения.
-	/// Юниты с ошибками индексации в каталог не попадают, ошибки доступны в <see cref="IndexationErrors"/>.
+	/// Юниты с ошибками индексации в каталог не попадают, ошибки пишутся в журнал (<see cref="Trace"/>, категория Catalog).
 	/// </remarks>
 	public sealed class AssemblyCatalogService : IInternalCatalogService, ICatalogMetadata
 	{
@@ -33,7 +34,6 @@ namespace LorreNor.Catalog
 		public const string EmbeddedResourceItemTypeName = "EmbeddedResource";
 
 		private readonly List<UnitItem> items = new List<UnitItem>();
-		private readonly List<string> errors = new List<string>();
 
 		public AssemblyCatalogService(IEnumerable<Assembly> assemblies)
 			: this(DefaultCatalogName, assemblies)
@@ -49,11 +49,6 @@ namespace LorreNor.Catalog
 		}
 
 		public string CatalogName { get; }
-
-		/// <summary>
-		/// Ошибки индексации (юнит, не прошедший проверку маркера, в каталог не включается).
-		/// </summary>
-		public IList<string> IndexationErrors => this.errors.AsReadOnly();
 
 		public ICatalogMetadata Metadata => this;
 
@@ -78,14 +73,7 @@ namespace LorreNor.Catalog
 
 		private sealed class IndexLog : IUiUnitIndexationLog, IUnitIndexationLog
 		{
-			private readonly List<string> errors;
-
-			public IndexLog(List<string> errors)
-			{
-				this.errors = errors;
-			}
-
-			public void AddErrorMessage(string message) => this.errors.Add(message);
+			public void AddErrorMessage(string message) => IndexationError(message);
 
 			public void AddWarningMessage(string message)
 			{
@@ -95,6 +83,8 @@ namespace LorreNor.Catalog
 			{
 			}
 		}
+
+		private static void IndexationError(string message) => Trace.WriteLine(message, "Catalog");
 
 		private static Type[] GetTypes(Assembly assembly)
 		{
@@ -110,7 +100,7 @@ namespace LorreNor.Catalog
 
 		private void BuildIndex(IList<Assembly> assemblies)
 		{
-			var log = new IndexLog(this.errors);
+			var log = new IndexLog();
 			var types = assemblies.Where(a => !a.IsDynamic).SelectMany(a => GetTypes(a).Select(t => new { Assembly = a, Type = t })).ToList();
 
 			// Юниты: проход по каждому типу маркера с общим контекстом (BeforeMakeIndex - MakeIndex - AfterMakeIndex).
@@ -124,7 +114,7 @@ namespace LorreNor.Catalog
 				}
 				catch (Exception ex)
 				{
-					this.errors.Add("Тип [" + entry.Type + "]: ошибка чтения атрибутов: " + ex.Message);
+					IndexationError("Тип [" + entry.Type + "]: ошибка чтения атрибутов: " + ex.Message);
 					continue;
 				}
 
@@ -139,7 +129,7 @@ namespace LorreNor.Catalog
 				string itemType;
 				if (!TryGetDefinition(markerType, out group, out itemType))
 				{
-					this.errors.Add("Атрибут-маркер [" + markerType + "] не имеет определения групп и типов элементов.");
+					IndexationError("Атрибут-маркер [" + markerType + "] не имеет определения групп и типов элементов.");
 					continue;
 				}
 
@@ -165,7 +155,7 @@ namespace LorreNor.Catalog
 
 					if (record.Errors.Count > 0)
 					{
-						this.errors.Add("Юнит [" + unit.Key.FullName + "] (" + markerType.Name + "): " + string.Join(" ", record.Errors));
+						IndexationError("Юнит [" + unit.Key.FullName + "] (" + markerType.Name + "): " + string.Join(" ", record.Errors));
 						continue;
 					}
 

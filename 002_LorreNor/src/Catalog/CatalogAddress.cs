@@ -305,17 +305,6 @@ namespace LorreNor.Catalog
 		}
 
 		/// <summary>
-		/// Добавляет фильтр по свойству юнита.
-		/// </summary>
-		public void AddQueryPropertyFilter(string name, string value)
-		{
-			this.CheckWritable();
-			if (string.IsNullOrEmpty(name))
-				throw new ArgumentNullException(nameof(name));
-			this.queryPropertyFilters.Add(new KeyValuePair<string, string>(name, value ?? string.Empty));
-		}
-
-		/// <summary>
 		/// Создает изменяемую копию адреса.
 		/// </summary>
 		public CatalogAddress Clone()

@@ -55,17 +55,6 @@ namespace LorreNor.GenericHost
             }
         }
 
-        /// <summary>
-        /// Атрибуты хоста (копия).
-        /// </summary>
-        public IDictionary<string, object> GetAttributes()
-        {
-            lock (this.attributes)
-            {
-                return new Dictionary<string, object>(this.attributes);
-            }
-        }
-
         public override string ToString() => $"ID=[{this.HostId}] ROLE=[{this.RoleName}] IPID=[{this.InterProcessId}]";
     }
 }

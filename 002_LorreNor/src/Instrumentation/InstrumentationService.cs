@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 
@@ -12,20 +11,11 @@ namespace LorreNor.Instrumentation
     /// инструментирования и пишет в журнал в виде <see cref="LogEntry"/>.
     /// </summary>
     /// <remarks>
-    /// Записи попадают в <see cref="Trace"/> и хранятся в памяти (последние <see cref="JournalCapacity"/>).
+    /// Записи попадают в <see cref="Trace"/> (категория Instrumentation).
     /// Сообщения об ошибках, критических сбоях и предупреждениях пишутся при любом уровне.
     /// </remarks>
     public class InstrumentationService : IInstrumentationService, IInternalInstrumentationService
     {
-        /// <summary>
-        /// Сколько последних записей хранится в памяти.
-        /// </summary>
-        public const int JournalCapacity = 1000;
-
-        private readonly object syncRoot = new object();
-        private readonly LinkedList<LogEntry> journal = new LinkedList<LogEntry>();
-        private readonly Dictionary<string, IInstrumentationSettings> settings = new Dictionary<string, IInstrumentationSettings>(StringComparer.OrdinalIgnoreCase);
-        private readonly List<RealtimeMonitoringCustomCounters> counters = new List<RealtimeMonitoringCustomCounters>();
         private long orderId;
         private int monitoringLevel;
 
@@ -47,11 +37,6 @@ namespace LorreNor.Instrumentation
         }
 
         /// <summary>
-        /// Возникает после записи каждого сообщения.
-        /// </summary>
-        public event EventHandler<InstrumentationEntryWrittenEventArgs> EntryWritten;
-
-        /// <summary>
         /// Уровень инструментирования.
         /// </summary>
         public int MonitoringLevel
@@ -61,43 +46,12 @@ namespace LorreNor.Instrumentation
         }
 
         /// <summary>
-        /// Снимок журнала в порядке записи.
+        /// Именованный раздел настроек; разделов у сервиса нет.
         /// </summary>
-        public IList<LogEntry> GetJournal()
-        {
-            lock (syncRoot)
-                return new List<LogEntry>(journal);
-        }
-
-        /// <summary>
-        /// Последние записанные счетчики.
-        /// </summary>
-        public IList<RealtimeMonitoringCustomCounters> GetCounters()
-        {
-            lock (syncRoot)
-                return new List<RealtimeMonitoringCustomCounters>(counters);
-        }
-
-        /// <summary>
-        /// Регистрирует именованный раздел настроек.
-        /// </summary>
-        public void AddSettings(string name, IDictionary<string, object> parameters)
-        {
-            if (string.IsNullOrEmpty(name))
-                throw new ArgumentNullException(nameof(name));
-            lock (syncRoot)
-                settings[name] = new InstrumentationSettings(name, "InstrumentationService", parameters);
-        }
-
         internal bool TryGetSettings(string name, out IInstrumentationSettings value)
         {
-            if (name == null)
-            {
-                value = null;
-                return false;
-            }
-            lock (syncRoot)
-                return settings.TryGetValue(name, out value);
+            value = null;
+            return false;
         }
 
         #region IInstrumentationService
@@ -190,11 +144,7 @@ namespace LorreNor.Instrumentation
         {
             if (counters == null)
                 throw new ArgumentNullException(nameof(counters));
-            lock (syncRoot)
-            {
-                this.counters.RemoveAll(c => c.Name == counters.Name);
-                this.counters.Add(counters);
-            }
+            Trace.WriteLine("Counters [" + counters.Name + "]", "Instrumentation");
         }
 
         #endregion
@@ -241,17 +191,8 @@ namespace LorreNor.Instrumentation
 
         private void Append(LogEntry entry)
         {
-            lock (syncRoot)
-            {
-                entry.OrderId = ++orderId;
-                journal.AddLast(entry);
-                while (journal.Count > JournalCapacity)
-                    journal.RemoveFirst();
-            }
+            entry.OrderId = System.Threading.Interlocked.Increment(ref orderId);
             Trace.WriteLine(entry.ToString(), "Instrumentation");
-            var handler = EntryWritten;
-            if (handler != null)
-                handler(this, new InstrumentationEntryWrittenEventArgs(entry));
         }
 
         private static string ItemText(IRealtimeMonitoringNamedItem item)
@@ -261,87 +202,5 @@ namespace LorreNor.Instrumentation
                 return scalar.Text;
             return item.ToString();
         }
-
-        private sealed class InstrumentationSettings : IInstrumentationSettings
-        {
-            private readonly Dictionary<string, object> parameters;
-
-            public InstrumentationSettings(string name, string source, IDictionary<string, object> parameters)
-            {
-                Name = name;
-                Source = source;
-                this.parameters = parameters == null
-                    ? new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
-                    : new Dictionary<string, object>(parameters, StringComparer.OrdinalIgnoreCase);
-            }
-
-            public string Name { get; }
-
-            public string Source { get; }
-
-            [Obsolete("Данное свойство будет удалено", true)]
-            public int Priority
-            {
-                get { return 0; }
-            }
-
-            public bool TryGetParameter<TType>(string name, out TType value)
-            {
-                object raw;
-                if (name != null && parameters.TryGetValue(name, out raw))
-                {
-                    if (raw is TType)
-                    {
-                        value = (TType)raw;
-                        return true;
-                    }
-                    try
-                    {
-                        value = (TType)Convert.ChangeType(raw, typeof(TType), CultureInfo.InvariantCulture);
-                        return true;
-                    }
-                    catch (Exception ex) when (ex is InvalidCastException || ex is FormatException || ex is OverflowException)
-                    {
-                    }
-                }
-                value = default(TType);
-                return false;
-            }
-
-            public TType GetParameterOrDefault<TType>(string name)
-            {
-                TType value;
-                return TryGetParameter(name, out value) ? value : default(TType);
-            }
-
-            public bool HasParameter(string name)
-            {
-                return name != null && parameters.ContainsKey(name);
-            }
-
-            public bool HasAssociatedSettings(string name)
-            {
-                return false;
-            }
-
-            public bool TryGetAssociatedSettings(string name, out IInstrumentationSettings settings)
-            {
-                settings = null;
-                return false;
-            }
-        }
-    }
-
-    /// <summary>
-    /// Данные события записи сообщения в журнал.
-    /// </summary>
-    public sealed class InstrumentationEntryWrittenEventArgs : EventArgs
-    {
-        public InstrumentationEntryWrittenEventArgs(LogEntry entry)
-        {
-            Entry = entry;
-        }
-
-        public LogEntry Entry { get; }
     }
 }

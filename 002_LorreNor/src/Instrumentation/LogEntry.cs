@@ -53,14 +53,6 @@ namespace LorreNor.Instrumentation
             _message = message;
         }
 
-        /// <summary>
-        /// Заменяет уровень публикации.
-        /// </summary>
-        public void SetSeverity(TraceEventType severity)
-        {
-            _severity = severity;
-        }
-
         public override string ToString()
         {
             var text = TimeStamp.ToString("O") + " " + Severity + " [" + (MessageType ?? Title) + "] " + Message;

@@ -55,11 +55,6 @@ namespace LorreNor.GenericPlatform.Automation
                 throw new ArgumentNullException(nameof(name));
             variables[name] = value;
         }
-
-        public bool TryGetVariable(string name, out object? value)
-        {
-            return variables.TryGetValue(name, out value);
-        }
     }
 
     /// <summary>

@@ -124,27 +124,6 @@ namespace LorreNor.GenericPlatform.Entities
             byKey[aspect.AspectKey] = aspect;
         }
 
-        /// <summary>
-        /// Возвращает аспект по виду и ключу.
-        /// </summary>
-        public bool TryGetAspect(string aspectKind, string key, out IAspect? aspect)
-        {
-            aspect = null;
-            return aspects.TryGetValue(aspectKind, out var byKey) && byKey.TryGetValue(key, out aspect);
-        }
-
-        /// <summary>
-        /// Аспекты одного вида, по убыванию приоритета.
-        /// </summary>
-        public IList<IAspect> GetAspects(string aspectKind)
-        {
-            var result = new List<IAspect>();
-            if (aspects.TryGetValue(aspectKind, out var byKey))
-                result.AddRange(byKey.Values);
-            result.Sort((x, y) => y.Priority.CompareTo(x.Priority));
-            return result;
-        }
-
         public IEnumerator<IAspect> GetEnumerator()
         {
             foreach (var kind in aspects.Values)

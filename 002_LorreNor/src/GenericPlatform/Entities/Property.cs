@@ -77,7 +77,7 @@ namespace LorreNor.GenericPlatform.Entities
             var serializable = value as IContentSerializable;
             if (serializable != null)
                 return serializable.GetSerializationInfo(context);
-            return context.GetOrAdd(this, id => new PropertySerializationInfo(id, context, this, value));
+            return context.GetOrAdd(this, id => new PropertySerializationInfo(id, context, Name, value == null ? string.Empty : value.GetType().Name, value));
         }
 
         /// <summary>
@@ -100,15 +100,20 @@ namespace LorreNor.GenericPlatform.Entities
             public object PropertyValue { get; }
         }
 
-        private sealed class PropertySerializationInfo : ContentSerializationInfo
+        /// <summary>
+        /// Описание значения свойства для записи контента: имя, имя типа и хранимое значение.
+        /// </summary>
+        internal sealed class PropertySerializationInfo : ContentSerializationInfo
         {
-            private readonly Property property;
+            private readonly string name;
+            private readonly string typeName;
             private readonly object value;
 
-            public PropertySerializationInfo(long id, ContentSerializationContext context, Property property, object value)
+            public PropertySerializationInfo(long id, ContentSerializationContext context, string name, string typeName, object value)
                 : base(id, context)
             {
-                this.property = property;
+                this.name = name;
+                this.typeName = typeName;
                 this.value = value;
             }
 
@@ -124,12 +129,12 @@ namespace LorreNor.GenericPlatform.Entities
 
             protected override string TypeName
             {
-                get { return value == null ? string.Empty : value.GetType().Name; }
+                get { return typeName; }
             }
 
             protected override string Name
             {
-                get { return property.Name; }
+                get { return name; }
             }
 
             protected override Version Version
@@ -337,50 +342,7 @@ namespace LorreNor.GenericPlatform.Entities
         internal override ContentSerializationInfo GetSerializationInfoInternal(ContentSerializationContext context)
         {
             var result = dataUnit.HasResult ? (object)dataUnit.UnitResult.ValueOrDefault : null;
-            return context.GetOrAdd(this, id => new DataUnitSerializationInfo(id, context, Name, result));
-        }
-
-        private sealed class DataUnitSerializationInfo : ContentSerializationInfo
-        {
-            private readonly string name;
-            private readonly object value;
-
-            public DataUnitSerializationInfo(long id, ContentSerializationContext context, string name, object value)
-                : base(id, context)
-            {
-                this.name = name;
-                this.value = value;
-            }
-
-            protected override bool IsPrimitive
-            {
-                get { return true; }
-            }
-
-            protected override bool IsArray
-            {
-                get { return false; }
-            }
-
-            protected override string TypeName
-            {
-                get { return typeof(TResult).Name; }
-            }
-
-            protected override string Name
-            {
-                get { return name; }
-            }
-
-            protected override Version Version
-            {
-                get { return new Version(1, 0); }
-            }
-
-            protected override object GetStoreValue()
-            {
-                return value;
-            }
+            return context.GetOrAdd(this, id => new PropertySerializationInfo(id, context, Name, typeof(TResult).Name, result));
         }
     }
 }

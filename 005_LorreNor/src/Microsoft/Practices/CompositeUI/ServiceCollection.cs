@@ -196,11 +196,6 @@ namespace Microsoft.Practices.CompositeUI
             return provider != null && provider.GetService(serviceType) != null;
         }
 
-        public bool ContainsLocal(Type serviceType)
-        {
-            return Contains(serviceType, SearchMode.Local);
-        }
-
         #endregion
 
         #region Remove

@@ -5,15 +5,13 @@ namespace Microsoft.Practices.CompositeUI
 {
     /// <summary>
     /// Named values of a work item's state; every change is reported through
-    /// <see cref="StateChanged"/> and marks the state dirty.
+    /// <see cref="StateChanged"/>.
     /// </summary>
     [Serializable]
     public class State
     {
         private readonly Dictionary<string, object> innerState = new Dictionary<string, object>();
         private readonly string id;
-        [NonSerialized]
-        private bool hasChanges;
 
         public State()
             : this(null)
@@ -31,11 +29,6 @@ namespace Microsoft.Practices.CompositeUI
         public string ID
         {
             get { return id; }
-        }
-
-        public bool HasChanges
-        {
-            get { return hasChanges; }
         }
 
         public int Count
@@ -89,14 +82,8 @@ namespace Microsoft.Practices.CompositeUI
             RaiseStateChanged(key, null, oldValue);
         }
 
-        public void AcceptChanges()
-        {
-            hasChanges = false;
-        }
-
         private void RaiseStateChanged(string key, object newValue, object oldValue)
         {
-            hasChanges = true;
             EventHandler<StateChangedEventArgs> handler = StateChanged;
             if (handler != null)
                 handler(this, new StateChangedEventArgs(key, newValue, oldValue));

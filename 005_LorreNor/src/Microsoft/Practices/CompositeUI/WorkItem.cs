@@ -378,16 +378,6 @@ namespace Microsoft.Practices.CompositeUI
             ChangeStatus(WorkItemStatus.Inactive);
         }
 
-        /// <summary>
-        /// Terminates the work item and its children and releases everything it owns.
-        /// </summary>
-        public void Terminate()
-        {
-            if (status == WorkItemStatus.Terminated)
-                return;
-            Dispose();
-        }
-
         private void ChangeStatus(WorkItemStatus newStatus)
         {
             if (status == WorkItemStatus.Terminated)

@@ -9,8 +9,8 @@ namespace Microsoft.Practices.CompositeUI.Commands
 {
     /// <summary>
     /// A named command of a work item. Executing it calls the [CommandHandler] methods found for its
-    /// name by the lookup flags; changing its status notifies its invokers (<see cref="Changed"/>,
-    /// the bound <see cref="CommandAdapter"/>s) and the [CommandChangedHandler] methods.
+    /// name by the lookup flags; changing its status notifies its invokers (<see cref="Changed"/>)
+    /// and the [CommandChangedHandler] methods.
     /// Directed lookup takes the nearest work item, from the given one up to its hidden-parent
     /// boundary, that has directed handlers; Local takes the given work item's local handlers;
     /// Global takes the global handlers of every work item of the hierarchy.
@@ -18,7 +18,6 @@ namespace Microsoft.Practices.CompositeUI.Commands
     [DebuggerDisplay("Command: {Name} ({Status})")]
     public class Command : IBuilderAware
     {
-        private readonly List<CommandAdapter> adapters = new List<CommandAdapter>();
         private WorkItem workItem;
         private CommandStatus status = CommandStatus.Enabled;
 
@@ -72,11 +71,6 @@ namespace Microsoft.Practices.CompositeUI.Commands
             }
         }
 
-        public IList<CommandAdapter> Adapters
-        {
-            get { lock (adapters) return adapters.ToArray(); }
-        }
-
         /// <summary>
         /// A command made without a name takes the id it is added to the commands under.
         /// </summary>
@@ -93,32 +87,6 @@ namespace Microsoft.Practices.CompositeUI.Commands
         public void SetDefaultCommandHandlersFilter(CommandHandlerLookupFlag handlerFilter)
         {
             DefaultCommandHandlersFilter = handlerFilter;
-        }
-
-        /// <summary>
-        /// Binds an invoker adapter: it gets the command's status now and on every change, and its
-        /// invokers execute the command.
-        /// </summary>
-        public void AddCommandAdapter(CommandAdapter adapter)
-        {
-            if (adapter == null) throw new ArgumentNullException("adapter");
-            lock (adapters)
-            {
-                if (adapters.Contains(adapter))
-                    return;
-                adapters.Add(adapter);
-            }
-            adapter.BindCommand(this);
-        }
-
-        public void RemoveCommandAdapter(CommandAdapter adapter)
-        {
-            if (adapter == null) throw new ArgumentNullException("adapter");
-            bool removed;
-            lock (adapters)
-                removed = adapters.Remove(adapter);
-            if (removed)
-                adapter.UnbindCommand(this);
         }
 
         /// <summary>
@@ -183,8 +151,6 @@ namespace Microsoft.Practices.CompositeUI.Commands
             EventHandler handler = Changed;
             if (handler != null)
                 handler(this, EventArgs.Empty);
-            foreach (CommandAdapter adapter in Adapters)
-                adapter.OnCommandChanged(this);
         }
 
         private CommandExecutionResult CallHandlers<TAttribute>(WorkItem start, List<HandlerProxy<TAttribute>> handlers, string action,
@@ -280,51 +246,10 @@ namespace Microsoft.Practices.CompositeUI.Commands
     }
 
     /// <summary>
-    /// Connects a command with its invokers (menu items, buttons ...): invokers execute the command,
-    /// and the command's status is shown on them.
+    /// Connects a command with its invokers (menu items, buttons ...); <see cref="ICommandAdapterMapService"/>
+    /// makes one for an invoker type.
     /// </summary>
     public abstract class CommandAdapter
     {
-        private readonly List<Command> commands = new List<Command>();
-
-        public IList<Command> Commands
-        {
-            get { lock (commands) return commands.ToArray(); }
-        }
-
-        public virtual void BindCommand(Command command)
-        {
-            lock (commands)
-            {
-                if (!commands.Contains(command))
-                    commands.Add(command);
-            }
-            OnCommandChanged(command);
-        }
-
-        public virtual void UnbindCommand(Command command)
-        {
-            lock (commands)
-                commands.Remove(command);
-        }
-
-        /// <summary>
-        /// Shows the command's status on the invokers.
-        /// </summary>
-        public abstract void OnCommandChanged(Command command);
-
-        /// <summary>
-        /// Called by an invoker: executes every bound command.
-        /// </summary>
-        protected void FireCommand(object sender, EventArgs e)
-        {
-            foreach (Command command in Commands)
-            {
-                Exception exception;
-                command.TryExecute(command.DefaultCommandHandlersFilter, command.WorkItem, sender, e, null, out exception);
-                if (exception != null)
-                    throw exception;
-            }
-        }
     }
 }

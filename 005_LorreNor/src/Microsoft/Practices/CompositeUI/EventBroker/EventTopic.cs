@@ -102,12 +102,6 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
                 subscriptions.RemoveAll(s => !s.IsAlive || (s.Subscriber == subscriber && s.Method.Name == handlerMethodName));
         }
 
-        public void RemoveSubscriber(object subscriber)
-        {
-            lock (subscriptions)
-                subscriptions.RemoveAll(s => !s.IsAlive || s.Subscriber == subscriber);
-        }
-
         /// <summary>
         /// Hooks the publisher's event so that raising it fires this topic.
         /// </summary>
@@ -138,18 +132,6 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
                     publications.Remove(publication);
                 }
             }
-        }
-
-        public bool ContainsPublication(object publisher, string eventName)
-        {
-            lock (publications)
-                return publications.Exists(p => p.Publisher == publisher && p.EventInfo.Name == eventName);
-        }
-
-        public bool ContainsSubscription(object subscriber, string handlerMethodName)
-        {
-            lock (subscriptions)
-                return subscriptions.Exists(s => s.Subscriber == subscriber && s.Method.Name == handlerMethodName);
         }
 
         /// <summary>

@@ -213,16 +213,6 @@ namespace Microsoft.Practices.CompositeUI.UIElements
             RegisterSite(siteName, catalog.GetAdapter(uiElement));
         }
 
-        public void UnregisterSite(string siteName)
-        {
-            UIExtensionSite site;
-            if (sites.TryGetValue(siteName, out site))
-            {
-                site.Clear();
-                sites.Remove(siteName);
-            }
-        }
-
         public IEnumerator<string> GetEnumerator()
         {
             return new List<string>(sites.Keys).GetEnumerator();
