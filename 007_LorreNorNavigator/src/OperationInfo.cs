@@ -50,6 +50,9 @@ namespace LorreNor.Navigator
 
         public Regex PatternExpression { get; }
 
+        /// <summary>Whether the security policy lets a query run with this operator (Enabled unless the template says otherwise).</summary>
+        public OperatorPermission Permission { get; set; }
+
         public override string ToString() => Caption;
     }
 }

@@ -72,6 +72,30 @@ namespace LorreNor.Templates
             return false;
         }
 
+        /// <summary>
+        /// The type of a template type name (int, long, decimal, double, string, date, datetime, bool,
+        /// guid); false for a name the conditions editor does not know.
+        /// </summary>
+        public static bool TryFromName(string name, out TemplateTypeInfo typeInfo)
+        {
+            Type type;
+            switch ((name ?? string.Empty).ToLowerInvariant())
+            {
+                case "int": type = typeof(int); break;
+                case "long": type = typeof(long); break;
+                case "decimal": type = typeof(decimal); break;
+                case "double": type = typeof(double); break;
+                case "string": type = typeof(string); break;
+                case "date":
+                case "datetime": type = typeof(DateTime); break;
+                case "bool": type = typeof(bool); break;
+                case "guid": type = typeof(Guid); break;
+                default: typeInfo = null; return false;
+            }
+            typeInfo = new TemplateTypeInfo(name.ToLowerInvariant(), type);
+            return true;
+        }
+
         public override string ToString() => Name;
     }
 }

@@ -1,5 +1,5 @@
 // Stands in for Infragistics.Win.UltraWinEditors (Infragistics WinForms): UltraTextEditor (a text box with editor
-// buttons on its sides), UltraComboEditor (a combo box over value-list items) and UltraPictureBox. Editors hold,
+// buttons on its sides; a drop-down button drops its control down), UltraComboEditor (a combo box over value-list items) and UltraPictureBox. Editors hold,
 // show and return their values and raise their value and button events.
 using System;
 using System.Collections;
@@ -37,6 +37,15 @@ namespace Infragistics.Win.UltraWinEditors
 		public UIElementButtonStyle ButtonStyle { get; set; }
 	}
 
+	/// <summary>A button that drops its control down under the editor (or under the grid cell the editor serves).</summary>
+	public class DropDownEditorButton : EditorButton
+	{
+		public DropDownEditorButton() { }
+		public DropDownEditorButton(string key) : base(key) { }
+
+		public Control Control { get; set; }
+	}
+
 	public class EditorButtonsCollection : IEnumerable
 	{
 		private readonly List<EditorButtonBase> items = new List<EditorButtonBase>();
@@ -60,6 +69,12 @@ namespace Infragistics.Win.UltraWinEditors
 		public EditorButtonEventArgs(EditorButtonBase button, object context) { Button = button as EditorButton; Context = context; }
 		public EditorButton Button { get; }
 		public object Context { get; }
+	}
+
+	public class CancelableEditorButtonEventArgs : EditorButtonEventArgs
+	{
+		public CancelableEditorButtonEventArgs(EditorButtonBase button, object context) : base(button, context) { }
+		public bool Cancel { get; set; }
 	}
 
 	public class EditorButtonUIElement : UIElement
@@ -139,6 +154,11 @@ namespace Infragistics.Win.UltraWinEditors
 		public event EventHandler ValueChanged;
 		public event EventHandler<UIElementEventArgs> MouseEnterElement;
 		public event EventHandler<UIElementEventArgs> MouseLeaveElement;
+		public event EventHandler<CancelableEditorButtonEventArgs> BeforeEditorButtonDropDown;
+		public event EventHandler<EditorButtonEventArgs> AfterEditorButtonCloseUp;
+
+		private ToolStripDropDown dropDown;
+		private DropDownEditorButton droppedButton;
 
 		public EditorButtonsCollection ButtonsRight { get { return buttons.Right; } }
 		public EditorButtonsCollection ButtonsLeft { get { return buttons.Left; } }
@@ -157,7 +177,25 @@ namespace Infragistics.Win.UltraWinEditors
 
 		public object Value { get { return textBox.Text; } set { textBox.Text = value == null ? string.Empty : value.ToString(); } }
 
-		public void CloseEditorButtonDropDowns() { }
+		/// <summary>Closes the drop-down shown by a drop-down button (AfterEditorButtonCloseUp follows).</summary>
+		public void CloseEditorButtonDropDowns() { dropDown?.Close(); }
+
+		/// <summary>Drops the button's control down under <paramref name="area"/> of <paramref name="owner"/>, unless BeforeEditorButtonDropDown cancels.</summary>
+		internal void ShowDropDown(DropDownEditorButton button, Control owner, Rectangle area)
+		{
+			var args = new CancelableEditorButtonEventArgs(button, this);
+			BeforeEditorButtonDropDown?.Invoke(this, args);
+			if (args.Cancel || button.Control == null) return;
+			if (dropDown == null)
+			{
+				dropDown = new ToolStripDropDown { Padding = Padding.Empty };
+				dropDown.Closed += (s, e) => AfterEditorButtonCloseUp?.Invoke(this, new EditorButtonEventArgs(droppedButton, this));
+			}
+			dropDown.Items.Clear();
+			dropDown.Items.Add(new ToolStripControlHost(button.Control) { AutoSize = false, Size = button.Control.Size, Margin = Padding.Empty, Padding = Padding.Empty });
+			droppedButton = button;
+			dropDown.Show(owner, new Point(area.Left, area.Bottom));
+		}
 
 		public void SelectAll() { textBox.SelectAll(); }
 	}

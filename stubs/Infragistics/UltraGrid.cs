@@ -1,5 +1,5 @@
 // Stands in for Infragistics.Win.UltraWinGrid (Infragistics WinForms): UltraGrid and UltraCombo with their display
-// layout, bands, columns, rows, cells and column filters. The grid binds its DataSource (a list, an IListSource such as
+// layout, bands, columns, rows, cells (with their drop-down lists and editor drop-downs) and column filters. The grid binds its DataSource (a list, an IListSource such as
 // a DataTable, or an ITypedList) to the columns of band 0 by key, keeps its rows, ActiveRow, selection and filters,
 // shows them in a DataGridView and raises the grid events the tree handles.
 using System;
@@ -402,6 +402,11 @@ namespace Infragistics.Win.UltraWinGrid
 		public bool IsFilterRowCell { get { return Row is UltraGridFilterRow; } }
 		public bool HasAppearance { get { return appearance != null; } }
 		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; } }
+		/// <summary>The cell's own choice list (else the column's); the cell shows it as a drop-down.</summary>
+		public ValueList ValueList { get; set; }
+		/// <summary>The editor whose drop-down button the cell shows (an UltraTextEditor with a DropDownEditorButton).</summary>
+		public Component EditorComponent { get; set; }
+		internal ValueList ValueListResolved { get { return ValueList ?? Column.ValueList; } }
 
 		public object Value
 		{
@@ -425,7 +430,7 @@ namespace Infragistics.Win.UltraWinGrid
 			{
 				object v = Value;
 				if (v == null || v == DBNull.Value) return string.Empty;
-				string listText = Column.ValueList?.GetText(v);
+				string listText = ValueListResolved?.GetText(v);
 				if (listText != null) return listText;
 				if (!string.IsNullOrEmpty(Column.Format) && v is IFormattable) return ((IFormattable)v).ToString(Column.Format, null);
 				return v.ToString();
@@ -579,6 +584,8 @@ namespace Infragistics.Win.UltraWinGrid
 			// Only the user's moves (in the focused view) activate rows; the view makes its first cell current by itself when shown.
 			view.CurrentCellChanged += (s, e) => { if (!filling && view.Focused) ActivateFromView(); };
 			view.CellClick += (s, e) => { var c = CellAt(e.RowIndex, e.ColumnIndex); if (c != null) OnClickCell(new ClickCellEventArgs(c)); };
+			view.CellMouseClick += OnViewCellMouseClick;
+			view.CellPainting += OnViewCellPainting;
 			view.CellDoubleClick += (s, e) => { var r = RowAt(e.RowIndex); if (r != null) DoubleClickRow?.Invoke(this, new DoubleClickRowEventArgs(r)); };
 			view.CellValueChanged += OnViewCellValueChanged;
 			view.CurrentCellDirtyStateChanged += (s, e) => { var c = CellAt(view.CurrentCell?.RowIndex ?? -1, view.CurrentCell?.ColumnIndex ?? -1); if (c != null) CellChange?.Invoke(this, new CellEventArgs(c)); };
@@ -608,6 +615,8 @@ namespace Infragistics.Win.UltraWinGrid
 		public event EventHandler<AfterRowFilterChangedEventArgs> AfterRowFilterChanged;
 		public event EventHandler<UIElementEventArgs> MouseEnterElement;
 		public event EventHandler<UIElementEventArgs> MouseLeaveElement;
+		/// <summary>An item was picked from a cell's drop-down list (its list's SelectedItem); the cell then takes its data value.</summary>
+		public event CellEventHandler CellListSelect;
 
 		public UltraGridLayout DisplayLayout { get { return layout; } }
 		public RowsCollection Rows { get { return rows; } }
@@ -658,6 +667,64 @@ namespace Infragistics.Win.UltraWinGrid
 		protected virtual void OnInitializeLayout(InitializeLayoutEventArgs e) { }
 		protected virtual void OnInitializeRow(InitializeRowEventArgs e) { }
 		protected virtual void OnClickCell(ClickCellEventArgs e) { }
+
+		private bool Editable(UltraGridCell cell)
+		{
+			return cell.Activation == Activation.AllowEdit && cell.Column.CellActivation == Activation.AllowEdit && layout.Override.AllowUpdate != DefaultableBoolean.False;
+		}
+
+		private static UltraWinEditors.DropDownEditorButton DropDownButton(UltraGridCell cell)
+		{
+			var editor = cell.EditorComponent as UltraWinEditors.UltraTextEditor;
+			return editor?.ButtonsRight.Items.OfType<UltraWinEditors.DropDownEditorButton>().FirstOrDefault(b => b.Visible && b.Enabled);
+		}
+
+		private static Rectangle GlyphBounds(Rectangle cellBounds) { return new Rectangle(cellBounds.Right - 17, cellBounds.Top + 1, 16, cellBounds.Height - 3); }
+
+		/// <summary>Cells with a drop-down (a choice list or an editor's drop-down button) show a drop-down button on their right.</summary>
+		private void OnViewCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
+		{
+			var cell = CellAt(e.RowIndex, e.ColumnIndex);
+			if (cell == null || !Editable(cell) || cell.ValueListResolved == null && DropDownButton(cell) == null) return;
+			e.Paint(e.ClipBounds, DataGridViewPaintParts.All);
+			ControlPaint.DrawComboButton(e.Graphics, GlyphBounds(e.CellBounds), ButtonState.Flat);
+			e.Handled = true;
+		}
+
+		/// <summary>A click on a list cell drops its list down; a click on the drop-down button of an editor's cell drops the editor's control down.</summary>
+		private void OnViewCellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+		{
+			var cell = CellAt(e.RowIndex, e.ColumnIndex);
+			if (cell == null || e.Button != MouseButtons.Left || !Editable(cell)) return;
+			Rectangle bounds = view.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
+			ValueList list = cell.ValueListResolved;
+			if (list != null)
+			{
+				var menu = new ContextMenuStrip();
+				foreach (ValueListItem item in list.ValueListItems)
+				{
+					ValueListItem picked = item;
+					menu.Items.Add(new ToolStripMenuItem(item.DisplayText, item.Appearance?.Image as Image, (s, a) => SelectListItem(cell, list, picked)) { Checked = Equals(item.DataValue, cell.Value) });
+				}
+				menu.Closed += (s, a) => menu.BeginInvoke(new Action(menu.Dispose));
+				menu.Show(view, new Point(bounds.Left, bounds.Bottom));
+				return;
+			}
+			var button = DropDownButton(cell);
+			if (button != null && GlyphBounds(bounds).Contains(bounds.Left + e.X, bounds.Top + e.Y))
+			{
+				cell.Activate();
+				((UltraWinEditors.UltraTextEditor)cell.EditorComponent).ShowDropDown(button, view, bounds);
+			}
+		}
+
+		private void SelectListItem(UltraGridCell cell, ValueList list, ValueListItem item)
+		{
+			list.SelectedIndex = list.ValueListItems.IndexOf(item);
+			CellListSelect?.Invoke(this, new CellEventArgs(cell));
+			cell.Value = item.DataValue;
+			AfterCellUpdate?.Invoke(this, new CellEventArgs(cell));
+		}
 
 		internal UltraGridColumn HeaderColumnFromPoint(Point p)
 		{
@@ -848,7 +915,7 @@ namespace Infragistics.Win.UltraWinGrid
 					{
 						UltraGridCell cell = r.Cells[(UltraGridColumn)vc.Tag];
 						vr.Cells[vc.Index].Value = ViewValue(cell);
-						if (cell.Activation != Activation.AllowEdit) vr.Cells[vc.Index].ReadOnly = true;
+						if (cell.Activation != Activation.AllowEdit || cell.ValueListResolved != null) vr.Cells[vc.Index].ReadOnly = true;
 					}
 					if (r.HasCellAppearance)
 					{

@@ -61,11 +61,17 @@ namespace Infragistics.Win.UltraWinToolTip
 
 		private void ShowToolTip(Control control)
 		{
+			Point p = control.PointToClient(Cursor.Position);
+			ShowToolTip(control, new Point(p.X + 16, p.Y + 16));
+		}
+
+		/// <summary>Shows the control's tooltip (unless disabled or empty) at <paramref name="location"/> in the control.</summary>
+		public void ShowToolTip(Control control, Point location)
+		{
 			var info = GetUltraToolTip(control);
 			if (info.Enabled == DefaultableBoolean.False || string.IsNullOrEmpty(info.TextToShow)) return;
 			tip.ToolTipTitle = info.ToolTipTitle ?? string.Empty;
-			Point p = control.PointToClient(Cursor.Position);
-			tip.Show(info.TextToShow, control, p.X + 16, p.Y + 16, tip.AutoPopDelay);
+			tip.Show(info.TextToShow, control, location.X, location.Y, tip.AutoPopDelay);
 			shownOn = control;
 		}
 

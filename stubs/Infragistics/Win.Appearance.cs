@@ -178,6 +178,7 @@ namespace Infragistics.Win
 		public int Count { get { return items.Count; } }
 		public ValueListItem this[int index] { get { return items[index]; } }
 
+		public int IndexOf(ValueListItem item) { return items.IndexOf(item); }
 		public ValueListItem Add(ValueListItem item) { items.Add(item); OnChanged(); return item; }
 		public ValueListItem Add(object dataValue) { return Add(new ValueListItem(dataValue)); }
 		public ValueListItem Add(object dataValue, string displayText) { return Add(new ValueListItem(dataValue, displayText)); }
@@ -199,6 +200,9 @@ namespace Infragistics.Win
 		public string Key { get; set; }
 		public ValueListItemsCollection ValueListItems { get { return items; } }
 		public ValueListDisplayStyle DisplayStyle { get; set; }
+		/// <summary>The index of the item last picked from the list (-1: none).</summary>
+		public int SelectedIndex { get; set; } = -1;
+		public ValueListItem SelectedItem { get { return SelectedIndex >= 0 && SelectedIndex < items.Count ? items[SelectedIndex] : null; } }
 
 		/// <summary>The display text of <paramref name="dataValue"/>, or null when the list does not hold it.</summary>
 		internal string GetText(object dataValue)

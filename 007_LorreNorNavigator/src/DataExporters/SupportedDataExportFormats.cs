@@ -16,6 +16,16 @@ namespace LorreNor.DataExporters
         /// <summary>All formats, in the order the dialog offers them.</summary>
         public static readonly string[] All = { Excel, ODF };
 
+        /// <summary>
+        /// The format the navigator exports to when none is chosen: the first of <see cref="All"/>;
+        /// the host's services do not change it.
+        /// </summary>
+        public static bool TryGetDefaultExportFormat(IServiceProvider serviceProvider, out string format)
+        {
+            format = All.Length > 0 ? All[0] : null;
+            return format != null;
+        }
+
         /// <summary>Position of the format (any letter case) in <see cref="All"/>.</summary>
         public static bool TryGetIndex(string format, out int index)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Xml.Serialization;
 
 namespace LorreNor.Templates.Types
 {
@@ -8,20 +9,22 @@ namespace LorreNor.Templates.Types
     /// the templates themselves, CurrentTemplate the one chosen (or null).
     /// </summary>
     [Serializable]
+    [XmlRoot("PresentationTemplateContainer")]
     public class PresentationTemplateContainerType : ITemplateContainerType
     {
+        [XmlElement("PresentationTemplate")]
         public List<PresentationTemplateType> PresentationTemplate { get; set; } = new List<PresentationTemplateType>();
 
-        public string Version { get; set; }
-        public string Hash { get; set; }
-        public ITemplateType DefaultTemplate { get; set; }
-        public ITemplateType CurrentTemplate { get; set; }
-        public IList<ITemplateType> Templates { get; } = new List<ITemplateType>();
+        [XmlAttribute] public string Version { get; set; }
+        [XmlAttribute] public string Hash { get; set; }
+        [XmlIgnore] public ITemplateType DefaultTemplate { get; set; }
+        [XmlIgnore] public ITemplateType CurrentTemplate { get; set; }
+        [XmlIgnore] public IList<ITemplateType> Templates { get; } = new List<ITemplateType>();
 
-        public ITemplateContainerType Owner { get; set; }
-        public string Description { get; set; }
-        public string Name { get; set; }
-        public string Address { get; set; }
-        public string Path { get; set; }
+        [XmlIgnore] public ITemplateContainerType Owner { get; set; }
+        [XmlAttribute] public string Description { get; set; }
+        [XmlAttribute] public string Name { get; set; }
+        [XmlIgnore] public string Address { get; set; }
+        [XmlIgnore] public string Path { get; set; }
     }
 }

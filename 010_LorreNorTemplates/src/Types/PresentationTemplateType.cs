@@ -9,8 +9,14 @@ namespace LorreNor.Templates.Types
     /// a column to another query.
     /// </summary>
     [Serializable]
-    public class PresentationTemplateType
+    public class PresentationTemplateType : ITemplateType
     {
+        [XmlAttribute] public string Name { get; set; }
+        [XmlAttribute] public string Description { get; set; }
+        [XmlIgnore] public ITemplateContainerType Owner { get; set; }
+        [XmlIgnore] public string Address { get; set; }
+        [XmlIgnore] public string Path { get; set; }
+
         [XmlElement("Header")]
         public List<HeaderType> Header { get; set; } = new List<HeaderType>();
 
@@ -65,23 +71,5 @@ namespace LorreNor.Templates.Types
         [XmlAttribute] public string DataColumn { get; set; }
         [XmlAttribute] public string ReferenceColumn { get; set; }
         [XmlAttribute] public string Sites { get; set; }
-    }
-
-    /// <summary>How a condition plan extends the conditions shown before it is chosen.</summary>
-    public enum QueryConditionTemplatePlanTypeExtendMode
-    {
-        /// <summary>The plan's patterns replace the shown ones.</summary>
-        Replace,
-        /// <summary>The plan's patterns are added to the shown ones.</summary>
-        Extend
-    }
-
-    /// <summary>Whether a condition pattern is shared between the plans that name it.</summary>
-    public enum QueryConditionTemplatePatternShareMode
-    {
-        /// <summary>Each plan keeps its own values of the pattern.</summary>
-        None,
-        /// <summary>All plans share the pattern's values.</summary>
-        Shared
     }
 }
