@@ -106,6 +106,15 @@ namespace LorreNor.Navigator
             this.btnOK.Enabled = false;
         }
 
+        /// <summary>
+        /// The worksheet name proposed by the caller is shown for editing.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            this.txtWorksheetName.Text = this.WorksheetName;
+            base.OnLoad(e);
+        }
+
         public void UpdateExportRangeList(int[] rangeRowCount, int selectedRangeIndex)
         {
             // Expects exactly three counts in the order all, selected, filtered, matching the

@@ -84,6 +84,13 @@ namespace Infragistics.Win.Misc
 		public DefaultableBoolean UseOsThemes { get; set; }
 		public override bool AutoScroll { get { return clientArea.AutoScroll; } set { clientArea.AutoScroll = value; } }
 
+		/// <summary>The client area takes the panel's size at once, also while layout is suspended, so children placed after it keep their anchors.</summary>
+		protected override void OnSizeChanged(EventArgs e)
+		{
+			base.OnSizeChanged(e);
+			clientArea.Bounds = DisplayRectangle;
+		}
+
 		/// <summary>The inner area that holds the panel's child controls.</summary>
 		public class ClientAreaPanel : Panel { }
 	}

@@ -23,7 +23,8 @@ namespace Infragistics.Win.UltraWinEditors
 		public string Key { get; set; }
 		public bool Enabled { get { return enabled; } set { enabled = value; Changed?.Invoke(); } }
 		public bool Visible { get { return visible; } set { visible = value; Changed?.Invoke(); } }
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; } }
+		private Appearance appearance;
 		internal Action Changed;
 	}
 
@@ -157,7 +158,7 @@ namespace Infragistics.Win.UltraWinEditors
 		public event EventHandler<CancelableEditorButtonEventArgs> BeforeEditorButtonDropDown;
 		public event EventHandler<EditorButtonEventArgs> AfterEditorButtonCloseUp;
 
-		private ToolStripDropDown dropDown;
+		private Form dropDown;
 		private DropDownEditorButton droppedButton;
 
 		public EditorButtonsCollection ButtonsRight { get { return buttons.Right; } }
@@ -178,7 +179,7 @@ namespace Infragistics.Win.UltraWinEditors
 		public object Value { get { return textBox.Text; } set { textBox.Text = value == null ? string.Empty : value.ToString(); } }
 
 		/// <summary>Closes the drop-down shown by a drop-down button (AfterEditorButtonCloseUp follows).</summary>
-		public void CloseEditorButtonDropDowns() { dropDown?.Close(); }
+		public void CloseEditorButtonDropDowns() { dropDown?.Hide(); }
 
 		/// <summary>Drops the button's control down under <paramref name="area"/> of <paramref name="owner"/>, unless BeforeEditorButtonDropDown cancels.</summary>
 		internal void ShowDropDown(DropDownEditorButton button, Control owner, Rectangle area)
@@ -186,15 +187,24 @@ namespace Infragistics.Win.UltraWinEditors
 			var args = new CancelableEditorButtonEventArgs(button, this);
 			BeforeEditorButtonDropDown?.Invoke(this, args);
 			if (args.Cancel || button.Control == null) return;
+			// The drop-down is a borderless window under the area; it closes when it loses the focus.
 			if (dropDown == null)
 			{
-				dropDown = new ToolStripDropDown { Padding = Padding.Empty };
-				dropDown.Closed += (s, e) => AfterEditorButtonCloseUp?.Invoke(this, new EditorButtonEventArgs(droppedButton, this));
+				dropDown = new Form { FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual };
+				dropDown.Deactivate += (s, e) => dropDown.Hide();
+				dropDown.VisibleChanged += (s, e) => { if (!dropDown.Visible) AfterEditorButtonCloseUp?.Invoke(this, new EditorButtonEventArgs(droppedButton, this)); };
 			}
-			dropDown.Items.Clear();
-			dropDown.Items.Add(new ToolStripControlHost(button.Control) { AutoSize = false, Size = button.Control.Size, Margin = Padding.Empty, Padding = Padding.Empty });
+			if (button.Control.Parent != dropDown)
+			{
+				dropDown.Controls.Clear();
+				dropDown.ClientSize = button.Control.Size;
+				button.Control.Dock = DockStyle.Fill;
+				dropDown.Controls.Add(button.Control);
+			}
 			droppedButton = button;
-			dropDown.Show(owner, new Point(area.Left, area.Bottom));
+			dropDown.Location = owner.PointToScreen(new Point(area.Left, area.Bottom));
+			dropDown.Show(owner.FindForm());
+			dropDown.Activate();
 		}
 
 		public void SelectAll() { textBox.SelectAll(); }

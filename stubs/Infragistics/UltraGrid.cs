@@ -172,7 +172,17 @@ namespace Infragistics.Win.UltraWinGrid
 
 	public class BandHeader
 	{
-		public int Height { get; set; }
+		private readonly UltraGridBand band;
+		private int height;
+
+		internal BandHeader(UltraGridBand band) { this.band = band; }
+
+		/// <summary>The height of the band's column header row as shown (while the grid shows one), else the height set.</summary>
+		public int Height
+		{
+			get { var grid = band.Layout?.Grid; return grid != null && band.ColHeadersVisible && grid.GridView.ColumnHeadersVisible ? grid.GridView.ColumnHeadersHeight : height; }
+			set { height = value; }
+		}
 	}
 
 	/// <summary>A band: the columns of one level of the data source.</summary>
@@ -180,13 +190,13 @@ namespace Infragistics.Win.UltraWinGrid
 	{
 		private readonly ColumnsCollection columns;
 
-		public UltraGridBand(string key, int parentIndex) { Key = key; columns = new ColumnsCollection(this); ColumnFilters = new ColumnFiltersCollection(this); }
+		public UltraGridBand(string key, int parentIndex) { Key = key; columns = new ColumnsCollection(this); ColumnFilters = new ColumnFiltersCollection(this); Header = new BandHeader(this); }
 
 		public string Key { get; }
 		public ColumnsCollection Columns { get { return columns; } }
 		public ColumnFiltersCollection ColumnFilters { get; }
 		public UltraGridOverride Override { get; } = new UltraGridOverride();
-		public BandHeader Header { get; } = new BandHeader();
+		public BandHeader Header { get; }
 		public bool ColHeadersVisible { get { return colHeadersVisible; } set { colHeadersVisible = value; Layout?.Grid?.RefreshView(); } }
 		private bool colHeadersVisible = true;
 		internal UltraGridLayout Layout { get; set; }
@@ -398,7 +408,9 @@ namespace Infragistics.Win.UltraWinGrid
 		public UltraGridColumn Column { get; }
 		public UltraGridBand Band { get { return Column.Band; } }
 		public bool Selected { get; set; }
-		public Activation Activation { get; set; }
+		/// <summary>Whether the cell may be edited; takes effect in the view at once.</summary>
+		public Activation Activation { get { return activation; } set { activation = value; Row.Grid?.CellValueSet(this); } }
+		private Activation activation;
 		public bool IsFilterRowCell { get { return Row is UltraGridFilterRow; } }
 		public bool HasAppearance { get { return appearance != null; } }
 		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; } }
@@ -585,6 +597,8 @@ namespace Infragistics.Win.UltraWinGrid
 			view.CurrentCellChanged += (s, e) => { if (!filling && view.Focused) ActivateFromView(); };
 			view.CellClick += (s, e) => { var c = CellAt(e.RowIndex, e.ColumnIndex); if (c != null) OnClickCell(new ClickCellEventArgs(c)); };
 			view.CellMouseClick += OnViewCellMouseClick;
+			// A click on a check box changes the cell (Mono's view reports no dirty state for it).
+			view.CellContentClick += (s, e) => { var c = CellAt(e.RowIndex, e.ColumnIndex); if (c != null && c.Column.Style == ColumnStyle.CheckBox && Editable(c)) CellChange?.Invoke(this, new CellEventArgs(c)); };
 			view.CellPainting += OnViewCellPainting;
 			view.CellDoubleClick += (s, e) => { var r = RowAt(e.RowIndex); if (r != null) DoubleClickRow?.Invoke(this, new DoubleClickRowEventArgs(r)); };
 			view.CellValueChanged += OnViewCellValueChanged;
@@ -655,7 +669,9 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public bool PerformAction(UltraGridAction action)
 		{
-			if (action == UltraGridAction.CommitRow || action == UltraGridAction.CommitRowAndStay || action == UltraGridAction.ExitEditMode) return view.EndEdit();
+			// The edited value is committed first (a check box's too, which ending the edit alone leaves pending).
+			if (action == UltraGridAction.CommitRowAndStay) return view.CommitEdit(DataGridViewDataErrorContexts.Commit);
+			if (action == UltraGridAction.CommitRow || action == UltraGridAction.ExitEditMode) return view.CommitEdit(DataGridViewDataErrorContexts.Commit) && view.EndEdit();
 			if (action == UltraGridAction.EnterEditMode) return view.BeginEdit(true);
 			view.CancelEdit();
 			return true;
@@ -704,7 +720,7 @@ namespace Infragistics.Win.UltraWinGrid
 				foreach (ValueListItem item in list.ValueListItems)
 				{
 					ValueListItem picked = item;
-					menu.Items.Add(new ToolStripMenuItem(item.DisplayText, item.Appearance?.Image as Image, (s, a) => SelectListItem(cell, list, picked)) { Checked = Equals(item.DataValue, cell.Value) });
+					menu.Items.Add(new ToolStripMenuItem(item.DisplayText, item.Appearance?.Image as Image, (s, a) => SelectListItem(cell, list, picked)) { Checked = item.DisplayText == cell.Text });
 				}
 				menu.Closed += (s, a) => menu.BeginInvoke(new Action(menu.Dispose));
 				menu.Show(view, new Point(bounds.Left, bounds.Bottom));
@@ -856,7 +872,18 @@ namespace Infragistics.Win.UltraWinGrid
 			if (ri >= 0 && col != null)
 			{
 				foreach (DataGridViewRow vr in view.Rows)
-					if (vr.Tag == cell.Row) { filling = true; try { vr.Cells[col.Index].Value = ViewValue(cell); } finally { filling = false; } }
+					if (vr.Tag == cell.Row)
+					{
+						filling = true;
+						try
+						{
+							var viewCell = vr.Cells[col.Index];
+							viewCell.Value = ViewValue(cell);
+							bool readOnly = cell.Activation != Activation.AllowEdit || cell.ValueListResolved != null;
+							if (readOnly || !col.ReadOnly) viewCell.ReadOnly = readOnly;
+						}
+						finally { filling = false; }
+					}
 			}
 		}
 
@@ -866,6 +893,8 @@ namespace Infragistics.Win.UltraWinGrid
 			var cell = CellAt(e.RowIndex, e.ColumnIndex);
 			if (cell == null) return;
 			object v = view.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+			// The view reports a committed value again when the edit ends; only a change updates the cell.
+			if (Equals(ViewValue(cell), v)) return;
 			filling = true;
 			try { cell.Value = v; } finally { filling = false; }
 			AfterCellUpdate?.Invoke(this, new CellEventArgs(cell));

@@ -22,7 +22,9 @@ namespace Infragistics.Win.UltraWinListView
 
 		public UltraListViewItem(object value) { Item = new ListViewItem(Convert.ToString(value)) { Tag = this, Name = Convert.ToString(value) }; Value = value; }
 
-		public object Value { get; set; }
+		/// <summary>The value shown; the item keeps the key it was made with.</summary>
+		public object Value { get { return value; } set { this.value = value; Item.Text = Convert.ToString(value); } }
+		private object value;
 		public object Tag { get; set; }
 		public CheckState CheckState { get { return Item.Checked ? CheckState.Checked : CheckState.Unchecked; } set { Item.Checked = value == CheckState.Checked; } }
 	}
