@@ -84,6 +84,10 @@ namespace Infragistics.Win.Misc
 		public DefaultableBoolean UseOsThemes { get; set; }
 		public override bool AutoScroll { get { return clientArea.AutoScroll; } set { clientArea.AutoScroll = value; } }
 
+		/// <summary>The client area takes the panel's size at once, also while layout is suspended: the designer code
+		/// sizes the panel before it places (and anchors) the controls in the client area.</summary>
+		protected override void OnResize(EventArgs e) { clientArea.Bounds = DisplayRectangle; base.OnResize(e); }
+
 		/// <summary>The inner area that holds the panel's child controls.</summary>
 		public class ClientAreaPanel : Panel { }
 	}

@@ -771,6 +771,8 @@ namespace Infragistics.Win.UltraWinGrid
 		internal void FiltersChanged(UltraGridColumn column, ColumnFilter filter)
 		{
 			ApplyFilters();
+			// A row the filter hides is no longer the active one.
+			if (activeRow != null && activeRow.IsFilteredOut && layout.Override.RowFilterAction != RowFilterAction.AppearancesOnly) ActiveRow = null;
 			RefreshView();
 			AfterRowFilterChanged?.Invoke(this, new AfterRowFilterChangedEventArgs(column, filter));
 		}
@@ -930,7 +932,7 @@ namespace Infragistics.Win.UltraWinGrid
 			Height = textBox.PreferredHeight + 4;
 			dropButton.Click += (s, e) => ShowDropDown();
 			textBox.TextChanged += (s, e) => base.Text = textBox.Text;
-			GridView.CellClick += (s, e) => { if (e.RowIndex >= 0) { dropDown?.Close(); } };
+			GridView.CellClick += (s, e) => { if (e.RowIndex >= 0) { ActiveRow = GridView.Rows[e.RowIndex].Tag as UltraGridRow; dropDown?.Close(); } };
 			AfterRowActivate += (s, e) => { textBox.Text = DisplayText(ActiveRow); OnValueChanged(EventArgs.Empty); };
 		}
 

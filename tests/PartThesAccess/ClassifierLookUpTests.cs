@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using LorreNor.ThesAccess;
 using LorreNor.ThesAccess.Controls;
-using LorreNor.ThesAccess.Library.ServiceModel;
+using Stubs.ClassifierService;
 using Xunit;
 
 namespace Tests.PartThesAccess

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using LorreNor.ThesAccess;
 using LorreNor.ThesAccess.Controls;
-using LorreNor.ThesAccess.Library.ServiceModel;
+using Stubs.ClassifierService;
 using Xunit;
 
 namespace Tests.PartThesAccess
@@ -21,9 +21,10 @@ namespace Tests.PartThesAccess
     {
         /// <summary>
         /// The UI thread's context: work posted to it (the background worker's completion) waits in a queue
-        /// and runs on the UI thread when the loop below pumps it, as a message loop does.
+        /// and runs on the UI thread when the loop below pumps it, as a message loop does. (Mono's own
+        /// WindowsFormsSynchronizationContext posts to a control of the first UI thread, gone after the first test.)
         /// </summary>
-        private sealed class UiQueueContext : SynchronizationContext
+        internal sealed class UiQueueContext : SynchronizationContext
         {
             private readonly System.Collections.Concurrent.BlockingCollection<Tuple<SendOrPostCallback, object>> queue = new System.Collections.Concurrent.BlockingCollection<Tuple<SendOrPostCallback, object>>();
 
@@ -36,54 +37,33 @@ namespace Tests.PartThesAccess
                 var deadline = DateTime.UtcNow + timeout;
                 while (!done() && DateTime.UtcNow < deadline)
                 {
-                    Tuple<SendOrPostCallback, object> work;
-                    while (queue.TryTake(out work)) work.Item1(work.Item2);
+                    Pump();
                     Application.DoEvents();
                     Thread.Sleep(5);
                 }
             }
+
+            /// <summary>Runs the work posted so far; called from a message loop that the code runs itself (a modal dialog's).</summary>
+            public void Pump()
+            {
+                Tuple<SendOrPostCallback, object> work;
+                while (queue.TryTake(out work)) work.Item1(work.Item2);
+            }
         }
 
-        [Fact]
-        public void TheGridLoadsTheClassifierInTheBackgroundAndShowsItsRows()
+        /// <summary>Runs the body on an STA thread with a shown form, as a program's UI thread; rethrows its failure.</summary>
+        internal static void OnUiThread(Action<Form> body)
         {
             Exception failure = null;
             var thread = new Thread(() =>
             {
                 try
                 {
-                var table = new DataTable();
-                table.Columns.Add("Code", typeof(int)).Caption = "Код";
-                table.Columns.Add("Name", typeof(string)).Caption = "Наименование";
-                table.Rows.Add(77, "Москва");
-                table.Rows.Add(78, "Санкт-Петербург");
-                var service = new DataTableClassifierService();
-                service.Register("default", "Regions", table);
-
-                using (var form = new Form())
-                {
-                    var context = new UiQueueContext();
-                    var grid = new ThesAccessGrid { Dock = DockStyle.Fill };
-                    form.Controls.Add(grid);
-                    form.Show();
-                    SynchronizationContext.SetSynchronizationContext(context);
-                    grid.ThesAccess.Service = service;
-                    grid.ThesAccess.NamedConfig = "default";
-                    grid.ThesAccess.ClassifierName = "Regions";
-                    grid.ThesAccess.Sorts.Add(new ControlSortOrder("Code", SortOrderDirection.Descending));
-
-                    bool populated = false;
-                    grid.AfterPopulate += (s, e) => populated = true;
-                    grid.Populate();
-                    Assert.False(grid.Enabled);
-                    context.RunUntil(() => populated, TimeSpan.FromSeconds(20));
-
-                    Assert.True(populated, "the load did not complete");
-                    Assert.True(grid.Enabled);
-                    Assert.Equal(2, grid.Rows.Count);
-                    Assert.Equal("Санкт-Петербург", ((IDataItem)grid.Rows[0].ListObject).GetValue<string>("Name"));
-                    Assert.Equal("Наименование", grid.DisplayLayout.Bands[0].Columns["Name"].Header.Caption);
-                }
+                    using (var form = new Form())
+                    {
+                        form.Show();
+                        body(form);
+                    }
                 }
                 catch (Exception e)
                 {
@@ -95,6 +75,47 @@ namespace Tests.PartThesAccess
             thread.Join();
             if (failure != null)
                 throw new Exception("UI thread failed", failure);
+        }
+
+        /// <summary>A classifier of regions (code, name), registered as "default"/"Regions".</summary>
+        internal static DataTableClassifierService Regions(params object[][] rows)
+        {
+            var table = new DataTable();
+            table.Columns.Add("Code", typeof(int)).Caption = "Код";
+            table.Columns.Add("Name", typeof(string)).Caption = "Наименование";
+            foreach (object[] row in rows)
+                table.Rows.Add(row);
+            var service = new DataTableClassifierService();
+            service.Register("default", "Regions", table);
+            return service;
+        }
+
+        [Fact]
+        public void TheGridLoadsTheClassifierInTheBackgroundAndShowsItsRows()
+        {
+            OnUiThread(form =>
+            {
+                var context = new UiQueueContext();
+                var grid = new ThesAccessGrid { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                SynchronizationContext.SetSynchronizationContext(context);
+                grid.ThesAccess.Service = Regions(new object[] { 77, "Москва" }, new object[] { 78, "Санкт-Петербург" });
+                grid.ThesAccess.NamedConfig = "default";
+                grid.ThesAccess.ClassifierName = "Regions";
+                grid.ThesAccess.Sorts.Add(new ControlSortOrder("Code", SortOrderDirection.Descending));
+
+                bool populated = false;
+                grid.AfterPopulate += (s, e) => populated = true;
+                grid.Populate();
+                Assert.False(grid.Enabled);
+                context.RunUntil(() => populated, TimeSpan.FromSeconds(20));
+
+                Assert.True(populated, "the load did not complete");
+                Assert.True(grid.Enabled);
+                Assert.Equal(2, grid.Rows.Count);
+                Assert.Equal("Санкт-Петербург", ((IDataItem)grid.Rows[0].ListObject).GetValue<string>("Name"));
+                Assert.Equal("Наименование", grid.DisplayLayout.Bands[0].Columns["Name"].Header.Caption);
+            });
         }
     }
 }
