@@ -13,6 +13,7 @@ namespace Example
 			Application.EnableVisualStyles();
 			var tabs = new TabControl { Dock = DockStyle.Fill };
 			tabs.TabPages.Add(new ThesAccessTab());
+			tabs.TabPages.Add(new NavigatorTab());
 			var form = new Form { Text = "LorreNor: пример библиотеки", Size = new Size(640, 420) };
 			form.Controls.Add(tabs);
 			Application.Run(form);

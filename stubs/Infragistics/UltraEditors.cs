@@ -1,5 +1,5 @@
 // Stands in for Infragistics.Win.UltraWinEditors (Infragistics WinForms): UltraTextEditor (a text box with editor
-// buttons on its sides), UltraComboEditor (a combo box over value-list items) and UltraPictureBox. Editors hold,
+// buttons on its sides; a drop-down button drops its control down), UltraComboEditor (a combo box over value-list items) and UltraPictureBox. Editors hold,
 // show and return their values and raise their value and button events.
 using System;
 using System.Collections;
@@ -23,7 +23,8 @@ namespace Infragistics.Win.UltraWinEditors
 		public string Key { get; set; }
 		public bool Enabled { get { return enabled; } set { enabled = value; Changed?.Invoke(); } }
 		public bool Visible { get { return visible; } set { visible = value; Changed?.Invoke(); } }
-		public Appearance Appearance { get; set; }
+		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; } }
+		private Appearance appearance;
 		internal Action Changed;
 	}
 
@@ -35,6 +36,15 @@ namespace Infragistics.Win.UltraWinEditors
 
 		public string Text { get; set; }
 		public UIElementButtonStyle ButtonStyle { get; set; }
+	}
+
+	/// <summary>A button that drops its control down under the editor (or under the grid cell the editor serves).</summary>
+	public class DropDownEditorButton : EditorButton
+	{
+		public DropDownEditorButton() { }
+		public DropDownEditorButton(string key) : base(key) { }
+
+		public Control Control { get; set; }
 	}
 
 	public class EditorButtonsCollection : IEnumerable
@@ -60,6 +70,12 @@ namespace Infragistics.Win.UltraWinEditors
 		public EditorButtonEventArgs(EditorButtonBase button, object context) { Button = button as EditorButton; Context = context; }
 		public EditorButton Button { get; }
 		public object Context { get; }
+	}
+
+	public class CancelableEditorButtonEventArgs : EditorButtonEventArgs
+	{
+		public CancelableEditorButtonEventArgs(EditorButtonBase button, object context) : base(button, context) { }
+		public bool Cancel { get; set; }
 	}
 
 	public class EditorButtonUIElement : UIElement
@@ -139,6 +155,11 @@ namespace Infragistics.Win.UltraWinEditors
 		public event EventHandler ValueChanged;
 		public event EventHandler<UIElementEventArgs> MouseEnterElement;
 		public event EventHandler<UIElementEventArgs> MouseLeaveElement;
+		public event EventHandler<CancelableEditorButtonEventArgs> BeforeEditorButtonDropDown;
+		public event EventHandler<EditorButtonEventArgs> AfterEditorButtonCloseUp;
+
+		private Form dropDown;
+		private DropDownEditorButton droppedButton;
 
 		public EditorButtonsCollection ButtonsRight { get { return buttons.Right; } }
 		public EditorButtonsCollection ButtonsLeft { get { return buttons.Left; } }
@@ -157,7 +178,34 @@ namespace Infragistics.Win.UltraWinEditors
 
 		public object Value { get { return textBox.Text; } set { textBox.Text = value == null ? string.Empty : value.ToString(); } }
 
-		public void CloseEditorButtonDropDowns() { }
+		/// <summary>Closes the drop-down shown by a drop-down button (AfterEditorButtonCloseUp follows).</summary>
+		public void CloseEditorButtonDropDowns() { dropDown?.Hide(); }
+
+		/// <summary>Drops the button's control down under <paramref name="area"/> of <paramref name="owner"/>, unless BeforeEditorButtonDropDown cancels.</summary>
+		internal void ShowDropDown(DropDownEditorButton button, Control owner, Rectangle area)
+		{
+			var args = new CancelableEditorButtonEventArgs(button, this);
+			BeforeEditorButtonDropDown?.Invoke(this, args);
+			if (args.Cancel || button.Control == null) return;
+			// The drop-down is a borderless window under the area; it closes when it loses the focus.
+			if (dropDown == null)
+			{
+				dropDown = new Form { FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false, StartPosition = FormStartPosition.Manual };
+				dropDown.Deactivate += (s, e) => dropDown.Hide();
+				dropDown.VisibleChanged += (s, e) => { if (!dropDown.Visible) AfterEditorButtonCloseUp?.Invoke(this, new EditorButtonEventArgs(droppedButton, this)); };
+			}
+			if (button.Control.Parent != dropDown)
+			{
+				dropDown.Controls.Clear();
+				dropDown.ClientSize = button.Control.Size;
+				button.Control.Dock = DockStyle.Fill;
+				dropDown.Controls.Add(button.Control);
+			}
+			droppedButton = button;
+			dropDown.Location = owner.PointToScreen(new Point(area.Left, area.Bottom));
+			dropDown.Show(owner.FindForm());
+			dropDown.Activate();
+		}
 
 		public void SelectAll() { textBox.SelectAll(); }
 	}

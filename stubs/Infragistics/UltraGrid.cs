@@ -1,5 +1,5 @@
 // Stands in for Infragistics.Win.UltraWinGrid (Infragistics WinForms): UltraGrid and UltraCombo with their display
-// layout, bands, columns, rows, cells and column filters. The grid binds its DataSource (a list, an IListSource such as
+// layout, bands, columns, rows, cells (with their drop-down lists and editor drop-downs) and column filters. The grid binds its DataSource (a list, an IListSource such as
 // a DataTable, or an ITypedList) to the columns of band 0 by key, keeps its rows, ActiveRow, selection and filters,
 // shows them in a DataGridView and raises the grid events the tree handles.
 using System;
@@ -172,7 +172,17 @@ namespace Infragistics.Win.UltraWinGrid
 
 	public class BandHeader
 	{
-		public int Height { get; set; }
+		private readonly UltraGridBand band;
+		private int height;
+
+		internal BandHeader(UltraGridBand band) { this.band = band; }
+
+		/// <summary>The height of the band's column header row as shown (while the grid shows one), else the height set.</summary>
+		public int Height
+		{
+			get { var grid = band.Layout?.Grid; return grid != null && band.ColHeadersVisible && grid.GridView.ColumnHeadersVisible ? grid.GridView.ColumnHeadersHeight : height; }
+			set { height = value; }
+		}
 	}
 
 	/// <summary>A band: the columns of one level of the data source.</summary>
@@ -180,13 +190,13 @@ namespace Infragistics.Win.UltraWinGrid
 	{
 		private readonly ColumnsCollection columns;
 
-		public UltraGridBand(string key, int parentIndex) { Key = key; columns = new ColumnsCollection(this); ColumnFilters = new ColumnFiltersCollection(this); }
+		public UltraGridBand(string key, int parentIndex) { Key = key; columns = new ColumnsCollection(this); ColumnFilters = new ColumnFiltersCollection(this); Header = new BandHeader(this); }
 
 		public string Key { get; }
 		public ColumnsCollection Columns { get { return columns; } }
 		public ColumnFiltersCollection ColumnFilters { get; }
 		public UltraGridOverride Override { get; } = new UltraGridOverride();
-		public BandHeader Header { get; } = new BandHeader();
+		public BandHeader Header { get; }
 		public bool ColHeadersVisible { get { return colHeadersVisible; } set { colHeadersVisible = value; Layout?.Grid?.RefreshView(); } }
 		private bool colHeadersVisible = true;
 		internal UltraGridLayout Layout { get; set; }
@@ -398,10 +408,17 @@ namespace Infragistics.Win.UltraWinGrid
 		public UltraGridColumn Column { get; }
 		public UltraGridBand Band { get { return Column.Band; } }
 		public bool Selected { get; set; }
-		public Activation Activation { get; set; }
+		/// <summary>Whether the cell may be edited; takes effect in the view at once.</summary>
+		public Activation Activation { get { return activation; } set { activation = value; Row.Grid?.CellValueSet(this); } }
+		private Activation activation;
 		public bool IsFilterRowCell { get { return Row is UltraGridFilterRow; } }
 		public bool HasAppearance { get { return appearance != null; } }
 		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; } }
+		/// <summary>The cell's own choice list (else the column's); the cell shows it as a drop-down.</summary>
+		public ValueList ValueList { get; set; }
+		/// <summary>The editor whose drop-down button the cell shows (an UltraTextEditor with a DropDownEditorButton).</summary>
+		public Component EditorComponent { get; set; }
+		internal ValueList ValueListResolved { get { return ValueList ?? Column.ValueList; } }
 
 		public object Value
 		{
@@ -425,7 +442,7 @@ namespace Infragistics.Win.UltraWinGrid
 			{
 				object v = Value;
 				if (v == null || v == DBNull.Value) return string.Empty;
-				string listText = Column.ValueList?.GetText(v);
+				string listText = ValueListResolved?.GetText(v);
 				if (listText != null) return listText;
 				if (!string.IsNullOrEmpty(Column.Format) && v is IFormattable) return ((IFormattable)v).ToString(Column.Format, null);
 				return v.ToString();
@@ -579,6 +596,10 @@ namespace Infragistics.Win.UltraWinGrid
 			// Only the user's moves (in the focused view) activate rows; the view makes its first cell current by itself when shown.
 			view.CurrentCellChanged += (s, e) => { if (!filling && view.Focused) ActivateFromView(); };
 			view.CellClick += (s, e) => { var c = CellAt(e.RowIndex, e.ColumnIndex); if (c != null) OnClickCell(new ClickCellEventArgs(c)); };
+			view.CellMouseClick += OnViewCellMouseClick;
+			// A click on a check box changes the cell (Mono's view reports no dirty state for it).
+			view.CellContentClick += (s, e) => { var c = CellAt(e.RowIndex, e.ColumnIndex); if (c != null && c.Column.Style == ColumnStyle.CheckBox && Editable(c)) CellChange?.Invoke(this, new CellEventArgs(c)); };
+			view.CellPainting += OnViewCellPainting;
 			view.CellDoubleClick += (s, e) => { var r = RowAt(e.RowIndex); if (r != null) DoubleClickRow?.Invoke(this, new DoubleClickRowEventArgs(r)); };
 			view.CellValueChanged += OnViewCellValueChanged;
 			view.CurrentCellDirtyStateChanged += (s, e) => { var c = CellAt(view.CurrentCell?.RowIndex ?? -1, view.CurrentCell?.ColumnIndex ?? -1); if (c != null) CellChange?.Invoke(this, new CellEventArgs(c)); };
@@ -608,6 +629,8 @@ namespace Infragistics.Win.UltraWinGrid
 		public event EventHandler<AfterRowFilterChangedEventArgs> AfterRowFilterChanged;
 		public event EventHandler<UIElementEventArgs> MouseEnterElement;
 		public event EventHandler<UIElementEventArgs> MouseLeaveElement;
+		/// <summary>An item was picked from a cell's drop-down list (its list's SelectedItem); the cell then takes its data value.</summary>
+		public event CellEventHandler CellListSelect;
 
 		public UltraGridLayout DisplayLayout { get { return layout; } }
 		public RowsCollection Rows { get { return rows; } }
@@ -646,7 +669,9 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public bool PerformAction(UltraGridAction action)
 		{
-			if (action == UltraGridAction.CommitRow || action == UltraGridAction.CommitRowAndStay || action == UltraGridAction.ExitEditMode) return view.EndEdit();
+			// The edited value is committed first (a check box's too, which ending the edit alone leaves pending).
+			if (action == UltraGridAction.CommitRowAndStay) return view.CommitEdit(DataGridViewDataErrorContexts.Commit);
+			if (action == UltraGridAction.CommitRow || action == UltraGridAction.ExitEditMode) return view.CommitEdit(DataGridViewDataErrorContexts.Commit) && view.EndEdit();
 			if (action == UltraGridAction.EnterEditMode) return view.BeginEdit(true);
 			view.CancelEdit();
 			return true;
@@ -658,6 +683,64 @@ namespace Infragistics.Win.UltraWinGrid
 		protected virtual void OnInitializeLayout(InitializeLayoutEventArgs e) { }
 		protected virtual void OnInitializeRow(InitializeRowEventArgs e) { }
 		protected virtual void OnClickCell(ClickCellEventArgs e) { }
+
+		private bool Editable(UltraGridCell cell)
+		{
+			return cell.Activation == Activation.AllowEdit && cell.Column.CellActivation == Activation.AllowEdit && layout.Override.AllowUpdate != DefaultableBoolean.False;
+		}
+
+		private static UltraWinEditors.DropDownEditorButton DropDownButton(UltraGridCell cell)
+		{
+			var editor = cell.EditorComponent as UltraWinEditors.UltraTextEditor;
+			return editor?.ButtonsRight.Items.OfType<UltraWinEditors.DropDownEditorButton>().FirstOrDefault(b => b.Visible && b.Enabled);
+		}
+
+		private static Rectangle GlyphBounds(Rectangle cellBounds) { return new Rectangle(cellBounds.Right - 17, cellBounds.Top + 1, 16, cellBounds.Height - 3); }
+
+		/// <summary>Cells with a drop-down (a choice list or an editor's drop-down button) show a drop-down button on their right.</summary>
+		private void OnViewCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
+		{
+			var cell = CellAt(e.RowIndex, e.ColumnIndex);
+			if (cell == null || !Editable(cell) || cell.ValueListResolved == null && DropDownButton(cell) == null) return;
+			e.Paint(e.ClipBounds, DataGridViewPaintParts.All);
+			ControlPaint.DrawComboButton(e.Graphics, GlyphBounds(e.CellBounds), ButtonState.Flat);
+			e.Handled = true;
+		}
+
+		/// <summary>A click on a list cell drops its list down; a click on the drop-down button of an editor's cell drops the editor's control down.</summary>
+		private void OnViewCellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+		{
+			var cell = CellAt(e.RowIndex, e.ColumnIndex);
+			if (cell == null || e.Button != MouseButtons.Left || !Editable(cell)) return;
+			Rectangle bounds = view.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
+			ValueList list = cell.ValueListResolved;
+			if (list != null)
+			{
+				var menu = new ContextMenuStrip();
+				foreach (ValueListItem item in list.ValueListItems)
+				{
+					ValueListItem picked = item;
+					menu.Items.Add(new ToolStripMenuItem(item.DisplayText, item.Appearance?.Image as Image, (s, a) => SelectListItem(cell, list, picked)) { Checked = item.DisplayText == cell.Text });
+				}
+				menu.Closed += (s, a) => menu.BeginInvoke(new Action(menu.Dispose));
+				menu.Show(view, new Point(bounds.Left, bounds.Bottom));
+				return;
+			}
+			var button = DropDownButton(cell);
+			if (button != null && GlyphBounds(bounds).Contains(bounds.Left + e.X, bounds.Top + e.Y))
+			{
+				cell.Activate();
+				((UltraWinEditors.UltraTextEditor)cell.EditorComponent).ShowDropDown(button, view, bounds);
+			}
+		}
+
+		private void SelectListItem(UltraGridCell cell, ValueList list, ValueListItem item)
+		{
+			list.SelectedIndex = list.ValueListItems.IndexOf(item);
+			CellListSelect?.Invoke(this, new CellEventArgs(cell));
+			cell.Value = item.DataValue;
+			AfterCellUpdate?.Invoke(this, new CellEventArgs(cell));
+		}
 
 		internal UltraGridColumn HeaderColumnFromPoint(Point p)
 		{
@@ -791,7 +874,18 @@ namespace Infragistics.Win.UltraWinGrid
 			if (ri >= 0 && col != null)
 			{
 				foreach (DataGridViewRow vr in view.Rows)
-					if (vr.Tag == cell.Row) { filling = true; try { vr.Cells[col.Index].Value = ViewValue(cell); } finally { filling = false; } }
+					if (vr.Tag == cell.Row)
+					{
+						filling = true;
+						try
+						{
+							var viewCell = vr.Cells[col.Index];
+							viewCell.Value = ViewValue(cell);
+							bool readOnly = cell.Activation != Activation.AllowEdit || cell.ValueListResolved != null;
+							if (readOnly || !col.ReadOnly) viewCell.ReadOnly = readOnly;
+						}
+						finally { filling = false; }
+					}
 			}
 		}
 
@@ -801,6 +895,8 @@ namespace Infragistics.Win.UltraWinGrid
 			var cell = CellAt(e.RowIndex, e.ColumnIndex);
 			if (cell == null) return;
 			object v = view.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+			// The view reports a committed value again when the edit ends; only a change updates the cell.
+			if (Equals(ViewValue(cell), v)) return;
 			filling = true;
 			try { cell.Value = v; } finally { filling = false; }
 			AfterCellUpdate?.Invoke(this, new CellEventArgs(cell));
@@ -850,7 +946,7 @@ namespace Infragistics.Win.UltraWinGrid
 					{
 						UltraGridCell cell = r.Cells[(UltraGridColumn)vc.Tag];
 						vr.Cells[vc.Index].Value = ViewValue(cell);
-						if (cell.Activation != Activation.AllowEdit) vr.Cells[vc.Index].ReadOnly = true;
+						if (cell.Activation != Activation.AllowEdit || cell.ValueListResolved != null) vr.Cells[vc.Index].ReadOnly = true;
 					}
 					if (r.HasCellAppearance)
 					{
