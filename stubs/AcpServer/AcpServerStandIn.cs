@@ -46,7 +46,6 @@ namespace Stubs.AcpServer
     {
         /// <summary>Subject token (a SID, "S-...", or a composite user id).</summary>
         public string Subject { get; set; }
-        public long Version { get; set; }
         public List<AcpGrant> Permissions { get; set; } = new List<AcpGrant>();
     }
 

@@ -9,9 +9,6 @@ namespace CommonTaxServices.Classifiers.FIAS
 {
     public interface IFiasProcessor2
     {
-        /// <summary>Address service the processor was made for.</summary>
-        string ServiceUrl { get; }
-
         /// <summary>One-line address from its named parts, in postal order; empty parts are skipped.</summary>
         string FormatAddress(IDictionary<string, string> parts);
     }
@@ -26,10 +23,7 @@ namespace CommonTaxServices.Classifiers.FIAS
 
         public SPASFiasProcessor(string url, object credentials)
         {
-            ServiceUrl = url;
         }
-
-        public string ServiceUrl { get; private set; }
 
         public string FormatAddress(IDictionary<string, string> parts)
         {

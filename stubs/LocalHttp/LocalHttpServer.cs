@@ -20,15 +20,12 @@ namespace Stubs.LocalHttp
 
         protected LocalHttpServer()
         {
-            Port = FreePort();
-            BaseAddress = $"http://{IPAddress.Loopback}:{Port}/";
+            BaseAddress = $"http://{IPAddress.Loopback}:{FreePort()}/";
             listener.Prefixes.Add(BaseAddress);
             listener.Start();
             thread = new Thread(Loop) { IsBackground = true, Name = GetType().Name };
             thread.Start();
         }
-
-        public int Port { get; }
 
         /// <summary>
         /// Адрес сервера с завершающим '/'.

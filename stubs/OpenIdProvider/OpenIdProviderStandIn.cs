@@ -203,7 +203,6 @@ namespace Stubs.OpenIdProvider
                 }
                 case "POST protocol/openid-connect/token":
                     return Token(HttpUtility.ParseQueryString(body));
-                case "GET protocol/openid-connect/userinfo":
                 case "POST protocol/openid-connect/userinfo":
                 {
                     headers.TryGetValue("Authorization", out var authorization);

@@ -16,7 +16,7 @@ namespace Oracle.DataAccess.Client
 	public enum OracleDbType
 	{
 		Blob, Byte, Char, Clob, Date, Decimal, Double, Int16, Int32, Int64, NChar, NClob, NVarchar2, Raw,
-		RefCursor, Single, TimeStamp, Varchar2, XmlType
+		Single, TimeStamp, Varchar2, XmlType
 	}
 
 	/// <summary>A parameter of an Oracle command.</summary>
@@ -166,13 +166,6 @@ namespace Oracle.DataAccess.Client
 	public sealed class OracleCommand : DbCommand
 	{
 		private readonly OracleParameterCollection parameters = new OracleParameterCollection();
-
-		public OracleCommand() {}
-
-		public OracleCommand(string commandText)
-		{
-			this.CommandText = commandText;
-		}
 
 		public new OracleParameterCollection Parameters => this.parameters;
 
@@ -332,8 +325,5 @@ namespace Oracle.DataAccess.Client
 	[Serializable]
 	public sealed class OracleException : DbException
 	{
-		public OracleException(string message) : base(message) {}
-
-		public OracleException(string message, Exception innerException) : base(message, innerException) {}
 	}
 }

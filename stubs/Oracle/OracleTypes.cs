@@ -39,7 +39,6 @@ namespace Oracle.DataAccess.Types
 		public bool IsNull => !this.notNull;
 		public string Value => this.notNull ? this.value : throw new OracleNullValueException();
 		object IOracleValue.ClrValue => this.value;
-		public override string ToString() => this.notNull ? this.value : "null";
 	}
 
 	public struct OracleDecimal : IOracleValue
@@ -57,7 +56,6 @@ namespace Oracle.DataAccess.Types
 		public bool IsNull => !this.notNull;
 		public decimal Value => this.notNull ? this.value : throw new OracleNullValueException();
 		object IOracleValue.ClrValue => this.value;
-		public override string ToString() => this.notNull ? this.value.ToString() : "null";
 	}
 
 	public struct OracleDate : IOracleValue
@@ -76,7 +74,6 @@ namespace Oracle.DataAccess.Types
 		public bool IsNull => !this.notNull;
 		public DateTime Value => this.notNull ? this.value : throw new OracleNullValueException();
 		object IOracleValue.ClrValue => this.value;
-		public override string ToString() => this.notNull ? this.value.ToString() : "null";
 	}
 
 	public struct OracleBinary : IOracleValue

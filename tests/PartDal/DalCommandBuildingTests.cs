@@ -27,7 +27,7 @@ namespace Tests.PartDal
 
             protected override OracleCommand CreateOracleCommand()
             {
-                var command = new OracleCommand("CSC_CLIENT.FIND_CLIENT") { CommandType = CommandType.StoredProcedure };
+                var command = new OracleCommand { CommandText = "CSC_CLIENT.FIND_CLIENT", CommandType = CommandType.StoredProcedure };
                 command.Parameters.Add((OracleParameter)CreateParameter("p_name", "Varchar2", 100, 0, 0, ParameterDirection.Input));
                 command.Parameters.Add(CreateParameter("p_balance", OracleDbType.Decimal, 0, 18, 2, ParameterDirection.Output));
                 return command;
