@@ -1,13 +1,17 @@
 // Stands in for the distributed template engine (the template server that IDistributedTemplateEngineService reaches
-// through the navigator's order composer; no such server is reachable). It opens the templates it is given and
+// through the navigator's order composer; no such server is reachable). It opens the templates it is given, as objects
+// or as XML files (QueryTemplateContainer, QueryConditionTemplateContainer, PresentationTemplateContainer), and
 // executes the navigator's composite orders: open a template, give the default presentation of a query (a column per
 // query column), and execute a query over the in-memory tables it is given, with the user's conditions (or the
 // defaults of the condition templates) applied: where operators, sort orders, group functions and the row limit.
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Xml.Linq;
+using System.Xml.Serialization;
 using LorreNor.Navigator;
 using LorreNor.Shared;
 using LorreNor.Templates;
@@ -17,7 +21,7 @@ using LorreNor.Validation;
 
 namespace Stubs.TemplateEngine
 {
-	/// <summary> Движок шаблонов в памяти: шаблоны по адресам и таблицы данных по именам </summary>
+	/// <summary> Движок шаблонов в памяти: шаблоны по адресам (или из XML-файлов) и таблицы данных по именам </summary>
 	public sealed class TemplateEngineStandIn : IDistributedTemplateEngineService
 	{
 		private readonly object sync = new object();
@@ -26,7 +30,7 @@ namespace Stubs.TemplateEngine
 
 		public bool IsDisposed { get; private set; }
 
-		/// <summary> Шаблон по адресу </summary>
+		/// <summary> Шаблон по адресу (адрес, которого нет здесь, читается как путь к XML-файлу шаблона) </summary>
 		public void AddTemplate(Uri address, ITemplateContainerType container)
 		{
 			lock (sync)
@@ -122,7 +126,23 @@ namespace Stubs.TemplateEngine
 			lock (sync)
 				if (templates.TryGetValue(address.OriginalString, out container))
 					return container;
-			throw new TemplateEngineException(address, "Шаблон [" + address.OriginalString + "] не найден.");
+			string path = address.IsAbsoluteUri && address.IsFile ? address.LocalPath : address.OriginalString;
+			if (!File.Exists(path))
+				throw new TemplateEngineException(address, "Шаблон [" + address.OriginalString + "] не найден.");
+			Type type;
+			switch (XDocument.Load(path).Root.Name.LocalName)
+			{
+				case "QueryTemplateContainer": type = typeof(QueryTemplateContainerType); break;
+				case "QueryConditionTemplateContainer": type = typeof(QueryConditionTemplateContainerType); break;
+				case "PresentationTemplateContainer": type = typeof(PresentationTemplateContainerType); break;
+				default: throw new TemplateEngineException(address, "Файл [" + path + "] не является шаблоном.");
+			}
+			using (var stream = File.OpenRead(path))
+				container = (ITemplateContainerType)new XmlSerializer(type).Deserialize(stream);
+			container = Prepare(container, address);
+			lock (sync)
+				templates[address.OriginalString] = container;
+			return container;
 		}
 
 		/// <summary> Адрес контейнера и его шаблонов; текущим (и по умолчанию) становится первый шаблон </summary>
