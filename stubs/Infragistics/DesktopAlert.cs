@@ -10,9 +10,9 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.Misc
 {
-	public enum AnimationStyle { Default, None, Fade, Scroll }
-	public enum AnimationSpeed { Default, Slow, Medium, Fast }
-	public enum MultipleWindowDisplayStyle { Default, Standard, Tiled }
+	public enum AnimationStyle { Fade }
+	public enum AnimationSpeed { Fast }
+	public enum MultipleWindowDisplayStyle { Tiled }
 
 	/// <summary>What one alert window shows.</summary>
 	public class UltraDesktopAlertShowWindowInfo
@@ -27,8 +27,6 @@ namespace Infragistics.Win.Misc
 
 	public class DesktopAlertClosedEventArgs : EventArgs
 	{
-		public DesktopAlertClosedEventArgs(UltraDesktopAlertShowWindowInfo windowInfo) { WindowInfo = windowInfo; }
-		public UltraDesktopAlertShowWindowInfo WindowInfo { get; }
 	}
 
 	public class DesktopAlertLinkClickedEventArgs : EventArgs
@@ -43,7 +41,6 @@ namespace Infragistics.Win.Misc
 		private static readonly List<Form> open = new List<Form>();
 		private Appearance captionAreaAppearance;
 
-		public UltraDesktopAlert() { }
 		public UltraDesktopAlert(IContainer container) { container?.Add(this); }
 
 		public event EventHandler<DesktopAlertClosedEventArgs> DesktopAlertClosed;
@@ -87,7 +84,7 @@ namespace Infragistics.Win.Misc
 			int offset = 0;
 			foreach (var f in open) offset += f.Height + 4;
 			form.Location = new Point(area.Right - form.Width - 8, area.Bottom - form.Height - 8 - offset);
-			form.FormClosed += (s, e) => { open.Remove(form); DesktopAlertClosed?.Invoke(this, new DesktopAlertClosedEventArgs(info)); };
+			form.FormClosed += (s, e) => { open.Remove(form); DesktopAlertClosed?.Invoke(this, new DesktopAlertClosedEventArgs()); };
 			if (AutoClose != DefaultableBoolean.False && AutoCloseDelay > 0)
 			{
 				var timer = new Timer { Interval = AutoCloseDelay };

@@ -11,8 +11,8 @@ using Infragistics.Win.UltraWinEditors;
 
 namespace Infragistics.Win.FormattedLinkLabel
 {
-	public enum TreatValueAs { Auto, PlainText, FormattedText, URL, Rtf }
-	[Flags] public enum FormattedTextMenuItems { None = 0, Cut = 1, Copy = 2, Paste = 4, Delete = 8, SelectAll = 16, All = 31 }
+	public enum TreatValueAs { Auto, PlainText }
+	[Flags] public enum FormattedTextMenuItems { Copy = 2 }
 
 	internal static class Markup
 	{

@@ -11,8 +11,8 @@ using System.Windows.Forms;
 namespace Infragistics.Win.Layout
 {
 	public enum AnchorType { Center, Top, TopRight, Right, BottomRight, Bottom, BottomLeft, Left, TopLeft }
-	public enum GridBagLayoutAllowSpanSizing { Default, None, Cell }
-	public enum DefaultableFlowLayoutAlignment { Default, Near, Center, Far }
+	public enum GridBagLayoutAllowSpanSizing { Cell }
+	public enum DefaultableFlowLayoutAlignment { Default, Center, Far }
 
 	/// <summary>Where a control goes in a grid-bag layout: its cell and the anchor within it.</summary>
 	public class GridBagConstraint
@@ -35,7 +35,6 @@ namespace Infragistics.Win.Misc
 
 		private Control container;
 
-		public UltraFlowLayoutManager() { }
 		public UltraFlowLayoutManager(IContainer container) { container?.Add(this); }
 
 		public DefaultableFlowLayoutAlignment HorizontalAlignment { get; set; }
@@ -71,7 +70,6 @@ namespace Infragistics.Win.Misc
 		private readonly Dictionary<Control, GridBagConstraint> constraints = new Dictionary<Control, GridBagConstraint>();
 		private Control container;
 
-		public UltraGridBagLayoutManager() { }
 		public UltraGridBagLayoutManager(IContainer container) { container?.Add(this); }
 
 		public Control ContainerControl

@@ -11,10 +11,10 @@ using Infragistics.Win.UltraWinScrollBar;
 
 namespace Infragistics.Win.Misc
 {
-	public enum GroupBoxBorderStyle { Default, None, Rectangular3D, RectangularSolid, RectangularInset, RectangularFlat, RectangularFlatDoubleRaised, RoundedFlat, Rounded }
-	public enum GroupBoxViewStyle { Default, Office2000, Office2003, Office2007, XP, VisualStudio2005 }
-	public enum GroupBoxHeaderPosition { Default, TopInsideBorder, TopOnBorder, TopOutsideBorder, BottomInsideBorder, BottomOnBorder, BottomOutsideBorder }
-	public enum GroupBoxExpansionIndicator { Default, None, Near, Far }
+	public enum GroupBoxBorderStyle { RectangularSolid, RectangularFlatDoubleRaised, RoundedFlat }
+	public enum GroupBoxViewStyle { Office2007 }
+	public enum GroupBoxHeaderPosition { TopOutsideBorder }
+	public enum GroupBoxExpansionIndicator { Default, None }
 
 	/// <summary>A button whose image and colours come from its appearance.</summary>
 	public class UltraButton : Button
@@ -53,20 +53,18 @@ namespace Infragistics.Win.Misc
 
 		/// <summary>The space around the text.</summary>
 		public new Size Padding { get { return new Size(base.Padding.Left, base.Padding.Top); } set { base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height); } }
-		public new UIElementBorderStyle BorderStyle { get; set; }
-		public bool UseAppStyling { get; set; }
 	}
 
 	/// <summary>A panel whose children go into its <see cref="ClientArea"/>.</summary>
 	public class UltraPanel : Panel
 	{
-		private readonly ClientAreaPanel clientArea;
+		private readonly Panel clientArea;
 		private Appearance appearance;
 		private UIElementBorderStyle borderStyle;
 
 		public UltraPanel()
 		{
-			clientArea = new ClientAreaPanel { Dock = DockStyle.Fill };
+			clientArea = new Panel { Dock = DockStyle.Fill };
 			base.Controls.Add(clientArea);
 			clientArea.MouseEnter += (s, e) => MouseEnterClient?.Invoke(this, e);
 			clientArea.MouseLeave += (s, e) => MouseLeaveClient?.Invoke(this, e);
@@ -87,9 +85,6 @@ namespace Infragistics.Win.Misc
 		/// <summary>The client area takes the panel's size at once, also while layout is suspended: the designer code
 		/// sizes the panel before it places (and anchors) the controls in the client area.</summary>
 		protected override void OnResize(EventArgs e) { clientArea.Bounds = DisplayRectangle; base.OnResize(e); }
-
-		/// <summary>The inner area that holds the panel's child controls.</summary>
-		public class ClientAreaPanel : Panel { }
 	}
 
 	/// <summary>A group box whose colours come from its appearance.</summary>
@@ -105,7 +100,6 @@ namespace Infragistics.Win.Misc
 		public GroupBoxViewStyle ViewStyle { get; set; }
 		public GroupBoxHeaderPosition HeaderPosition { get; set; }
 		public UIElementBorderStyle HeaderBorderStyle { get; set; }
-		public bool UseAppStyling { get; set; }
 	}
 
 	/// <summary>The panel that holds the controls of an expandable group box.</summary>
@@ -156,7 +150,6 @@ namespace Infragistics.Win.Misc
 		private static readonly Dictionary<Control, UltraPopupControlContainer> shownFor = new Dictionary<Control, UltraPopupControlContainer>();
 		private ToolStripDropDown dropDown;
 
-		public UltraPopupControlContainer() { }
 		public UltraPopupControlContainer(IContainer container) { container?.Add(this); }
 
 		public event EventHandler Opened;

@@ -2,7 +2,7 @@
 // a control, kept as set (the WinForms scroll bars keep their own look).
 namespace Infragistics.Win.UltraWinScrollBar
 {
-	public enum ScrollBarViewStyle { Default, Standard, Office2007 }
+	public enum ScrollBarViewStyle { Standard, Office2007 }
 
 	public class ScrollBarLook
 	{

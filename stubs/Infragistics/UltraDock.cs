@@ -13,14 +13,14 @@ using Infragistics.Win.UltraWinTabs;
 
 namespace Infragistics.Win.UltraWinDock
 {
-	public enum WindowStyle { Default, Standard, Office2003, VisualStudio2005, Office2007, WindowsVista }
-	public enum PinButtonBehavior { Default, PinPane, ResetGroupPinState }
-	public enum Location { Docked, Floating, Bottom, Top, Left, Right }
-	public enum DragWindowStyle { Default, LayeredWindow, Outline, Solid, LayeredWindowWithIndicators }
-	public enum DockAreaLayoutStyle { FillContainer, CascadingWindows }
-	public enum AnimationSpeed { Default, StandardSpeed, StandardSpeedPlus10, StandardSpeedPlus20, StandardSpeedMinus10 }
-	public enum ChildPaneStyle { Default, HorizontalSplit, VerticalSplit, TabGroup, SlidingGroup }
-	public enum PaneButton { Close, Pin, Maximize, Menu }
+	public enum WindowStyle { Office2007 }
+	public enum PinButtonBehavior { ResetGroupPinState }
+	public enum Location { Bottom }
+	public enum DragWindowStyle { Solid }
+	public enum DockAreaLayoutStyle { CascadingWindows }
+	public enum AnimationSpeed { StandardSpeedPlus10 }
+	public enum ChildPaneStyle { TabGroup }
+	public enum PaneButton { Close, Pin }
 
 	public class PaneSettings
 	{
@@ -82,10 +82,10 @@ namespace Infragistics.Win.UltraWinDock
 		public void Close() { Manager?.RemovePane(this); }
 	}
 
-	public class PaneEventArgs : EventArgs { public PaneEventArgs(DockablePaneBase pane) { Pane = pane; } public DockablePaneBase Pane { get; } }
+	public class PaneEventArgs : EventArgs { }
 	public delegate void PaneEventHandler(object sender, PaneEventArgs e);
 	public class ControlPaneEventArgs : EventArgs { public ControlPaneEventArgs(DockableControlPane pane) { Pane = pane; } public DockableControlPane Pane { get; } }
-	public class CancelableControlPaneEventArgs : CancelEventArgs { public CancelableControlPaneEventArgs(DockableControlPane pane) { Pane = pane; } public DockableControlPane Pane { get; } }
+	public class CancelableControlPaneEventArgs : CancelEventArgs { public DockableControlPane Pane { get; } }
 	public class CancelablePaneButtonEventArgs : CancelEventArgs { public CancelablePaneButtonEventArgs(DockablePaneBase pane, PaneButton button) { Pane = pane; Button = button; } public DockablePaneBase Pane { get; } public PaneButton Button { get; } }
 
 	/// <summary>The strip at an edge of the host where unpinned panes show their tabs.</summary>
@@ -109,7 +109,6 @@ namespace Infragistics.Win.UltraWinDock
 		private TabControl tabs;
 		private Button closeButton;
 
-		public UltraDockManager() { }
 		public UltraDockManager(IContainer container) { container?.Add(this); }
 
 		public event PaneEventHandler AfterDockChange;
@@ -131,8 +130,6 @@ namespace Infragistics.Win.UltraWinDock
 		public WindowStyle WindowStyle { get; set; }
 		public bool UseDefaultContextMenus { get; set; }
 
-		/// <summary>The panes, in the order they were docked.</summary>
-
 		public DockablePaneBase PaneFromKey(string key) { return panes.FirstOrDefault(p => p.Key == key); }
 
 		/// <summary>Docks <paramref name="pane"/> into the host and shows it.</summary>
@@ -145,7 +142,7 @@ namespace Infragistics.Win.UltraWinDock
 			if (pane.Control != null) { pane.Control.Dock = DockStyle.Fill; pane.Page.Controls.Add(pane.Control); }
 			panes.Add(pane);
 			tabs?.TabPages.Add(pane.Page);
-			AfterDockChange?.Invoke(this, new PaneEventArgs(pane));
+			AfterDockChange?.Invoke(this, new PaneEventArgs());
 		}
 
 		/// <summary>Shows a pane's current text and tooltip on its tab.</summary>
@@ -162,7 +159,7 @@ namespace Infragistics.Win.UltraWinDock
 			if (!panes.Remove(pane)) return;
 			if (pane.Page != null) { pane.Page.Controls.Clear(); tabs?.TabPages.Remove(pane.Page); pane.Page.Dispose(); pane.Page = null; }
 			pane.Manager = null;
-			AfterDockChange?.Invoke(this, new PaneEventArgs(pane));
+			AfterDockChange?.Invoke(this, new PaneEventArgs());
 		}
 
 		protected virtual void OnBeforePaneButtonClick(CancelablePaneButtonEventArgs e) { }

@@ -12,11 +12,11 @@ using Infragistics.Win;
 
 namespace Infragistics.Win.UltraWinExplorerBar
 {
-	public enum UltraExplorerBarViewStyle { Default, Standard, XP, Office2003, VisualStudio2005, Office2007 }
-	public enum UltraExplorerBarStyle { ExplorerBar, Listbar, OutlookNavigationPane, Toolbox, VisualStudio2005Toolbox }
-	public enum NavigationPaneExpansionMode { OnButtonClick, OnSizeChanged, OnButtonClickOrSizeChanged }
-	public enum NavigationPaneExpandedState { Expanded, Collapsed }
-	public enum GroupStyle { Default, LargeImages, SmallImages, ControlContainer }
+	public enum UltraExplorerBarViewStyle { Office2007 }
+	public enum UltraExplorerBarStyle { ExplorerBar, OutlookNavigationPane }
+	public enum NavigationPaneExpansionMode { OnButtonClickOrSizeChanged }
+	public enum NavigationPaneExpandedState { Expanded }
+	public enum GroupStyle { ControlContainer }
 
 	public class GroupAppearances
 	{
@@ -27,9 +27,6 @@ namespace Infragistics.Win.UltraWinExplorerBar
 	public class Margins
 	{
 		public int Left { get; set; }
-		public int Top { get; set; }
-		public int Right { get; set; }
-		public int Bottom { get; set; }
 	}
 
 	public class GroupSettings
@@ -80,10 +77,8 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
 		public int Count { get { return items.Count; } }
 		public UltraExplorerBarGroup this[int index] { get { return items[index]; } }
-		public UltraExplorerBarGroup this[string key] { get { return items.First(g => g.Key == key); } }
 
 		public UltraExplorerBarGroup Add(UltraExplorerBarGroup group) { group.Bar = bar; items.Add(group); bar.OnGroupAdded(group); return group; }
-		public UltraExplorerBarGroup Add(string key, string text) { return Add(new UltraExplorerBarGroup(key) { Text = text }); }
 		public void AddRange(UltraExplorerBarGroup[] groups) { foreach (var g in groups) Add(g); }
 		public void Remove(UltraExplorerBarGroup group) { if (items.Remove(group)) { group.Bar = null; bar.Relayout(); } }
 		public void Clear() { foreach (var g in items) g.Bar = null; items.Clear(); bar.Relayout(); }
@@ -93,7 +88,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
 	}
 
 	public class GroupEventArgs : EventArgs { public GroupEventArgs(UltraExplorerBarGroup group) { Group = group; } public UltraExplorerBarGroup Group { get; } }
-	public class CancelableGroupEventArgs : CancelEventArgs { public CancelableGroupEventArgs(UltraExplorerBarGroup group) { Group = group; } public UltraExplorerBarGroup Group { get; } }
+	public class CancelableGroupEventArgs : CancelEventArgs { }
 	public delegate void GroupAddedEventHandler(object sender, GroupEventArgs e);
 	public class NavigationPaneExpandingEventArgs : CancelEventArgs { public int PreferredWidth { get; set; } }
 	public class NavigationPaneCollapsingEventArgs : CancelEventArgs { }
@@ -132,33 +127,8 @@ namespace Infragistics.Win.UltraWinExplorerBar
 		public NavigationPaneExpansionMode NavigationPaneExpansionMode { get; set; }
 		public int NavigationPaneExpansionThreshold { get; set; }
 
-		/// <summary>Whether the navigation pane is expanded; changing it raises the expanding/collapsing events.</summary>
-		public NavigationPaneExpandedState NavigationPaneExpandedState
-		{
-			get { return expandedState; }
-			set
-			{
-				if (value == expandedState) return;
-				if (value == NavigationPaneExpandedState.Expanded)
-				{
-					var e = new NavigationPaneExpandingEventArgs { PreferredWidth = Width };
-					NavigationPaneExpanding?.Invoke(this, e);
-					if (e.Cancel) return;
-					expandedState = value;
-					if (e.PreferredWidth > 0) Width = e.PreferredWidth;
-					NavigationPaneExpanded?.Invoke(this, EventArgs.Empty);
-				}
-				else
-				{
-					var e = new NavigationPaneCollapsingEventArgs();
-					NavigationPaneCollapsing?.Invoke(this, e);
-					if (e.Cancel) return;
-					expandedState = value;
-					NavigationPaneCollapsed?.Invoke(this, EventArgs.Empty);
-				}
-				Relayout();
-			}
-		}
+		/// <summary>Whether the navigation pane is expanded (nothing here collapses it).</summary>
+		public NavigationPaneExpandedState NavigationPaneExpandedState { get { return expandedState; } }
 
 		/// <summary>The group shown; changing it raises SelectedGroupChanging (cancelable) and SelectedGroupChanged.</summary>
 		public UltraExplorerBarGroup SelectedGroup
@@ -169,7 +139,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
 				if (value == selectedGroup) return;
 				if (value != null)
 				{
-					var e = new CancelableGroupEventArgs(value);
+					var e = new CancelableGroupEventArgs();
 					SelectedGroupChanging?.Invoke(this, e);
 					if (e.Cancel) return;
 				}

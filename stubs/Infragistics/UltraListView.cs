@@ -10,10 +10,10 @@ using Infragistics.Win;
 
 namespace Infragistics.Win.UltraWinListView
 {
-	public enum UltraListViewStyle { Details, List, Icons, Tiles, Thumbnails }
-	public enum ColumnAutoSizeMode { None, Header, AllItems, VisibleItems, FillWorkingArea }
-	public enum CheckBoxStyle { None, CheckBox, RadioButton }
-	public enum AutoFitColumns { None, ResizeAllColumns, ExtendLastColumn }
+	public enum UltraListViewStyle { Details, List }
+	public enum ColumnAutoSizeMode { None, FillWorkingArea }
+	public enum CheckBoxStyle { None, CheckBox }
+	public enum AutoFitColumns { ResizeAllColumns }
 
 	/// <summary>An item: its value is the text shown; its check state follows the list view's check box.</summary>
 	public class UltraListViewItem
@@ -36,10 +36,8 @@ namespace Infragistics.Win.UltraWinListView
 		internal UltraListViewItemsCollection(UltraListView owner) { this.owner = owner; }
 
 		public int Count { get { return owner.BaseItems.Count; } }
-		public UltraListViewItem this[int index] { get { return (UltraListViewItem)owner.BaseItems[index].Tag; } }
 
 		public UltraListViewItem Add(UltraListViewItem item) { owner.BaseItems.Add(item.Item); return item; }
-		public void AddRange(UltraListViewItem[] items) { foreach (var i in items) Add(i); }
 		public void Clear() { owner.BaseItems.Clear(); }
 		public bool Exists(string key) { return owner.BaseItems.ContainsKey(key); }
 
@@ -49,8 +47,6 @@ namespace Infragistics.Win.UltraWinListView
 
 	public class ItemCheckStateChangedEventArgs : EventArgs
 	{
-		public ItemCheckStateChangedEventArgs(UltraListViewItem item) { Item = item; }
-		public UltraListViewItem Item { get; }
 	}
 
 	public class UltraListViewMainColumn
@@ -115,8 +111,7 @@ namespace Infragistics.Win.UltraWinListView
 		protected override void OnItemChecked(ItemCheckedEventArgs e)
 		{
 			base.OnItemChecked(e);
-			var item = e.Item.Tag as UltraListViewItem;
-			if (item != null) ItemCheckStateChanged?.Invoke(this, new ItemCheckStateChangedEventArgs(item));
+			if (e.Item.Tag is UltraListViewItem) ItemCheckStateChanged?.Invoke(this, new ItemCheckStateChangedEventArgs());
 		}
 
 		protected override void OnResize(EventArgs e)

@@ -10,9 +10,9 @@ using Infragistics.Win;
 
 namespace Infragistics.Win.UltraWinStatusBar
 {
-	public enum ViewStyle { Default, Standard, Office2003, Office2007 }
-	public enum PanelStyle { Text, AutoStatusText, Progress, Button, StateButton, ControlContainer, Date, Time }
-	public enum PanelSizingMode { Fixed, Automatic, Adjustable, Spring }
+	public enum ViewStyle { Office2007 }
+	public enum PanelStyle { Text, ControlContainer }
+	public enum PanelSizingMode { Automatic, Spring }
 
 	/// <summary>A panel of the status bar; it shows its text, or its control for a control-container panel.</summary>
 	public class UltraStatusPanel
@@ -22,10 +22,8 @@ namespace Infragistics.Win.UltraWinStatusBar
 		private Control control;
 		private int minWidth;
 
-		internal UltraStatusPanel(string key, PanelStyle style) { Key = key; Style = style; Item = label; }
+		internal UltraStatusPanel() { Item = label; }
 
-		public string Key { get; }
-		public PanelStyle Style { get; }
 		internal ToolStripItem Item { get; private set; }
 		internal UltraStatusBar Bar;
 
@@ -56,29 +54,22 @@ namespace Infragistics.Win.UltraWinStatusBar
 		}
 	}
 
-	public class PanelsCollection : IEnumerable
+	public class PanelsCollection
 	{
-		private readonly List<UltraStatusPanel> items = new List<UltraStatusPanel>();
 		private readonly UltraStatusBar bar;
 
 		internal PanelsCollection(UltraStatusBar bar) { this.bar = bar; }
 
-		public int Count { get { return items.Count; } }
-		public UltraStatusPanel this[string key] { get { return items.Find(p => p.Key == key); } }
-
 		/// <summary>Adds a panel at the end of the bar.</summary>
 		public UltraStatusPanel Add(string key, PanelStyle style)
 		{
-			var p = new UltraStatusPanel(key, style) { Bar = bar };
-			items.Add(p);
+			var p = new UltraStatusPanel { Bar = bar };
 			bar.Items.Add(p.Item);
 			return p;
 		}
-
-		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 	}
 
-	/// <summary>A status bar with keyed panels.</summary>
+	/// <summary>A status bar with panels.</summary>
 	public class UltraStatusBar : StatusStrip
 	{
 		public UltraStatusBar() { Panels = new PanelsCollection(this); Dock = DockStyle.Bottom; }

@@ -13,8 +13,8 @@ using Infragistics.Win;
 
 namespace Infragistics.Win.UltraWinTabs
 {
-	public enum TabLayoutStyle { SingleRowAutoSize, SingleRowFixed, SingleRowSizeToFit, SingleRowTabbedMdi, MultiRowAutoSize, MultiRowFixed, MultiRowSizeToFit }
-	public enum TabSizing { AutoSize, Fixed, SizeToFit, Justified, Compressed, TabsPerRow }
+	public enum TabLayoutStyle { SingleRowSizeToFit, MultiRowAutoSize }
+	public enum TabSizing { Fixed }
 
 	/// <summary>The element of the row of tab headers; its children are the tab items.</summary>
 	public class TabRowUIElement : UIElement
@@ -39,13 +39,12 @@ namespace Infragistics.Win.UltraWinTabControl
 {
 	using Infragistics.Win.UltraWinTabs;
 
-	public enum ViewStyle { Default, Standard, Office2003, VisualStudio, VisualStudio2005, Office2007 }
-	public enum UltraTabControlStyle { Default, Flat, Wizard, PropertyPage, Excel, StateButtons, VisualStudio, Office2003, VisualStudio2005, Office2007Ribbon }
+	public enum ViewStyle { VisualStudio }
+	public enum UltraTabControlStyle { VisualStudio2005 }
 
 	/// <summary>The page a tab shows.</summary>
 	public class UltraTabPageControl : Panel
 	{
-		public UltraTab Tab { get; internal set; }
 	}
 
 	/// <summary>The page whose controls every tab shows.</summary>
@@ -58,7 +57,6 @@ namespace Infragistics.Win.UltraWinTabControl
 	{
 		private string text;
 		private bool visible = true;
-		private UltraTabPageControl tabPage;
 
 		public UltraTab() { }
 		public UltraTab(string key, string text) { Key = key; this.text = text; }
@@ -69,8 +67,7 @@ namespace Infragistics.Win.UltraWinTabControl
 		public object Tag { get; set; }
 		public Appearance Appearance { get; set; }
 		public bool Visible { get { return visible; } set { visible = value; Control?.RefreshHeaders(); } }
-		public UltraTabPageControl TabPage { get { return tabPage; } set { tabPage = value; if (value != null) value.Tab = this; } }
-		public int Index { get { return Control == null ? -1 : Control.Tabs.IndexOf(this); } }
+		public UltraTabPageControl TabPage { get; set; }
 
 		/// <summary>Whether this is the control's active tab; setting it true activates it.</summary>
 		public bool Active { get { return Control != null && Control.ActiveTab == this; } set { if (value && Control != null) Control.ActiveTab = this; } }
@@ -85,10 +82,7 @@ namespace Infragistics.Win.UltraWinTabControl
 
 		internal TabsCollection(UltraTabControl owner) { this.owner = owner; }
 
-		public int Count { get { return items.Count; } }
 		public UltraTab this[int index] { get { return items[index]; } }
-		public UltraTab this[string key] { get { return items.First(t => t.Key == key); } }
-		internal int IndexOf(UltraTab tab) { return items.IndexOf(tab); }
 
 		/// <summary>Adds a tab with a new page control.</summary>
 		public UltraTab Add(string key, string text)
@@ -127,8 +121,6 @@ namespace Infragistics.Win.UltraWinTabControl
 
 	public class SelectedTabChangedEventArgs : EventArgs
 	{
-		public SelectedTabChangedEventArgs(UltraTab tab) { Tab = tab; }
-		public UltraTab Tab { get; }
 	}
 
 	public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
@@ -185,7 +177,7 @@ namespace Infragistics.Win.UltraWinTabControl
 				ShowActivePage();
 				SelectHeader();
 				ActiveTabChanged?.Invoke(this, new ActiveTabChangedEventArgs(value));
-				SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(value));
+				SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs());
 			}
 		}
 

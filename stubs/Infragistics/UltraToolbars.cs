@@ -13,16 +13,16 @@ using Infragistics.Win;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
-	public enum ToolbarStyle { Default, Office2000, OfficeXP, Office2003, VisualStudio2005, Office2007 }
-	public enum DockedPosition { Top, Bottom, Left, Right, Floating }
-	public enum MiniToolbarAutoShow { Default, None, Never, OnRightClick, OnSelection }
-	public enum ToolTipDisplayStyle { Default, None, Standard, Formatted }
+	public enum ToolbarStyle { Office2007 }
+	public enum DockedPosition { Top, Bottom, Left, Right }
+	public enum MiniToolbarAutoShow { None, Never }
+	public enum ToolTipDisplayStyle { Standard }
 	public enum ToolDisplayStyle { Default, DefaultForToolType, TextOnlyAlways, TextOnlyInMenus, ImageAndText, ImageOnlyOnToolbars }
 	public enum RibbonToolSize { Default, ImageOnly, Normal, Large }
 	public enum RibbonGroupLayoutAlignment { Default, Near, Center, Far }
 	public enum RibbonGroupToolLayoutDirection { Vertical, Horizontal }
 	public enum DropDownArrowStyle { Default, None, Standard, Segmented, SegmentedStateButton }
-	[Flags] public enum RuntimeCustomizationOptions { None = 0, AllowCustomizeDialog = 1, AllowAltClickToolDragging = 2, All = 3 }
+	[Flags] public enum RuntimeCustomizationOptions { None = 0 }
 
 	/// <summary>Appearance of a tool at one image size.</summary>
 	public class ToolAppearances
@@ -153,7 +153,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			var e = new BeforeToolDropdownEventArgs(this);
 			Root.BeforeToolDropdown?.Invoke(this, e);
-			Manager?.RaiseBeforeToolDropdown(e);
 			return !e.Cancel;
 		}
 
@@ -264,16 +263,6 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Shows the menu at the mouse position.</summary>
-		public void ShowPopup()
-		{
-			if (!RaiseBeforeDropdown()) return;
-			shown = new ContextMenuStrip();
-			FillMenu(shown.Items);
-			shown.Show(Cursor.Position);
-			RaiseAfterDropdown();
-		}
-
 		public void ClosePopup() { shown?.Close(); shown = null; }
 	}
 
@@ -345,7 +334,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 
 		public int Count { get { return items.Count; } }
-		public ToolBase this[int index] { get { return items[index]; } }
 		public ToolBase this[string key] { get { var t = GetOrNull(key); if (t == null) throw new KeyNotFoundException(key); return t; } }
 
 		internal ToolBase GetOrNull(string key) { return items.FirstOrDefault(t => t.Key == key); }
@@ -406,7 +394,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		public int Count { get { return items.Count; } }
 		public UltraToolbar this[int index] { get { return items[index]; } }
-		public UltraToolbar this[string key] { get { return items.First(t => t.Key == key); } }
 
 		public void AddRange(UltraToolbar[] toolbars) { foreach (var t in toolbars) { t.Manager = manager; items.Add(t); } manager.Invalidate(); }
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
@@ -442,8 +429,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		internal RibbonGroupCollection(RibbonTab tab) { this.tab = tab; }
 
-		public int Count { get { return items.Count; } }
-		public RibbonGroup this[int index] { get { return items[index]; } }
 		public RibbonGroup this[string key] { get { return items.First(g => g.Key == key); } }
 
 		public bool Exists(string key) { return items.Any(g => g.Key == key); }
@@ -619,8 +604,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		private readonly List<ToolBase> mergedTools = new List<ToolBase>();
 		internal readonly List<UltraToolbarsDockArea> DockAreas = new List<UltraToolbarsDockArea>();
 
-		public UltraToolbarsManager() : this(null) { }
-
 		public UltraToolbarsManager(IContainer container)
 		{
 			container?.Add(this);
@@ -631,7 +614,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 
 		public event ToolClickEventHandler ToolClick;
-		public event EventHandler<BeforeToolDropdownEventArgs> BeforeToolDropdown;
 		public event EventHandler<BeforeMiniToolbarShownEventArgs> BeforeMiniToolbarShown;
 
 		public RootToolsCollection Tools { get { return tools; } }
@@ -713,7 +695,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 
 		internal void RaiseToolClick(ToolClickEventArgs e) { ToolClick?.Invoke(this, e); }
-		internal void RaiseBeforeToolDropdown(BeforeToolDropdownEventArgs e) { BeforeToolDropdown?.Invoke(this, e); }
 
 		public void BeginInit() { initializing = true; }
 		public void EndInit() { initializing = false; Invalidate(); }

@@ -11,11 +11,11 @@ using Infragistics.Win;
 
 namespace Infragistics.Win.UltraWinTree
 {
-	public enum NodePosition { First, Last, Next, Previous }
-	public enum SelectType { Default, None, Single, Extended, SingleAutoDrag, ExtendedAutoDrag }
-	public enum Scrollbar { Default, Show, ShowIfNeeded, Hide }
-	public enum ScrollBounds { ScrollToLastItem, ScrollToFill }
-	public enum CellClickAction { Default, EditCell, ActivateCell, SelectNodeOnly, EditCellSelectText }
+	public enum NodePosition { First, Last, Next }
+	public enum SelectType { Default, None }
+	public enum Scrollbar { ShowIfNeeded, Hide }
+	public enum ScrollBounds { ScrollToFill }
+	public enum CellClickAction { SelectNodeOnly }
 
 	/// <summary>Look and behaviour settings of a tree or of one node; they keep what is set.</summary>
 	public class Override
@@ -136,16 +136,12 @@ namespace Infragistics.Win.UltraWinTree
 		public UltraTreeNode ParentNode { get; }
 		public int Count { get { return inner.Count; } }
 		public UltraTreeNode this[int index] { get { return (UltraTreeNode)inner[index]; } }
-		public UltraTreeNode this[string key] { get { int i = inner.IndexOfKey(key); return i < 0 ? null : (UltraTreeNode)inner[i]; } }
 
 		public UltraTreeNode Add(UltraTreeNode node) { inner.Add(node); node.ShowText(); return node; }
-		public UltraTreeNode Add(string key, string text) { return Add(new UltraTreeNode(key, text)); }
-		public void AddRange(UltraTreeNode[] nodes) { inner.AddRange(nodes); foreach (var n in nodes) n.ShowText(); }
 		public void Insert(int index, UltraTreeNode node) { inner.Insert(index, node); node.ShowText(); }
 		public void Remove(UltraTreeNode node) { inner.Remove(node); }
 		public void RemoveAt(int index) { inner.RemoveAt(index); }
 		public void Clear() { inner.Clear(); }
-		public bool Exists(string key) { return inner.ContainsKey(key); }
 
 		public IEnumerator<UltraTreeNode> GetEnumerator() { foreach (TreeNode n in inner) yield return (UltraTreeNode)n; }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
