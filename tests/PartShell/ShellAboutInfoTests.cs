@@ -42,18 +42,13 @@ namespace Tests.PartShell
                 ConfigurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Shell.exe.config"),
             };
             var domain = AppDomain.CreateDomain("ShellAboutInfo", null, setup);
-            try
-            {
-                var runner = (ShellAboutInfoRunner)domain.CreateInstanceAndUnwrap(typeof(ShellAboutInfoRunner).Assembly.FullName, typeof(ShellAboutInfoRunner).FullName);
-                var text = runner.Read();
-                Assert.Contains("Программа/Версия=" + typeof(Shell.Program).Assembly.GetName().Version, text);
-                Assert.Contains("Пользователь/Имя=operator", text);
-                Assert.Contains("EsaipUserSid: S-1-5-21-100-200-300-1001", text);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            // The domain is not unloaded: it ends with the test process (Mono crashes later when a domain is unloaded
+            // while the shell's threads still run in it).
+            var runner = (ShellAboutInfoRunner)domain.CreateInstanceAndUnwrap(typeof(ShellAboutInfoRunner).Assembly.FullName, typeof(ShellAboutInfoRunner).FullName);
+            var text = runner.Read();
+            Assert.Contains("Программа/Версия=" + typeof(Shell.Program).Assembly.GetName().Version, text);
+            Assert.Contains("Пользователь/Имя=operator", text);
+            Assert.Contains("EsaipUserSid: S-1-5-21-100-200-300-1001", text);
         }
     }
 }

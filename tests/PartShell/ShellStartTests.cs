@@ -38,15 +38,10 @@ namespace Tests.PartShell
         public void TheShellBuildsItsRootWorkItemAndMainFormAndHandsItsMessageLoopToTheHost()
         {
             var domain = AppDomain.CreateDomain("ShellStart", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
-            try
-            {
-                var runner = (ShellStartRunner)domain.CreateInstanceAndUnwrap(typeof(ShellStartRunner).Assembly.FullName, typeof(ShellStartRunner).FullName);
-                Assert.Equal(HostEngineServiceStage.ApplicationHostReady + " ShellForm True", runner.Start());
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            // The domain is not unloaded: it ends with the test process (Mono crashes later when a domain is unloaded
+            // while the shell's threads still run in it).
+            var runner = (ShellStartRunner)domain.CreateInstanceAndUnwrap(typeof(ShellStartRunner).Assembly.FullName, typeof(ShellStartRunner).FullName);
+            Assert.Equal(HostEngineServiceStage.ApplicationHostReady + " ShellForm True", runner.Start());
         }
     }
 }
