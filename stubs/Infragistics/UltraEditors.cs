@@ -54,13 +54,11 @@ namespace Infragistics.Win.UltraWinEditors
 
 		internal EditorButtonsCollection(Action changed) { this.changed = changed; }
 
-		public int Count { get { return items.Count; } }
 		public EditorButtonBase this[int index] { get { return items[index]; } }
 		public EditorButtonBase this[string key] { get { return items.First(b => b.Key == key); } }
 
 		public void Add(EditorButtonBase button) { button.Changed = changed; items.Add(button); changed(); }
 		public bool Exists(string key) { return items.Any(b => b.Key == key); }
-		public void Clear() { items.Clear(); changed(); }
 		internal IList<EditorButtonBase> Items { get { return items; } }
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 	}
@@ -162,7 +160,6 @@ namespace Infragistics.Win.UltraWinEditors
 		private DropDownEditorButton droppedButton;
 
 		public EditorButtonsCollection ButtonsRight { get { return buttons.Right; } }
-		public EditorButtonsCollection ButtonsLeft { get { return buttons.Left; } }
 		public EmbeddableElementDisplayStyle DisplayStyle { get; set; }
 		public bool UseAppStyling { get; set; }
 		public bool ReadOnly { get { return textBox.ReadOnly; } set { textBox.ReadOnly = value; } }
@@ -175,8 +172,6 @@ namespace Infragistics.Win.UltraWinEditors
 
 		[Browsable(true), EditorBrowsable(EditorBrowsableState.Always)]
 		public override string Text { get { return textBox.Text; } set { textBox.Text = value; } }
-
-		public object Value { get { return textBox.Text; } set { textBox.Text = value == null ? string.Empty : value.ToString(); } }
 
 		/// <summary>Closes the drop-down shown by a drop-down button (AfterEditorButtonCloseUp follows).</summary>
 		public void CloseEditorButtonDropDowns() { dropDown?.Hide(); }
@@ -231,7 +226,6 @@ namespace Infragistics.Win.UltraWinEditors
 
 		public event CancelEventHandler BeforeDropDown;
 		public event EventHandler AfterCloseUp;
-		public event EventHandler ValueChanged;
 
 		public new ValueListItemsCollection Items { get { return items; } }
 		public CheckedListSettings CheckedListSettings { get; } = new CheckedListSettings();
@@ -240,12 +234,6 @@ namespace Infragistics.Win.UltraWinEditors
 		{
 			get { return base.DropDownStyle == ComboBoxStyle.DropDownList ? Infragistics.Win.DropDownStyle.DropDownList : Infragistics.Win.DropDownStyle.DropDown; }
 			set { base.DropDownStyle = value == Infragistics.Win.DropDownStyle.DropDown ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList; }
-		}
-
-		public object Value
-		{
-			get { return (SelectedItem as ValueListItem)?.DataValue; }
-			set { SelectedItem = items.Cast<ValueListItem>().FirstOrDefault(i => Equals(i.DataValue, value)); }
 		}
 
 		protected override void OnDropDown(EventArgs e)
@@ -257,7 +245,6 @@ namespace Infragistics.Win.UltraWinEditors
 		}
 
 		protected override void OnDropDownClosed(EventArgs e) { base.OnDropDownClosed(e); AfterCloseUp?.Invoke(this, e); }
-		protected override void OnSelectedIndexChanged(EventArgs e) { base.OnSelectedIndexChanged(e); ValueChanged?.Invoke(this, e); }
 	}
 
 	/// <summary>A picture box whose image comes from its appearance.</summary>

@@ -6,7 +6,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -14,37 +13,37 @@ using Infragistics.Win;
 
 namespace Infragistics.Win.UltraWinGrid
 {
-	public enum ViewStyle { SingleBand, MultiBand }
-	public enum ViewStyleBand { Vertical, Horizontal, OutlookGroupBy }
-	public enum SelectType { Default, None, Single, Extended, SingleAutoDrag, ExtendedAutoDrag }
-	public enum ScrollStyle { Default, Deferred, Immediate }
-	public enum ScrollBounds { Default, ScrollToLastItem, ScrollToFill }
-	public enum RowLayoutSizing { Default, None, Horizontal, Vertical, Both, Cell }
-	public enum CellClickAction { Default, Edit, RowSelect, CellSelect, EditAndSelectText, ActivateOnly }
+	public enum ViewStyle { SingleBand }
+	public enum ViewStyleBand { Vertical, OutlookGroupBy }
+	public enum SelectType { Default, None, Single, Extended }
+	public enum ScrollStyle { Default, Immediate }
+	public enum ScrollBounds { Default, ScrollToFill }
+	public enum RowLayoutSizing { Default, Cell }
+	public enum CellClickAction { Default, Edit, RowSelect, CellSelect }
 	public enum AutoFitStyle { None, ResizeAllColumns, ExtendLastColumn }
-	public enum AllowColMoving { Default, NotAllowed, WithinBand, WithinGroup }
-	public enum AllowAddNew { Default, No, Yes, TabRepeat, FixedAddRowOnTop, FixedAddRowOnBottom }
-	public enum SummaryDisplayAreas { Default, None, Top, Bottom }
-	public enum ShowExpansionIndicator { Default, Always, Never, CheckOnExpand, CheckOnDisplay }
-	public enum RowSizingArea { Default, RowSelectorsOnly, RowBordersOnly, EntireRow }
-	public enum RowSizing { Default, Fixed, Free, Sychronized, AutoFixed, AutoFree }
-	public enum MergedCellStyle { Default, Never, OnlyWhenSorted, Always }
-	public enum HeaderClickAction { Default, Select, SortSingle, SortMulti, ExternalSortSingle, ExternalSortMulti }
-	public enum EmptyRowStyle { AlignWithDataRows, ExtendFirstCell, ExtendRowSelector, HideRowSelector, PrefixWithEmptyCell, AllRowAreas }
-	public enum ColumnAutoSizeMode { Default, None, VisibleRows, SiblingRowsOnly, AllRowsInBand, SmartFixedWidth }
-	public enum AllowRowSummaries { Default, False, True, BasedOnDataType, SingleSummary, SingleSummaryBasedOnDataType }
-	public enum AllowColSizing { Default, None, Free, Synchronized }
+	public enum AllowColMoving { Default, NotAllowed, WithinBand }
+	public enum AllowAddNew { Default, Yes }
+	public enum SummaryDisplayAreas { Default, None }
+	public enum ShowExpansionIndicator { Default, Never }
+	public enum RowSizingArea { Default, EntireRow }
+	public enum RowSizing { Default, AutoFree }
+	public enum MergedCellStyle { Default, Always }
+	public enum HeaderClickAction { Default, SortMulti }
+	public enum EmptyRowStyle { AlignWithDataRows, AllRowAreas }
+	public enum ColumnAutoSizeMode { Default, SmartFixedWidth }
+	public enum AllowRowSummaries { Default, False }
+	public enum AllowColSizing { Default, Free }
 	public enum PerformAutoSizeType { None, VisibleRows, AllRowsInBand }
 	public enum Activation { AllowEdit, ActivateOnly, NoEdit, Disabled }
-	public enum ColumnStyle { Default, Edit, EditButton, CheckBox, DropDown, DropDownList, DropDownValidate, Button, Date, DateTime, Integer, Double, Currency }
-	public enum UltraGridAction { CommitRow, CommitRowAndStay, UndoCell, UndoRow, ExitEditMode, EnterEditMode }
-	public enum RefreshRow { FireInitializeRow, RefreshDisplay, ReloadData }
-	public enum RowFilterMode { Default, AllRowsInBand, SiblingRowsOnly }
-	public enum RowFilterAction { Default, AppearancesOnly, DisableFilteredOutRows, HideFilteredOutRows }
-	public enum FilterUIType { Default, HeaderIcons, FilterRow }
-	public enum FilterLogicalOperator { And, Or }
-	public enum LabelPosition { Default, None, Top, Bottom, Left, Right, LabelOnly }
-	internal enum FilterComparisionOperator { Equals, NotEquals, LessThan, LessThanOrEqualTo, GreaterThan, GreaterThanOrEqualTo, Like, NotLike, Contains, DoesNotContain, StartsWith, EndsWith }
+	public enum ColumnStyle { Default, Edit, CheckBox, DropDownList }
+	public enum UltraGridAction { CommitRow, CommitRowAndStay }
+	public enum RefreshRow { FireInitializeRow, RefreshDisplay }
+	public enum RowFilterMode { Default, AllRowsInBand }
+	public enum RowFilterAction { Default, HideFilteredOutRows }
+	public enum FilterUIType { Default, FilterRow }
+	public enum FilterLogicalOperator { And }
+	public enum LabelPosition { Default, None }
+	internal enum FilterComparisionOperator { Contains }
 
 	/// <summary>Look and behaviour settings of the grid or of one band; they keep what is set.</summary>
 	public class UltraGridOverride
@@ -140,7 +139,7 @@ namespace Infragistics.Win.UltraWinGrid
 
 		internal GridUIElement(UltraGridBase grid) : base(null, grid) { this.grid = grid; }
 
-		public new UIElement ElementFromPoint(Point point)
+		public UIElement ElementFromPoint(Point point)
 		{
 			UltraGridColumn header = grid.HeaderColumnFromPoint(point);
 			if (header != null) return new HeaderUIElement(this, header);
@@ -190,9 +189,8 @@ namespace Infragistics.Win.UltraWinGrid
 	{
 		private readonly ColumnsCollection columns;
 
-		public UltraGridBand(string key, int parentIndex) { Key = key; columns = new ColumnsCollection(this); ColumnFilters = new ColumnFiltersCollection(this); Header = new BandHeader(this); }
+		public UltraGridBand(string key, int parentIndex) { columns = new ColumnsCollection(this); ColumnFilters = new ColumnFiltersCollection(this); Header = new BandHeader(this); }
 
-		public string Key { get; }
 		public ColumnsCollection Columns { get { return columns; } }
 		public ColumnFiltersCollection ColumnFilters { get; }
 		public UltraGridOverride Override { get; } = new UltraGridOverride();
@@ -301,7 +299,6 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public void AddRange(object[] columns) { foreach (UltraGridColumn c in columns) { c.Band = band; items.Add(c); } }
 		public void CopyTo(UltraGridColumn[] array, int index) { items.CopyTo(array, index); }
-		internal void RemoveUnbound(Func<UltraGridColumn, bool> which) { items.RemoveAll(c => which(c)); }
 
 		public IEnumerator<UltraGridColumn> GetEnumerator() { return items.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -317,23 +314,11 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public override string ToString() { return ComparisionOperator + " '" + CompareValue + "'"; }
 
+		/// <summary>Whether the text of <paramref name="value"/> contains the compare value (the only condition the filter row makes).</summary>
 		internal bool Matches(object value)
 		{
 			string a = Convert.ToString(value) ?? string.Empty, b = Convert.ToString(CompareValue) ?? string.Empty;
-			int cmp = value is IComparable && CompareValue != null && value.GetType() == CompareValue.GetType() ? ((IComparable)value).CompareTo(CompareValue) : string.Compare(a, b, StringComparison.CurrentCultureIgnoreCase);
-			switch (ComparisionOperator)
-			{
-				case FilterComparisionOperator.Equals: return cmp == 0;
-				case FilterComparisionOperator.NotEquals: return cmp != 0;
-				case FilterComparisionOperator.LessThan: return cmp < 0;
-				case FilterComparisionOperator.LessThanOrEqualTo: return cmp <= 0;
-				case FilterComparisionOperator.GreaterThan: return cmp > 0;
-				case FilterComparisionOperator.GreaterThanOrEqualTo: return cmp >= 0;
-				case FilterComparisionOperator.Contains: case FilterComparisionOperator.Like: return a.IndexOf(b, StringComparison.CurrentCultureIgnoreCase) >= 0;
-				case FilterComparisionOperator.DoesNotContain: case FilterComparisionOperator.NotLike: return a.IndexOf(b, StringComparison.CurrentCultureIgnoreCase) < 0;
-				case FilterComparisionOperator.StartsWith: return a.StartsWith(b, StringComparison.CurrentCultureIgnoreCase);
-				default: return a.EndsWith(b, StringComparison.CurrentCultureIgnoreCase);
-			}
+			return a.IndexOf(b, StringComparison.CurrentCultureIgnoreCase) >= 0;
 		}
 	}
 
@@ -358,18 +343,17 @@ namespace Infragistics.Win.UltraWinGrid
 		internal readonly ColumnFiltersCollection Owner;
 
 		internal ColumnFilter(ColumnFiltersCollection owner, UltraGridColumn column) { Owner = owner; Column = column; FilterConditions = new FilterConditionsCollection(this); }
-		public ColumnFilter(UltraGridColumn column, FilterLogicalOperator logicalOperator) : this(null, column) { LogicalOperator = logicalOperator; }
+		public ColumnFilter(UltraGridColumn column, FilterLogicalOperator logicalOperator) : this(null, column) { }
 
 		public UltraGridColumn Column { get; }
 		public string Key { get { return Column.Key; } }
 		public FilterConditionsCollection FilterConditions { get; }
-		internal FilterLogicalOperator LogicalOperator { get; set; }
 
 		internal bool Passes(UltraGridRow row)
 		{
 			if (FilterConditions.Count == 0) return true;
 			object v = row.Cells[Column].Value;
-			return LogicalOperator == FilterLogicalOperator.And ? FilterConditions.All(c => c.Matches(v)) : FilterConditions.Any(c => c.Matches(v));
+			return FilterConditions.All(c => c.Matches(v));
 		}
 
 		internal void Changed() { Owner?.Band.Layout?.Grid?.FiltersChanged(Column, this); }
@@ -390,7 +374,6 @@ namespace Infragistics.Win.UltraWinGrid
 		internal ColumnFiltersCollection(UltraGridBand band) { Band = band; }
 
 		public ColumnFilter this[UltraGridColumn column] { get { ColumnFilter f; if (!items.TryGetValue(column, out f)) items[column] = f = new ColumnFilter(this, column); return f; } }
-		public ColumnFilter this[string key] { get { return this[Band.Columns[key]]; } }
 		public void ClearAllFilters() { foreach (var f in items.Values) f.FilterConditions.Clear(); }
 		public IEnumerator<ColumnFilter> GetEnumerator() { return items.Values.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -406,7 +389,6 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public UltraGridRow Row { get; }
 		public UltraGridColumn Column { get; }
-		public UltraGridBand Band { get { return Column.Band; } }
 		public bool Selected { get; set; }
 		/// <summary>Whether the cell may be edited; takes effect in the view at once.</summary>
 		public Activation Activation { get { return activation; } set { activation = value; Row.Grid?.CellValueSet(this); } }
@@ -467,7 +449,6 @@ namespace Infragistics.Win.UltraWinGrid
 
 		private IEnumerable<UltraGridColumn> Columns { get { return row.Band != null ? (IEnumerable<UltraGridColumn>)row.Band.Columns : new UltraGridColumn[0]; } }
 
-		public int Count { get { return Columns.Count(); } }
 		public UltraGridCell this[UltraGridColumn column] { get { UltraGridCell c; if (!cells.TryGetValue(column, out c)) cells[column] = c = new UltraGridCell(row, column); return c; } }
 		public UltraGridCell this[string key] { get { return this[row.Band.Columns[key]]; } }
 		public UltraGridCell this[int index] { get { return this[row.Band.Columns[index]]; } }
@@ -498,9 +479,6 @@ namespace Infragistics.Win.UltraWinGrid
 		public bool Selected { get { return Grid != null && Grid.Selected.Rows.Contains(this); } set { if (Grid == null) return; if (value) Grid.Selected.Rows.Add(this); else Grid.Selected.Rows.Remove(this); } }
 		public bool HasCellAppearance { get { return cellAppearance != null; } }
 		public Appearance CellAppearance { get { return cellAppearance ?? (cellAppearance = new Appearance()); } set { cellAppearance = value; } }
-
-		/// <summary>For a row over a DataRowView: that view.</summary>
-		public DataRowView DataView { get { return ListObject as DataRowView; } }
 
 		public void Activate() { if (Grid != null) Grid.ActiveRow = this; }
 
@@ -537,8 +515,6 @@ namespace Infragistics.Win.UltraWinGrid
 	public class SelectedRowsCollection : IEnumerable<UltraGridRow>
 	{
 		private readonly List<UltraGridRow> items = new List<UltraGridRow>();
-		public int Count { get { return items.Count; } }
-		public UltraGridRow this[int index] { get { return items[index]; } }
 		public bool Contains(UltraGridRow row) { return items.Contains(row); }
 		public void Add(UltraGridRow row) { if (!items.Contains(row)) items.Add(row); }
 		public void Remove(UltraGridRow row) { items.Remove(row); }
@@ -671,10 +647,7 @@ namespace Infragistics.Win.UltraWinGrid
 		{
 			// The edited value is committed first (a check box's too, which ending the edit alone leaves pending).
 			if (action == UltraGridAction.CommitRowAndStay) return view.CommitEdit(DataGridViewDataErrorContexts.Commit);
-			if (action == UltraGridAction.CommitRow || action == UltraGridAction.ExitEditMode) return view.CommitEdit(DataGridViewDataErrorContexts.Commit) && view.EndEdit();
-			if (action == UltraGridAction.EnterEditMode) return view.BeginEdit(true);
-			view.CancelEdit();
-			return true;
+			return view.CommitEdit(DataGridViewDataErrorContexts.Commit) && view.EndEdit();
 		}
 
 		public void BeginInit() { initializing = true; }
@@ -760,14 +733,10 @@ namespace Infragistics.Win.UltraWinGrid
 		private readonly Dictionary<UltraGridColumn, TextBox> filterBoxes = new Dictionary<UltraGridColumn, TextBox>();
 		private bool syncingBoxes;
 
-		/// <summary>Whether a row of filter boxes is shown above the data (row filtering allowed with a filter row).</summary>
+		/// <summary>Whether a row of filter boxes is shown above the data (row filtering allowed).</summary>
 		private bool FilterRowShown
 		{
-			get
-			{
-				bool allowed = layout.Override.AllowRowFiltering == DefaultableBoolean.True || Band.Override.AllowRowFiltering == DefaultableBoolean.True;
-				return allowed && layout.Override.FilterUIType != FilterUIType.HeaderIcons;
-			}
+			get { return layout.Override.AllowRowFiltering == DefaultableBoolean.True || Band.Override.AllowRowFiltering == DefaultableBoolean.True; }
 		}
 
 		/// <summary>One filter box per visible column, placed under its header; typed text filters the column (rows whose cell contains it stay).</summary>
@@ -855,7 +824,7 @@ namespace Infragistics.Win.UltraWinGrid
 		{
 			ApplyFilters();
 			// A row the filter hides is no longer the active one.
-			if (activeRow != null && activeRow.IsFilteredOut && layout.Override.RowFilterAction != RowFilterAction.AppearancesOnly) ActiveRow = null;
+			if (activeRow != null && activeRow.IsFilteredOut) ActiveRow = null;
 			RefreshView();
 			AfterRowFilterChanged?.Invoke(this, new AfterRowFilterChangedEventArgs(column, filter));
 		}
@@ -937,7 +906,7 @@ namespace Infragistics.Win.UltraWinGrid
 				}
 				foreach (UltraGridRow r in rows.Items)
 				{
-					if (r.IsFilteredOut && layout.Override.RowFilterAction != RowFilterAction.AppearancesOnly) continue;
+					if (r.IsFilteredOut) continue;
 					int i = view.Rows.Add();
 					DataGridViewRow vr = view.Rows[i];
 					vr.Tag = r;
@@ -1005,7 +974,7 @@ namespace Infragistics.Win.UltraWinGrid
 	{
 	}
 
-	public enum UltraComboStyle { DropDown, DropDownList }
+	public enum UltraComboStyle { DropDown }
 
 	/// <summary>Check boxes of the combo's rows: the member holding each row's check state.</summary>
 	public class CheckedListSettings
@@ -1034,8 +1003,7 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public event EventHandler ValueChanged;
 
-		public UltraComboStyle DropDownStyle { get { return style; } set { style = value; textBox.ReadOnly = value == UltraComboStyle.DropDownList; } }
-		private UltraComboStyle style;
+		public UltraComboStyle DropDownStyle { get; set; }
 		public AutoCompleteMode AutoCompleteMode { get; set; }
 		public EmbeddableElementDisplayStyle DisplayStyle { get; set; }
 		public CheckedListSettings CheckedListSettings { get; } = new CheckedListSettings();

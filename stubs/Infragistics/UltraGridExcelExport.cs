@@ -9,7 +9,7 @@ using Infragistics.Win.UltraWinGrid;
 
 namespace Infragistics.Excel
 {
-	public enum ExcelDefaultableBoolean { Default, True, False }
+	public enum ExcelDefaultableBoolean { Default, True }
 
 	public class WorksheetCellFormat
 	{
@@ -30,8 +30,6 @@ namespace Infragistics.Excel
 
 	public class WorksheetColumn
 	{
-		public int Width { get; set; }
-		public ExcelDefaultableBoolean Hidden { get; set; }
 		public WorksheetCellFormat CellFormat { get; } = new WorksheetCellFormat();
 	}
 
@@ -61,7 +59,6 @@ namespace Infragistics.Win.UltraWinGrid.ExcelExport
 	public class BeginExportEventArgs : EventArgs
 	{
 		public UltraGridLayout Layout { get; set; }
-		public Worksheet CurrentWorksheet { get; set; }
 	}
 
 	public class CellExportedEventArgs : EventArgs
@@ -80,9 +77,6 @@ namespace Infragistics.Win.UltraWinGrid.ExcelExport
 
 	public class UltraGridExcelExporter : Component
 	{
-		public UltraGridExcelExporter() { }
-		public UltraGridExcelExporter(IContainer container) { container?.Add(this); }
-
 		public event EventHandler<BeginExportEventArgs> BeginExport;
 		public event EventHandler<CellExportedEventArgs> CellExported;
 		public event EventHandler<EndExportEventArgs> EndExport;

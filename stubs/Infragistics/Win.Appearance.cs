@@ -10,23 +10,23 @@ using System.Drawing;
 namespace Infragistics.Win
 {
 	public enum DefaultableBoolean { Default, True, False }
-	public enum UIElementBorderStyle { Default, None, Solid, Dotted, Dashed, Etched, Inset, Raised, RaisedSoft, InsetSoft, TwoColor, Rounded1, Rounded4, Solid2007Window }
-	public enum UIElementButtonStyle { Default, Borderless, Button, Button3D, ButtonSoft, Flat, WindowsXPCommandButton, Office2007RibbonButton, Office2007ScrollbarButton }
-	public enum GradientStyle { Default, None, Vertical, Horizontal, BackwardDiagonal, ForwardDiagonal, Elliptical, Rectangular, Circular, GlassTop20, GlassTop37, GlassTop50, GlassBottom50, VerticalWithGlassBottom50 }
-	public enum GradientAlignment { Default, Element, Client, Form, Container }
-	public enum HAlign { Default, Left, Center, Right }
-	public enum VAlign { Default, Top, Middle, Bottom }
-	public enum TextTrimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath, EllipsisWordWithLineLimit }
-	public enum HeaderStyle { Default, Standard, XPThemed, WindowsXPCommand }
-	public enum Alpha { Default, Opaque, Transparent, UseAlphaLevel }
-	public enum ValueListDisplayStyle { Default, DisplayText, Picture, DisplayTextAndPicture, DataValue }
-	public enum ToolTipTextStyle { Default, Raw, Formatted }
-	public enum ToolTipImage { Default, None, Error, Info, Warning }
+	public enum UIElementBorderStyle { Default, None, Solid, Dotted, Etched, TwoColor, Rounded1, Solid2007Window }
+	public enum UIElementButtonStyle { Default, Borderless, Button3D, WindowsXPCommandButton, Office2007RibbonButton, Office2007ScrollbarButton }
+	public enum GradientStyle { Default, None, Vertical, Horizontal, BackwardDiagonal, Rectangular, GlassTop20, GlassTop37, GlassTop50, GlassBottom50, VerticalWithGlassBottom50 }
+	public enum GradientAlignment { Default, Element }
+	public enum HAlign { Default, Left, Center }
+	public enum VAlign { Default, Middle }
+	public enum TextTrimming { Default, EllipsisCharacter, EllipsisWordWithLineLimit }
+	public enum HeaderStyle { Default, XPThemed, WindowsXPCommand }
+	public enum Alpha { Default, Opaque }
+	public enum ValueListDisplayStyle { Default, DisplayText }
+	public enum ToolTipTextStyle { Default, Formatted }
+	public enum ToolTipImage { Default, Info }
 	public enum ToolTipDisplayStyle { Default, Standard, BalloonTip, Office2007 }
 	public enum SaveSettingsFormat { Binary, Xml }
-	public enum AutoCompleteMode { Default, None, Append, Suggest, SuggestAppend }
-	public enum EmbeddableElementDisplayStyle { Default, Standard, Office2007 }
-	public enum ShowInkButton { Default, Always, Never, WhenInkAvailable }
+	public enum AutoCompleteMode { Default, Suggest }
+	public enum EmbeddableElementDisplayStyle { Default, Office2007 }
+	public enum ShowInkButton { Default, WhenInkAvailable }
 	public enum CheckStyle { None, CheckBox }
 	public enum DropDownStyle { Default, DropDown, DropDownList }
 	public enum ConditionOperator { Equals, NotEquals, LessThan, LessThanOrEqualTo, GreaterThan, GreaterThanOrEqualTo, Like, Match, NotLike, DoesNotMatch, StartsWith, DoesNotStartWith, EndsWith, DoesNotEndWith, Contains, DoesNotContain }
@@ -120,7 +120,7 @@ namespace Infragistics.Win
 		public string TextVAlignAsString { get { return TextVAlign.ToString(); } set { TextVAlign = (VAlign)Enum.Parse(typeof(VAlign), value, true); } }
 
 		/// <summary>The values used while drawing.</summary>
-		public AppearanceData Data { get { return new AppearanceData { BackColor = BackColor, ForeColor = ForeColor, TextHAlign = TextHAlign, TextVAlign = TextVAlign }; } }
+		public AppearanceData Data { get { return new AppearanceData { TextVAlign = TextVAlign }; } }
 
 		public void ResetBackColor() { BackColor = Color.Empty; }
 		public void ResetImage() { Image = null; }
@@ -142,7 +142,6 @@ namespace Infragistics.Win
 	{
 		private readonly List<Appearance> items = new List<Appearance>();
 
-		public int Count { get { return items.Count; } }
 		public Appearance this[int index] { get { return items[index]; } }
 		public Appearance this[string key] { get { return items.Find(a => a.Key == key); } }
 
@@ -162,7 +161,6 @@ namespace Infragistics.Win
 		public object DataValue { get; set; }
 		private string displayText;
 		public string DisplayText { get { return displayText ?? (DataValue == null ? string.Empty : DataValue.ToString()); } set { displayText = value; } }
-		public object Tag { get; set; }
 		public Appearance Appearance { get; set; }
 
 		public override string ToString() { return DisplayText; }

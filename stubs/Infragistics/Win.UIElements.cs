@@ -7,7 +7,7 @@ using System.Drawing;
 namespace Infragistics.Win
 {
 	[Flags]
-	public enum DrawPhase { None = 0, BeforeDrawElement = 1, BeforeDrawBackColor = 2, BeforeDrawImageBackground = 4, BeforeDrawBorders = 8, BeforeDrawImage = 16, BeforeDrawForeground = 32, BeforeDrawChildElements = 64, AfterDrawElement = 128 }
+	public enum DrawPhase { None = 0, BeforeDrawImageBackground = 4, BeforeDrawForeground = 32 }
 
 	/// <summary>A part of a control's surface, with the object it shows (its context).</summary>
 	public class UIElement
@@ -33,9 +33,6 @@ namespace Infragistics.Win
 			for (UIElement e = this; e != null; e = e.Parent) if (type.IsInstanceOfType(e)) return e;
 			return null;
 		}
-
-		/// <summary>The innermost element at <paramref name="point"/> (this one: elements have no children here).</summary>
-		public UIElement ElementFromPoint(Point point) { return Rect.IsEmpty || Rect.Contains(point) ? this : null; }
 	}
 
 	public class TextUIElementBase : UIElement
@@ -63,10 +60,7 @@ namespace Infragistics.Win
 	/// <summary>Appearance values used while one element is drawn.</summary>
 	public struct AppearanceData
 	{
-		public Color BackColor;
-		public Color ForeColor;
 		public VAlign TextVAlign;
-		public HAlign TextHAlign;
 	}
 
 	public struct UIElementDrawParams
