@@ -1,7 +1,7 @@
 // Stands in for Infragistics.Win.UltraWinGrid (Infragistics WinForms): UltraGrid and UltraCombo with their display
 // layout, bands, columns, rows, cells (with their drop-down lists and editor drop-downs) and column filters. The grid binds its DataSource (a list, an IListSource such as
 // a DataTable, or an ITypedList) to the columns of band 0 by key, keeps its rows, ActiveRow, selection and filters,
-// shows them in a DataGridView and raises the grid events the tree handles.
+// shows them in a DataGridView (with the layout's caption above them) and raises the grid events the tree handles.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -118,7 +118,9 @@ namespace Infragistics.Win.UltraWinGrid
 		public ValueListsCollection ValueLists { get; } = new ValueListsCollection();
 		public Appearance CaptionAppearance { get { return captionAppearance ?? (captionAppearance = new Appearance()); } set { captionAppearance = value; } }
 		public Appearance Appearance { get { return appearance ?? (appearance = new Appearance()); } set { appearance = value; } }
-		public DefaultableBoolean CaptionVisible { get; set; }
+		private DefaultableBoolean captionVisible;
+		/// <summary>True shows the grid's text above its rows.</summary>
+		public DefaultableBoolean CaptionVisible { get { return captionVisible; } set { captionVisible = value; Grid.RefreshCaption(); } }
 		public AutoFitStyle AutoFitStyle { get; set; }
 		public ViewStyle ViewStyle { get; set; }
 		public ViewStyleBand ViewStyleBand { get; set; }
@@ -591,6 +593,8 @@ namespace Infragistics.Win.UltraWinGrid
 			view.Enter += (s, e) => { if (Control.MouseButtons == MouseButtons.None) MoveCurrentCellToActiveRow(); OnEnter(e); };
 			Controls.Add(view);
 			Controls.Add(filterPanel);
+			Controls.Add(captionBar);
+			captionBar.Paint += OnCaptionPaint;
 			view.BringToFront();
 			view.ColumnWidthChanged += (s, e) => PlaceFilterBoxes();
 			view.Scroll += (s, e) => PlaceFilterBoxes();
@@ -728,6 +732,33 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		private UltraGridBand Band { get { return layout.Bands[0]; } }
+
+		private readonly Panel captionBar = new Panel { Dock = DockStyle.Top, Visible = false };
+
+		/// <summary>While the layout's CaptionVisible is True, a strip above the rows shows the grid's text, wrapped to the grid's width.</summary>
+		internal void RefreshCaption()
+		{
+			captionBar.Visible = layout.CaptionVisible == DefaultableBoolean.True;
+			var image = layout.CaptionAppearance.Image as Image;
+			var textSize = new Size(Math.Max(Width - (image?.Width ?? 0) - 12, 20), 0);
+			captionBar.Height = Math.Max(image?.Height ?? 0, TextRenderer.MeasureText(Text, Font, textSize, TextFormatFlags.WordBreak).Height) + 6;
+			captionBar.Invalidate();
+		}
+
+		/// <summary>The caption appearance's image (its current frame) on the left, then the text in its fore colour.</summary>
+		private void OnCaptionPaint(object sender, PaintEventArgs e)
+		{
+			var image = layout.CaptionAppearance.Image as Image;
+			int x = 4;
+			if (image != null) { ImageAnimator.UpdateFrames(image); e.Graphics.DrawImage(image, x, (captionBar.Height - image.Height) / 2); x += image.Width + 4; }
+			Color foreColor = layout.CaptionAppearance.ForeColor.IsEmpty ? ForeColor : layout.CaptionAppearance.ForeColor;
+			TextRenderer.DrawText(e.Graphics, Text, Font, new Rectangle(x, 0, captionBar.Width - x, captionBar.Height), foreColor, TextFormatFlags.WordBreak | TextFormatFlags.VerticalCenter);
+		}
+
+		protected override void OnTextChanged(EventArgs e) { RefreshCaption(); base.OnTextChanged(e); }
+		protected override void OnSizeChanged(EventArgs e) { RefreshCaption(); base.OnSizeChanged(e); }
+		// The host's invalidations (an animated caption image's frames) repaint the caption too.
+		protected override void OnInvalidated(InvalidateEventArgs e) { captionBar.Invalidate(); base.OnInvalidated(e); }
 
 		private readonly Panel filterPanel = new Panel { Dock = DockStyle.Top, Height = 22, Visible = false };
 		private readonly Dictionary<UltraGridColumn, TextBox> filterBoxes = new Dictionary<UltraGridColumn, TextBox>();
@@ -988,6 +1019,7 @@ namespace Infragistics.Win.UltraWinGrid
 		private readonly TextBox textBox = new TextBox { Dock = DockStyle.Fill, BorderStyle = BorderStyle.None };
 		private readonly Button dropButton = new Button { Dock = DockStyle.Right, Width = 18, Text = "\u25BE", FlatStyle = FlatStyle.Flat };
 		private ToolStripDropDown dropDown;
+		private bool settingText;
 
 		public UltraCombo()
 		{
@@ -995,10 +1027,15 @@ namespace Infragistics.Win.UltraWinGrid
 			Controls.Add(textBox);
 			Controls.Add(dropButton);
 			Height = textBox.PreferredHeight + 4;
-			dropButton.Click += (s, e) => ShowDropDown();
-			textBox.TextChanged += (s, e) => base.Text = textBox.Text;
-			GridView.CellClick += (s, e) => { if (e.RowIndex >= 0) { ActiveRow = GridView.Rows[e.RowIndex].Tag as UltraGridRow; dropDown?.Close(); } };
-			AfterRowActivate += (s, e) => { textBox.Text = DisplayText(ActiveRow); OnValueChanged(EventArgs.Empty); };
+			dropButton.Click += (s, e) => ShowDropDown(string.Empty);
+			// Suggest mode: typing drops the list down with the rows that contain the typed text.
+			textBox.TextChanged += (s, e) => { base.Text = textBox.Text; if (!settingText && AutoCompleteMode == AutoCompleteMode.Suggest) ShowDropDown(textBox.Text); };
+			// A click on a row picks it (the active row too, whose text typing may have changed).
+			GridView.CellClick += (s, e) => { if (e.RowIndex >= 0) { var row = GridView.Rows[e.RowIndex].Tag as UltraGridRow; if (row == ActiveRow) Text = DisplayText(row); ActiveRow = row; CloseDropDown(); } };
+			// The list on the form (Suggest mode) closes when the focus goes elsewhere.
+			Leave += (s, e) => { if (!GridView.Focused) CloseDropDown(); };
+			GridView.Leave += (s, e) => { if (!ContainsFocus) CloseDropDown(); };
+			AfterRowActivate += (s, e) => { Text = DisplayText(ActiveRow); OnValueChanged(EventArgs.Empty); };
 		}
 
 		public event EventHandler ValueChanged;
@@ -1016,7 +1053,7 @@ namespace Infragistics.Win.UltraWinGrid
 			base.OnValidating(e);
 		}
 
-		public override string Text { get { return textBox.Text; } set { textBox.Text = value; } }
+		public override string Text { get { return textBox.Text; } set { settingText = true; try { textBox.Text = value; } finally { settingText = false; } } }
 
 		protected virtual void OnValueChanged(EventArgs e) { ValueChanged?.Invoke(this, e); }
 
@@ -1027,18 +1064,37 @@ namespace Infragistics.Win.UltraWinGrid
 			return Convert.ToString(r.ListObject);
 		}
 
-		private void ShowDropDown()
+		/// <summary>Drops the list down with the rows whose display text contains the given text in any case (all rows for an empty one).</summary>
+		private void ShowDropDown(string text)
 		{
+			foreach (DataGridViewRow vr in GridView.Rows)
+				vr.Visible = !((UltraGridRow)vr.Tag).Hidden && DisplayText((UltraGridRow)vr.Tag).IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0;
+			GridView.Dock = DockStyle.None;
+			GridView.Size = new Size(Math.Max(Width, 200), 200);
+			// In Suggest mode the list lies on the form under the box, which keeps the keyboard for typing (a drop-down takes it under Mono).
+			Form form = FindForm();
+			if (AutoCompleteMode == AutoCompleteMode.Suggest && form != null)
+			{
+				form.Controls.Add(GridView);
+				GridView.Location = form.PointToClient(PointToScreen(new Point(0, Height)));
+				GridView.Visible = true;
+				GridView.BringToFront();
+				return;
+			}
 			if (dropDown == null)
 			{
-				GridView.Dock = DockStyle.None;
 				var host = new ToolStripControlHost(GridView) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty };
 				dropDown = new ToolStripDropDown { Padding = Padding.Empty };
 				dropDown.Items.Add(host);
 			}
-			GridView.Size = new Size(Math.Max(Width, 200), 200);
 			((ToolStripControlHost)dropDown.Items[0]).Size = GridView.Size;
 			dropDown.Show(this, new Point(0, Height));
+		}
+
+		private void CloseDropDown()
+		{
+			dropDown?.Close();
+			if (GridView.Parent is Form) GridView.Visible = false;
 		}
 	}
 }
