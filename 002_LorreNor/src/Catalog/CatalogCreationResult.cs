@@ -61,7 +61,7 @@ namespace LorreNor.Catalog
 		/// The list stays private to the type hierarchy. The getter returns a fresh copy on every
 		/// read, so callers cannot change it.
 		/// </summary>
-		protected readonly List<KeyValuePair<ICatalogItem, object>> createdInstances;
+		protected readonly List<KeyValuePair<ICatalogItem, object>> createdInstances = new List<KeyValuePair<ICatalogItem, object>>();
 		private readonly List<Exception> exceptions;
 	}
 }
