@@ -33,21 +33,21 @@ namespace LorreNor.Catalog
         #region Mandatory groups that are insulated from deployment(anyone can request not only by itself descendants, but the group itself).
 
         /// <summary> Группа резидентных каталогов. Cуть - встроенные в компоненты ресурсы. </summary>
-        System = CatalogPurpose.System,
+        System = (int)CatalogPurpose.System,
 
         /// <summary> Группа каталогов инфраструктурных сервисов. </summary>
-        Infra = CatalogPurpose.Infra,
+        Infra = (int)CatalogPurpose.Infra,
 
         /// <summary> Группа динамических типов и каталгов. </summary>
-        Dynamic = CatalogPurpose.Dynamic,
+        Dynamic = (int)CatalogPurpose.Dynamic,
 
         #endregion Mandatory groups that are insulated from deployment(anyone can request not only by itself descendants, but the group itself).
 
         /// <summary> Группа разработчиков, поставщиков или партнеров. </summary>
-        Complementary = CatalogPurpose.Complementary,
+        Complementary = (int)CatalogPurpose.Complementary,
 
         /// <summary> Группа с точки зрения бизнеса (грубо — где для банка «внутренняя роль», а где «внешняя»). </summary>
-        Role = CatalogPurpose.Role,
+        Role = (int)CatalogPurpose.Role,
 
         /// <summary> Любой каталог. </summary>
         Any = System | Infra | Dynamic | Complementary | Role,
