@@ -49,12 +49,12 @@ namespace LorreNor.Catalog
 		/// <summary>
 		/// Возвращает коллекцию контейнеров, соот­ветствующих критериям поиска.
 		/// </summary>
-		public IEnumerable<ICatalogItem> FoundItems => items.ToList();
+		public IEnumerable<ICatalogItem> FoundItems => items?.ToList() ?? new List<ICatalogItem>();
 
 		/// <summary>
 		/// Возвращает коллекцию исключений, возникших при поиске.
 		/// </summary>
-		public IEnumerable<Exception> SearchExceptions => exceptions.ToList();
+		public IEnumerable<Exception> SearchExceptions => exceptions?.ToList() ?? new List<Exception>();
 
 		/// <summary>
 		/// Записи о найденных контейнерах по заданному критерию.
