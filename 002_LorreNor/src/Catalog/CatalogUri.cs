@@ -1157,7 +1157,8 @@ namespace LorreNor.Catalog
 			var ret = this.Clone();
 			// Keeps the first (int)catalogUriSegments slots, for example 2 keeps the schema and
 			// catalog.
-			ret.RemoveFinalSteps(ret.steps.Count - (int)catalogUriSegments);
+			if (ret.steps.Count > (int)catalogUriSegments)
+				ret.RemoveFinalSteps(ret.steps.Count - (int)catalogUriSegments);
 			return ret;
 		}
 
@@ -1483,9 +1484,9 @@ namespace LorreNor.Catalog
 		/// </summary>
 		public CatalogUri Clone()
 		{
-			// Only the steps are copied; the query and the read-only flag are not, so the copy has
-			// a null Query until one is set.
+			// The steps and the query are copied; the read-only flag is not.
 			var newItem = new CatalogUri(steps.Clone());
+			newItem.query = this.query;
 			return newItem;
 		}
 
