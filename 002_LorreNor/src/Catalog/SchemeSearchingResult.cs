@@ -63,7 +63,7 @@ namespace LorreNor.Catalog
 		/// <summary>
 		/// The getters copy these lists, so callers cannot change the stored chains or errors.
 		/// </summary>
-		private readonly List<SchemeResultChain> searchChunks;
-		private readonly List<Exception> exceptions;
+		private readonly List<SchemeResultChain> searchChunks = new List<SchemeResultChain>();
+		private readonly List<Exception> exceptions = new List<Exception>();
 	}
 }
