@@ -10,6 +10,7 @@ namespace LorreNor.Communication
         private readonly string source;
         private readonly string name;
         private readonly string instanceName;
+        private readonly bool isDefault;
         private readonly string description;
 
         public ContextDescription(string source,string name, string instanceName, bool isDefault, string  description)
@@ -21,6 +22,7 @@ namespace LorreNor.Communication
             this.source = source;
             this.name = name;
             this.instanceName = instanceName;
+            this.isDefault = isDefault;
             this.description = description;
         }
 
@@ -28,7 +30,7 @@ namespace LorreNor.Communication
 
         public string InstanceName => instanceName;
 
-        public bool IsDefault => true;
+        public bool IsDefault => isDefault;
 
         public string Description => description;
 
