@@ -25,13 +25,13 @@ namespace CorLib.GenericWebServices
 				throw new ArgumentException("Сервисные токены не допустимо указывать в составе композитного токена");
 
 			this.RegisterToken(serviceToken);
-			this.RegisterToken(primaryToken);
+			this.RegisterToken((dynamic)primaryToken);
 
-			// Two tokens of the same static type throw on the duplicate key, and a null array from
+			// Two tokens of the same runtime type throw on the duplicate key, and a null array from
 			// the caller throws here.
 			foreach (AbstractToken advancedToken in advancedTokens)
 			{
-				this.RegisterToken(advancedToken);
+				this.RegisterToken((dynamic)advancedToken);
 			}
 		}
 
