@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using LorreNor.EventPubSub;
 using Xunit;
 
@@ -46,6 +48,23 @@ namespace Tests.Part002b
             Assert.Equal(created, message.CreateTime);
             Assert.Equal(TimeSpan.FromMinutes(90), message.RelevanceInterval);
             Assert.Equal("D-1", message["Document"]);
+        }
+
+        [Fact]
+        public void AnEventWithAnEmptyAttributeIsTransferred()
+        {
+            var channel = new Part002bChannel(EventScope.Local);
+            var message = channel.PublishEvent("DocumentSigned", DateTime.Now, new Dictionary<string, object> { { "Document", null } });
+
+            var formatter = new BinaryFormatter();
+            using (var stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, message);
+                stream.Position = 0;
+                var copy = (EventMessage)formatter.Deserialize(stream);
+                Assert.Equal("DocumentSigned", copy.Name);
+                Assert.Null(copy["Document"]);
+            }
         }
 
         [Fact]

@@ -105,9 +105,9 @@ namespace LorreNor.EventPubSub
             while (enumerator.MoveNext())
             {
                 SerializationEntry entry = enumerator.Current;
-                // Only values whose type code is not Object are accepted (primitives, string,
-                // DateTime, enums); anything else aborts deserialization.
-                if (Type.GetTypeCode(entry.ObjectType) == TypeCode.Object)
+                // Only null values or values whose type code is not Object are accepted (primitives,
+                // string, DateTime, enums); anything else aborts deserialization.
+                if (entry.Value != null && Type.GetTypeCode(entry.ObjectType) == TypeCode.Object)
                     throw new ArgumentException(string.Format("The values of attributes are supposed to be simple objects! ('{0}' value is not)", entry.Name));
                 attributes.Add(entry.Name, entry.Value);
             }
