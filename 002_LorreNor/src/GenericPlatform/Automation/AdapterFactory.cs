@@ -184,8 +184,8 @@ namespace LorreNor.GenericPlatform.Automation
 			{
 				sortedTriggers.Add(key, new ActionsByTriggers());
 			}
-			// Only the batch under this fixed key is loaded, whatever batchName was passed.
-			if (triggerService.TriggerBatches.TryGetValue("PreviewProcessingBatchName", out var value1))
+			// Only the batch under batchName is loaded.
+			if (triggerService.TriggerBatches.TryGetValue(batchName, out var value1))
 				AddTriggers((IEnumerable<TriggerProxy>)value1);
 		}
 
@@ -202,7 +202,7 @@ namespace LorreNor.GenericPlatform.Automation
 			foreach (KeyValuePair<TriggerProxy, TriggerProxy.Actions> item in actions)
 			{
 				AbstractTrigger trigger = item.Key.GetTriggerInstance();
-				if (trigger.CanApply(executingContext, value))
+				if ((triggerFilter == null || triggerFilter(trigger)) && trigger.CanApply(executingContext, value))
 				{
 					foreach (TriggerAction actionBox in item.Value)
 					{
