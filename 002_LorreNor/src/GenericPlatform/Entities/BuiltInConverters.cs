@@ -181,15 +181,15 @@ namespace LorreNor.GenericPlatform.Entities
         /// <summary>Высокоуровневый метод конвертации String to Double</summary>
         public double Two2One(string value)
         {
-            // Exponent notation is not allowed, so text such as "1E+20" does not parse with these
+            // Exponent notation is allowed, so text such as "1E+20" parses with these
             // styles.
-            return double.Parse(value, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite, NumberFormatInfo.InvariantInfo);
+            return double.Parse(value, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowExponent | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite, NumberFormatInfo.InvariantInfo);
         }
         /// <summary>Низкоуровневый метод конвертации String to Double</summary>
         public bool TryTwo2One(string value, out double result)
         {
             // The same styles as Two2One, with failure reported as false instead of an exception.
-            return double.TryParse(value, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite, NumberFormatInfo.InvariantInfo, out result);
+            return double.TryParse(value, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowExponent | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite, NumberFormatInfo.InvariantInfo, out result);
         }
     }
     #endregion
@@ -217,13 +217,13 @@ namespace LorreNor.GenericPlatform.Entities
         /// <summary>Высокоуровневый метод конвертации String to Float</summary>
         public float Two2One(string value)
         {
-            // Exponent notation is rejected here as well, so "1E+20" does not parse.
-            return float.Parse(value, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite, NumberFormatInfo.InvariantInfo);
+            // Exponent notation is accepted here as well, so "1E+20" parses.
+            return float.Parse(value, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowExponent | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite, NumberFormatInfo.InvariantInfo);
         }
         /// <summary>Низкоуровневый метод конвертации String to Float</summary>
         public bool TryTwo2One(string value, out float result)
         {
-            return float.TryParse(value, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite, NumberFormatInfo.InvariantInfo, out result);
+            return float.TryParse(value, System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowExponent | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite, NumberFormatInfo.InvariantInfo, out result);
         }
     }
     #endregion
