@@ -5,7 +5,7 @@ namespace LorreNor.GenericPlatform.Entities
 {
 	/// <summary>
 	/// One serializable node. The first visit writes its content, and every later visit writes only
-	/// a reference to its id.
+	/// a reference to its id; an array, which has no id, is written again once it is closed.
 	/// </summary>
 	internal abstract class ContentSerializationInfo
 	{
@@ -97,6 +97,10 @@ namespace LorreNor.GenericPlatform.Entities
 					finally
 					{
 						this.WriteFooter(context, writer);
+						if (this.IsArray)
+						{
+							this.isStartSerialize = false;
+						}
 					}
 				}
 			}
