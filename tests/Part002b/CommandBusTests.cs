@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LorreNor.GenericPlatform;
 using Xunit;
 
@@ -74,6 +75,26 @@ namespace Tests.Part002b
             lock (owner.Handled)
                 Assert.Single(owner.Handled);
             Assert.False(handler.CanExecute);
+        }
+
+        [Fact]
+        public void AnActivatorTakesOnlyTheInstancesItsFilterAccepts()
+        {
+            var owner = new Part002bExitOwner();
+            GenericCommandActivator activator = Commands.Exit.CreateActivator("FilteredExitActivator", owner.WantsExitForm, GenericCommandAsyncMode.Background, owner.CanExecuteChanged);
+            GenericCommandInstance rejected = Commands.Exit.CreateInstance(owner, false);
+            GenericCommandInstance accepted = Commands.Exit.CreateInstance(owner, true);
+            rejected.CanExecute = true;
+            accepted.CanExecute = true;
+
+            // The broker offers instances in the order they were made: once the second is taken,
+            // the first has been offered too.
+            var deadline = DateTime.UtcNow.AddSeconds(10);
+            while (!activator.GetCommandExecutors().Any(e => e.CommandInstance == accepted) && DateTime.UtcNow < deadline)
+                System.Threading.Thread.Sleep(20);
+            var taken = activator.GetCommandExecutors().Select(e => e.CommandInstance).ToList();
+            Assert.Contains(accepted, taken);
+            Assert.DoesNotContain(rejected, taken);
         }
 
         [Fact]

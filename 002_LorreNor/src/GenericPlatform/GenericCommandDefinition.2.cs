@@ -555,9 +555,9 @@ namespace LorreNor.GenericPlatform
                     for (int j = 0; j < commandActivators.Count; j++)
                     {
                         var activator = commandActivators[j];
-                        // Every activator is offered the instance, unlike handlers, which are
-                        // filtered by their selector here.
-                        activator.TryRegisterApplicableInstance(instance);
+                        // Activators, like handlers, are filtered by their selector here.
+                        if (activator.CommandSelector.IsApplicable(instance))
+                            activator.TryRegisterApplicableInstance(instance);
                     }
                 } while (TryGetCommandActivators(out commandActivators));
                 TryGetCommandHandlers(out var commandHandlers);
