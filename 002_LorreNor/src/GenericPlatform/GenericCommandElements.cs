@@ -85,8 +85,12 @@ namespace LorreNor.GenericPlatform
                 }
 
                 // Publishes only if the slot is still empty, so an invalidation made during the
-                // rebuild is not overwritten.
-                Interlocked.CompareExchange(ref cache, localVersion, null);
+                // rebuild is not overwritten, and takes back a snapshot that a change has already
+                // expired, so the loop rebuilds it.
+                if (Interlocked.CompareExchange(ref cache, localVersion, null) == null && localVersion.IsExpired())
+                {
+                    Interlocked.CompareExchange(ref cache, null, localVersion);
+                }
             }
 
             return taken;
@@ -183,7 +187,7 @@ namespace LorreNor.GenericPlatform
                 if (element != null && callEvents)
                 {
                     element.OnUnregistered();
-                    element.Owner.RemoveElement(element);
+                    element.Owner?.RemoveElement(element);
                     element.Dispose();
                 }
             }
@@ -203,12 +207,15 @@ namespace LorreNor.GenericPlatform
             }
 
             // Copies the elements before clearing so that they are disposed outside the
-            // dictionary.
+            // dictionary; only in event mode, since the other lists merely reference them.
             var array = elements.Values.ToArray();
             elements.Clear();
-            foreach (var commandElement in array)
+            if (callEvents)
             {
-                commandElement.Dispose();
+                foreach (var commandElement in array)
+                {
+                    commandElement.Dispose();
+                }
             }
         }
 
