@@ -78,9 +78,9 @@ namespace LorreNor.GenericPlatform
                 // Needs a public constructor that takes one string argument. An internal
                 // constructor, such as the one of the generic parameter type, makes this throw.
                 TParameter parameter = (TParameter) Activator.CreateInstance(typeof(TParameter), new Object[] {parameterName});
-                // The index is the dictionary size at the time of the unlocked read. For example,
+                // The index is the dictionary size read under the lock. For example,
                 // with 4 parameters the new one gets index 4.
-                parameter.Assign(TypeId, parameterName, count);
+                parameter.Assign(TypeId, parameterName, updated.Count);
                 updated.Add(key, parameter);
                 this.parameters = updated;
                 return parameter;
