@@ -103,9 +103,8 @@ namespace LorreNor.GenericPlatform
 				for (int i1 = 0; i1 < count; i1++)
 				{
 					var constructorParameter = constructorParameters[i1];
-					// The position stored is the constructor's index i, not the parameter's index
-					// i1.
-					var signatureParameter = new GenericParameterInfo(constructorParameter.ParameterType, constructorParameter.Name, i);
+					// The position stored is the parameter's index i1.
+					var signatureParameter = new GenericParameterInfo(constructorParameter.ParameterType, constructorParameter.Name, i1);
 					signatureParameters[i1] = signatureParameter;
 				}
 
@@ -154,7 +153,7 @@ namespace LorreNor.GenericPlatform
 				for (int i1 = 0; i1 < constructorParameters.Length; i1++)
 				{
 					var constructorParameter = constructorParameters[i1];
-					var signatureParameter = new GenericParameterInfo(constructorParameter.ParameterType, constructorParameter.Name, i);
+					var signatureParameter = new GenericParameterInfo(constructorParameter.ParameterType, constructorParameter.Name, i1);
 					signatureParameters[i1] = signatureParameter;
 				}
 
