@@ -26,6 +26,16 @@ namespace Tests.Part002a
         }
 
         [Fact]
+        public void TheHighestPriorityRuleOfAParameterSuppliesItsValue()
+        {
+            var parameters = GenericFactoryEngine.Default.CreateParameters();
+            parameters.RegisterParameter(typeof(string), 0, GenericFactoryParameterRule.CreateValueRule(1, "Draft"), GenericFactoryParameterRule.CreateValueRule(5, "Orders"));
+
+            Assert.True(GenericFactoryEngine.Default.TryCreateInstance<Widget002a>(parameters, GenericFactoryPolicy.Nothing, out var widget, out _));
+            Assert.Equal("Orders", widget.Title);
+        }
+
+        [Fact]
         public void TheFactoryEngineReportsTypesItCannotBuild()
         {
             var parameters = GenericFactoryEngine.Default.CreateParameters();

@@ -52,8 +52,8 @@ namespace LorreNor.GenericPlatform
 			// Only the first lookup after a change sorts; the flag moves from 0 to 1.
 			if (Interlocked.CompareExchange(ref needPrepare, 1, 0) == 0)
 			{
-				// Ascending sort, so the lowest priority rule is tried first.
-				rules.Sort();
+				// Descending sort, so the highest priority rule is tried first.
+				rules.Sort((a, b) => b.CompareTo(a));
 			}
 
 			for (int i = 0; i < rules.Count; i++)
