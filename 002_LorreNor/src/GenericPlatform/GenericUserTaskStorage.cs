@@ -190,6 +190,10 @@ namespace LorreNor.GenericPlatform
             public void ChangeVersion()
             {
                 Interlocked.Increment(ref this.FullVersion);
+                lock (this.refreshSignal)
+                {
+                    Monitor.PulseAll(this.refreshSignal);
+                }
             }
 
             readonly object refreshSignal = new object();
@@ -200,8 +204,8 @@ namespace LorreNor.GenericPlatform
                 bool result;
                 lock (this.refreshSignal)
                 {
-                    // Wait releases the lock while blocked. No Pulse is shown here, so the only
-                    // return value seen from this code is false on timeout.
+                    // Wait releases the lock while blocked. ChangeVersion pulses the signal, so
+                    // the result is true on a version change and false on timeout.
                     result = Monitor.Wait(this.refreshSignal, waitTime);
                 }
 
@@ -248,19 +252,21 @@ namespace LorreNor.GenericPlatform
                 }
 
                 // The loop ends when no folders are left to expand; otherwise the next folder's
-                // tasks are scanned, and its subfolders are queued to be scanned later.
+                // subfolders and tasks are scanned, and the subfolders are queued for expansion.
                 if (queue.Count < 1)
                 {
                     break;
                 }
 
                 var folderInternal = queue.Dequeue();
+                var children = new List<GenericUserTask>();
                 foreach (var childFolder in folderInternal.GetChildFolders())
                 {
-                    queue.Enqueue(childFolder);
+                    children.Add(childFolder);
                 }
 
-                item = folderInternal.GetChildTasks();
+                children.AddRange(folderInternal.GetChildTasks());
+                item = children;
             }
             while (true);
             return resultDictionary;
