@@ -30,6 +30,16 @@ namespace Tests.Part002a
         }
 
         [Fact]
+        public void AChildSessionContextReadsTheNewestInheritedMember()
+        {
+            var parent = new ContextData().AddMember("stage", "draft", true).AddMember("stage", "final", true);
+
+            var child = new ContextData(parent);
+
+            Assert.Equal("final", child.GetMemberValueByKey("stage"));
+        }
+
+        [Fact]
         public void AMissingItemFailsWithTheMessageFromTheResourceFile()
         {
             var context = new DataContext("Orders");

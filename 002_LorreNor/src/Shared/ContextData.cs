@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using LanneTra.Security.Audit;
 
@@ -20,15 +21,21 @@ namespace LorreNor.Shared
             Parent = parentContext;
             if (parentContext != null)
             {
-                // Walks the parent's chain newest to oldest and adds each inherited member, so the
-                // child's chain ends up in reverse order compared with the parent's. The copies
+                // Walks the parent's chain newest to oldest and collects each inherited member, then
+                // adds them oldest first, so the child's chain keeps the parent's order. The copies
                 // are themselves marked inherited, so they pass on to grandchildren too.
+                var inherited = new Stack<IMemberContextModel>();
                 IMemberContextModel member = parentContext.member;
                 while (member != null)
                 {
                     if (member.Inherit)
-                        AddMember(member.Key, member.Value, true);
+                        inherited.Push(member);
                     member = member.Parent;
+                }
+                while (inherited.Count > 0)
+                {
+                    member = inherited.Pop();
+                    AddMember(member.Key, member.Value, true);
                 }
             }
         }
