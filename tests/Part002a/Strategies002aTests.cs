@@ -83,6 +83,18 @@ namespace Tests.Part002a
         }
 
         [Fact]
+        public void AnInterceptedContextCreatesItsChildThroughTheWrappedContext()
+        {
+            var context = new InterceptedDataContext(new DataContext("Parent"));
+            context.Add(new TypedDataContextItem<int>("X", 1));
+
+            var child = context.CreateChildContext("Child");
+
+            Assert.Equal("Child", child.Name);
+            Assert.True(child.Contains("X"));
+        }
+
+        [Fact]
         public void ACompositeStrategyDispatchesByEventAndRefusesASecondStrategyForOneEvent()
         {
             var log = new List<string>();

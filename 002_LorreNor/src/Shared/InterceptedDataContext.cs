@@ -128,11 +128,11 @@ namespace LorreNor.Shared
 				return;
 			}
 			// Type.GetType with only a full name resolves types from the calling assembly or
-			// mscorlib; otherwise it returns null and the wrapped context stays null.
+			// mscorlib; otherwise it returns null and the context is read as IDataContext.
 			var contextType = Type.GetType(mSiInfo.GetString("ContextType"));
 			if (contextType == null)
 			{
-				return;
+				contextType = typeof(IDataContext);
 			}
 			var context = mSiInfo.GetValue("Context", contextType);
 			internalContext = (IDataContext)context;
@@ -215,14 +215,14 @@ namespace LorreNor.Shared
 		/// <inheritdoc/>
 		public IDataContext CreateChildContext(string name, bool hideParentContext)
 		{
-			// Existing starts null, so some pre-handler must put the child context into Existing;
-			// with no strategies registered, creation always fails.
+			// Existing starts as the child created by the wrapped context; a pre-handler may
+			// replace it or set it to null to veto.
 			var context = new DataContextStrategyContext()
 			{
 				DataContext = internalContext,
 				DataContextItem = null,
 				EventName = CreateChildContextEvent,
-				Existing = null,
+				Existing = internalContext.CreateChildContext(name, hideParentContext),
 				Policies = null,
 				RecoveryStack = null,
 			};
@@ -242,8 +242,8 @@ namespace LorreNor.Shared
 			{
 				strategy.ExecutePostHandler(context);
 			}
-			// The returned child comes from whatever a strategy stored in Existing; the wrapped
-			// context is never asked directly.
+			// The returned child is whatever Existing holds after the strategies, possibly a
+			// replacement for the one the wrapped context created.
 			return (IDataContext)context.Existing;
 		}
 
