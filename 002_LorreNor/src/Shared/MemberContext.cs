@@ -97,10 +97,12 @@ namespace LorreNor.Shared
         public IMemberContext Parent => parent;
 
         /// <summary>
-        /// Equality compares only the combined hash, so two entries whose hashes collide count as
-        /// equal.
+        /// Equality compares the combined hash, then key, value (case-insensitively) and parent.
         /// </summary>
-        public bool Equals(MemberContext other) => hashCode == other.hashCode;
+        public bool Equals(MemberContext other) => hashCode == other.hashCode
+            && StringComparer.OrdinalIgnoreCase.Equals(key, other.key)
+            && StringComparer.OrdinalIgnoreCase.Equals(value, other.value)
+            && object.Equals(parent, other.parent);
 
         public override bool Equals(object obj)
         {
