@@ -409,9 +409,13 @@ namespace LorreNor.Shared
 
         public void Remove(Type policyInterface)
         {
-            // This mutates the shared dictionary in place without the lock or a copy, unlike the
-            // other writers.
-            this.policyLists.Remove(policyInterface);
+            // Like the other writers, this copies the map under the lock and swaps it in.
+            lock (this.lockObject)
+            {
+                var policies = ClonePolicies();
+                policies.Remove(policyInterface);
+                this.SwapPolicies(policies);
+            }
         }
 
         public Boolean Contains(Type policyInterface)
@@ -475,9 +479,11 @@ namespace LorreNor.Shared
 
         public void Clear()
         {
-            // Runs outside the lock, so a concurrent Add or Acquire that cloned earlier can bring
-            // back the lists it copied.
-            this.SwapPolicies(new Dictionary<Type, IPolicyList>());
+            // Runs under the lock, so a concurrent Add or Acquire cannot bring back the lists it copied.
+            lock (this.lockObject)
+            {
+                this.SwapPolicies(new Dictionary<Type, IPolicyList>());
+            }
         }
 
         IEnumerator IEnumerable.GetEnumerator()
