@@ -176,7 +176,7 @@ namespace LorreNor.Shared
 			{
 				if (container.Value.WaitRemove)
 				{
-					Remove(container.Key);
+					if (!isReadOnly) Remove(container.Key);
 					continue;
 				}
 				var pair = new KeyValuePair<string, TProvider>(container.Key, (TProvider)container.Value.Provider);
@@ -367,7 +367,7 @@ namespace LorreNor.Shared
 
 			if (container.WaitRemove) 
 			{
-				Remove(key);
+				if (!isReadOnly) Remove(key);
 				return false;
 			}
 			provider = (TProvider)container.Provider;
@@ -688,7 +688,7 @@ namespace LorreNor.Shared
 			foreach (var container in localContainers)
 			{
 				//Помечен на удаление
-				if (container.WaitRemove) Remove(container.ProviderId);
+				if (container.WaitRemove) { if (!isReadOnly) Remove(container.ProviderId); }
 				else result.Add((TProvider)container.Provider);
 			}
 			return result;
