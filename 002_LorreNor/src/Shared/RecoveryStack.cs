@@ -55,12 +55,24 @@ namespace LorreNor.Shared
         {
             lock (this.lockObj)
             {
-                // Each item is popped before Recover runs, so a throwing recovery stops the loop
-                // with the remaining items still stacked, and a later call resumes from them.
+                // Each item is popped before Recover runs; a throwing recovery does not stop the loop,
+                // and the first error is rethrown once the stack is empty.
+                Exception firstError = null;
                 while (this.recoveries.Count > 0)
                 {
-                    this.recoveries.Pop().Recover();
+                    try
+                    {
+                        this.recoveries.Pop().Recover();
+                    }
+                    catch (Exception ex)
+                    {
+                        if (firstError == null)
+                            firstError = ex;
+                    }
                 }
+
+                if (firstError != null)
+                    throw firstError;
             }
         }
     }
