@@ -155,10 +155,8 @@ namespace LorreNor.Shared
         /// <param name="arrayIndex">Отсчитывающий от нуля индекс в списке <paramref name="array"/>.</param>
         public void CopyTo(IStrategy[] array, int arrayIndex)
         {
-            // arrayIndex serves as both the source and destination start, so items before
-            // arrayIndex are skipped and the list is not shifted into the array.
-            for (int i = arrayIndex; i < this.strategies.Count; i++)
-                array[i] = this.strategies[i];
+            // All strategies of the current list are copied into the array starting at arrayIndex.
+            this.strategies.CopyTo(array, arrayIndex);
         }
 
         /// <summary>Удаляет первое вхождение указанного значения из <see cref="ICollection{T}"/>.</summary>
