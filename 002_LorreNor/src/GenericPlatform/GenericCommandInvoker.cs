@@ -56,6 +56,7 @@ namespace LorreNor.GenericPlatform
         {
             private readonly WeakReference wr;
             private readonly RuntimeMethodHandle mi;
+            private readonly RuntimeTypeHandle th;
 
             public WeakHandler(THandler handler)
             {
@@ -68,6 +69,7 @@ namespace LorreNor.GenericPlatform
                 }
 
                 mi = @delegate.Method.MethodHandle;
+                th = @delegate.Method.DeclaringType?.TypeHandle ?? default(RuntimeTypeHandle);
             }
 
             public WeakHandler(object target, MethodInfo mi)
@@ -78,6 +80,7 @@ namespace LorreNor.GenericPlatform
                 }
 
                 this.mi = mi.MethodHandle;
+                th = mi.DeclaringType?.TypeHandle ?? default(RuntimeTypeHandle);
             }
 
             public bool IsAlive
@@ -94,7 +97,7 @@ namespace LorreNor.GenericPlatform
                 var reference = wr;
                 if (reference == null)
                 {
-                    var mi2 = (MethodInfo) MethodBase.GetMethodFromHandle(mi);
+                    var mi2 = (MethodInfo) MethodBase.GetMethodFromHandle(mi, th);
                     handler = (THandler) (object) Delegate.CreateDelegate(typeof(THandler), mi2);
                     return true;
                 }
@@ -102,7 +105,7 @@ namespace LorreNor.GenericPlatform
                 var o = reference.Target;
                 if (o != null)
                 {
-                    var mi2 = (MethodInfo) MethodBase.GetMethodFromHandle(mi);
+                    var mi2 = (MethodInfo) MethodBase.GetMethodFromHandle(mi, th);
                     handler = (THandler) (object) Delegate.CreateDelegate(typeof(THandler), o, mi2);
                     return true;
                 }

@@ -13,6 +13,8 @@ namespace LorreNor.Shared
     {
         private readonly WeakReference wr;
         private readonly RuntimeMethodHandle mi;
+        private RuntimeTypeHandle th;
+        private Boolean hasTh;
 
         private WeakHandler(WeakReference wr, RuntimeMethodHandle mi)
         {
@@ -38,9 +40,22 @@ namespace LorreNor.Shared
         {
             // A static method has no target, so no weak reference is stored and the handler stays
             // alive for good.
-            return (target == null)
+            var wh = (target == null)
                  ? new WeakHandler<THandler>(null, mi.MethodHandle)
                  : new WeakHandler<THandler>(new WeakReference(target, false), mi.MethodHandle);
+            if (mi.DeclaringType != null)
+            {
+                wh.th = mi.DeclaringType.TypeHandle;
+                wh.hasTh = true;
+            }
+            return wh;
+        }
+
+        private MethodInfo GetMethod()
+        {
+            return (MethodInfo)(hasTh
+                ? MethodBase.GetMethodFromHandle(mi, th)
+                : MethodBase.GetMethodFromHandle(mi));
         }
 
         public Boolean IsAlive
@@ -56,7 +71,7 @@ namespace LorreNor.Shared
             var wrLocal = this.wr;
             if (wrLocal == null)
             {
-                var mInfo = (MethodInfo)MethodBase.GetMethodFromHandle(mi);
+                var mInfo = GetMethod();
                 handler = (THandler)(Object)Delegate.CreateDelegate(typeof(THandler), mInfo);
                 return true;
             }
@@ -64,7 +79,7 @@ namespace LorreNor.Shared
             var target = wrLocal.Target;
             if (target != null)
             {
-                var mInfo = (MethodInfo)MethodBase.GetMethodFromHandle(mi);
+                var mInfo = GetMethod();
                 handler = (THandler)(Object)Delegate.CreateDelegate(typeof(THandler), target, mInfo);
                 return true;
             }

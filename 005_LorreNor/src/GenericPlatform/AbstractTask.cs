@@ -724,6 +724,8 @@ namespace LorreNor.GenericPlatform
 	{
 	  private readonly WeakReference wr;
 	  private readonly RuntimeMethodHandle mi;
+	  // The declaring type's handle lets a method of a generic type be resolved back from mi.
+	  private readonly RuntimeTypeHandle th;
 
 	  public WeakHandler( THandler handler )
 	  {
@@ -740,6 +742,7 @@ namespace LorreNor.GenericPlatform
 		// The method handle is stored rather than the delegate, so nothing here holds the target
 		// strongly.
 		mi = del.Method.MethodHandle;
+		th = del.Method.DeclaringType?.TypeHandle ?? default( RuntimeTypeHandle );
 	  }
 
 	  public WeakHandler( object target, MethodInfo mi )
@@ -751,6 +754,7 @@ namespace LorreNor.GenericPlatform
 
 		// Throws NullReferenceException when mi is null.
 		this.mi = mi.MethodHandle;
+		th = mi.DeclaringType?.TypeHandle ?? default( RuntimeTypeHandle );
 	  }
 
 	  public bool IsAlive
@@ -761,7 +765,7 @@ namespace LorreNor.GenericPlatform
 
 	  public MethodInfo MethodInfo
 	  {
-		get { return (MethodInfo)MethodBase.GetMethodFromHandle( mi ); }
+		get { return (MethodInfo)MethodBase.GetMethodFromHandle( mi, th ); }
 	  }
 
 	  public bool TryGetHandler( out THandler handler )
@@ -771,7 +775,7 @@ namespace LorreNor.GenericPlatform
 		// no target: Handler is static
 		if ( localWR == null )
 		{
-		  var localMi = ( MethodInfo )MethodBase.GetMethodFromHandle( mi );
+		  var localMi = ( MethodInfo )MethodBase.GetMethodFromHandle( mi, th );
 		  // A static method is bound with no target; CreateDelegate throws if THandler's signature
 		  // does not match it.
 		  handler = ( THandler )( object )Delegate.CreateDelegate( typeof( THandler ), localMi );
@@ -782,7 +786,7 @@ namespace LorreNor.GenericPlatform
 		var localTarget = localWR.Target;
 		if ( localTarget != null )
 		{
-		  var localMi = ( MethodInfo )MethodBase.GetMethodFromHandle( mi );
+		  var localMi = ( MethodInfo )MethodBase.GetMethodFromHandle( mi, th );
 		  handler = ( THandler )( object )Delegate.CreateDelegate( typeof( THandler ), localTarget, localMi );
 		  return true;
 		}
