@@ -67,13 +67,30 @@ namespace LorreNor.TimeService
             }
 
             return new global::System.Globalization.DaylightTime(
-                    new DateTime(year, rule.DaylightTransitionStart.Month, rule.DaylightTransitionStart.Day,
+                    new DateTime(year, rule.DaylightTransitionStart.Month, TransitionDay(rule.DaylightTransitionStart, year),
                         rule.DaylightTransitionStart.TimeOfDay.Hour, rule.DaylightTransitionStart.TimeOfDay.Minute,
                         rule.DaylightTransitionStart.TimeOfDay.Second),
-                    new DateTime(year, rule.DaylightTransitionEnd.Month, rule.DaylightTransitionEnd.Day,
+                    new DateTime(year, rule.DaylightTransitionEnd.Month, TransitionDay(rule.DaylightTransitionEnd, year),
                         rule.DaylightTransitionEnd.TimeOfDay.Hour, rule.DaylightTransitionEnd.TimeOfDay.Minute,
                         rule.DaylightTransitionEnd.TimeOfDay.Second),
                     rule.DaylightDelta);
+        }
+
+        private static int TransitionDay(TimeZoneInfo.TransitionTime transition, int year)
+        {
+            if (transition.IsFixedDateRule)
+            {
+                return transition.Day;
+            }
+
+            var firstOfMonth = new DateTime(year, transition.Month, 1);
+            int day = 1 + ((int)transition.DayOfWeek - (int)firstOfMonth.DayOfWeek + 7) % 7 + (transition.Week - 1) * 7;
+            if (day > DateTime.DaysInMonth(year, transition.Month))
+            {
+                day -= 7;
+            }
+
+            return day;
         }
     }
 
