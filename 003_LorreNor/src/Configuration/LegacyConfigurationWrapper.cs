@@ -176,9 +176,8 @@ namespace LorreNor.Configuration
                 return true;
             }
 
-            // The null-forgiving operator hides that plainConfiguration is null when no convertor
-            // service was given; the GetType call then throws NullReferenceException.
-            if (plainConfiguration!.GetType() == sectionType)
+            // plainConfiguration is null when no convertor service was given; it is skipped then.
+            if (!(plainConfiguration is null) && plainConfiguration.GetType() == sectionType)
             {
                 section = plainConfiguration;
                 return true;
