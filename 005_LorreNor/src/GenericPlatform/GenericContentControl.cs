@@ -211,12 +211,11 @@ namespace LorreNor.GenericPlatform
 			if (Equals(newValue, oldValue))
 				return;
 
-			// Content and GenericContent are cleared before the controllers are replaced, so no
+			// Content is cleared before the controllers are replaced, so no
 			// old controller is left bound to content.
 			Content = null;
 
 			var savedGenericContent = GenericContent;
-			GenericContent = null;
 
 			try
 			{
@@ -232,8 +231,8 @@ namespace LorreNor.GenericPlatform
 					foreControllerGuardian.Dispose();
 				}
 
-				// Any early return still goes through finally, which puts back the saved content
-				// and rebuilds it on the default controller only.
+				// Any early return still goes through finally, which rebuilds the saved content
+				// on the default controller only.
 				if (null == newValue)
 				{
 					return;
@@ -297,9 +296,9 @@ namespace LorreNor.GenericPlatform
 			}
 			finally
 			{
-				// Putting the saved value back triggers OnGenericContentChanged, so the content is
+				// Rebuilding from the saved value runs OnGenericContentChanged, so the content is
 				// rebuilt with the new set of controllers.
-				GenericContent = savedGenericContent;
+				OnGenericContentChanged(new DependencyPropertyChangedEventArgs(GenericContentProperty, null, savedGenericContent));
 			}
 		}
 
