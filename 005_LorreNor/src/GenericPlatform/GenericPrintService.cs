@@ -121,8 +121,7 @@ namespace LorreNor.GenericPlatform
 					if (item?.Context != null)
 					{
 						var context = item.Context;
-						if (context.PrintState == ContentPrintState.NotStarted ||
-						    context.PrintState == ContentPrintState.Finished ||
+						if (context.PrintState == ContentPrintState.Finished ||
 						    context.PrintState == ContentPrintState.Error)
 						{
 							// Clearing the slot is what lets the next pass dispatch the following
