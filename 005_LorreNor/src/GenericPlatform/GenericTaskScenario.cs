@@ -148,10 +148,10 @@ namespace LorreNor.GenericPlatform
                 var length = this.tasks.Length;
                 if (this.taskCount < length)
                 {
-                    // Filling a free slot does not refresh the snapshot or lastUpdateTime, so the
-                    // snapshot can show fewer tasks than the scenario holds until the array next
-                    // grows.
+                    // Filling a free slot refreshes the snapshot and lastUpdateTime as well.
                     this.tasks[this.taskCount++] = taskInstanceInternal;
+                    this.snapshot = new SnapshotContainer(this.tasks, this.taskCount);
+                    Interlocked.Exchange(ref this.lastUpdateTime, DateTime.UtcNow.Ticks);
                     return;
                 }
 
