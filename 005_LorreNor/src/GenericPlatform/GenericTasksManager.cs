@@ -591,9 +591,8 @@ namespace LorreNor.GenericPlatform
                     // Если фабрика на утилизации, то переносим в очередь утилизации
                     if (factory.IsDisposing)
                     {
-                        // A factory that is disposing and also not yet disposed is enqueued here
-                        // and again below, so it can sit in disposingFactories twice.
                         this.disposingFactories.Enqueue(factory);
+                        continue;
                     }
 
                     // Если не утилизирована, то запускаем
@@ -613,11 +612,11 @@ namespace LorreNor.GenericPlatform
                 count = this.disposingFactories.Count;
                 while (count-- > 0 && this.disposingFactories.TryDequeue(out factory))
                 {
-                    // This requeue is not followed by continue, so a factory can also be requeued
-                    // by the next check and appear more than once.
+                    // A factory still disposing is requeued once and left for the next check.
                     if (factory.IsDisposing)
                     {
                         this.disposingFactories.Enqueue(factory);
+                        continue;
                     }
 
                     if (!factory.IsDisposed)
@@ -717,9 +716,8 @@ namespace LorreNor.GenericPlatform
             public static ActiveTask Bind(ITaskInstanceInternal taskInstanceInternal)
             {
                 // An existing binding on the thread is kept; the given task becomes root only when
-                // nothing is bound. Because Instance never returns null, a fresh ActiveTask with a
-                // null root is bound in that case, and the given task is ignored.
-                var output = Instance ?? new ActiveTask(taskInstanceInternal);
+                // nothing is bound.
+                var output = Thread.GetData(Thread.GetNamedDataSlot(Id)) as ActiveTask ?? new ActiveTask(taskInstanceInternal);
                 Thread.SetData(Thread.GetNamedDataSlot(Id), output);
                 return output;
             }
