@@ -92,7 +92,9 @@ namespace LorreNor.GenericPlatform
             // When a parameter context is requested, a new one is built that carries over the
             // current Exception.
             if (typeof(TParameter1).IsAssignableFrom(typeof(ITaskContext<TParameter>)))
-                return new TaskContext<TParameter1>(new TaskContext<TParameter>(inValue, Exception));
+                return new TaskContext<TParameter1>(Exception == null
+                    ? new TaskContext<TParameter>(inValue)
+                    : new TaskContext<TParameter>(inValue, Exception));
 
             return base.Copy2Context<TParameter1>();
         }
