@@ -182,9 +182,9 @@ namespace LorreNor.GenericPlatform
             // в случае если задача запущена из основного потока интерфейса. Переходим в режим спин ожидания. Так как компонент интерфейса не доступен для взаимодействия.
             if (curMThreadId == manager.UiManagedThreadId)
             {
+                var spinCompleted = GenericTasksThreadHelper.SpinWait(ref executing, 0, InitialCode, SpinCount2Execute);
                 currentStatus = GetStatus();
-                return GenericTasksThreadHelper.SpinWait(ref executing, 0, InitialCode, SpinCount2Execute)
-                       && currentStatus >= GenericTaskStatus.Executed;
+                return spinCompleted && currentStatus >= GenericTaskStatus.Executed;
             }
 
             // ожидание снятия маркера активного исполнения - спин ожидание 
@@ -218,8 +218,8 @@ namespace LorreNor.GenericPlatform
                         return false;
                     }
 
-                    // The worker calls Pulse, not PulseAll, so only one waiting thread is woken
-                    // for each task finish.
+                    // The worker calls PulseAll, so every waiting thread is woken when the task
+                    // finishes.
                     if (!Monitor.Wait(syncObject, remaining))
                     {
                         currentStatus = GetStatus();
@@ -466,7 +466,7 @@ namespace LorreNor.GenericPlatform
                 Debug.Assert(lastExecMarker == ExecutingCode, "Ошибка инфраструктуры.");
                 lock (syncObject)
                 {
-                    Monitor.Pulse(syncObject);
+                    Monitor.PulseAll(syncObject);
                 }
                 scenario.OnFinished(this, locContext);
             }
