@@ -44,14 +44,23 @@ namespace LorreNor.GenericPlatform
         public WpfPreviewContainer()
         {
             this.InitializeComponent();
-            // Content is released on the first Unloaded. Dispose runs only once, so later calls
-            // return immediately.
+            // Content is released on every Unloaded and rebuilt on the next Loaded.
             this.Unloaded += OnUnloaded;
+            this.Loaded += OnLoaded;
         }
 
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
-            this.Dispose();
+            this.DisposeCurrentControlContainer();
+            this.StopAnimation();
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (this.genericControlContainer == null)
+            {
+                this.CreateContent();
+            }
         }
 
         #endregion
