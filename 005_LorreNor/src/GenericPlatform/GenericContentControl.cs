@@ -128,6 +128,10 @@ namespace LorreNor.GenericPlatform
 		/// Set to 1 by the first Dispose or finalizer run, so cleanup happens only once.
 		/// </summary>
 		private int isDisposed;
+		/// <summary>
+		/// Set by Unloaded, which releases the controllers, so that the next Loaded builds them again.
+		/// </summary>
+		private bool releasedOnUnload;
 
 		/// <summary>
 		/// Конструктор
@@ -138,14 +142,18 @@ namespace LorreNor.GenericPlatform
 			defaultController = new DefaultContentController();
 			currentContentController = defaultController;
 
-			// Unloading disposes the control, so controllers built earlier do not come back when
-			// it is loaded again.
+			// Unloading releases the controllers; the next Loaded builds them again.
 			Loaded += OnLoaded;
 			Unloaded += OnUnloaded;
 		}
 
 		private void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
 		{
+			if (!releasedOnUnload || 0 != isDisposed)
+				return;
+
+			releasedOnUnload = false;
+			OnOwnerContextChanged(new DependencyPropertyChangedEventArgs(OwnerContextProperty, null, OwnerContext));
 		}
 
 		/// <summary>
@@ -406,7 +414,8 @@ namespace LorreNor.GenericPlatform
 
 		private void OnUnloaded(object sender, System.Windows.RoutedEventArgs e)
 		{
-			Dispose();
+			Dispose(true);
+			releasedOnUnload = true;
 		}
 
 		/// <summary>

@@ -41,6 +41,10 @@ namespace LorreNor.GenericPlatform
         /// </summary>
         private int isDisposed = 0; //false
         /// <summary>
+        /// Флаг того, что содержимое освобождено при выгрузке и должно быть создано при загрузке.
+        /// </summary>
+        private bool contentReleasedOnUnload = false;
+        /// <summary>
         /// Тип сообщений профилирования
         /// </summary>
         private const string ProfolingMessageType = "CorLibUc-WpfUiUnitContainer";
@@ -60,6 +64,22 @@ namespace LorreNor.GenericPlatform
             //
 
             Unloaded += new RoutedEventHandler(OnUnloaded);
+            Loaded += new RoutedEventHandler(OnLoaded);
+        }
+
+        /// <summary>
+        /// Обработчик события вызываемого при загрузке юзер-контрола
+        /// </summary>
+        /// <param name="sender">Отправитель события</param>
+        /// <param name="e">Данные сообщения</param>
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (!contentReleasedOnUnload)
+                return;
+
+            contentReleasedOnUnload = false;
+            if (this.isDisposed == 0)
+                CreateContent();
         }
 
         /// <summary>
@@ -70,9 +90,9 @@ namespace LorreNor.GenericPlatform
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
             // Unloaded fires every time the control leaves the visual tree, not only at the end of
-            // its life. The first time releases the hosted unit. Later calls return at once
-            // because Dispose runs its body only once.
-            Dispose();
+            // its life. The hosted unit is released here and created again on the next Loaded.
+            DisposeCurrentControlContainer();
+            contentReleasedOnUnload = true;
         }
         #endregion
 
@@ -455,7 +475,7 @@ namespace LorreNor.GenericPlatform
         /// </summary>
         public void Dispose()
         {
-            // Flips isDisposed from 0 to 1 only once. Repeated Unloaded events and the finalizer
+            // Flips isDisposed from 0 to 1 only once. Repeated calls and the finalizer
             // then return here.
             if (Interlocked.CompareExchange(ref this.isDisposed, 1, 0) != 0)
                 return;
