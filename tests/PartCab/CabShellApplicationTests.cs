@@ -249,5 +249,19 @@ namespace Tests.PartCab
                 application.Shell.Dispose();
             }
         }
+
+        [Fact]
+        public void AProviderRegisteredUnderItsOwnTypeIsFoundAndCanBeRemoved()
+        {
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            var greetings = new CabGreetingService();
+
+            root.Providers.Add(greetings);
+            Assert.Same(greetings, Assert.Single(root.Providers.GetProviders<CabGreetingService>(SearchMode.Local)));
+
+            root.Providers.Remove(typeof(CabGreetingService));
+            Assert.Empty(root.Providers.GetProviders<CabGreetingService>(SearchMode.Local));
+        }
     }
 }

@@ -414,10 +414,10 @@ namespace LorreNor.Uc.Cab.Extension
             // dropped so lookups go through the register-as type.
             if (typeToRegisterAs != typeToBuild)
             {
-                locator.Add(new DependencyResolutionLocatorKey(internalRegisterType, id), result);
-                locator.Add(new DependencyResolutionLocatorKey(typeToRegisterAs, id), result.Provider);
                 locator.Remove(new DependencyResolutionLocatorKey(typeToBuild, id));
             }
+            locator.Add(new DependencyResolutionLocatorKey(internalRegisterType, id), result);
+            locator.Add(new DependencyResolutionLocatorKey(typeToRegisterAs, id), result.Provider);
             return result;
         }
 
@@ -464,9 +464,9 @@ namespace LorreNor.Uc.Cab.Extension
             if (typedPlaceholder == null && factoryPlaceholder == null)
                 throw new InvalidOperationException("Invalid Placeholder type");
 
-            // Removes the placeholder by register-as type with a null id, before building so
+            // Removes the placeholder by register-as type with its id, before building so
             // Build's duplicate check passes.
-            Remove(placeholder.TypeToRegister);
+            Remove(placeholder.TypeToRegister, placeholder.Id);
 
             if (typedPlaceholder != null)
                 result = Build(typedPlaceholder.TypeToCreate, placeholder.TypeToRegister, null, placeholder.Id, null);
