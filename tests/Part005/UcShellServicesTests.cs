@@ -127,6 +127,28 @@ namespace Tests.Part005
         });
 
         [Fact]
+        public void WaitingWithoutLimitForAllWindowsReturnsTrueOnceTheyAreClosed() => UcShellHarness.Run(() =>
+        {
+            using (var shell = UcShellHarness.Start())
+            {
+                IWindowsManagerService windows = shell.Windows;
+                WorkItem workItem = shell.RootWorkItem.WorkItems.AddNew<WorkItem>("Tests.Part005.WaitAll");
+                var journalContext = Context("Журнал");
+                IUcWindowInfo journal = windows.Show(journalContext, workItem, new EditorWindow());
+                var reportContext = Context("Отчёт");
+                IUcWindowInfo report = windows.Show(reportContext, workItem, new EditorWindow());
+
+                var waiter = System.Threading.Tasks.Task.Run(() => journal.WaitCloseAll(new[] { report }, -1));
+                System.Threading.Thread.Sleep(200);
+                Assert.True(windows.TryClose(reportContext.Id));
+                Assert.True(windows.TryClose(journalContext.Id));
+
+                Assert.True(waiter.Wait(5000));
+                Assert.True(waiter.Result);
+            }
+        });
+
+        [Fact]
         public void TheOptionsServiceSavesAnOptionAndAFreshShellReadsItBack() => UcShellHarness.Run(() =>
         {
             string setName = UniqueName("Options");

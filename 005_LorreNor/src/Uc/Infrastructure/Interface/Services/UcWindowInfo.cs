@@ -20,6 +20,11 @@ namespace LorreNor.Uc.Infrastructure.Interface.Services
 		private readonly int uiThreadId;
 
 		/// <summary>
+		/// Общий объект, под которым создаются события ожидания нескольких окон.
+		/// </summary>
+		private static readonly object waitAllSyncObject = new object();
+
+		/// <summary>
 		/// Наличие аварийного завершения окна.
 		/// </summary>
 		private bool isAccidentConditions;
@@ -379,25 +384,24 @@ namespace LorreNor.Uc.Infrastructure.Interface.Services
 			bool closed;
 			try
 			{
-				// All handles are created under this window's lock; each is registered with its
-				// own window, whose own lock is taken inside CreateWaitHandler.
-				lock (SynchronisationObject)
+				// All handles are created under one lock shared by every window; each is registered
+				// with its own window, whose own lock is taken inside CreateWaitHandler.
+				lock (waitAllSyncObject)
                     for (var i = 0; i < handlers.Count; i++)
 						handles[i] = handlers[i].CreateWaitHandler();
 
 				// The poll interval is a tenth of the timeout, capped at 500 ms; for example 3000
-				// gives 300 and 20000 gives 500. For a timeout of 0 or -1 the interval is 0, so
-				// the loop spins.
-				var sleepTimeout = Math.Max(millisecondsTimeout, 0) / 10;
+				// gives 300 and 20000 gives 500. For a timeout of 0 the interval is 0, so the loop
+				// spins; -1 polls every 500 ms.
+				var sleepTimeout = millisecondsTimeout < 0 ? 500 : millisecondsTimeout / 10;
                 if (sleepTimeout > 500) sleepTimeout = 500;
 				var timer = Stopwatch.StartNew();
                 while (true)
 				{
                     closed = handles.All(h => h.WaitOne(0));
 					if (closed) break;
-                    // With -1 the elapsed time, which is never negative, is always greater, so the
-                    // loop exits after the first check instead of waiting without limit.
-                    if (timer.ElapsedMilliseconds > millisecondsTimeout) break;
+                    // With -1 the elapsed time is not checked, so the loop waits without limit.
+                    if (millisecondsTimeout >= 0 && timer.ElapsedMilliseconds > millisecondsTimeout) break;
                     Thread.Sleep(sleepTimeout);
                 };
 			}
