@@ -115,6 +115,11 @@ namespace Tests.PartCab
             }
         }
 
+        private sealed class CabProbeController : LorreNor.Uc.Infrastructure.Interface.WorkItemController
+        {
+            public CabProbeView Show(string viewId) => ShowViewInWorkspace<CabProbeView>(viewId, "LayoutWorkspace");
+        }
+
         private static CabProbeApplication RunApplication(out IInstrumentationService hostInstrumentation)
         {
             hostInstrumentation = new InstrumentationService();
@@ -242,6 +247,27 @@ namespace Tests.PartCab
                 LorreNor.Shared.IServiceCollection wrapped = root.Services.WrapIntoServiceCollection(false);
                 Assert.Same(presenter, wrapped.Get<CabProbePresenter>());
                 Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => wrapped.Get<IDisposable>());
+            }
+            finally
+            {
+                application.DisposeAction();
+                application.Shell.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AControllerShowsTheViewOfAnIdOnceAndReusesItAfterwards()
+        {
+            IInstrumentationService hostInstrumentation;
+            var application = RunApplication(out hostInstrumentation);
+            WorkItem root = application.RootWorkItem;
+            try
+            {
+                var controller = new CabProbeController { WorkItem = root };
+                CabProbeView view = controller.Show("scenarioView");
+
+                Assert.Same(view, controller.Show("scenarioView"));
+                Assert.Same(view, root.SmartParts.Get<CabProbeView>("scenarioView"));
             }
             finally
             {

@@ -41,9 +41,9 @@ namespace LorreNor.Uc.Infrastructure.Interface
 
     protected virtual TView ShowViewInWorkspace<TView>(string viewId, string workspaceName)
     {
-      // Reuses the view registered under viewId. A newly added view is not registered under viewId
+      // Reuses the view registered under viewId. A newly added view is registered under viewId
       // here.
-      TView view = WorkItem.SmartParts.Contains(viewId) ? WorkItem.SmartParts.Get<TView>(viewId) : WorkItem.SmartParts.AddNew<TView>();
+      TView view = WorkItem.SmartParts.Contains(viewId) ? WorkItem.SmartParts.Get<TView>(viewId) : WorkItem.SmartParts.AddNew<TView>(viewId);
       WorkItem.Workspaces[workspaceName].Show(view);
       return view;
     }
