@@ -230,11 +230,11 @@ namespace LorreNor.Uc.Infrastructure.Layout
                 // The address is recorded only once a source node is found, so favourites that no
                 // longer exist in any source fall to the pruning loop below. A duplicate address
                 // updates the node made for its first occurrence instead of adding a second one.
-                existingAddresses.Add(favoriteNodeInfo.Address);
+                existingAddresses.Add(sourceNode.Address);
 
                 // An existing node is updated in place rather than replaced, so the same node
                 // object stays in the tree across refreshes.
-                var favoriteTreeNode = FindTreeNode(treeNodes, favoriteNodeInfo.Address);
+                var favoriteTreeNode = FindTreeNode(treeNodes, sourceNode.Address);
 
                 if (favoriteTreeNode != null)
                 {
