@@ -208,6 +208,11 @@ namespace LorreNor.Uc.Infrastructure.Layout
 						editorPanel.ClientArea.Controls.Clear();
 					}
 				}
+				if (control == null)
+				{
+					control = new ValueEditor();
+					editorPanel.ClientArea.Controls.Clear();
+				}
 				// A reused editor is already in the panel and is not added again.
 				if (!editorPanel.ClientArea.Controls.Contains(control))
 				{
