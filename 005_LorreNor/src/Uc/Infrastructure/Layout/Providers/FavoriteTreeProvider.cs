@@ -203,11 +203,16 @@ namespace LorreNor.Uc.Infrastructure.Layout.Providers
 				// folder replaces its children with the current ones.
 				if (newNode.IsFolder)
 					newNode.Nodes.Clear();
+				else if (isFolder)
+				{
+					newNode.IsFolder = true;
+					newNode.Nodes = new List<FavoriteNodeInfo>();
+				}
 			}
 
 			// Whether to recurse depends on the incoming context's CanExpand, not on the stored
-			// node's IsFolder. A stored leaf whose context can now expand would have null Nodes
-			// here.
+			// node's IsFolder. A stored leaf whose context can now expand has been turned into a
+			// folder above.
 			if (isFolder && nodeContext.Nodes != null)
 			{
 				foreach (var child in nodeContext.Nodes)
