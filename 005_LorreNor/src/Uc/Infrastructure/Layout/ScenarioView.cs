@@ -240,10 +240,12 @@ namespace LorreNor.Uc.Infrastructure.Layout
                 foreach (var currentBunch in currentBunchList)
                 {
                     var hasChanges = false;
+                    var liveAddresses = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
                     foreach (var context in currentBunch.Contexts)
                     {
                         string address = context.Address;
+                        liveAddresses.Add(address);
 
                         NodeBunch nextBunch = null;
 
@@ -316,7 +318,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
                     }
 
                     // This pass walks backwards because RemoveAt shifts later items. It removes UI
-                    // nodes whose address is not in the lookup; stale nodes recreated above are
+                    // nodes whose address is not among the new contexts; stale nodes recreated above are
                     // already gone from both. The cast assumes the collection holds only
                     // NavigationTreeNode items.
                     for (int i = currentBunch.TreeBunch.TreeNodesCollection.Count - 1; i >= 0; i--)
@@ -324,7 +326,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
                         var node = (NavigationTreeNode)currentBunch.TreeBunch.TreeNodesCollection[i];
                         string address = node.NodeContext.Address;
 
-                        if (!currentBunch.TreeBunch.Nodes.ContainsKey(address))
+                        if (!liveAddresses.Contains(address))
                         {
                             currentBunch.TreeBunch.TreeNodesCollection.RemoveAt(i);
                             currentBunch.TreeBunch.Nodes.Remove(address);
