@@ -89,7 +89,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
 
 		/// <summary>
 		/// Alt+L arms this for exactly one following key press; the finally block in ProcessHotKey
-		/// clears it after every key, including the arming key's successors.
+		/// clears it after every key other than the arming key itself.
 		/// </summary>
 		private bool waitHotKeyMode;
 
@@ -810,9 +810,8 @@ namespace LorreNor.Uc.Infrastructure.Layout
 
 			try
 			{
-				// Arms the prefix mode and returns; the finally still runs, so the flag must be
-				// re-read only on the next key event, and the arming is preserved by returning
-				// before... the finally resets it.
+				// Arms the prefix mode and returns; the finally leaves the flag set for the arming
+				// key, so it is read on the next key event.
 				if (e.KeyCode == Keys.L && e.Alt)
 				{
 					waitHotKeyMode = true;
@@ -944,7 +943,8 @@ namespace LorreNor.Uc.Infrastructure.Layout
 			}
 			finally
 			{
-				waitHotKeyMode = false;
+				if (!(e.KeyCode == Keys.L && e.Alt))
+					waitHotKeyMode = false;
 			}
 		}
 
