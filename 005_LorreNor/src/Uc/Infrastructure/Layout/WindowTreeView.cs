@@ -362,6 +362,7 @@ namespace LorreNor.Uc.Infrastructure.Layout
             var wnd = htn as WindowTreeNode;
             if (wnd == null || !wnd.WindowInfo.IsWindow) return;
             IWindowInfo window = wnd.WindowInfo.Window;
+            if (string.IsNullOrEmpty(window.WindowTitle)) return;
             Clipboard.SetText(window.WindowTitle, TextDataFormat.UnicodeText);
         }
 
