@@ -30,7 +30,7 @@ namespace LorreNor.Uc.Infrastructure.Library.Services
         /// </summary>
         public IList<ShellRequest> GetExecutionList(int maxCount)
         {
-            var result = new List<ShellRequest>(maxCount);
+            var result = new List<ShellRequest>(Math.Max(maxCount, 0));
             var awaitedRequests = new List<ShellRequest>(this.requests.Count);
 
             while (this.requests.TryDequeue(out var request))
