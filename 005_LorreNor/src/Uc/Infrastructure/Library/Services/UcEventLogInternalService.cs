@@ -351,7 +351,18 @@ namespace LorreNor.Uc.Infrastructure.Library.Services
             {
                 // Truncation runs on a thread pool thread so the caller is not blocked by the full
                 // rewrite of the file.
-                ThreadPool.QueueUserWorkItem(o => Truncate());
+                ThreadPool.QueueUserWorkItem(o =>
+                                                 {
+                                                     // An I/O failure leaves the file as is; the next
+                                                     // write checks the size again.
+                                                     try
+                                                     {
+                                                         Truncate();
+                                                     }
+                                                     catch (IOException)
+                                                     {
+                                                     }
+                                                 });
             }
         }
 
