@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
+using LorreNor.Shared;
 using LorreNor.Uc.Infrastructure.Interface.Contexts;
 using LorreNor.Uc.Infrastructure.Interface.Services;
 using LorreNor.Uc.Infrastructure.Library;
@@ -225,5 +226,24 @@ namespace Tests.Part005
                 Assert.Equal("Очистка журнала.", log.GetEntries().Single().ApplicationFunction);
             }
         });
+
+        [Fact]
+        public void ANodeLaunchCopiesAParameterWithoutAValueIntoTheNodesContext()
+        {
+            var source = new DataContextHelper(new DataContext("Caller"));
+            source.Add("Filter", typeof(string), null);
+            source.Add("Year", typeof(int), 2024);
+            var target = new DataContextHelper(new DataContext("Node"));
+            var parameters = new PublicNodeParameterInfoCollection(new[]
+            {
+                new PublicNodeParameterInfo("Filter", true), new PublicNodeParameterInfo("Year", true),
+            });
+
+            new UcSubsystemIntegrationInternalService(null, null, null).CopyContext(parameters, source, target);
+
+            Assert.Null(target.GetItem("Filter").ItemValue);
+            Assert.Equal(2024, target.GetItem("Year").ItemValue);
+        }
+
     }
 }

@@ -95,6 +95,8 @@ namespace LorreNor.Uc.Infrastructure.Library.Services
 		/// </summary>
 		private static object CopyData(object data)
 		{
+			if (data == null)
+				return null;
 			using (MemoryStream buffer = new MemoryStream(3 * 1024))
 			{
 				//копируем данные так как это будут крос-доменные контексты и выполнится ассоциирование.
