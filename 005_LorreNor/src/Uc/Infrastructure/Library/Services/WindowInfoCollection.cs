@@ -153,7 +153,8 @@ namespace LorreNor.Uc.Infrastructure.Library.Services
             {
                 if (isNewWindow)
                 {
-                    while (topTen.First.Value != currentWindowId) topTen.RemoveFirst();
+                    if (topTen.Contains(currentWindowId))
+                        while (topTen.First.Value != currentWindowId) topTen.RemoveFirst();
                 }
                 else
                 {
