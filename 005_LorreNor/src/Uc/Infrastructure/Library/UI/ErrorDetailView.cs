@@ -55,7 +55,6 @@ namespace LorreNor.Uc.Infrastructure.Library.UI
             // Remember the group box height before it expands or collapses, so the changed handler
             // can resize the host form by the difference.
             oldExpandableHeight = ultraExpandableGroupBox1.Height;
-            teDetails.Appearance.BackColor = Color.Red;
         }
 
         private void UltraExpandableGroupBox1ExpandedStateChanged(object sender, EventArgs e)
