@@ -14,7 +14,6 @@ namespace LorreNor.Uc.Infrastructure.Library
     internal sealed class UcContextService : ContextService
     {
         private readonly IServiceProvider serviceProvider;
-        private readonly IProfilingEntry profilingEntry;
         private readonly IInstrumentationService instrumentationService;
         public UcContextService(IServiceProvider serviceProvider) : base(serviceProvider)
         {
@@ -22,13 +21,6 @@ namespace LorreNor.Uc.Infrastructure.Library
             /// Инструментирование
             this.instrumentationService = (IInstrumentationService)serviceProvider.GetService(
                 typeof(IInstrumentationService));
-            // A single profiling entry is created here and shared by every call, so an error event
-            // type set by one call stays on the entry afterward.
-            this.profilingEntry = this.instrumentationService.CreateProfilingEntry(TraceEventType.Information,
-                4,
-                Profiling.MadeMessageType(
-                "Garvanex-Core-CL", "ContextService"),
-                100);
             /// Инструментирование
         }
         public override ContextData GetContext()
@@ -43,6 +35,7 @@ namespace LorreNor.Uc.Infrastructure.Library
             // With security audit disabled, nothing is added and nothing is profiled.
             if (SecurityAuditConfiguration.Instance.Disabled)
                 return;
+            var callEntry = this.NewProfilingEntry();
             try
             {
                 var contextData = this.GetContext();
@@ -55,30 +48,43 @@ namespace LorreNor.Uc.Infrastructure.Library
             }
             catch (Exception exception)
             {
-                ProfilingEntryHelper.AddMonitoringItem(this.profilingEntry, "Exception", exception);
-                this.profilingEntry.ChangeEventType(TraceEventType.Error);
+                ProfilingEntryHelper.AddMonitoringItem(callEntry, "Exception", exception);
+                callEntry.ChangeEventType(TraceEventType.Error);
             }
             finally
             {
-                ProfilingEntryHelper.Write(this.instrumentationService, this.profilingEntry, "Garvanex-Core-CL");
+                ProfilingEntryHelper.Write(this.instrumentationService, callEntry, "Garvanex-Core-CL");
             }
         }
         public override void InvokeCommunicationResultSafe(NameValueCollection webHeaderCollection)
         {
             if (SecurityAuditConfiguration.Instance.Disabled)
                 return;
+            var callEntry = this.NewProfilingEntry();
             try
             {
             }
             catch (Exception exception)
             {
-                ProfilingEntryHelper.AddMonitoringItem(this.profilingEntry, "Exception", exception);
-                this.profilingEntry.ChangeEventType(TraceEventType.Error);
+                ProfilingEntryHelper.AddMonitoringItem(callEntry, "Exception", exception);
+                callEntry.ChangeEventType(TraceEventType.Error);
             }
             finally
             {
-                ProfilingEntryHelper.Write(this.instrumentationService, this.profilingEntry, "Garvanex-Core-CL");
+                ProfilingEntryHelper.Write(this.instrumentationService, callEntry, "Garvanex-Core-CL");
             }
+        }
+        /// <summary>
+        /// Each call writes its own entry, so an error event type set by one call does not carry
+        /// over to later calls.
+        /// </summary>
+        private IProfilingEntry NewProfilingEntry()
+        {
+            return this.instrumentationService.CreateProfilingEntry(TraceEventType.Information,
+                4,
+                Profiling.MadeMessageType(
+                "Garvanex-Core-CL", "ContextService"),
+                100);
         }
         /// <summary>
         /// Removes context by the current id, then for the control behind the current handle and
