@@ -245,5 +245,23 @@ namespace Tests.Part005
             Assert.Equal(2024, target.GetItem("Year").ItemValue);
         }
 
+        private sealed class PanelOptions : LorreNor.Uc.UcSmartOptionsContainer
+        {
+            public PanelOptions() : base("Tests.Part005.Panel") { }
+
+            public bool ShowHints { get; set; } = true;
+        }
+
+        [Fact]
+        public void AnOptionTheUserTurnedOffStaysOffWhenTheOptionsAreReadBack()
+        {
+            var options = new PanelOptions { ShowHints = false };
+            using (var file = new System.IO.MemoryStream())
+            {
+                options.Save(file);
+                file.Position = 0;
+                Assert.False(((PanelOptions)options.Read(file)).ShowHints);
+            }
+        }
     }
 }
