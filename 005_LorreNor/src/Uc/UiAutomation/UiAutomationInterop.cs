@@ -27,6 +27,6 @@ namespace LorreNor.Uc.UiAutomation
         static extern int UiaRaiseAutomationEvent(IRawElementProviderSimple provider, int id);
 
         [DllImport("UIAutomationCore.dll", CharSet = CharSet.Unicode, SetLastError = true)]
-        static extern int UiaRaiseNotificationEvent(IRawElementProviderSimple provider, AutomationNotificationKind notificationKind, AutomationNotificationProcessing notificationProcessing, string notificationText, string activityId);
+        static extern int UiaRaiseNotificationEvent(IRawElementProviderSimple provider, AutomationNotificationKind notificationKind, AutomationNotificationProcessing notificationProcessing, [MarshalAs(UnmanagedType.BStr)] string notificationText, [MarshalAs(UnmanagedType.BStr)] string activityId);
     }
 }
