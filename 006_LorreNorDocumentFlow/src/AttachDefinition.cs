@@ -103,6 +103,9 @@ namespace LorreNor.DocumentFlow
 			this.attachKind = attachKind;
 			// The domainKey argument is kept as given rather than read from attachKind.
 			this.domainKey = domainKey;
+
+			contentLength = this.content.GetLength();
+			hash = this.content.GetHash();
 		}
 
 		/// <summary>
