@@ -53,7 +53,7 @@ namespace LorreNor.DocumentFlow
             var recordNumberBytes = this.recordNumber.ToByteArray();
             var checkField = BitConverter.ToInt64(recordNumberBytes, 0);
             // Any Guid with a non-zero first half carries no key, so attachKey stays 0 and
-            // IsUndefined reports true for it.
+            // HasKey reports false for it.
             this.attachKey = checkField == 0 ? BitConverter.ToInt64(recordNumberBytes, 8) : 0;
         }
         
@@ -226,7 +226,7 @@ namespace LorreNor.DocumentFlow
         /// <summary>
         /// Признак того, что идентификатор неопределен (ссылается на неопределенный вложенный файл). Символизирует наличие ссылки не несуществующий вложенный файл.
         /// </summary>
-        public bool IsUndefined { get { return Undefined.Equals(this) || 0 == this.attachKey; } }
+        public bool IsUndefined { get { return Undefined.Equals(this); } }
 
         /// <summary>
         /// Признак того, что идентификатор имеет прикладной ключ (идентификатор) вложенного файла.
