@@ -46,10 +46,10 @@ namespace LorreNor.DocumentFlow
 		{
 			var fullTokenLengthBytes = new byte[4];
 			// The prefix counts the bytes that follow it, not itself.
-			stream.Read(fullTokenLengthBytes, 0, 4);
+			ReadExactly(stream, fullTokenLengthBytes, 4);
 			var fullTokenLength = BitConverter.ToInt32(fullTokenLengthBytes, 0);
 			var content = new byte[fullTokenLength];
-			stream.Read(content, 0, fullTokenLength);
+			ReadExactly(stream, content, fullTokenLength);
 			var startIndex = 0;
 			// Byte order is that of BitConverter on the current machine, so the writer and the
 			// reader must share it.
@@ -77,6 +77,18 @@ namespace LorreNor.DocumentFlow
 			       		IsMetadataSaved = isMetadataSaved,
 			       		SavedDataLength = savedDataLength,
 			       	};
+		}
+
+		private static void ReadExactly(System.IO.Stream stream, byte[] buffer, int count)
+		{
+			var offset = 0;
+			while (offset < count)
+			{
+				var read = stream.Read(buffer, offset, count - offset);
+				if (read <= 0)
+					throw new System.IO.EndOfStreamException();
+				offset += read;
+			}
 		}
 
 		/// <summary>
