@@ -141,9 +141,9 @@ namespace LorreNor.DocumentFlow
                 policies1[i] = DocumentPolicy.Parse(policies0[i]);
             }
 
-            // After deserialization the list is a fixed-size array, so adding to Policies would
-            // throw, unlike on a newly constructed token.
-            this.policies = policies1;
+            // After deserialization the list is a mutable list, so adding to Policies works the
+            // same as on a newly constructed token.
+            this.policies = new List<DocumentPolicy>(policies1);
         }
         
         

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using GalveBex.Integration;
 using LorreNor.DocumentFlow;
 using Xunit;
 
@@ -52,6 +55,21 @@ namespace Tests.Part006
             Assert.Equal(1L << 40, read.SavedDataLength);
             Assert.Null(read.ObjectToken);
             Assert.Equal(bytes.Length, stream.Position);
+        }
+
+        [Fact]
+        public void ATokenReadBackFromItsSerializedFormTakesNewPolicies()
+        {
+            var token = new DocumentToken(new DocumentRecordNumber(Guid.NewGuid(), 7), DocumentKind.Create(1, 2, "ScanDocumentProvider", "scan"), GlobalRecordId.Empty);
+            var formatter = new BinaryFormatter();
+            var stream = new MemoryStream();
+            formatter.Serialize(stream, token);
+            stream.Position = 0;
+            var read = (DocumentToken)formatter.Deserialize(stream);
+
+            new DocumentTokenWriter(read).SetPolicy(new DocumentDestroyPolicy(true));
+
+            Assert.True(read.GetPolicies<DocumentDestroyPolicy>().Single().CanDestroy);
         }
     }
 }
