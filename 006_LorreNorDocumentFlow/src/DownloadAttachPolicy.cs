@@ -61,6 +61,11 @@ namespace LorreNor.DocumentFlow
 			return false;
 		}
 
+		public override int GetHashCode()
+		{
+			return this.Name == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(this.Name);
+		}
+
 		void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
 		{
 			info.AddValue(nameof(this.Name), this.Name);
