@@ -195,15 +195,14 @@ namespace LorreNor.DocumentFlow
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // The hash uses the default case-sensitive string hash, while Equals compares names
-            // ignoring case, so two equal instances differing only in name case can have different
-            // hashes.
+            // The hash uses a case-insensitive string hash, matching Equals, which compares names
+            // ignoring case.
             var hashCode = -325371098;
             hashCode = hashCode * -1521134295 + this.purpose.GetHashCode();
             hashCode = hashCode * -1521134295 + this.domainKey.GetHashCode();
             hashCode = hashCode * -1521134295 + this.providerKey.GetHashCode();
-            hashCode = hashCode * -1521134295 + System.Collections.Generic.EqualityComparer<string>.Default.GetHashCode(this.providerName);
-            hashCode = hashCode * -1521134295 + System.Collections.Generic.EqualityComparer<string>.Default.GetHashCode(this.kind);
+            hashCode = hashCode * -1521134295 + (this.providerName == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(this.providerName));
+            hashCode = hashCode * -1521134295 + (this.kind == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(this.kind));
             return hashCode;
         }
 
