@@ -122,7 +122,7 @@ namespace LorreNor.DocumentFlow
 			foreach (var context in this.proccessingItems)
 			{
 				TItem item;
-				if (context.Value.TryGetContext<TItem>(out item))
+				if (context.Value.TryGetContext<TItem>(out item) && item.IsSuccess)
 				{
 					yield return context.Key;
 				}
