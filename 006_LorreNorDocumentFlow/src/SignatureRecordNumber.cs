@@ -216,7 +216,7 @@ namespace LorreNor.DocumentFlow
         /// Признак того, что идентификатор неопределен (ссылается на несуществующую цифровую подпись).
         /// Символизирует наличие ссылки не несуществующую цифровую подпись.
         /// </summary>
-        public bool IsUndefined { get { return Undefined.Equals(this) || 0 == this.signatureKey; } }
+        public bool IsUndefined { get { return Undefined.Equals(this); } }
 
         /// <summary>
         /// Признак того, что идентификатор имеет прикладной ключ (идентификатор) цифровой подписи.
