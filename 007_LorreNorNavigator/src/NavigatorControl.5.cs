@@ -588,8 +588,8 @@ namespace LorreNor.Navigator
 
 			var fileName = loadDialog.FullFileName;
 			btnFilterLoad.Enabled = false;
-            // JSON is tried first and XML second. btnFilterLoad is re-enabled only when one of
-            // them succeeds, so after a failure it stays disabled.
+            // JSON is tried first and XML second. btnFilterLoad is re-enabled after the attempt,
+            // whether or not one of them succeeds.
             if (LoadConditionsFromJson(fileName))
             {
                 btnFilterLoad.Enabled = true;
@@ -600,6 +600,7 @@ namespace LorreNor.Navigator
                 btnFilterLoad.Enabled = true;
                 return;
             }
+            btnFilterLoad.Enabled = true;
             PopulateMessage(Settings.ServiceProvider, "Загрузка условий запроса", 
                 "При загрузке условий запроса произошла ошибка.", LorreNor.Uc.Infrastructure.Interface.Contexts.MessageCategory.Warning);            
 		}
