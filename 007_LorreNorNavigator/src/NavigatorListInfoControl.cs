@@ -418,6 +418,8 @@ namespace LorreNor.Navigator
             // The suffix marks the deletion in progress. Both callbacks put the plain name back
             // when deletion fails.
             lblName.Text = ListInfo.Name + " удаляется...";
+            btnAdd.Enabled = false;
+            btnRemove.Enabled = false;
             var order = new NavigatorDropListOrderItem(ListInfo.TemplateInfo.TemplateAddress, ListInfo.ListId);
             var valOrd = new TemplateEngineCompositeOrder("DropList", new TemplateEngineOrderItem[] { order })
                              {
@@ -444,6 +446,8 @@ namespace LorreNor.Navigator
             {
                 PopulateMessage(serviceProvider, "Навигатор", "Произошла ошибка при удалении пользовательского списка. Подробные сведения содержатся в системе профилирования.", MessageCategory.Error);
                 lblName.Text = ListInfo.Name;
+                btnAdd.Enabled = GetCurrentValuesCount() > 0;
+                btnRemove.Enabled = btnAdd.Enabled && ListInfo.Count > 0;
             }
             else
             {
@@ -459,6 +463,8 @@ namespace LorreNor.Navigator
         {
             PopulateMessage(serviceProvider, "Навигатор", "Произошла ошибка при удалении пользовательского списка.", MessageCategory.Error);
             lblName.Text = ListInfo.Name;
+            btnAdd.Enabled = GetCurrentValuesCount() > 0;
+            btnRemove.Enabled = btnAdd.Enabled && ListInfo.Count > 0;
         }
 
         private void ExecuteValuesManagementCommand(NavigatorListValuesManagementCommands command)
