@@ -55,6 +55,8 @@ namespace LorreNor.Navigator
 		internal string Sites;
 		// выбранный элемент в ListControlCollection
 		internal NavigatorListInfoControl SelectedItem;
+		// шаблон, для которого выполняется текущий заказ на создание списка
+		private NavigatorListTemplateInfo pendingCreateTemplateInfo;
 
 
 		#endregion
@@ -336,9 +338,10 @@ namespace LorreNor.Navigator
 				ListControlCollection.Remove(ci);
 			}
 			SetInfoPanel("Список [" + listInfo.TemplateInfo.UfName + "].[" + listInfo.Name + "] удален", Color.PaleGreen, true);
-			if (tabLists.ActiveTab != null) {
-				var templateInfo = CurrentTemplateInfo;
-				tabLists.ActiveTab.Text = $"{templateInfo.UfName} ({listInfoCollection.Count(i => i.TemplateInfo.TemplateAddress == templateInfo.TemplateAddress)})";
+			var templateTab = tabLists.Tabs.Cast<UltraTab>().FirstOrDefault(t => (t.Tag as NavigatorListTemplateInfo)?.TemplateAddress == listInfo.TemplateInfo.TemplateAddress);
+			if (templateTab != null) {
+				var templateInfo = (NavigatorListTemplateInfo)templateTab.Tag;
+				templateTab.Text = $"{templateInfo.UfName} ({listInfoCollection.Count(i => i.TemplateInfo.TemplateAddress == templateInfo.TemplateAddress)})";
 			}
 		}
 
@@ -368,6 +371,7 @@ namespace LorreNor.Navigator
 			// This message has no close button and does not start the timer. It stays until the
 			// order result replaces it.
 			SetInfoPanel("Создание нового списка...", Color.LemonChiffon, false);
+			pendingCreateTemplateInfo = templateInfo;
 			var orderItem = new NavigatorCreateListOrderItem(templateInfo.TemplateAddress, currentUserId, listName)
 			{
 				LifeDays = lifeDays,
@@ -500,7 +504,7 @@ namespace LorreNor.Navigator
 			}
 			else
 			{
-				var templateInfo = CurrentTemplateInfo;
+				var templateInfo = pendingCreateTemplateInfo ?? CurrentTemplateInfo;
 				if (templateInfo == null)
 					return;
 				var newlist = new NavigatorListInfo(templateInfo, itemOrder.CreatedListInstance.Name,
@@ -524,7 +528,9 @@ namespace LorreNor.Navigator
 				if (String.Equals(tabLists.ActiveTab.Key, newlist.TemplateInfo.TemplateAddress.ToString(), StringComparison.CurrentCultureIgnoreCase))
 					PopulateListCollection(templateInfo);
 				SetInfoPanel("Создан новый список [" + newlist.Name + "]", Color.PaleGreen, true);
-				tabLists.ActiveTab.Text = $"{templateInfo.UfName} ({listInfoCollection.Count(i => i.TemplateInfo.TemplateAddress == templateInfo.TemplateAddress)})";
+				var templateTab = tabLists.Tabs.Cast<UltraTab>().FirstOrDefault(t => t.Tag == templateInfo);
+				if (templateTab != null)
+					templateTab.Text = $"{templateInfo.UfName} ({listInfoCollection.Count(i => i.TemplateInfo.TemplateAddress == templateInfo.TemplateAddress)})";
 			}
 		}
 		private void OnCreateListOrderError(TemplateEngineCompositeOrder order, IServiceProvider serviceProvider, Validation.IValidationResult validationResult, Exception e)
