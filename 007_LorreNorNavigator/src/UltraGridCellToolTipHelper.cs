@@ -108,13 +108,21 @@ namespace LorreNor.Navigator
 
 		internal static bool CellValueEquals(UltraGridCell cell, HeaderAppearanceType appearance)
 		{
-			// Null and DBNull cells never match any rule, including the is-empty rule.
+			// Null and DBNull cells match only the is-empty rule.
 			if (cell.Value == DBNull.Value || cell.Value == null)
-				return false;
+				return (ConditionOperator)appearance.ConditionOperator == IsEmptyOperator;
 
 			// The rule value is converted to the column's type before comparing. An unconvertible
-			// value throws, and that exception escapes the mouse-enter handler.
-			var targetValue = Convert.ChangeType(appearance.Value, cell.Column.DataType);
+			// value is kept as the rule text, so typed comparisons do not match it.
+			object targetValue;
+			try
+			{
+				targetValue = Convert.ChangeType(appearance.Value, cell.Column.DataType);
+			}
+			catch (Exception ex) when (ex is InvalidCastException || ex is FormatException || ex is OverflowException || ex is ArgumentNullException)
+			{
+				targetValue = (object)appearance.Value ?? string.Empty;
+			}
 			switch ((ConditionOperator)appearance.ConditionOperator)
 			{
 				case ConditionOperator.Equals:
@@ -123,15 +131,15 @@ namespace LorreNor.Navigator
 					return !cell.Value.Equals(targetValue);
 				case ConditionOperator.LessThan:
 
-					// Ordering comparisons go through decimal, so only numeric values work; for
-					// example a string column gives a string target and returns false.
-					return targetValue.GetType().IsValueType && Convert.ToDecimal(cell.Value) < Convert.ToDecimal(targetValue);
+					// Ordering comparisons go through decimal, or DateTime for dates, so only numeric
+					// and date values work; for example a string column gives a string target and returns false.
+					return targetValue.GetType().IsValueType && CompareOrdered(cell.Value, targetValue) < 0;
 				case ConditionOperator.LessThanOrEqualTo:
-					return targetValue.GetType().IsValueType && Convert.ToDecimal(cell.Value) <= Convert.ToDecimal(targetValue);
+					return targetValue.GetType().IsValueType && CompareOrdered(cell.Value, targetValue) <= 0;
 				case ConditionOperator.GreaterThan:
-					return targetValue.GetType().IsValueType && Convert.ToDecimal(cell.Value) > Convert.ToDecimal(targetValue);
+					return targetValue.GetType().IsValueType && CompareOrdered(cell.Value, targetValue) > 0;
 				case ConditionOperator.GreaterThanOrEqualTo:
-					return targetValue.GetType().IsValueType && Convert.ToDecimal(cell.Value) >= Convert.ToDecimal(targetValue);
+					return targetValue.GetType().IsValueType && CompareOrdered(cell.Value, targetValue) >= 0;
 				case ConditionOperator.Like:
 					// String operators compare the cell's ToString text case-sensitively. Like and
 					// Contains behave the same, and so do NotLike and DoesNotContain.
@@ -159,6 +167,13 @@ namespace LorreNor.Navigator
 				default:
 					return false;
 			}
+		}
+
+		private static int CompareOrdered(object value, object target)
+		{
+			if (value is DateTime && target is DateTime)
+				return ((DateTime)value).CompareTo((DateTime)target);
+			return Convert.ToDecimal(value).CompareTo(Convert.ToDecimal(target));
 		}
 
 		private void grid_MouseEnterElement(object sender, UIElementEventArgs e)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using LorreNor.Navigator;
 using LorreNor.Templates.Types;
@@ -51,6 +52,23 @@ namespace Tests.PartNavigator
 
                 controller.Reset(grid);
                 Assert.Null(controller.GetPresentation(grid));
+            }
+        }
+
+        [Fact]
+        public void AppearanceRulesCompareDatesAndMatchAnEmptyCellToTheIsEmptyRule()
+        {
+            var table = Data();
+            table.Rows.Add(2, "Петров", null);
+            using (var grid = new UltraGrid())
+            {
+                grid.DataSource = table;
+
+                var after2000 = new HeaderAppearanceType { ConditionOperator = (int)ConditionOperator.GreaterThan, Value = "2000-01-01" };
+                var isEmpty = new HeaderAppearanceType { ConditionOperator = 16 };
+                Assert.True(UltraGridCellToolTipHelper.CellValueEquals(grid.Rows[0].Cells["CREATED"], after2000));
+                Assert.False(UltraGridCellToolTipHelper.CellValueEquals(grid.Rows[0].Cells["CREATED"], isEmpty));
+                Assert.True(UltraGridCellToolTipHelper.CellValueEquals(grid.Rows[1].Cells["CREATED"], isEmpty));
             }
         }
 
