@@ -156,7 +156,7 @@ namespace LorreNor.ProcessFlow
 			info.AddValue("instanceName", instanceName, typeof(string));
 			// The Guid is stored under a string type so the deserializing constructor can read it
 			// with GetString and TryParse.
-			info.AddValue("instanceId", instanceId, typeof(string));
+			info.AddValue("instanceId", instanceId.ToString(), typeof(string));
 			// Stored as an int array; the deserializing constructor casts back to int[] and wraps
 			// it in a new list.
 			info.AddValue("restrictions", restrictions.ToArray(), typeof(int[]));

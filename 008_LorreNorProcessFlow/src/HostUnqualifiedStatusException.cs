@@ -85,8 +85,8 @@ namespace LorreNor.ProcessFlow
 		{
 			if (info == null) throw new ArgumentNullException("info");
 			base.GetObjectData(info, context);
-			info.AddValue("HostID", hostID, typeof(string));
-			info.AddValue("SessionID", sessionId, typeof(string));
+			info.AddValue("HostID", hostID.ToString(), typeof(string));
+			info.AddValue("SessionID", sessionId.ToString(), typeof(string));
 			info.AddValue("Status", status, typeof(int));
 			info.AddValue("Accuracy", statusAccuracy, typeof(int));
 		}

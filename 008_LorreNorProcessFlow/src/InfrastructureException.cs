@@ -113,8 +113,8 @@ namespace LorreNor.ProcessFlow
 		{
 			if (info == null) throw new ArgumentNullException("info");
 			base.GetObjectData(info, context);
-			info.AddValue("HostId", hostID, typeof(string));
-			info.AddValue("SessionId", sessionId, typeof(string));
+			info.AddValue("HostId", hostID.ToString(), typeof(string));
+			info.AddValue("SessionId", sessionId.ToString(), typeof(string));
 			// The ulong is written as text and read back with ulong.TryParse.
 			info.AddValue("SessionKey", sessionKey.ToString(), typeof(string));
 		}

@@ -149,7 +149,7 @@ namespace LorreNor.ProcessFlow
 			info.AddValue("instanceKey", InstanceKeyInternal, typeof(long));
 			// Written as string to match the GetString/TryParse read in the deserializing
 			// constructor.
-			info.AddValue("instanceId", InstanceIdInternal, typeof(string));
+			info.AddValue("instanceId", InstanceIdInternal.ToString(), typeof(string));
 		}
 
 		#endregion

@@ -94,7 +94,7 @@ namespace LorreNor.ProcessFlow
 			if (info == null) throw new ArgumentNullException("info");
 			base.GetObjectData(info, context);
 			// The Guid is stored with a string type so the constructor can read it with GetString.
-			info.AddValue("id", id, typeof(string));
+			info.AddValue("id", id.ToString(), typeof(string));
 			info.AddValue("curType", curType, typeof(byte));
 			info.AddValue("waitType", waitType, typeof(byte));
 		}
