@@ -150,7 +150,7 @@ namespace LorreNor.ProcessFlow
 			info.AddValue("instanceKey", InstanceKeyInternal);
 			// Stored as a string rather than a Guid, to match the TryParse in the deserialization
 			// constructor.
-			info.AddValue("instanceId", InstanceIdInternal, typeof(string));
+			info.AddValue("instanceId", InstanceIdInternal.ToString(), typeof(string));
 		}
 	}
 }
