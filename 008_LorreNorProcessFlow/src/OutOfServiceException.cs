@@ -173,7 +173,7 @@ namespace LorreNor.ProcessFlow
 			info.AddValue("instanceKey", instanceKey);
 			// Written as a string so that the deserialization constructor can read it with
 			// GetString and TryParse.
-			info.AddValue("instanceId", instanceId, typeof(string));
+			info.AddValue("instanceId", instanceId.ToString(), typeof(string));
 			info.AddValue("instanceInfo", instanceInfo);
 		}
 	}

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using LorreNor.ProcessFlow;
 using Xunit;
 
@@ -40,6 +42,25 @@ namespace Tests.Part008
             Assert.True(IdentifierHelpers.TryParseWorkProcessId(Guid.Empty, out var model, out var workProcess));
             Assert.Equal(0L, model + workProcess);
             Assert.Throws<InvalidKeyTypeException>(() => IdentifierHelpers.MakeOperationId(stepKey, 0x1405));
+        }
+
+        private static T RoundTrip<T>(T value)
+        {
+            var formatter = new BinaryFormatter();
+            var stream = new MemoryStream();
+            formatter.Serialize(stream, value);
+            stream.Position = 0;
+            return (T)formatter.Deserialize(stream);
+        }
+
+        [Fact]
+        public void ProcessFlowErrorsKeepTheirInstanceIdsThroughSerialization()
+        {
+            var id = Guid.NewGuid();
+
+            Assert.Contains(id.ToString(), RoundTrip(new InvalidIdentifierTypeException("Неверный тип", id, 1, 2)).Message);
+            Assert.Equal(id, RoundTrip(new NotOperableException("Недоступен", id, "Шаг", "Step")).InstanceId);
+            Assert.Equal(id, RoundTrip(new OutOfServiceException("Не обслуживается", id)).InstanceId);
         }
     }
 }
