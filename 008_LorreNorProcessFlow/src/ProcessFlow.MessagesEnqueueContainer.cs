@@ -139,6 +139,7 @@ namespace LorreNor.ProcessFlow
 		/// <summary>
 		/// Описывает пустой результат размещения.
 		/// </summary>
+		[Serializable]
 		private class EmptyResult : MessageEnqueueInternalResultBase
 		{
 			/// <summary>

@@ -62,5 +62,14 @@ namespace Tests.Part008
             Assert.Equal(id, RoundTrip(new NotOperableException("Недоступен", id, "Шаг", "Step")).InstanceId);
             Assert.Equal(id, RoundTrip(new OutOfServiceException("Не обслуживается", id)).InstanceId);
         }
+
+        [Fact]
+        public void AMessagesContainerWithoutAResultTravelsThroughSerialization()
+        {
+            var container = RoundTrip(MessagesEnqueueContainer.Create(new MessageEnvelope()));
+
+            Assert.Single(container.Envelopes);
+            Assert.False(container.IsEnqueued);
+        }
     }
 }
