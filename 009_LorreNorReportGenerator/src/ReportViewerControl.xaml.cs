@@ -15,11 +15,12 @@ namespace LorreNor.ReportGenerator {
             // Cleared before the load below so the translation is not blocked.
             StiLocalization.BlockLocalizationLoading = false;
             var stream = assembly.GetManifestResourceStream(resourceFileName);
-            // Only warns here; execution still goes on to the load.
+            // Only warns here; the load is skipped and the rest of the setup still runs.
             if (stream == null)
                 MessageBox.Show("ReportGenerator.Sti.Client null");
-            using (stream)
-                StiOptions.Localization.Load(stream);
+            else
+                using (stream)
+                    StiOptions.Localization.Load(stream);
             StiOptions.Appearance.ShowTooltipsHelp = false;
             StiOptions.Appearance.ShowFormsHelp = false;
             StiOptions.Appearance.ShowFormsHints = false;
