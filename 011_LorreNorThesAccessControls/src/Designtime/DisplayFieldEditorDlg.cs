@@ -126,7 +126,7 @@ namespace LorreNor.ThesAccess.Controls.Designtime
             return new ControlDisplayField(
                 inner.PropertyName,
                 inner.ColumnCaption,
-                inner.Visible ? 0 : -1,
+                inner.Visible ? (inner.ColumnWidth > 0 ? inner.ColumnWidth : 0) : -1,
                 inner.ColumnCaptionSource);
         }
 
@@ -191,7 +191,7 @@ namespace LorreNor.ThesAccess.Controls.Designtime
                 columnWidth,
                 captionSource)
             {
-                // Any width of zero or more counts as visible, matching the 0 and -1 written by
+                // Any width of zero or more counts as visible, matching the widths and -1 written by
                 // ConvertInnerToOuter.
                 this._visible = columnWidth >= 0;
             }
