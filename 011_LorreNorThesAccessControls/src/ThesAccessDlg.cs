@@ -375,7 +375,7 @@ namespace LorreNor.ThesAccess.Controls
 			// 
 			// ThesAccessDlg
 			// 
-			this.AcceptButton = this._btnCancel;
+			this.AcceptButton = this._btnOk;
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 			this.ClientSize = new Size(425, 356);
 			this.Controls.Add(this.ugbBackground);
