@@ -42,9 +42,8 @@ namespace LorreNor.ThesAccess.Controls
 		}
 
 		/// <summary>
-		/// Copies only the window text, size and button texts. MultiRowSelect, StartPosition and
-		/// Location are not copied, so they keep the field initializers: false, CenterScreen and
-		/// the default Point. Passing null throws NullReferenceException.
+		/// Copies the window text, size, button texts, MultiRowSelect, StartPosition and
+		/// Location. Passing null throws NullReferenceException.
 		/// </summary>
 		public ThesAccessDlgProps(ThesAccessDlgProps other)
 		{
@@ -52,6 +51,9 @@ namespace LorreNor.ThesAccess.Controls
 			WindowSize = other.WindowSize;
 			AcceptButtonText = other.AcceptButtonText;
 			CancelButtonText = other.CancelButtonText;
+			MultiRowSelect = other.MultiRowSelect;
+			StartPosition = other.StartPosition;
+			Location = other.Location;
 		}
 
 		#endregion Methods
