@@ -39,6 +39,12 @@ namespace LorreNor.ThesAccess.Controls
 
         private IFetch<IDataItem> _data;
 
+        /// <summary>
+        /// Items produced by the background load; handed over to _data on the UI thread once the load
+        /// completes.
+        /// </summary>
+        private IFetch<IDataItem> _loadedData;
+
         private BackgroundWorker backgroundWorkerPopulate;
         private IContainer components = null;
 
@@ -214,17 +220,17 @@ namespace LorreNor.ThesAccess.Controls
 
             // BackgroundWorker throws InvalidOperationException if Populate is called again before
             // the previous load completes.
+            base.DisplayMember = _thesAccessProperties.DisplayMember;
             backgroundWorkerPopulate.RunWorkerAsync();
         }
 
         // загрузка данных в фоновом потоке
         private void backgroundWorkerPopulate_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Runs on the worker thread. _data assigned here is what OnValueChanged later maps row
-            // indexes onto.
-            base.DisplayMember = _thesAccessProperties.DisplayMember;
-            _data = _thesAccessProperties.LookUp();
-            e.Result = new DataSource(_data);
+            // Runs on the worker thread. The items loaded here become _data on the UI thread, which
+            // OnValueChanged later maps row indexes onto.
+            _loadedData = _thesAccessProperties.LookUp();
+            e.Result = new DataSource(_loadedData);
         }
 
         // окончание загрузки данных
@@ -256,6 +262,7 @@ namespace LorreNor.ThesAccess.Controls
             SuspendLayout();
             try
             {
+                _data = _loadedData;
                 if (e.Result != null)
                 {
                     base.DataSource = e.Result as DataSource;
