@@ -77,6 +77,13 @@ namespace LorreNor.ThesAccess.Controls
             this.AutoCompleteMode = Infragistics.Win.AutoCompleteMode.Suggest;
         }
 
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            _handleDestroyed = false;
+
+            base.OnHandleCreated(e);
+        }
+
         protected override void OnHandleDestroyed(EventArgs e)
         {
             _handleDestroyed = true;
@@ -202,6 +209,9 @@ namespace LorreNor.ThesAccess.Controls
 
         public void Populate()
         {
+            if (backgroundWorkerPopulate.IsBusy)
+                return;
+
             // сохранение состояния внешнего свойства "Enabled"
             _oldEnableState = Enabled;
             // The control stays disabled for the whole load; the previous Enabled value is
@@ -218,8 +228,6 @@ namespace LorreNor.ThesAccess.Controls
             _loading = true;
             StartAnimateImage();
 
-            // BackgroundWorker throws InvalidOperationException if Populate is called again before
-            // the previous load completes.
             base.DisplayMember = _thesAccessProperties.DisplayMember;
             backgroundWorkerPopulate.RunWorkerAsync();
         }

@@ -209,6 +209,13 @@ namespace LorreNor.ThesAccess.Controls
         }
 
         bool _handleDestroyed = false;
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            _handleDestroyed = false;
+
+            base.OnHandleCreated(e);
+        }
+
         protected override void OnHandleDestroyed(EventArgs e)
         {
             _handleDestroyed = true;
@@ -331,6 +338,9 @@ namespace LorreNor.ThesAccess.Controls
         /// </summary>
         public void Populate()
         {
+            if (populateBackgroundWorker.IsBusy)
+                return;
+
             // сохраняем состояние внешнего свойства "Enabled"
             _oldEnableState = Enabled;
             Enabled = false;

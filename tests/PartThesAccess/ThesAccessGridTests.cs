@@ -117,5 +117,30 @@ namespace Tests.PartThesAccess
                 Assert.Equal("Наименование", grid.DisplayLayout.Bands[0].Columns["Name"].Header.Caption);
             });
         }
+
+        [Fact]
+        public void PopulateCalledAgainDuringTheLoadLetsTheLoadFinish()
+        {
+            OnUiThread(form =>
+            {
+                var context = new UiQueueContext();
+                var grid = new ThesAccessGrid { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                SynchronizationContext.SetSynchronizationContext(context);
+                grid.ThesAccess.Service = Regions(new object[] { 77, "Москва" }, new object[] { 78, "Санкт-Петербург" });
+                grid.ThesAccess.NamedConfig = "default";
+                grid.ThesAccess.ClassifierName = "Regions";
+
+                bool populated = false;
+                grid.AfterPopulate += (s, e) => populated = true;
+                grid.Populate();
+                grid.Populate();
+                context.RunUntil(() => populated, TimeSpan.FromSeconds(20));
+
+                Assert.True(populated, "the load did not complete");
+                Assert.True(grid.Enabled);
+                Assert.Equal(2, grid.Rows.Count);
+            });
+        }
     }
 }
