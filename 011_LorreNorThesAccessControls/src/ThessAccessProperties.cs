@@ -64,12 +64,14 @@ namespace LorreNor.ThesAccess.Controls
                 _displayFields.Add(displField);
 
             _filters.Clear();
-            foreach (IFilter filter in source._filters)
-                _filters.Add(filter);
+            if (source._filters != null)
+                foreach (IFilter filter in source._filters)
+                    _filters.Add(filter);
 
             _sorts.Clear();
-            foreach (ISortOrder sortJoin in source._sorts)
-                _sorts.Add(sortJoin);
+            if (source._sorts != null)
+                foreach (ISortOrder sortJoin in source._sorts)
+                    _sorts.Add(sortJoin);
 
             _service = source._service;
         }
