@@ -296,14 +296,14 @@ namespace LorreNor.ThesAccess.Controls
 
         internal static float ConvetStringToFloat(string strValue)
         {
-            // Float and double are parsed with the current culture, so the decimal separator
-            // depends on the machine.
-            return Convert.ToSingle(strValue, System.Globalization.CultureInfo.CurrentCulture);
+            // Float and double are parsed with the invariant culture, so the decimal separator
+            // is a dot on every machine.
+            return Convert.ToSingle(strValue, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         internal static double ConvetStringToDouble(string strValue)
         {
-            return Convert.ToDouble(strValue, System.Globalization.CultureInfo.CurrentCulture);
+            return Convert.ToDouble(strValue, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         internal static DateTime ConvetStringToDateTime(string strValue)
