@@ -30,7 +30,7 @@ namespace LorreNor.ReportGenerator
         /// <summary>
         /// Содержит хэш код кода отчета.
         /// </summary>
-        private readonly Int32 reportCodeHash;
+        private Int32 reportCodeHash;
 
         /// <summary>
         /// Содержит адрес модуля подготовки отчета.
@@ -95,8 +95,8 @@ namespace LorreNor.ReportGenerator
             // stored when a null address throws.
             this.prepareReportUnitAddress = prepareReportUnitAddress ?? throw new ArgumentNullException("prepareReportUnitAddress");
             this.childAction = nextAction;
-            // The report code hash is computed once here and never changes afterwards; the
-            // parameterless constructor leaves it at zero.
+            // The report code hash is computed here and again whenever parameters are read; the
+            // parameterless constructor leaves it at zero until then.
             this.reportCodeHash = PearsonHash.CalculateInt(this.reportCode);
         }
 
@@ -495,15 +495,14 @@ namespace LorreNor.ReportGenerator
             // Any read or parse failure comes back as false with the exception, not as a throw.
             try
             {
-                // The report code is assigned before the address is parsed, so a failed parse
-                // leaves the action with the new code but the old address and hashes.
-                this.reportCode = reader.ReadString();
+                String code = reader.ReadString();
                 String unitAddress = reader.ReadString();
 
                 this.prepareReportUnitAddress = CatalogAddress.Parse(unitAddress);
+                this.reportCode = code;
 
-                // reportCodeHash is readonly and is not recomputed here, so after a read it still
-                // reflects the code held at construction.
+                // reportCodeHash is recomputed here, so after a read it reflects the code just read.
+                this.reportCodeHash = PearsonHash.CalculateInt(this.reportCode);
                 this.CalculateHash(unitAddress);
 
                 exception = null;
@@ -560,10 +559,12 @@ namespace LorreNor.ReportGenerator
             {
                 // At end of input ReadLine returns null, which then fails inside Parse or
                 // CalculateHash and is caught as a read failure.
-                this.reportCode = reader.ReadLine();
+                String code = reader.ReadLine();
                 String unitAddress = reader.ReadLine();
 
                 this.prepareReportUnitAddress = CatalogAddress.Parse(unitAddress);
+                this.reportCode = code;
+                this.reportCodeHash = PearsonHash.CalculateInt(this.reportCode);
 
                 this.CalculateHash(unitAddress);
 
