@@ -228,9 +228,8 @@ namespace LorreNor.ReportGenerator
         /// </summary>
         public bool AllExported
         {
-            // Every export counts here, including the raw one and any that are disabled or
-            // unavailable.
-            get { return this.exports.All(x => x.Exported); }
+            // Only exports that are both available and enabled count here, including the raw one.
+            get { return this.exports.All(x => !(x.IsAvailable && x.Enabled) || x.Exported); }
         }
 
         /// <summary>
