@@ -461,7 +461,7 @@ namespace LorreNor.ProcessFlow
 
             public static readonly TypeDefinition<DateTime> DateTimeConverter = new TypeDefinition<DateTime>("datetime",
                     (s, t) => DateTime.ParseExact(s, DateTimeFormat, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite | DateTimeStyles.RoundtripKind), o => o.ToString(DateTimeFormat, DateTimeFormatInfo.InvariantInfo),
-                    (string s, Type t, out DateTime r) => DateTime.TryParseExact(s, DateTimeFormat, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.None, out r));
+                    (string s, Type t, out DateTime r) => DateTime.TryParseExact(s, DateTimeFormat, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.RoundtripKind, out r));
 
             public static readonly TypeDefinition<TimeSpan> TimeSpanConverter = new TypeDefinition<TimeSpan>("timespan",
                     (s, t) => TimeSpan.ParseExact(s, TimeSpanFormat, DateTimeFormatInfo.InvariantInfo), o => o.ToString(TimeSpanFormat, DateTimeFormatInfo.InvariantInfo),
@@ -480,7 +480,7 @@ namespace LorreNor.ProcessFlow
             /// absolute ones.
             /// </summary>
             public static readonly TypeDefinition<Uri> UriConverter = new TypeDefinition<Uri>("uri",
-                (s, t) => s == null ? null : new Uri(s), o => o == null ? null : o.ToString(),
+                (s, t) => s == null ? null : new Uri(s, UriKind.RelativeOrAbsolute), o => o == null ? null : o.ToString(),
                 (string s, Type t, out Uri r) =>
                 {
                     if (s == null)
