@@ -386,12 +386,16 @@ namespace LorreNor.ProcessFlow
         protected void SetSingleTypedChild<TChild>(TChild child) where TChild : MetadataElement
         {
             if (child == null) throw new ArgumentNullException("child");
-            // The replaced child keeps its Parent, and the new child's Parent is not set here.
+            // The replaced child loses its Parent, and the new child's Parent is set to this element.
             var existingChild = (TChild)children.FirstOrDefault(c => c is TChild);
 
             if (existingChild != null)
+            {
                 children.Remove(existingChild);
+                existingChild.ClearParent();
+            }
             children.Add(child);
+            child.Parent = this;
         }
 
         protected TChild GetSingleTypedChild<TChild>() where TChild : MetadataElement
@@ -411,6 +415,7 @@ namespace LorreNor.ProcessFlow
 
             child = factory();
             children.Add(child);
+            child.Parent = this;
             return child;
         }
 
