@@ -69,6 +69,19 @@ namespace Tests.Part015
         }
 
         [Fact]
+        public void ValidatingABindingOfMissingPortsReportsThemInsteadOfThrowing()
+        {
+            var stored = Node<Model>("M");
+            stored.Add(Guid.NewGuid(), Node<PortBinding>("b",
+                new KeyValuePair<string, object>("StepBorderPortId", Guid.NewGuid()),
+                new KeyValuePair<string, object>("InteriorBorderPortId", Guid.NewGuid())));
+            var binding = ((Model)stored.DeserializeTarget()).Children.OfType<PortBinding>().Single();
+
+            Assert.False(binding.Validate(out var error, validateChilds: false));
+            Assert.Equal(2, Assert.IsType<AggregateException>(error).InnerExceptions.Count);
+        }
+
+        [Fact]
         public void RegulationPropertyKeepsItsDefaultValueValidForItsTypeInTheInvariantFormat()
         {
             var saved = Thread.CurrentThread.CurrentCulture;

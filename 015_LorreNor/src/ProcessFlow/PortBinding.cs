@@ -126,8 +126,8 @@ namespace LorreNor.ProcessFlow
             }
 
             // Входной активационный порт шага должен быть связан с активационным портом операции.
-            var inPort = StepBorderPort as InPort;
-            var intInPort = InteriorBorderPort as InPort;
+            var inPort = hasStepPort ? StepBorderPort as InPort : null;
+            var intInPort = hasInteriorPort ? InteriorBorderPort as InPort : null;
             // Only a step port marked for activation bound to an inner port that is not an
             // activation port is rejected. Non-InPort pairs are skipped.
             if (inPort != null && intInPort != null && inPort.Activation && intInPort.Activation == false)
