@@ -103,10 +103,10 @@ namespace LorreNor.ProcessFlow
 		/// </summary>
 		internal void MoveMessageTypesToRootModel()
 		{
-			// Climbs through ModelVersion parents to find the model that receives the message
-			// types. A model with no ModelVersion parent is its own root.
+			// Climbs through parent models to find the top model that receives the message
+			// types. A model whose parent is not a Model is its own root.
 			MetadataElement rootModel = this;
-			while (rootModel.Parent is ModelVersion _) { rootModel = rootModel.Parent; /* для модели версии ищем корневую модель. */ }
+			while (rootModel.Parent is Model _) { rootModel = rootModel.Parent; /* для модели версии ищем корневую модель. */ }
 
 			// The cast assumes the element reached above is a Model.
 			var root = (Model)rootModel;
