@@ -22,8 +22,8 @@ namespace LorreNor.Regulations
 		#region Fields
 
 		/// <summary>
-		/// Owned children in insertion order. Add and AddRange set Parent on each child, but
-		/// SetSingleTypedChild and GetOrCreateSingleTypedChild add without setting Parent.
+		/// Owned children in insertion order. Add, AddRange, SetSingleTypedChild and
+		/// GetOrCreateSingleTypedChild set Parent on each child they add.
 		/// </summary>
 		private readonly List<MetadataElement> children = new List<MetadataElement>();
 
@@ -412,15 +412,17 @@ namespace LorreNor.Regulations
 			}
 
 			// Only the first child of TChild or a derived type is replaced. The removed child
-			// keeps its Parent, and the new child gets no Parent.
+			// loses its Parent, and the new child gets this as Parent.
 			var singleChild = (TChild)this.children.FirstOrDefault(c => c is TChild);
 
 			if (singleChild != null)
 			{
 				this.children.Remove(singleChild);
+				singleChild.ClearParent();
 			}
 
 			this.children.Add(child);
+			child.Parent = this;
 		}
 
 		/// <summary>
@@ -455,6 +457,7 @@ namespace LorreNor.Regulations
 
 			child = factory();
 			this.children.Add(child);
+			child.Parent = this;
 
 			return child;
 		}
