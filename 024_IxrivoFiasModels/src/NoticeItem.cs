@@ -21,14 +21,14 @@ namespace Ixrivo.Fias.Models
     public static class NoticeItemJsonExtension
     {
         /// <summary>
-        /// Unlike the reverse direction, a null Notice here is not guarded and throws.
+        /// As in the reverse direction, a null Notice here stays null.
         /// </summary>
         public static NoticeItem GetImplementation(this INoticeItem source) => new NoticeItem
         {
             notice_id = source.NoticeId,
             status = source.Status,
             status_date = source.StatusDate,
-            notice = source.Notice.GetImplementation()
+            notice = source.Notice?.GetImplementation()
         };
 
         public static INoticeItem GetInterface(this NoticeItem source) => new NoticeItemImplementation(source);

@@ -170,5 +170,16 @@ namespace Tests.PartFias
             Assert.Equal(0, types[1].FormCode);
             Assert.Equal("529", types[0].GetImplementation().form_code);
         }
+
+        [Fact]
+        public void AListedNoticeWithoutItsBodyConvertsBackWithANullNotice()
+        {
+            var itemsJson = "{\"notices\":[{\"notice_id\":9,\"status\":1,\"status_date\":\"2024-05-01T00:00:00\"}]}";
+            var items = JsonSerializer.Deserialize<NoticeItemsResult>(itemsJson).GetNotices();
+
+            var back = new NoticeItemsResult(items).notices.Single();
+            Assert.Equal(9, back.notice_id);
+            Assert.Null(back.notice);
+        }
     }
 }
