@@ -75,5 +75,22 @@ namespace Tests.PartLanneTra
             Assert.Equal(30, config.Timeout);
             Assert.Equal(7, config.Missing);
         }
+
+        [Fact]
+        public void CreateHandsBackTheEngineOfTheGivenApplicationNotTheFirstOne()
+        {
+            ConfigurationEngine.Create(NewSettings());
+            var settings = NewSettings();
+            Assert.True(ConfigurationEngine.Create(settings, null, out var engine));
+            Assert.Same(ConfigurationEngine.Create(settings), engine);
+        }
+
+        private static ApplicationSettings NewSettings()
+        {
+            string appDir = Path.Combine(Path.GetTempPath(), "lannetra-engine-" + Guid.NewGuid().ToString("N"), "app");
+            Directory.CreateDirectory(appDir);
+            File.Copy(LanneTraTestData.Path("engine/application.dec.xml"), Path.Combine(appDir, "application.dec.xml"));
+            return ApplicationSettings.CreateFromDeclaration(Path.Combine(appDir, "application.dec.xml"));
+        }
     }
 }

@@ -961,9 +961,9 @@ namespace LanneTra.Configuration
                         return false;
                     }
                     if (this.masterEngine is null) this.masterEngine = engine;
-                    // This overload always returns the master engine, even when the requested
-                    // engine is a different one.
-                    configurationEngine = this.masterEngine;
+                    // On success this overload returns the engine registered for the given
+                    // settings.
+                    configurationEngine = engine;
                     return true;
                 }
             }
