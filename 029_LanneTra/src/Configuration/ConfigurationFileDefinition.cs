@@ -695,7 +695,7 @@ namespace LanneTra.Configuration
 
             public static void MakeSubstitution(Stream targetFileStream, string templateFilePath, ConfigurationFileAttributes attributes)
             {
-                using (var templateFileStream = new IO.FileStream(templateFilePath, IO.FileMode.Open))
+                using (var templateFileStream = new IO.FileStream(templateFilePath, IO.FileMode.Open, IO.FileAccess.Read))
                 {
                     // Templates without a byte order mark are treated as UTF-8. The BOM bytes
                     // themselves are copied through because positioning starts at 0.
