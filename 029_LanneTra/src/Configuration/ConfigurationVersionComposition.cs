@@ -182,21 +182,20 @@ namespace LanneTra.Configuration
 					if (next.Alive)
 					{
 						alive.Add(versionKey, next);
-						// The first alive version seeds last, and the kind it is not stays null.
-						// Later, lastGlobal and lastLocal move only when a version beats the
-						// overall last, so a global version that is not newest overall can stay
-						// unrecorded.
-						if (last == null)
+						// last tracks the newest alive version overall, while lastGlobal and
+						// lastLocal each track the newest alive version of their own kind.
+						if (last == null || last < next)
 						{
-							lastGlobal = next.SourceType == ConfigurationSourceType.Global ? next : null;
-							lastLocal = next.SourceType != ConfigurationSourceType.Global ? next : null;
 							last = next;
 						}
-						else if (last < next)
+						if (next.SourceType == ConfigurationSourceType.Global)
 						{
-							last = next;
-							lastGlobal = next.SourceType == ConfigurationSourceType.Global ? next : lastGlobal;
-							lastLocal = next.SourceType != ConfigurationSourceType.Global ? next : lastLocal;
+							if (lastGlobal == null || lastGlobal < next)
+								lastGlobal = next;
+						}
+						else if (lastLocal == null || lastLocal < next)
+						{
+							lastLocal = next;
 						}
 					}
 				}
@@ -267,17 +266,18 @@ namespace LanneTra.Configuration
 					if (next.Alive)
 					{
 						alive.Add(versionKey, next);
-						if (last == null)
+						if (last == null || last < next)
 						{
-							lastGlobal = next.SourceType == ConfigurationSourceType.Global ? next : null;
-							lastLocal = next.SourceType != ConfigurationSourceType.Global ? next : null;
 							last = next;
 						}
-						else if (last < next)
+						if (next.SourceType == ConfigurationSourceType.Global)
 						{
-							last = next;
-							lastGlobal = next.SourceType == ConfigurationSourceType.Global ? next : lastGlobal;
-							lastLocal = next.SourceType != ConfigurationSourceType.Global ? next : lastLocal;
+							if (lastGlobal == null || lastGlobal < next)
+								lastGlobal = next;
+						}
+						else if (lastLocal == null || lastLocal < next)
+						{
+							lastLocal = next;
 						}
 					}
 				}
