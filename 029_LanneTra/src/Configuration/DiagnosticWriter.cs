@@ -158,7 +158,12 @@ namespace LanneTra.Configuration
             foreach (var attribute in attributes)
             {
                 // Known namespace URIs are replaced by their registered short prefix, and unknown
-                // ones are passed through unchanged as the prefix.
+                // ones are written as the namespace URI so that the writer chooses a prefix.
+                if (!ConfigurationNamespace.NamespacesAndShorts.ContainsKey(attribute.Namespace))
+                {
+                    writer.WriteAttributeString(null, attribute.LocalName, attribute.Namespace, attribute.Value);
+                    continue;
+                }
                 var ns = GetNamespace(attribute.Namespace);
                 writer.WriteAttributeString(ns, attribute.LocalName, null, attribute.Value);
             }
