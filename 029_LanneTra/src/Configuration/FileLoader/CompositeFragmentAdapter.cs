@@ -34,7 +34,7 @@ namespace LanneTra.Configuration.FileLoader
                 }
             }
 
-            return !anyResult;
+            return anyResult;
         }
     }
 }
