@@ -275,12 +275,11 @@ namespace LanneTra.Configuration
             /// <summary>
             /// The name id goes in the high 32 bits and the value id in the low 32. For example,
             /// name 3 and value 5 give 0x0000000300000005. A negative value id, such as -1 for
-            /// empty, is sign-extended and overwrites the high bits, so every pair with an empty
-            /// value yields -1.
+            /// empty, is kept to the low 32 bits, so the name bits stay intact.
             /// </summary>
             private static long GetId(AttributeName attributeName, KnownValue storedValue)
             {
-                return ((long)attributeName.Id << 32) | storedValue.Id;
+                return ((long)attributeName.Id << 32) | (uint)storedValue.Id;
             }
 
             /// <summary>
