@@ -203,9 +203,13 @@ namespace LanneTra.Configuration.Inventory
             }
 
             var parentPath = directoryInfo.Parent.FullName;
-            // Only the last segment is rebuilt from the DirectoryInfo Name; the parent segments
-            // come from Parent.FullName.
-            var fixedPath = Path.Combine(parentPath, directoryInfo.Name);
+            // Only the last segment is rebuilt, from the name found on disk when the directory
+            // exists; the parent segments come from Parent.FullName.
+            var actualName = directoryInfo.Exists
+                ? directoryInfo.Parent.GetDirectories(directoryInfo.Name)
+                    .FirstOrDefault(d => d.Name.Equals(directoryInfo.Name, PathStringComparer.DefaultComparison))?.Name
+                : null;
+            var fixedPath = Path.Combine(parentPath, actualName ?? directoryInfo.Name);
             return fixedPath;
         }
 
