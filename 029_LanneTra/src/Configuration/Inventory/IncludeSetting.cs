@@ -74,6 +74,7 @@ namespace LanneTra.Configuration.Inventory
             // paths are refused too.
             if (searchPath.Contains($"..{Path.DirectorySeparatorChar}") 
                 || searchPath.Contains($"..{Path.AltDirectorySeparatorChar}") 
+                || searchPath.EndsWith("..")
                 || Path.IsPathRooted(searchPath))
             {
                 string message = $"Путь поиска шаблонов содержит запрещённую компоненту поиска в папке верхнего уровня или является абсолютным путём: [{searchPath}].";
