@@ -147,11 +147,13 @@ namespace LanneTra.Configuration.Inventory {
                             string curItemVirtualPath = Path.Combine(item.VirtualDirectory.RootRelativePath,
                                 Path.GetFileName(directory.TrimEnd(Path.DirectorySeparatorChar,
                                     Path.AltDirectorySeparatorChar)));
-                            var curItemVirtualDirectory = new VirtualDirectory(curItemVirtualPath);
+                            var curItemVirtualDirectory = item.VirtualDirectory.ChildrenDirectories.SingleOrDefault(c =>
+                                    PathStringComparer.DefaultComparer.Equals(c.Name, Path.GetFileName(curItemVirtualPath)))
+                                ?? new VirtualDirectory(curItemVirtualPath);
                             var folder = new Folder(source, curItemVirtualDirectory);
-                            // If a directory with this name already exists, AddChild keeps the
-                            // existing one. The new directory is still pushed onto the stack, and
-                            // its files go into an object that is not part of the tree.
+                            // If a directory with this name already exists, it is reused, so the
+                            // files of every source with this folder go into the same directory
+                            // of the tree.
                             item.VirtualDirectory.AddChild(curItemVirtualDirectory);
                             item.Folder.AddChild(folder);
                             queue.Push(new StackItem(curItemVirtualDirectory, directory, folder));
