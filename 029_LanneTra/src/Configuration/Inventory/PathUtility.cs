@@ -184,6 +184,7 @@ namespace LanneTra.Configuration.Inventory
             if (firstComp != "." && firstComp != "..")
             {
                 stack.Push(".");
+                stack.Push(firstComp);
             }
             else
             {
