@@ -49,7 +49,7 @@ namespace LanneTra.Configuration.Inventory
             var log = parentLogContext.Derive(nameof(ReadPathInventory));
             try
             {
-                using (var fileStream = new FileStream(filePath, FileMode.Open))
+                using (var fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
                     var xDocument = XDocument.Load(fileStream);
                     if (xDocument.Root == null)
@@ -106,7 +106,7 @@ namespace LanneTra.Configuration.Inventory
         /// </summary>
         public static ReadPathInventory Read(string filePath, ISharedConfigLogContext parentLogContext)
         {
-            using (var fileStream = new FileStream(filePath, FileMode.Open))
+            using (var fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             {
                 var xDocument = XDocument.Load(fileStream);
 
