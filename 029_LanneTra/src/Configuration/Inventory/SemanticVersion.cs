@@ -84,6 +84,9 @@ namespace LanneTra.Configuration.Inventory
                 pSection = (pSection * 10) + digit;
             }
 
+            // A parse with no number, or with a char after the numbers that starts no label, fails.
+            if (major == NotSet || (symbol != '-' && symbol != '+' && symbol != '.' && (symbol < '0' || symbol > '9'))) { value = Undefined; return false; }
+
             if (symbol == '-') // Read until build metadata or end.
             {
                 int preReleaseStart = index, preReleaseEnd = preReleaseStart;
