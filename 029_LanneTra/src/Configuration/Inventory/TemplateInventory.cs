@@ -105,7 +105,7 @@ namespace LanneTra.Configuration.Inventory
 
             var parentDirectory = System.IO.Path.GetDirectoryName(Parent.VirtualFile.RootRelativePath);
 
-            if (parentDirectory == null) return VirtualFile.RootRelativePath;
+            if (string.IsNullOrEmpty(parentDirectory)) return VirtualFile.RootRelativePath;
 
             return "." + VirtualFile.RootRelativePath.Substring(parentDirectory.Length, VirtualFile.RootRelativePath.Length - parentDirectory.Length);
         }
