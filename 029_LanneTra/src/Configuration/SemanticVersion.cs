@@ -97,7 +97,15 @@ namespace LanneTra.Configuration
                     }
                 }
 
-                if (ch < '0' || ch > '9') break;
+                if (ch < '0' || ch > '9')
+                {
+                    if (ch != '-' && ch != '+')
+                    {
+                        value = undefined;
+                        return false;
+                    }
+                    break;
+                }
                 digit = ch - '0';
                 // -1 marks a part not yet seen, so the first digit has to start from 0; without
                 // this, "7" would give -1 * 10 + 7 = -3.
@@ -111,6 +119,13 @@ namespace LanneTra.Configuration
                     return false;
                 }
                 numValue = numValue * 10 + digit;
+            }
+
+            // A string with no digit before its end or its label, such as "." or "..", fails.
+            if (major < 0)
+            {
+                value = undefined;
+                return false;
             }
             // #endregion
 
