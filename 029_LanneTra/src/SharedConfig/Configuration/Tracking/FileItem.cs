@@ -92,7 +92,7 @@ namespace LanneTra.SharedConfig.Configuration.Tracking
 
 				try
 				{
-					if (needCreate)
+					if (needCreate || fileInfo == null)
 					{
 						fileInfo = new FileInfo(lastFullName);
 					}
