@@ -21,6 +21,7 @@ namespace LanneTra.SharedConfig.Configuration.Tracking
 		private string path;
 		private string file;
 		private string full;
+		private string publishedFull;
 
 		private long pathCurrentVersion;
 		private long fileCurrentVersion;
@@ -55,7 +56,7 @@ namespace LanneTra.SharedConfig.Configuration.Tracking
 			if (pathProcessed && fileProcessed && fullProcessed)
 				return;
 
-			string oldFull = this.full;
+			string oldFull = this.publishedFull;
 
 			// Recomputes full only when path or file was set after the last explicit full. A
 			// direct SetFull therefore takes priority over older parts.
@@ -93,6 +94,7 @@ namespace LanneTra.SharedConfig.Configuration.Tracking
 			else
 			{
 				this.currentVersion = VersionCounter.GetNextVersion();
+				this.publishedFull = this.full;
 				localTracker?.MarkChanged(true);
 			}
 
