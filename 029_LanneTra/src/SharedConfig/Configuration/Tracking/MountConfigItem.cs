@@ -60,6 +60,7 @@ namespace LanneTra.SharedConfig.Configuration.Tracking
 				if (shotBasePath.NewerThan(inVersion) || shotName.NewerThan(inVersion))
 				{
 					candidates.Clear();
+					needCheckFileState = true;
 
 					try
 					{
