@@ -41,6 +41,8 @@ namespace LanneTra.Security.Audit
                 foreach (var kvp in parameters)
                 {
                     TokenInternals.CheckInfoPart(kvp.Key, true, kvp.Key);
+                    if (kvp.Value == null || kvp.Value.IndexOf('\n') >= 0)
+                        throw new ArgumentException("Значение параметра не может быть null или содержать перевод строки.", kvp.Key);
                 }
             }
             
