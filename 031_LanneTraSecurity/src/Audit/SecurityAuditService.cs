@@ -290,6 +290,7 @@ public sealed class SecurityAuditService
             }
         }
 
+        Array.Resize(ref result, i);
         logController.ChangeLogBasePaths(result);
     }
 
