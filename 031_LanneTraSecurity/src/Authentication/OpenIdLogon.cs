@@ -309,8 +309,7 @@ namespace LanneTra.Security.Authentication {
                     string newAccessToken = json?["access_token"]?.GetValue<string>();
                     string newIdToken = json?["id_token"]?.GetValue<string>();
                     string newRefreshToken = json?["refresh_token"]?.GetValue<string>();
-                    // A missing "expires_in" gives 0, which makes RefreshThreadWithoutRelogon
-                    // treat the token as already expired on the next pass.
+                    // A missing "expires_in" gives 0.
                     int newExpiresIn = (json?["expires_in"]?.GetValue<int>()).GetValueOrDefault();
                     // Constructing the token throws on a missing or malformed access token, so a
                     // response without a readable JWT fails here instead of being stored.
@@ -564,7 +563,7 @@ namespace LanneTra.Security.Authentication {
 
             RefreshStarted = true;
             tokenExpirationTimer.Start();
-            Task.Run(RefreshThreadWithoutRelogon);
+            Task.Run(RefreshThreadWithRelogon);
         }
 
         /// <summary>
@@ -627,14 +626,15 @@ namespace LanneTra.Security.Authentication {
                     else {
                         TokenRefreshSucceeded = false;
                     }
-                } catch (OperationCanceledException) {
+                } catch (OperationCanceledException) when (stopTokenSource.IsCancellationRequested) {
                     break;
                 } catch (Exception e) {
                     logger.LogError(e, "Ошибка при входе/автоматическом обновлении токена");
                     TokenRefreshSucceeded = false;
                 }
 
-                // After a failure there is no wait, so the next attempt starts at once.
+                // After a failure the next attempt waits the short delay, so an unreachable
+                // provider is not asked again at once.
                 try {
                     if (TokenRefreshSucceeded) {
                         long waitBeforeNextRefresh = shortRefreshDelay;
@@ -643,12 +643,18 @@ namespace LanneTra.Security.Authentication {
                         await Task.Delay(Convert.ToInt32(Math.Truncate((double) (waitBeforeNextRefresh - waitBeforeNextRefresh / 3))),
                                          stopTokenSource.Token);
                     }
+                    else {
+                        await Task.Delay(TimeSpan.FromMilliseconds(shortRefreshDelay), stopTokenSource.Token);
+                    }
                 } catch (OperationCanceledException) {
                     break;
                 } catch (Exception e) {
                     logger.LogError(e, "Ошибка при входе/автоматическом обновлении токена");
                 }
             }
+
+            // StopRefresh leaves the reset of the state to the loop.
+            ReflectStopRefresh();
         }
 
         /// <summary>
@@ -696,7 +702,7 @@ namespace LanneTra.Security.Authentication {
 
                         break;
                     }
-                } catch (OperationCanceledException) {
+                } catch (OperationCanceledException) when (stopTokenSource.IsCancellationRequested) {
                     ReflectStopRefresh();
                     break;
                 } catch (Exception e) {
