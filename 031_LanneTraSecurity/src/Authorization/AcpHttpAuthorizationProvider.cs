@@ -111,8 +111,8 @@ namespace LanneTra.Security.Authorization
 
         async Task<SecuritySubjectToken> IAcpAuthorizationProvider.GetSubjectTokenAsync(string subject, CancellationToken cancellationToken)
         {
-            // The subject is concatenated into the query string without further processing.
-            var token = await client.ExecuteGetStringAsync("meta/v7/subject-token?subject=" + subject, cancellationToken);
+            // The subject is escaped before it is added to the query string.
+            var token = await client.ExecuteGetStringAsync("meta/v7/subject-token?subject=" + Uri.EscapeDataString(subject), cancellationToken);
 
             // A null response maps to SecuritySubjectToken.Undefined rather than to a null token.
             return token != null ? new SecuritySubjectToken(token) : SecuritySubjectToken.Undefined;
@@ -120,7 +120,7 @@ namespace LanneTra.Security.Authorization
 
         public SecuritySubjectToken GetSubjectToken(string subject, CancellationToken cancellationToken = default)
         {
-            var token = client.ExecuteGetString("meta/v7/subject-token?subject=" + subject, cancellationToken);
+            var token = client.ExecuteGetString("meta/v7/subject-token?subject=" + Uri.EscapeDataString(subject), cancellationToken);
 
             // A null response maps to SecuritySubjectToken.Undefined rather than to a null token.
             return token != null ? new SecuritySubjectToken(token) : SecuritySubjectToken.Undefined;
@@ -877,12 +877,12 @@ namespace LanneTra.Security.Authorization
         }
 
         /// <summary>
-        /// This returns the version of a single subject. The subject is concatenated into the query
-        /// string without further processing.
+        /// This returns the version of a single subject. The subject is escaped before it is added
+        /// to the query string.
         /// </summary>
         public async Task<long> GetUserVersionAsync(string subject, CancellationToken cancellationToken = default)
         {
-            var rawResult = await client.ExecuteGetStringAsync("meta/v7/uv?subject=" + subject, cancellationToken);
+            var rawResult = await client.ExecuteGetStringAsync("meta/v7/uv?subject=" + Uri.EscapeDataString(subject), cancellationToken);
 
             // A missing or non-numeric response yields version 0.
             return long.TryParse(rawResult, out var version) ? version : 0;
@@ -890,7 +890,7 @@ namespace LanneTra.Security.Authorization
 
         public long GetUserVersion(string subject, CancellationToken cancellationToken = default)
         {
-            var rawResult = client.ExecuteGetString("meta/v7/uv?subject=" + subject, cancellationToken);
+            var rawResult = client.ExecuteGetString("meta/v7/uv?subject=" + Uri.EscapeDataString(subject), cancellationToken);
 
             // A missing or non-numeric response yields version 0.
             return long.TryParse(rawResult, out var version) ? version : 0;
