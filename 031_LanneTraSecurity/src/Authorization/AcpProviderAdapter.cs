@@ -555,7 +555,7 @@ internal class AcpProviderAdapter : ICacheAuthorizationProvider
                 continue;
 
             versions.Add(page.Versions[i]);
-            ids.Add((int)userId);
+            ids.Add(userId);
             sids.Add(sid);
         }
 
@@ -621,7 +621,7 @@ internal class AcpProviderAdapter : ICacheAuthorizationProvider
                 continue;
 
             versions.Add(page.Versions[i]);
-            ids.Add((int)userId);
+            ids.Add(userId);
             sids.Add(sid);
         }
 
@@ -756,7 +756,7 @@ internal class AcpProviderAdapter : ICacheAuthorizationProvider
         {
             PermissionIds = x.Activities.Select(p => long.Parse(FrameworksOverlapExtensions.TryToSpan(p, 10))).ToArray(),
             StructContextIndices = x.StructContextIndexes,
-            UserId = int.Parse(FrameworksOverlapExtensions.TryToSpan(x.Subject, 2)),
+            UserId = long.Parse(FrameworksOverlapExtensions.TryToSpan(x.Subject, 2)),
             Utid = x.ChangeNumber,
         }).ToArray();
 
