@@ -282,23 +282,20 @@ namespace LanneTra.Security.Authorization
         public static AuthorizationRequestInfo GetSubsystems((string[] names, long[] ids)? result, Exception exception, TimeSpan duration) =>
             Create(Id.GetSubsystems, result, exception, duration);
 
-        /// <summary>
-        /// Идентификаторы хранятся как int: так их передаёт повтор вызова.
-        /// </summary>
         public static AuthorizationRequestInfo GetOperations(long subsystemId, string[] names, long[] result, Exception exception, TimeSpan duration) =>
-            Create(Id.GetOperations, result, exception, duration, unchecked((int)subsystemId), names);
+            Create(Id.GetOperations, result, exception, duration, subsystemId, names);
 
         public static AuthorizationRequestInfo GetOperationPermissions(string subsystem, (string[] names, long[] ids)? result, Exception exception, TimeSpan duration) =>
             Create(Id.GetOperationPermissions, result, exception, duration, subsystem);
 
         public static AuthorizationRequestInfo AuthorizeByPermission(long uid, long permissionId, bool? result, Exception exception, TimeSpan duration) =>
-            Create(Id.AuthorizeByPermission, result, exception, duration, unchecked((int)uid), unchecked((int)permissionId));
+            Create(Id.AuthorizeByPermission, result, exception, duration, uid, permissionId);
 
         public static AuthorizationRequestInfo AuthorizeByPermissionAndCtx(long uid, long permissionId, ushort structContext, bool? result, Exception exception, TimeSpan duration) =>
-            Create(Id.AuthorizeByPermissionAndCtx, result, exception, duration, unchecked((int)uid), unchecked((int)permissionId), structContext);
+            Create(Id.AuthorizeByPermissionAndCtx, result, exception, duration, uid, permissionId, structContext);
 
         public static AuthorizationRequestInfo AuthorizeWithOutStructContexts(long uid, long permissionId, (bool allow, ushort[] structContexts)? result, Exception exception, TimeSpan duration) =>
-            Create(Id.AuthorizeWithOutStructContexts, result, exception, duration, unchecked((int)uid), unchecked((int)permissionId));
+            Create(Id.AuthorizeWithOutStructContexts, result, exception, duration, uid, permissionId);
 
         /// <summary>
         /// Тот же запрос с результатом другого провайдера.

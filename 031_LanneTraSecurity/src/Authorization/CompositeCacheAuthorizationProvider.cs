@@ -91,7 +91,7 @@ namespace LanneTra.Security.Authorization
             if (primaryException is not null)
             {
                 exception = primaryException;
-                return primaryResult.Value;
+                return primaryResult ?? false;
             }
 
             // Queuing only records the call. The caller gets the primary answer without waiting
@@ -439,37 +439,37 @@ namespace LanneTra.Security.Authorization
                                 }
                                 case AuthorizationRequestInfo.Id.GetSubsystems:
                                 {
-                                    var (result, exception, duration) = secondary.GetSubsystems();
+                                    var (result, exception, duration) = secondary.GetSubsystems2();
                                     secondaryProviderResult = primaryProviderResult.CloneWithNewResult(result, exception, duration);
                                     break;
                                 }
                                 case AuthorizationRequestInfo.Id.GetOperations:
                                 {
                                     var (result, exception, duration) = secondary.GetOperations(
-                                        (int)primaryProviderResult.RequestParams[0], 
+                                        (long)primaryProviderResult.RequestParams[0], 
                                         (string[])primaryProviderResult.RequestParams[1]);
                                     secondaryProviderResult = primaryProviderResult.CloneWithNewResult(result, exception, duration);
                                     break;
                                 }
                                 case AuthorizationRequestInfo.Id.GetOperationPermissions:
                                 {
-                                    var (result, exception, duration) = secondary.GetOperationPermissions((string)primaryProviderResult.RequestParams[0]);
+                                    var (result, exception, duration) = secondary.GetOperationPermissions2((string)primaryProviderResult.RequestParams[0]);
                                     secondaryProviderResult = primaryProviderResult.CloneWithNewResult(result, exception, duration);
                                     break;
                                 }
                                 case AuthorizationRequestInfo.Id.AuthorizeByPermission:
                                 {
                                     var (result, exception, duration) = secondary.Authorize(
-                                        (long)(int)primaryProviderResult.RequestParams[0],
-                                        (long)(int)primaryProviderResult.RequestParams[1]);
+                                        (long)primaryProviderResult.RequestParams[0],
+                                        (long)primaryProviderResult.RequestParams[1]);
                                     secondaryProviderResult = primaryProviderResult.CloneWithNewResult(result, exception, duration);
                                     break;
                                 }
                                 case AuthorizationRequestInfo.Id.AuthorizeByPermissionAndCtx:
                                 {
                                     var (result, exception, duration) = secondary.Authorize(
-                                        (long)(int)primaryProviderResult.RequestParams[0],
-                                        (long)(int)primaryProviderResult.RequestParams[1],
+                                        (long)primaryProviderResult.RequestParams[0],
+                                        (long)primaryProviderResult.RequestParams[1],
                                         (ushort)primaryProviderResult.RequestParams[2]);
                                     secondaryProviderResult = primaryProviderResult.CloneWithNewResult(result, exception, duration);
                                     break;
@@ -477,8 +477,8 @@ namespace LanneTra.Security.Authorization
                                 case AuthorizationRequestInfo.Id.AuthorizeWithOutStructContexts:
                                 {
                                     var (result, exception, duration) = secondary.AuthorizeWithOutStructContexts(
-                                            (int)primaryProviderResult.RequestParams[0],
-                                            (int)primaryProviderResult.RequestParams[1]);
+                                            (long)primaryProviderResult.RequestParams[0],
+                                            (long)primaryProviderResult.RequestParams[1]);
                                     secondaryProviderResult = primaryProviderResult.CloneWithNewResult(result, exception, duration);
                                     break;
                                 }
