@@ -423,6 +423,10 @@ namespace LanneTra.Security.Authorization
             {
                 invalidPermissionIds = Array.ConvertAll(tempInvalidPermissionIds, x => (long)x);
             }
+            else if (badIdSet != null && badIdSet.Count > 0)
+            {
+                invalidPermissionIds = badIdSet.ToArray();
+            }
             else
             {
                 invalidPermissionIds = Array.Empty<long>();
@@ -547,6 +551,10 @@ namespace LanneTra.Security.Authorization
             else if ((tempInvalidUserIds != null) && (tempInvalidUserIds.Length > 0))
             {
                 invalidUserIds = Array.ConvertAll(tempInvalidUserIds, x => (long)x);
+            }
+            else if (badIdSet != null && badIdSet.Count > 0)
+            {
+                invalidUserIds = badIdSet.ToArray();
             }
             else
             {
