@@ -33,6 +33,7 @@ namespace PPDGR2
             NaimP = "";
             Soun = "";
             OGRN = "";
+            isIP = false;
             Declarants.Clear();
         }
 
