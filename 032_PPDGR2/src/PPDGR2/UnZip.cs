@@ -13,7 +13,7 @@ namespace PPDGR2
         /// </summary>
         public static MemoryStream ExtractMS(MemoryStream data)
         {
-            using (MemoryStream NewData = new MemoryStream())
+            MemoryStream NewData = new MemoryStream();
             {
                 try
                 {
@@ -23,6 +23,7 @@ namespace PPDGR2
                         // archive. An archive with only one entry throws and ends in the null
                         // result.
                         se.ExtractFile(1, NewData);
+                        NewData.Position = 0;
                         return NewData;
                     }
                 }
