@@ -97,6 +97,21 @@ namespace Tests.PartPPDGR2
         }
 
         [Fact]
+        public void ASavedApplicationOfR17001IsOpenedBack()
+        {
+            Assert.True(main.NewForm("P17001"));
+            using (ModalDialog.Accept())
+                main.SaveForm();
+            string file = main.EditFileName;
+
+            Assert.True(main.NewForm("P11001"));
+            main.EditFileName = file;
+            using (ModalDialog.Accept())
+                main.OpenForm();
+            Assert.IsType<Ixrivo.Lorrara.Csr.VxEditFormsUL16.R17001>(main.form);
+        }
+
+        [Fact]
         public void AnApplicationXmlOfM70001IsImportedAndShown()
         {
             main.ImportXml(Path.Combine(DataDir, "M70001_import.xml"));

@@ -309,10 +309,11 @@ namespace PPDGR2
                         MessageBox.Show("Ошибка десериализации");
                         EditFileName = "";
                         mainCSRObject.Clear(0);
-                        if (form != null)
+                        if (form != null && form.Parent != null)
                         {
                             form.Parent.Controls.Remove(form);
                             form.Dispose();
+                            form = null;
                         }
                         return false;
                     }
@@ -326,13 +327,14 @@ namespace PPDGR2
                     form.Dispose();
                 }
                 int idvidReg = mainCSRObject.IdVidReg.Value;
-                // These labels use a Cyrillic "Р", matching what WhatForm returns. This switch has
-                // no case for "Р17001", so a saved file of that kind is reported as unrecognised
-                // and is not opened.
+                // These labels use a Cyrillic "Р", matching what WhatForm returns.
                 switch (WhatForm(idvidReg))
                 {
                     case "Р11001":
                         form = new R11001();
+                        break;
+                    case "Р17001":
+                        form = new R17001();
                         break;
                     case "Р12016":
                         form = new R12016();
@@ -865,9 +867,8 @@ namespace PPDGR2
         //Создаем форму в зависимости от типа формы
         static void TestShowForm(ref VxEditForm form, CSRObjectGVxod csrObj)
         {
-            // This dispose does not check Parent. It expects a form that is already placed in a
-            // container.
-            if (form != null)
+            // The old form is detached and disposed only when it is placed in a container.
+            if (form != null && form.Parent != null)
             {
                 form.Parent.Controls.Remove(form);
                 form.Dispose();
