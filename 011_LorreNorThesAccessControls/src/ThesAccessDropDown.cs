@@ -39,6 +39,12 @@ namespace LorreNor.ThesAccess.Controls
 
         private IFetch<IDataItem> _data;
 
+        /// <summary>
+        /// Items produced by the background load; handed over to _data on the UI thread once the load
+        /// completes.
+        /// </summary>
+        private IFetch<IDataItem> _loadedData;
+
         private BackgroundWorker backgroundWorkerPopulate;
         private IContainer components = null;
 
@@ -69,6 +75,13 @@ namespace LorreNor.ThesAccess.Controls
             this.DisplayLayout.AutoFitStyle = AutoFitStyle.ExtendLastColumn;
             // фильтрация
             this.AutoCompleteMode = Infragistics.Win.AutoCompleteMode.Suggest;
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            _handleDestroyed = false;
+
+            base.OnHandleCreated(e);
         }
 
         protected override void OnHandleDestroyed(EventArgs e)
@@ -196,6 +209,9 @@ namespace LorreNor.ThesAccess.Controls
 
         public void Populate()
         {
+            if (backgroundWorkerPopulate.IsBusy)
+                return;
+
             // сохранение состояния внешнего свойства "Enabled"
             _oldEnableState = Enabled;
             // The control stays disabled for the whole load; the previous Enabled value is
@@ -212,19 +228,17 @@ namespace LorreNor.ThesAccess.Controls
             _loading = true;
             StartAnimateImage();
 
-            // BackgroundWorker throws InvalidOperationException if Populate is called again before
-            // the previous load completes.
+            base.DisplayMember = _thesAccessProperties.DisplayMember;
             backgroundWorkerPopulate.RunWorkerAsync();
         }
 
         // загрузка данных в фоновом потоке
         private void backgroundWorkerPopulate_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Runs on the worker thread. _data assigned here is what OnValueChanged later maps row
-            // indexes onto.
-            base.DisplayMember = _thesAccessProperties.DisplayMember;
-            _data = _thesAccessProperties.LookUp();
-            e.Result = new DataSource(_data);
+            // Runs on the worker thread. The items loaded here become _data on the UI thread, which
+            // OnValueChanged later maps row indexes onto.
+            _loadedData = _thesAccessProperties.LookUp();
+            e.Result = new DataSource(_loadedData);
         }
 
         // окончание загрузки данных
@@ -256,6 +270,7 @@ namespace LorreNor.ThesAccess.Controls
             SuspendLayout();
             try
             {
+                _data = _loadedData;
                 if (e.Result != null)
                 {
                     base.DataSource = e.Result as DataSource;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
+using LorreNor.Shared;
 using LorreNor.Uc.Infrastructure.Interface.Contexts;
 using LorreNor.Uc.Infrastructure.Interface.Services;
 using LorreNor.Uc.Infrastructure.Library;
@@ -127,6 +128,28 @@ namespace Tests.Part005
         });
 
         [Fact]
+        public void WaitingWithoutLimitForAllWindowsReturnsTrueOnceTheyAreClosed() => UcShellHarness.Run(() =>
+        {
+            using (var shell = UcShellHarness.Start())
+            {
+                IWindowsManagerService windows = shell.Windows;
+                WorkItem workItem = shell.RootWorkItem.WorkItems.AddNew<WorkItem>("Tests.Part005.WaitAll");
+                var journalContext = Context("Журнал");
+                IUcWindowInfo journal = windows.Show(journalContext, workItem, new EditorWindow());
+                var reportContext = Context("Отчёт");
+                IUcWindowInfo report = windows.Show(reportContext, workItem, new EditorWindow());
+
+                var waiter = System.Threading.Tasks.Task.Run(() => journal.WaitCloseAll(new[] { report }, -1));
+                System.Threading.Thread.Sleep(200);
+                Assert.True(windows.TryClose(reportContext.Id));
+                Assert.True(windows.TryClose(journalContext.Id));
+
+                Assert.True(waiter.Wait(5000));
+                Assert.True(waiter.Result);
+            }
+        });
+
+        [Fact]
         public void TheOptionsServiceSavesAnOptionAndAFreshShellReadsItBack() => UcShellHarness.Run(() =>
         {
             string setName = UniqueName("Options");
@@ -203,5 +226,42 @@ namespace Tests.Part005
                 Assert.Equal("Очистка журнала.", log.GetEntries().Single().ApplicationFunction);
             }
         });
+
+        [Fact]
+        public void ANodeLaunchCopiesAParameterWithoutAValueIntoTheNodesContext()
+        {
+            var source = new DataContextHelper(new DataContext("Caller"));
+            source.Add("Filter", typeof(string), null);
+            source.Add("Year", typeof(int), 2024);
+            var target = new DataContextHelper(new DataContext("Node"));
+            var parameters = new PublicNodeParameterInfoCollection(new[]
+            {
+                new PublicNodeParameterInfo("Filter", true), new PublicNodeParameterInfo("Year", true),
+            });
+
+            new UcSubsystemIntegrationInternalService(null, null, null).CopyContext(parameters, source, target);
+
+            Assert.Null(target.GetItem("Filter").ItemValue);
+            Assert.Equal(2024, target.GetItem("Year").ItemValue);
+        }
+
+        private sealed class PanelOptions : LorreNor.Uc.UcSmartOptionsContainer
+        {
+            public PanelOptions() : base("Tests.Part005.Panel") { }
+
+            public bool ShowHints { get; set; } = true;
+        }
+
+        [Fact]
+        public void AnOptionTheUserTurnedOffStaysOffWhenTheOptionsAreReadBack()
+        {
+            var options = new PanelOptions { ShowHints = false };
+            using (var file = new System.IO.MemoryStream())
+            {
+                options.Save(file);
+                file.Position = 0;
+                Assert.False(((PanelOptions)options.Read(file)).ShowHints);
+            }
+        }
     }
 }

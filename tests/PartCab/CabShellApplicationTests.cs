@@ -115,6 +115,11 @@ namespace Tests.PartCab
             }
         }
 
+        private sealed class CabProbeController : LorreNor.Uc.Infrastructure.Interface.WorkItemController
+        {
+            public CabProbeView Show(string viewId) => ShowViewInWorkspace<CabProbeView>(viewId, "LayoutWorkspace");
+        }
+
         private static CabProbeApplication RunApplication(out IInstrumentationService hostInstrumentation)
         {
             hostInstrumentation = new InstrumentationService();
@@ -248,6 +253,41 @@ namespace Tests.PartCab
                 application.DisposeAction();
                 application.Shell.Dispose();
             }
+        }
+
+        [Fact]
+        public void AControllerShowsTheViewOfAnIdOnceAndReusesItAfterwards()
+        {
+            IInstrumentationService hostInstrumentation;
+            var application = RunApplication(out hostInstrumentation);
+            WorkItem root = application.RootWorkItem;
+            try
+            {
+                var controller = new CabProbeController { WorkItem = root };
+                CabProbeView view = controller.Show("scenarioView");
+
+                Assert.Same(view, controller.Show("scenarioView"));
+                Assert.Same(view, root.SmartParts.Get<CabProbeView>("scenarioView"));
+            }
+            finally
+            {
+                application.DisposeAction();
+                application.Shell.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AProviderRegisteredUnderItsOwnTypeIsFoundAndCanBeRemoved()
+        {
+            var root = new WorkItem();
+            root.InitializeRootWorkItem(new Builder());
+            var greetings = new CabGreetingService();
+
+            root.Providers.Add(greetings);
+            Assert.Same(greetings, Assert.Single(root.Providers.GetProviders<CabGreetingService>(SearchMode.Local)));
+
+            root.Providers.Remove(typeof(CabGreetingService));
+            Assert.Empty(root.Providers.GetProviders<CabGreetingService>(SearchMode.Local));
         }
     }
 }

@@ -128,6 +128,10 @@ namespace LorreNor.GenericPlatform
 		/// Set to 1 by the first Dispose or finalizer run, so cleanup happens only once.
 		/// </summary>
 		private int isDisposed;
+		/// <summary>
+		/// Set by Unloaded, which releases the controllers, so that the next Loaded builds them again.
+		/// </summary>
+		private bool releasedOnUnload;
 
 		/// <summary>
 		/// Конструктор
@@ -138,14 +142,18 @@ namespace LorreNor.GenericPlatform
 			defaultController = new DefaultContentController();
 			currentContentController = defaultController;
 
-			// Unloading disposes the control, so controllers built earlier do not come back when
-			// it is loaded again.
+			// Unloading releases the controllers; the next Loaded builds them again.
 			Loaded += OnLoaded;
 			Unloaded += OnUnloaded;
 		}
 
 		private void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
 		{
+			if (!releasedOnUnload || 0 != isDisposed)
+				return;
+
+			releasedOnUnload = false;
+			OnOwnerContextChanged(new DependencyPropertyChangedEventArgs(OwnerContextProperty, null, OwnerContext));
 		}
 
 		/// <summary>
@@ -211,12 +219,11 @@ namespace LorreNor.GenericPlatform
 			if (Equals(newValue, oldValue))
 				return;
 
-			// Content and GenericContent are cleared before the controllers are replaced, so no
+			// Content is cleared before the controllers are replaced, so no
 			// old controller is left bound to content.
 			Content = null;
 
 			var savedGenericContent = GenericContent;
-			GenericContent = null;
 
 			try
 			{
@@ -232,8 +239,8 @@ namespace LorreNor.GenericPlatform
 					foreControllerGuardian.Dispose();
 				}
 
-				// Any early return still goes through finally, which puts back the saved content
-				// and rebuilds it on the default controller only.
+				// Any early return still goes through finally, which rebuilds the saved content
+				// on the default controller only.
 				if (null == newValue)
 				{
 					return;
@@ -297,9 +304,9 @@ namespace LorreNor.GenericPlatform
 			}
 			finally
 			{
-				// Putting the saved value back triggers OnGenericContentChanged, so the content is
+				// Rebuilding from the saved value runs OnGenericContentChanged, so the content is
 				// rebuilt with the new set of controllers.
-				GenericContent = savedGenericContent;
+				OnGenericContentChanged(new DependencyPropertyChangedEventArgs(GenericContentProperty, null, savedGenericContent));
 			}
 		}
 
@@ -407,7 +414,8 @@ namespace LorreNor.GenericPlatform
 
 		private void OnUnloaded(object sender, System.Windows.RoutedEventArgs e)
 		{
-			Dispose();
+			Dispose(true);
+			releasedOnUnload = true;
 		}
 
 		/// <summary>
