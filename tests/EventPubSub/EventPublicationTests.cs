@@ -9,9 +9,9 @@ namespace Tests.EventPubSub
 {
     public class EventPublicationTests
     {
-        private sealed class Part002bChannel : IPublicationChannel
+        private sealed class Channel : IPublicationChannel
         {
-            public Part002bChannel(EventScope scope)
+            public Channel(EventScope scope)
             {
                 Scope = scope;
             }
@@ -38,7 +38,7 @@ namespace Tests.EventPubSub
         [Fact]
         public void APublishedEventCarriesItsNameTimeAndRelevance()
         {
-            var channel = new Part002bChannel(EventScope.Local);
+            var channel = new Channel(EventScope.Local);
             var created = new DateTime(2026, 3, 1, 10, 0, 0);
 
             var message = channel.PublishEvent("DocumentSigned", created, TimeSpan.FromMinutes(90), new Dictionary<string, object> { { "Document", "D-1" } });
@@ -53,7 +53,7 @@ namespace Tests.EventPubSub
         [Fact]
         public void AnEventWithAnEmptyAttributeIsTransferred()
         {
-            var channel = new Part002bChannel(EventScope.Local);
+            var channel = new Channel(EventScope.Local);
             var message = channel.PublishEvent("DocumentSigned", DateTime.Now, new Dictionary<string, object> { { "Document", null } });
 
             var formatter = new BinaryFormatter();
@@ -70,7 +70,7 @@ namespace Tests.EventPubSub
         [Fact]
         public void ALocalChannelRefusesAGlobalEvent()
         {
-            var channel = new Part002bChannel(EventScope.Local);
+            var channel = new Channel(EventScope.Local);
             Assert.Throws<ArgumentException>(() => channel.PublishEvent("Shutdown", DateTime.Now, EventScope.GlobalNonTransitive, new Dictionary<string, object>()));
             Assert.Empty(channel.Published);
         }

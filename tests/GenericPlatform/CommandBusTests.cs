@@ -13,7 +13,7 @@ namespace Tests.GenericPlatform
         // every delegate, the filter included, to the owning object, so the filter is the
         // owner's own method (ExitCommandFilter.UseActiveForm targets another object and is
         // refused by the owner check).
-        private sealed class Part002bExitOwner
+        private sealed class ExitOwner
         {
             public readonly List<string> Handled = new List<string>();
             public readonly System.Threading.ManualResetEventSlim Ran = new System.Threading.ManualResetEventSlim();
@@ -47,7 +47,7 @@ namespace Tests.GenericPlatform
         [Fact]
         public void AnExitInstanceReachesItsHandlerUntilTheHandlerSwitchesOff()
         {
-            var owner = new Part002bExitOwner();
+            var owner = new ExitOwner();
             GenericCommandInstance instance = Commands.Exit.CreateInstance(owner, true);
             Assert.True(Commands.Exit.ShowExitForm.GetValue(instance));
             Assert.False(Commands.Exit.Description.TryGetValue(instance, out string description));
@@ -80,7 +80,7 @@ namespace Tests.GenericPlatform
         [Fact]
         public void AnActivatorTakesOnlyTheInstancesItsFilterAccepts()
         {
-            var owner = new Part002bExitOwner();
+            var owner = new ExitOwner();
             GenericCommandActivator activator = Commands.Exit.CreateActivator("FilteredExitActivator", owner.WantsExitForm, GenericCommandAsyncMode.Background, owner.CanExecuteChanged);
             GenericCommandInstance rejected = Commands.Exit.CreateInstance(owner, false);
             GenericCommandInstance accepted = Commands.Exit.CreateInstance(owner, true);

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.GenericPlatform
 {
     [DataUnitsImplementation]
-    public sealed class Part002bDataUnits : DataUnits
+    public sealed class SquareDataUnits : DataUnits
     {
         private const string SquareKey = "Tests.Part002b.Square";
 
@@ -38,7 +38,7 @@ namespace Tests.GenericPlatform
             {
                 if (registered)
                     return;
-                DataUnits.Engine.RegisterImplementations(typeof(Part002bDataUnits).Assembly,
+                DataUnits.Engine.RegisterImplementations(typeof(SquareDataUnits).Assembly,
                     new DataUnitsEnvironment(NullReadOnlyServiceCollection.ServiceCollection));
                 registered = true;
             }
@@ -48,7 +48,7 @@ namespace Tests.GenericPlatform
         public void ADataUnitIsComputedByItsRegisteredProvider()
         {
             EnsureRegistered();
-            var metadata = Part002bDataUnits.Square;
+            var metadata = SquareDataUnits.Square;
             Assert.True(metadata.IsValid);
 
             var unit = DataUnits.GetDataUnit(metadata, 12);

@@ -8,12 +8,12 @@ namespace Tests.GenericPlatform
 {
     [Serializable]
     [PublishedType("Part002bCard", "1.0", DisplayName = "карточка")]
-    public sealed class Part002bCardContent : Content
+    public sealed class CardContent : Content
     {
         private readonly IReadWriteValueContainer<Int32Type> number;
         private readonly IReadWriteValueContainer<StringType> title;
 
-        public Part002bCardContent()
+        public CardContent()
         {
             number = RegisterScalarProperty<Int32Type>("Number", defaultValue: new Int32Type(7));
             title = RegisterScalarProperty<StringType>("Title", displayName: "Заголовок", description: "Заголовок карточки");
@@ -33,17 +33,17 @@ namespace Tests.GenericPlatform
     }
 
     [Serializable]
-    public sealed class Part002bUnpublishedValueType : AbstractStructValueType<int>
+    public sealed class UnpublishedValueType : AbstractStructValueType<int>
     {
     }
 
     [Serializable]
     [PublishedType("Part002bBroken", "1.0")]
-    public sealed class Part002bBrokenContent : Content
+    public sealed class BrokenContent : Content
     {
-        public Part002bBrokenContent()
+        public BrokenContent()
         {
-            RegisterScalarProperty<Part002bUnpublishedValueType>("Value");
+            RegisterScalarProperty<UnpublishedValueType>("Value");
         }
     }
 
@@ -52,17 +52,17 @@ namespace Tests.GenericPlatform
         [Fact]
         public void ContentKeepsItsPropertiesThroughBinarySerialization()
         {
-            var card = new Part002bCardContent { Title = "Входящий" };
+            var card = new CardContent { Title = "Входящий" };
             Assert.Equal(7, card.Number);
             card.Number = 42;
 
             var formatter = new BinaryFormatter();
-            Part002bCardContent copy;
+            CardContent copy;
             using (var stream = new MemoryStream())
             {
                 formatter.Serialize(stream, card);
                 stream.Position = 0;
-                copy = (Part002bCardContent)formatter.Deserialize(stream);
+                copy = (CardContent)formatter.Deserialize(stream);
             }
 
             Assert.NotSame(card, copy);
@@ -76,7 +76,7 @@ namespace Tests.GenericPlatform
         [Fact]
         public void AValueTypeWithoutPublishedTypeIsRefusedAsAProperty()
         {
-            var ex = Assert.Throws<ArgumentException>(() => new Part002bBrokenContent());
+            var ex = Assert.Throws<ArgumentException>(() => new BrokenContent());
             Assert.Contains("не является опубликованным типом", ex.Message);
         }
     }

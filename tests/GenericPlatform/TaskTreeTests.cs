@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.GenericPlatform
 {
-    public sealed class Part002bTaskController : GenericUserTaskNodesController
+    public sealed class TaskController : GenericUserTaskNodesController
     {
         internal static int Runs;
         internal static GenericUserTaskNode LastNode;
@@ -40,12 +40,12 @@ namespace Tests.GenericPlatform
         [Fact]
         public void AControllerRegistersFoldersAndTasksThatRunTheirHandlers()
         {
-            var controller = new Part002bTaskController();
+            var controller = new TaskController();
             var lifetime = CreateLifetime(controller);
             using (var environment = new GenericUserTaskRegisterEnvironment(lifetime))
                 controller.RegisterNodesInternal(environment);
 
-            var folder = (GenericUserTaskFolderInternal)Part002bTaskController.ReportsFolder;
+            var folder = (GenericUserTaskFolderInternal)TaskController.ReportsFolder;
             Assert.Equal("Отчеты", folder.DisplayName);
             Assert.EndsWith("/Part002bReports", CatalogAddress.Parse(folder.Address, false).Item);
             Assert.Contains(folder, ((GenericUserTaskFolderInternal)PublishedTaskFolders.Root).GetChildFolders());
@@ -59,17 +59,17 @@ namespace Tests.GenericPlatform
             Assert.Equal("Part002bDomain", CatalogAddress.Parse(open.Address, false).Domain);
             Assert.Equal(2, lifetime.GetKnownNodes().Count);
 
-            var before = Part002bTaskController.Runs;
+            var before = TaskController.Runs;
             Assert.True(open.TryExecute(NullProfilingEntry.NullEntry, NullReadOnlyServiceCollection.ServiceCollection, null, null, null, out var exception));
             Assert.Null(exception);
-            Assert.Equal(before + 1, Part002bTaskController.Runs);
-            Assert.Same(open, Part002bTaskController.LastNode);
+            Assert.Equal(before + 1, TaskController.Runs);
+            Assert.Same(open, TaskController.LastNode);
         }
 
         [Fact]
         public void ATaskHandlerBoundToAnObjectIsRefused()
         {
-            var controller = new Part002bTaskController();
+            var controller = new TaskController();
             using (var environment = new GenericUserTaskRegisterEnvironment(CreateLifetime(controller)))
             {
                 var folder = environment.Registration.CreateFolder(PublishedTaskFolders.Root, "Part002bRefused", "Отказ", "Папка");

@@ -6,26 +6,26 @@ using Xunit;
 
 namespace Tests.GenericHost
 {
-    public interface IClock002a
+    public interface IClock
     {
         DateTime Now { get; }
     }
 
-    public sealed class FixedClock002a : IClock002a
+    public sealed class FixedClock : IClock
     {
         public DateTime Now => new DateTime(2020, 1, 2);
     }
 
-    public interface IReport002a
+    public interface IReport
     {
         string Title { get; }
     }
 
-    public sealed class ClockReport002a : IReport002a
+    public sealed class ClockReport : IReport
     {
-        private readonly IClock002a clock;
+        private readonly IClock clock;
 
-        public ClockReport002a(IClock002a clock)
+        public ClockReport(IClock clock)
         {
             this.clock = clock;
         }
@@ -33,25 +33,25 @@ namespace Tests.GenericHost
         public string Title => "Report " + this.clock.Now.ToString("yyyy-MM-dd");
     }
 
-    public interface INeedsArgument002a
+    public interface INeedsArgument
     {
     }
 
-    public sealed class NeedsArgument002a : INeedsArgument002a
+    public sealed class NeedsArgument : INeedsArgument
     {
-        public NeedsArgument002a(string name)
+        public NeedsArgument(string name)
         {
         }
     }
 
     // Found by FactoryService.Default in this assembly, as the platform's *PublishTypeFactories catalogs are.
-    internal sealed class Test002aPublishTypeFactories : TypeCatalogBase
+    internal sealed class TestPublishTypeFactories : TypeCatalogBase
     {
-        public Test002aPublishTypeFactories()
+        public TestPublishTypeFactories()
             : base("", GroupAspect.Primary, new TypeFactory[]
             {
-                new TypeFactory<IClock002a, FixedClock002a>(),
-                new TypeFactory<INeedsArgument002a, NeedsArgument002a>(),
+                new TypeFactory<IClock, FixedClock>(),
+                new TypeFactory<INeedsArgument, NeedsArgument>(),
             })
         {
         }
@@ -60,7 +60,7 @@ namespace Tests.GenericHost
     /// <summary>
     /// The root service collection a host hands to the shell, the hosting request it polls, and the type factory.
     /// </summary>
-    public class Hosting002aTests
+    public class HostingTests
     {
         [Fact]
         public void TheShellFindsTheHostingServiceThroughTheRootPublisher()
@@ -83,39 +83,39 @@ namespace Tests.GenericHost
         public void OnDemandServicesAreBuiltOnceFromWhatTheCollectionHolds()
         {
             var root = new RootServiceCollection();
-            root.Add<IClock002a>(new FixedClock002a());
+            root.Add<IClock>(new FixedClock());
             var child = root.CreateChildServiceCollection();
-            child.AddOnDemand<ClockReport002a, IReport002a>();
+            child.AddOnDemand<ClockReport, IReport>();
 
-            var report = child.Get<IReport002a>();
+            var report = child.Get<IReport>();
 
             Assert.Equal("Report 2020-01-02", report.Title);
-            Assert.Same(report, child.Get<IReport002a>());
-            Assert.False(root.Contains<IReport002a>());
-            Assert.Throws<ServiceNotFoundException>(() => root.Get<IReport002a>());
-            Assert.Throws<ArgumentException>(() => root.Add<IClock002a>(new FixedClock002a()));
+            Assert.Same(report, child.Get<IReport>());
+            Assert.False(root.Contains<IReport>());
+            Assert.Throws<ServiceNotFoundException>(() => root.Get<IReport>());
+            Assert.Throws<ArgumentException>(() => root.Add<IClock>(new FixedClock()));
         }
 
         [Fact]
         public void TheDefaultFactoryServiceBuildsPublishedTypes()
         {
-            var clock = FactoryServiceHelpers.CreateInstance<IClock002a>(FactoryService.Default);
-            Assert.IsType<FixedClock002a>(clock);
+            var clock = FactoryServiceHelpers.CreateInstance<IClock>(FactoryService.Default);
+            Assert.IsType<FixedClock>(clock);
 
-            Assert.Null(FactoryServiceHelpers.CreateInstance<IDisposable002a>(FactoryService.Default));
+            Assert.Null(FactoryServiceHelpers.CreateInstance<IUnpublished>(FactoryService.Default));
         }
 
         [Fact]
         public void ATypeTheFactoryCannotBuildIsAnInvalidOperation()
         {
-            var ex = Assert.Throws<InvalidOperationException>(() => FactoryServiceHelpers.CreateInstance<INeedsArgument002a>(FactoryService.Default));
-            Assert.Contains(typeof(NeedsArgument002a).FullName, ex.Message);
+            var ex = Assert.Throws<InvalidOperationException>(() => FactoryServiceHelpers.CreateInstance<INeedsArgument>(FactoryService.Default));
+            Assert.Contains(typeof(NeedsArgument).FullName, ex.Message);
 
-            Assert.NotNull(FactoryServiceHelpers.CreateInstance<INeedsArgument002a>(FactoryService.Default, "name"));
+            Assert.NotNull(FactoryServiceHelpers.CreateInstance<INeedsArgument>(FactoryService.Default, "name"));
         }
     }
 
-    public interface IDisposable002a
+    public interface IUnpublished
     {
     }
 }

@@ -10,16 +10,16 @@ using Xunit;
 namespace Tests.GenericHost
 {
     [LogicalCatalogGroupBaseItem("EnvironmentParts002a", LogicalCatalogGroupItemPolicy.AllDerivedConstructable, CatalogPurposeMask.Mobile)]
-    public interface IEnvironmentPart002a : IComposablePart
+    public interface IEnvironmentPart : IComposablePart
     {
     }
 
-    public sealed class JournalPart002a : IEnvironmentPart002a
+    public sealed class JournalPart : IEnvironmentPart
     {
         public static readonly List<string> Journal = new List<string>();
         private readonly IServiceCollection services;
 
-        public JournalPart002a(IServiceCollection services)
+        public JournalPart(IServiceCollection services)
         {
             this.services = services;
         }
@@ -27,7 +27,7 @@ namespace Tests.GenericHost
         public void Compose()
         {
             Journal.Add("compose");
-            this.services.Add<IClock002a>(new FixedClock002a());
+            this.services.Add<IClock>(new FixedClock());
         }
 
         public void Dispose()
@@ -39,32 +39,32 @@ namespace Tests.GenericHost
     /// <summary>
     /// Subsystem environments as 005 SubsystemManagerService creates, initializes and tears them down.
     /// </summary>
-    public class Environment002aTests
+    public class EnvironmentTests
     {
         [Fact]
         public void AnEnvironmentComposesItsCatalogPartsIntoItsOwnServices()
         {
             var root = new RootServiceCollection();
-            root.Add<ICatalogService>(new AssemblyCatalogService(new[] { typeof(Environment002aTests).Assembly }));
+            root.Add<ICatalogService>(new AssemblyCatalogService(new[] { typeof(EnvironmentTests).Assembly }));
             var phantom = EnvironmentShell.Create(root, "SubsystemFantomEnvi_Test", EnvironmentShell.EmptyEnviAddress);
             phantom.Initialize(NullProfilingEntry.NullEntry);
             phantom.Activate(NullProfilingEntry.NullEntry);
 
             const string address = "logicalCatalog://LocalCatalog/Tests/EnvironmentParts002a";
             var environment = EnvironmentShell.Create(phantom.ServiceCollection, address, CatalogAddress.Parse(address, false));
-            JournalPart002a.Journal.Clear();
+            JournalPart.Journal.Clear();
             environment.Initialize(NullProfilingEntry.NullEntry);
             environment.Activate(NullProfilingEntry.NullEntry);
 
-            Assert.Equal(new[] { "compose" }, JournalPart002a.Journal);
-            Assert.True(environment.ServiceCollection.Contains<IClock002a>());
-            Assert.False(phantom.ServiceCollection.Contains<IClock002a>());
+            Assert.Equal(new[] { "compose" }, JournalPart.Journal);
+            Assert.True(environment.ServiceCollection.Contains<IClock>());
+            Assert.False(phantom.ServiceCollection.Contains<IClock>());
             Assert.True(environment.ServiceCollection.Contains<ICatalogService>());
 
             Assert.True(environment.TryDeactivate(NullProfilingEntry.NullEntry, out _));
             Assert.True(environment.TryDeinitialize(NullProfilingEntry.NullEntry, out _));
             environment.Dispose();
-            Assert.Equal(new[] { "compose", "dispose" }, JournalPart002a.Journal);
+            Assert.Equal(new[] { "compose", "dispose" }, JournalPart.Journal);
             Assert.Throws<ObjectDisposedException>(() => environment.Initialize(NullProfilingEntry.NullEntry));
         }
 

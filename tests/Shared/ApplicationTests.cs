@@ -9,7 +9,7 @@ namespace Tests.Shared
     /// <summary>
     /// The application facade (IniasApplication) over the process hosting, as 005 reads ProcessId and SsoTokenLost.
     /// </summary>
-    public class Application002aTests
+    public class ApplicationTests
     {
         [Fact]
         public void TheFacadeDescribesThisProcessAndItsDataFolders()

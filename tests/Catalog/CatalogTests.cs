@@ -6,32 +6,32 @@ using Xunit;
 
 namespace Tests.Catalog
 {
-    public interface IGreeter002a
+    public interface IGreeter
     {
         string Greet();
     }
 
-    [GenericProvider(typeof(IGreeter002a), "Hello")]
-    public sealed class HelloGreeter002a : IGreeter002a
+    [GenericProvider(typeof(IGreeter), "Hello")]
+    public sealed class HelloGreeter : IGreeter
     {
         public string Greet() => "hello";
     }
 
-    [GenericProvider(typeof(IGreeter002a), "Twice")]
-    public sealed class TwiceGreeter002a : IGreeter002a
+    [GenericProvider(typeof(IGreeter), "Twice")]
+    public sealed class TwiceGreeter : IGreeter
     {
         public string Greet() => "twice";
     }
 
-    [GenericProvider(typeof(IGreeter002a), "twice")]
-    public sealed class TwiceAgainGreeter002a : IGreeter002a
+    [GenericProvider(typeof(IGreeter), "twice")]
+    public sealed class TwiceAgainGreeter : IGreeter
     {
         public string Greet() => "twice again";
     }
 
     // Marked as a greeter but does not implement the contract: the marker rejects it at indexation.
-    [GenericProvider(typeof(IGreeter002a), "Impostor")]
-    public sealed class ImpostorGreeter002a
+    [GenericProvider(typeof(IGreeter), "Impostor")]
+    public sealed class ImpostorGreeter
     {
     }
 
@@ -39,9 +39,9 @@ namespace Tests.Catalog
     /// Catalog addresses (as 005 parses subsystem and environment addresses) and the unit marker attributes
     /// (as GenericProviderAttribute indexes and looks up providers).
     /// </summary>
-    public class Catalog002aTests
+    public class CatalogTests
     {
-        private static readonly AssemblyCatalogService Catalog = new AssemblyCatalogService(new[] { typeof(Catalog002aTests).Assembly });
+        private static readonly AssemblyCatalogService Catalog = new AssemblyCatalogService(new[] { typeof(CatalogTests).Assembly });
 
         [Fact]
         public void AnAddressParsesIntoSegmentsAndPrintsBack()
@@ -99,8 +99,8 @@ namespace Tests.Catalog
         {
             var providers = GenericProviderAttribute.GetProvidersInfo(Catalog);
 
-            Assert.Contains(providers, p => p.ProviderType == typeof(HelloGreeter002a) && p.Name == "Hello" && p.ProviderContract == typeof(IGreeter002a));
-            Assert.DoesNotContain(providers, p => p.ProviderType == typeof(ImpostorGreeter002a));
+            Assert.Contains(providers, p => p.ProviderType == typeof(HelloGreeter) && p.Name == "Hello" && p.ProviderContract == typeof(IGreeter));
+            Assert.DoesNotContain(providers, p => p.ProviderType == typeof(ImpostorGreeter));
         }
 
         [Fact]
@@ -108,12 +108,12 @@ namespace Tests.Catalog
         {
             using (var journal = new TraceJournal())
             {
-                new AssemblyCatalogService(new[] { typeof(Catalog002aTests).Assembly });
+                new AssemblyCatalogService(new[] { typeof(CatalogTests).Assembly });
                 string text = journal.Text;
-                Assert.Contains(text.Split('\n'), e => e.StartsWith("Catalog: ") && e.Contains(typeof(ImpostorGreeter002a).FullName) && e.Contains(typeof(IGreeter002a).FullName));
+                Assert.Contains(text.Split('\n'), e => e.StartsWith("Catalog: ") && e.Contains(typeof(ImpostorGreeter).FullName) && e.Contains(typeof(IGreeter).FullName));
                 Assert.Contains("Catalog: " + Environment.NewLine + "Обнаружено дублирование провайдеров по имени", text);
-                Assert.Contains(typeof(TwiceGreeter002a).AssemblyQualifiedName, text);
-                Assert.Contains(typeof(TwiceAgainGreeter002a).AssemblyQualifiedName, text);
+                Assert.Contains(typeof(TwiceGreeter).AssemblyQualifiedName, text);
+                Assert.Contains(typeof(TwiceAgainGreeter).AssemblyQualifiedName, text);
             }
         }
 
@@ -124,10 +124,10 @@ namespace Tests.Catalog
                 .Select(f => f.GetAddress())
                 .Single(a => a.Item.EndsWith("+Hello"));
 
-            var greeter = Catalog.CreateInstance<IGreeter002a>(CatalogAddress.Parse(address.ToString()));
+            var greeter = Catalog.CreateInstance<IGreeter>(CatalogAddress.Parse(address.ToString()));
 
             Assert.Equal("hello", greeter.Greet());
-            Assert.Equal(typeof(HelloGreeter002a).Assembly, Catalog.CreateInstance<System.Reflection.Assembly>(address));
+            Assert.Equal(typeof(HelloGreeter).Assembly, Catalog.CreateInstance<System.Reflection.Assembly>(address));
         }
 
         [Fact]
@@ -147,7 +147,7 @@ namespace Tests.Catalog
         [Fact]
         public void CreatingFromAnAddressWithNoUnitIsANoResultsError()
         {
-            var ex = Assert.Throws<CatalogException>(() => Catalog.CreateInstance<IGreeter002a>(CatalogAddress.Parse("logicalCatalog://LocalCatalog/Tests/ComposableProviders/Nobody")));
+            var ex = Assert.Throws<CatalogException>(() => Catalog.CreateInstance<IGreeter>(CatalogAddress.Parse("logicalCatalog://LocalCatalog/Tests/ComposableProviders/Nobody")));
             Assert.Equal(CatalogErrorCode.NoResults, ex.ErrorCode);
         }
     }

@@ -8,7 +8,7 @@ namespace Tests.Shared
     /// <summary>
     /// The hierarchical data context as the shell uses it (005 wraps a DataContext into a DataContextHelper).
     /// </summary>
-    public class DataContext002aTests
+    public class DataContextTests
     {
         [Fact]
         public void ChildContextReadsParentValuesAndHidingOnlyHidesTheParentReference()

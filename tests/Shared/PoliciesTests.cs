@@ -9,7 +9,7 @@ namespace Tests.Shared
     /// Policy containers with a parent (005 builds PolicyContainer chains for commands and work items)
     /// and the provider collection.
     /// </summary>
-    public class Policies002aTests
+    public class PoliciesTests
     {
         [Fact]
         public void AChildContainerFallsBackToItsParentUntilItOverrides()

@@ -9,7 +9,7 @@ namespace Tests.GenericPlatform
     /// <summary>
     /// The generic factory engine as 005 GenericControlGuardian builds models and controls.
     /// </summary>
-    public class FactoryEngine002aTests
+    public class FactoryEngineTests
     {
         [Fact]
         public void TheFactoryEngineFillsTheWidestConstructorItHasValuesFor()
@@ -17,11 +17,11 @@ namespace Tests.GenericPlatform
             var parameters = GenericFactoryEngine.Default.CreateParameters();
             parameters.RegisterParameter(typeof(string), 0, GenericFactoryParameterRule.CreateValueRule(0, "Orders"));
 
-            Assert.True(GenericFactoryEngine.Default.TryCreateInstance(typeof(Widget002a), parameters, GenericFactoryPolicy.Nothing, out var first, out _));
-            Assert.Equal(0, ((Widget002a)first).Size);
+            Assert.True(GenericFactoryEngine.Default.TryCreateInstance(typeof(Widget), parameters, GenericFactoryPolicy.Nothing, out var first, out _));
+            Assert.Equal(0, ((Widget)first).Size);
 
             parameters.RegisterParameter(typeof(int), 0, GenericFactoryParameterRule.CreateValueRule(0, 7));
-            Assert.True(GenericFactoryEngine.Default.TryCreateInstance<Widget002a>(parameters, GenericFactoryPolicy.Nothing, out var second, out _));
+            Assert.True(GenericFactoryEngine.Default.TryCreateInstance<Widget>(parameters, GenericFactoryPolicy.Nothing, out var second, out _));
             Assert.Equal("Orders", second.Title);
             Assert.Equal(7, second.Size);
         }
@@ -32,7 +32,7 @@ namespace Tests.GenericPlatform
             var parameters = GenericFactoryEngine.Default.CreateParameters();
             parameters.RegisterParameter(typeof(string), 0, GenericFactoryParameterRule.CreateValueRule(1, "Draft"), GenericFactoryParameterRule.CreateValueRule(5, "Orders"));
 
-            Assert.True(GenericFactoryEngine.Default.TryCreateInstance<Widget002a>(parameters, GenericFactoryPolicy.Nothing, out var widget, out _));
+            Assert.True(GenericFactoryEngine.Default.TryCreateInstance<Widget>(parameters, GenericFactoryPolicy.Nothing, out var widget, out _));
             Assert.Equal("Orders", widget.Title);
         }
 
@@ -41,7 +41,7 @@ namespace Tests.GenericPlatform
         {
             var parameters = GenericFactoryEngine.Default.CreateParameters();
 
-            Assert.False(GenericFactoryEngine.Default.TryCreateInstance(typeof(Widget002a), parameters, GenericFactoryPolicy.Nothing, out var none, out var noConstructor));
+            Assert.False(GenericFactoryEngine.Default.TryCreateInstance(typeof(Widget), parameters, GenericFactoryPolicy.Nothing, out var none, out var noConstructor));
             Assert.Null(none);
             Assert.Contains("Не найден конструктор", noConstructor.Message);
 

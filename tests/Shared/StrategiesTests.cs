@@ -5,13 +5,13 @@ using Xunit;
 
 namespace Tests.Shared
 {
-    internal sealed class RecordingStrategy002a : IStrategy
+    internal sealed class RecordingStrategy : IStrategy
     {
         private readonly string name;
         private readonly List<string> log;
         private readonly bool veto;
 
-        public RecordingStrategy002a(string name, List<string> log, bool veto = false)
+        public RecordingStrategy(string name, List<string> log, bool veto = false)
         {
             this.name = name;
             this.log = log;
@@ -33,14 +33,14 @@ namespace Tests.Shared
         }
     }
 
-    public sealed class Widget002a
+    public sealed class Widget
     {
-        public Widget002a(string title)
+        public Widget(string title)
         {
             this.Title = title;
         }
 
-        public Widget002a(string title, int size)
+        public Widget(string title, int size)
             : this(title)
         {
             this.Size = size;
@@ -54,15 +54,15 @@ namespace Tests.Shared
     /// <summary>
     /// Strategy chains as the intercepted data context drives them.
     /// </summary>
-    public class Strategies002aTests
+    public class StrategiesTests
     {
         [Fact]
         public void PreHandlersRunInChainOrderAndPostHandlersInReverse()
         {
             var log = new List<string>();
             var context = new InterceptedDataContext(new DataContext("Intercepted"));
-            context.AddStrategy(InterceptedDataContext.AddEvent, new RecordingStrategy002a("A", log));
-            context.AddStrategy(InterceptedDataContext.AddEvent, new RecordingStrategy002a("B", log));
+            context.AddStrategy(InterceptedDataContext.AddEvent, new RecordingStrategy("A", log));
+            context.AddStrategy(InterceptedDataContext.AddEvent, new RecordingStrategy("B", log));
 
             context.Add(new TypedDataContextItem<int>("X", 1));
 
@@ -75,7 +75,7 @@ namespace Tests.Shared
         {
             var log = new List<string>();
             var context = new InterceptedDataContext(new DataContext("Guarded"));
-            context.AddStrategy(InterceptedDataContext.AddEvent, new RecordingStrategy002a("Guard", log, veto: true));
+            context.AddStrategy(InterceptedDataContext.AddEvent, new RecordingStrategy("Guard", log, veto: true));
 
             Assert.Throws<InvalidOperationException>(() => context.Add(new TypedDataContextItem<int>("X", 1)));
             Assert.False(context.Contains("X"));
@@ -98,8 +98,8 @@ namespace Tests.Shared
         public void ACompositeStrategyDispatchesByEventAndRefusesASecondStrategyForOneEvent()
         {
             var log = new List<string>();
-            var composite = new CompositeStrategy(typeof(Widget002a));
-            composite.Add(InterceptedDataContext.RemoveNameEvent, new RecordingStrategy002a("OnRemove", log));
+            var composite = new CompositeStrategy(typeof(Widget));
+            composite.Add(InterceptedDataContext.RemoveNameEvent, new RecordingStrategy("OnRemove", log));
             var context = new InterceptedDataContext(new DataContext("Composite"));
             context.AddStrategy(InterceptedDataContext.AddEvent, composite);
             context.AddStrategy(InterceptedDataContext.RemoveNameEvent, composite);
@@ -108,9 +108,9 @@ namespace Tests.Shared
             context.Remove("X");
 
             Assert.Equal(new[] { "pre OnRemove RemoveName", "post OnRemove RemoveName" }, log);
-            var ex = Assert.Throws<ArgumentException>(() => composite.Add(InterceptedDataContext.RemoveNameEvent, new RecordingStrategy002a("Again", log)));
+            var ex = Assert.Throws<ArgumentException>(() => composite.Add(InterceptedDataContext.RemoveNameEvent, new RecordingStrategy("Again", log)));
             Assert.Contains("RemoveName", ex.Message);
-            Assert.Contains("Widget002a", ex.Message);
+            Assert.Contains("Widget", ex.Message);
         }
     }
 }
