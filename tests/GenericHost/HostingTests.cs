@@ -70,7 +70,7 @@ namespace Tests.GenericHost
             root.Add<IHostingService>(new HostingService());
 
             // As SmartClientApplication.AddServices does.
-            var hosting = GenericHostHelpers.GetRootPublisher((IReadOnlyServiceCollection)root).GetService<IHostingService>();
+            var hosting = GenericHostHelpers.GetRootPublisher(root).GetService<IHostingService>();
             hosting.SendRequest(new HostingRequest(HostingOperation.Finish, "SsoTokenLost"));
 
             Assert.True(hosting.TryToGetActualRequest(out var request));
