@@ -186,7 +186,7 @@ namespace LorreNor.GenericPlatform
                 canExecuteSet = newCanExecuteSet;
                 oldCanExecuteSet.SymmetricExceptWith(newCanExecuteSet);
                 var enabledCommands = new ReadOnlyCollection<GenericCommandInstance>(newCanExecuteSet.ToArray());
-                var disabledCommands = new ReadOnlyCollection<GenericCommandInstance>(oldCanExecuteSet.ToArray());
+                var changedCommands = new ReadOnlyCollection<GenericCommandInstance>(oldCanExecuteSet.ToArray());
 
                 // The new set is already stored at this point. If the owner is gone or the
                 // activator has died, this change is never reported, and a later refresh will not
@@ -198,7 +198,7 @@ namespace LorreNor.GenericPlatform
                     return;
 
                 // Both handlers get one args object, and the host's handler runs first.
-                var dArgs = new GenericCommandCanExecuteEventArgs(enabledCommands, disabledCommands);
+                var dArgs = new GenericCommandCanExecuteEventArgs(enabledCommands, changedCommands);
                 var dInvoker = invoker;
                 if (dInvoker != null)
                 {
