@@ -114,7 +114,7 @@ namespace LorreNor.GenericPlatform
 			}
 		}
 
-		private const string ProfolingMessageType = "GenericContentControl";
+		private const string ProfilingMessageType = "GenericContentControl";
 
 		/// <summary>
 		/// The fallback controller is kept for the whole life of the control and is used after
@@ -396,7 +396,7 @@ namespace LorreNor.GenericPlatform
 
 			var profilingEntry = instrumentationService.CreateProfilingEntry(System.Diagnostics.TraceEventType.Error,
 				(Int32) ServiceEntryCategoryDescriptor.Exception,
-				Profiling.MadeMessageType("Csc-Core", ProfolingMessageType,
+				Profiling.MadeMessageType("Csc-Core", ProfilingMessageType,
 					messageType), 0);
 
 			ProfilingEntryHelper.SetMessage(profilingEntry, profilingEntryMessage);

@@ -72,7 +72,7 @@ namespace LorreNor.GenericPlatform
         /// <summary>
         /// Сообшение использующиеся в профайлинге при логгировании данного контейнера
         /// </summary>
-        private const string ProfolingMessageType = "CorLibUc-WinFormsUiUnitContainer";
+        private const string ProfilingMessageType = "CorLibUc-WinFormsUiUnitContainer";
 
         #endregion
 
@@ -354,7 +354,7 @@ namespace LorreNor.GenericPlatform
                 return;
             }
 
-            var profilingEntry = this.instrumentationService.CreateProfilingEntry(System.Diagnostics.TraceEventType.Error, 1, ProfolingMessageType + "-" + methodName);
+            var profilingEntry = this.instrumentationService.CreateProfilingEntry(System.Diagnostics.TraceEventType.Error, 1, ProfilingMessageType + "-" + methodName);
             profilingEntry.SetMessage(profilingEntryMessage);
 
             if(monitoringItems != null && monitoringItems.Count != 0)

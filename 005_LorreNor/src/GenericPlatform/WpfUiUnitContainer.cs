@@ -47,7 +47,7 @@ namespace LorreNor.GenericPlatform
         /// <summary>
         /// Тип сообщений профилирования
         /// </summary>
-        private const string ProfolingMessageType = "CorLibUc-WpfUiUnitContainer";
+        private const string ProfilingMessageType = "CorLibUc-WpfUiUnitContainer";
 
 
         #region Constructors & Destructor
@@ -507,7 +507,7 @@ namespace LorreNor.GenericPlatform
             //
             //выделяем запись профилирования
             //
-            IProfilingEntry profilingEntry = instrumentationService.CreateProfilingEntry(TraceEventType.Error, 1, ProfolingMessageType + "-" + methodName, 0);
+            IProfilingEntry profilingEntry = instrumentationService.CreateProfilingEntry(TraceEventType.Error, 1, ProfilingMessageType + "-" + methodName, 0);
 
             //
             //заполняем данные профилирования
