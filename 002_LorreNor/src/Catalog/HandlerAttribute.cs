@@ -104,8 +104,7 @@ namespace LorreNor.Catalog
 		private static string ReadString(BinaryReader reader)
 		{
 			// Any non-zero flag is read as a present string, so only 0 means null.
-			string result = reader.ReadInt32() == 0 ? null : reader.ReadString();
-			return result;
+			return reader.ReadInt32() == 0 ? null : reader.ReadString();
 		}
 		#endregion
 		#region properties

@@ -204,8 +204,7 @@ namespace LorreNor.GenericPlatform
 			// Keys combine a fresh Guid with a broker-wide counter; the first element gets index
 			// 1.
 			var newIndex = Interlocked.Increment(ref this.elementCounter);
-			var result = new GenericCommandKey(this, Guid.NewGuid(), newIndex, genericCommandElement.GetType());
-			return result;
+			return new GenericCommandKey(this, Guid.NewGuid(), newIndex, genericCommandElement.GetType());
 		}
 
 		internal void UnregisterTask(GenericCommandTask task)

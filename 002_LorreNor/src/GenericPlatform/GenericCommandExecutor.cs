@@ -100,8 +100,7 @@ namespace LorreNor.GenericPlatform
             if (ReferenceEquals(this, other)) return 0;
             if (other == null) return 1;
 
-            var sign = Comparer<GenericCommandInstance>.Default.Compare(commandInstance, other.commandInstance);
-            return sign;
+            return Comparer<GenericCommandInstance>.Default.Compare(commandInstance, other.commandInstance);
         }
     }
 }

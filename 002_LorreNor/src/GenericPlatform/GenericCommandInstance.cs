@@ -130,8 +130,7 @@ namespace LorreNor.GenericPlatform
         /// <exception cref="InvalidCastException">Значение не может быть приведено к требуемому типу</exception>
         public TValue GetValue<TValue>(GenericCommandParameter<TValue> commandParameter)
         {
-            var val = commandParameter.GetValue(this);
-            return val;
+            return commandParameter.GetValue(this);
         }
 
         /// <summary>Releases the unmanaged resources used by the <see cref="T:System.ComponentModel.Component" /> and optionally releases the managed resources.</summary>

@@ -47,8 +47,7 @@ namespace LorreNor.GenericPlatform
 			if (instrumentationService is null)
 				return NullProfilingEntry.NullEntry;
 
-			var profilingEntry = instrumentationService.CreateProfilingEntry(traceEventType, level, "Core-Factory-" + messageTypePart, 0);
-			return profilingEntry;
+			return instrumentationService.CreateProfilingEntry(traceEventType, level, "Core-Factory-" + messageTypePart, 0);
 		}
 
 		internal void WriteProfilingEntry(IProfilingEntry profilingEntry)

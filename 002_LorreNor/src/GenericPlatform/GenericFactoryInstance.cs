@@ -100,8 +100,7 @@ namespace LorreNor.GenericPlatform
 				}
 			}
 
-			var instance = UnsafeCreateInstance(buildType, Constructor, parameterValues);
-			return instance;
+			return UnsafeCreateInstance(buildType, Constructor, parameterValues);
 		}
 
 		/// <summary>

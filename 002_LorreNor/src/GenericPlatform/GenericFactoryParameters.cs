@@ -33,29 +33,25 @@ namespace LorreNor.GenericPlatform
 		public GenericFactoryParameter RegisterParameter(Type type, string name, params GenericFactoryParameterRule[] rules)
 		{
 			var parameter = new GenericFactoryParameter(rules);
-			var parameters = RegisterParameter(parameter, type, name);
-			return parameters;
+			return RegisterParameter(parameter, type, name);
 		}
 
 		public GenericFactoryParameter RegisterParameter(string name, double priority, params GenericFactoryParameterRule[] rules)
 		{
 			var parameter = new GenericFactoryParameter(rules);
-			var parameters = RegisterParameter(parameter, name, priority);
-			return parameters;
+			return RegisterParameter(parameter, name, priority);
 		}
 
 		public GenericFactoryParameter RegisterParameter(Type type, double priority, params GenericFactoryParameterRule[] rules)
 		{
 			var parameter = new GenericFactoryParameter(rules);
-			var parameters = RegisterParameter(parameter, type, priority);
-			return parameters;
+			return RegisterParameter(parameter, type, priority);
 		}
 
 		public GenericFactoryParameter RegisterParameter(double priority, params GenericFactoryParameterRule[] rules)
 		{
 			var parameter = new GenericFactoryParameter(rules);
-			var parameters = RegisterParameter(parameter, priority);
-			return parameters;
+			return RegisterParameter(parameter, priority);
 		}
 
 		public GenericFactoryParameter RegisterParameter(GenericFactoryParameter genericFactoryParameter, Type type, string name)

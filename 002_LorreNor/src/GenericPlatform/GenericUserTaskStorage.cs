@@ -171,8 +171,7 @@ namespace LorreNor.GenericPlatform
 
             // Returns the instance stored first for an equal policy, so equal policies share one
             // reference.
-            var result = typeStore.GetOrAdd(policy, policy) as TPolicy ?? policy;
-            return result;
+            return typeStore.GetOrAdd(policy, policy) as TPolicy ?? policy;
         }
 
         /// <summary>

@@ -14,8 +14,7 @@ namespace LorreNor.GenericPlatform
         {
             // Interned through the storage, so Use called twice with the same group returns the
             // same object.
-            var store = GenericUserTaskStorage.Storage.GetOrAddPolicy(new PublishedGenericUserTaskPolicy(groupName));
-            return store;
+            return GenericUserTaskStorage.Storage.GetOrAddPolicy(new PublishedGenericUserTaskPolicy(groupName));
         }
         public string GroupName => this.PolicyName;
     }

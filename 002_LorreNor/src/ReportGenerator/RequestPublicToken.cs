@@ -33,8 +33,7 @@ namespace LorreNor.ReportGenerator
 
 		internal static RequestPublicToken CreatePublicToken(string factoryName, long privateKey, Guid publicId)
 		{
-			var instance = new RequestPublicToken(PublicTokenType, factoryName, privateKey, publicId);
-			return instance;
+			return new RequestPublicToken(PublicTokenType, factoryName, privateKey, publicId);
 		}
 
 		/// <summary>
@@ -59,8 +58,7 @@ namespace LorreNor.ReportGenerator
 			Guid publicId = Guid.Parse(privateKey);
 			// Equals compares the private key, so a parsed token with key 0 differs from a
 			// server-created token whose key is not 0, even with the same factory and id.
-			var requestPublicToken = new RequestPublicToken(publicFormat, factoryName, 0L, publicId);
-			return requestPublicToken;
+			return new RequestPublicToken(publicFormat, factoryName, 0L, publicId);
 		}
 
 		public static bool operator ==(RequestPublicToken left, RequestPublicToken right)
@@ -150,8 +148,7 @@ namespace LorreNor.ReportGenerator
 			// gives back a token with key 0.
 			if (string.IsNullOrEmpty(factoryName) || Guid.Empty.Equals(publicId))
 				throw new InvalidReportRequestTokenException("Нельзя преобразовать описатель заявки в строку, т.к. имя фабрики или публичный идентификатор не определены");
-			var token = string.Concat(PublicTokenType, "|", factoryName, "|", publicId);
-			return token;
+			return string.Concat(PublicTokenType, "|", factoryName, "|", publicId);
 		}
 
 		public bool Equals(RequestPublicToken other)

@@ -125,8 +125,7 @@ namespace LorreNor.Shared
         {
             // Get on the collection is used, so a missing instrumentation service is reported by
             // the collection itself rather than returned as null.
-            IInstrumentationService instrumentationManager = context.ServiceCollection.Get<IInstrumentationService>();
-            return instrumentationManager;
+            return context.ServiceCollection.Get<IInstrumentationService>();
         }
 
         public IServiceCollection GetServiceCollection(IStrategyContext context)

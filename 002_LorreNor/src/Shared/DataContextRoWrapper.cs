@@ -147,8 +147,7 @@ namespace LorreNor.Shared
 
             // The child's parent is this wrapper, not the inner context, so the child sees its
             // parent only through the read-only view.
-            var context = new DataContext(name, this, hideParentContext);
-            return context;
+            return new DataContext(name, this, hideParentContext);
         }
 
         /// <summary>

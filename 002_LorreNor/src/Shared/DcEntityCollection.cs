@@ -23,16 +23,14 @@ namespace LorreNor.Shared
 			// Needs DcEntityItem<T> to have a constructor that takes (typed item, context). The
 			// item must be a TypedDataContextItem of its ItemType, or the constructor lookup
 			// fails.
-			var itm = (IDataContextItem)Activator.CreateInstance(typedDataType, new Object[] { item, InternalContext });
-			return itm;
+			return (IDataContextItem)Activator.CreateInstance(typedDataType, new Object[] { item, InternalContext });
 		}
 
 		protected override ITypedDataContextItem<TItemType> WrapItemOnAdd<TItemType>(ITypedDataContextItem<TItemType> item)
 		{
 			// Every stored item records InternalContext as its owner, so entity items can find the
 			// collection that holds them.
-			var entityItem = new DcEntityItem<TItemType>(item, InternalContext);
-			return entityItem;
+			return new DcEntityItem<TItemType>(item, InternalContext);
 		}
 
         public ITypedDataContextItem<TItem> Acquire<TItem>(String name, TItem defaultValue)

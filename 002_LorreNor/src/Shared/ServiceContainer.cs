@@ -66,8 +66,7 @@ namespace LorreNor.Shared
 
             // The container is typed by the contract type, not by the runtime type of the
             // instance, so a derived instance is wrapped as its contract.
-            ServiceContainer container = factory.Invoke(serviceInstance);
-            return container;
+            return factory.Invoke(serviceInstance);
         }
 
         /// <summary>Метод для создания типизированного контейнера.</summary>

@@ -545,13 +545,11 @@ namespace LorreNor.StressEmulator {
         /// Returns -1 when the element carries no line info.
         /// </summary>
         private static int GetXElementLineNumber(XElement element) {
-            var lineNumber = ((IXmlLineInfo) element).HasLineInfo() ? ((IXmlLineInfo) element).LineNumber : -1;
-            return lineNumber;
+            return ((IXmlLineInfo) element).HasLineInfo() ? ((IXmlLineInfo) element).LineNumber : -1;
         }
 
         private static int GetXElementLinePosition(XElement element) {
-            var lineNumber = ((IXmlLineInfo) element).HasLineInfo() ? ((IXmlLineInfo) element).LinePosition : -1;
-            return lineNumber;
+            return ((IXmlLineInfo) element).HasLineInfo() ? ((IXmlLineInfo) element).LinePosition : -1;
         }
     }
 }

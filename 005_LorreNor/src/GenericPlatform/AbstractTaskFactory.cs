@@ -401,8 +401,7 @@ namespace LorreNor.GenericPlatform
 			var taskKey = actionTask.DefaultKey;
 
 			GenericTaskScenario scenario;
-			var status = TryGetTaskInternal<ITaskInstance>(taskKey, out scenario, out instance);
-			return status;
+			return TryGetTaskInternal<ITaskInstance>(taskKey, out scenario, out instance);
 		}
 
 		public bool TryGet<TParameter>(IActionTaskWithParameter<TParameter> actionTask, out ITaskInstance<ITaskContext<TParameter>> instance)
@@ -410,8 +409,7 @@ namespace LorreNor.GenericPlatform
 			var taskKey = actionTask.DefaultKey;
 
 			GenericTaskScenario scenario;
-			var status = TryGetTaskInternal<ITaskInstance<ITaskContext<TParameter>>>(taskKey, out scenario, out instance);
-			return status;
+			return TryGetTaskInternal<ITaskInstance<ITaskContext<TParameter>>>(taskKey, out scenario, out instance);
 		}
 
 		public bool TryGet<TResult>(IFunctionTask<TResult> actionTask, out ITaskInstance<ITaskContext<TResult>> instance)
@@ -419,8 +417,7 @@ namespace LorreNor.GenericPlatform
 			var taskKey = actionTask.DefaultKey;
 
 			GenericTaskScenario scenario;
-			var status = TryGetTaskInternal<ITaskInstance<ITaskContext<TResult>>>(taskKey, out scenario, out instance);
-			return status;
+			return TryGetTaskInternal<ITaskInstance<ITaskContext<TResult>>>(taskKey, out scenario, out instance);
 		}
 
 		public bool TryGet<TResult, TParameter>(IFunctionTaskWithParameter<TResult, TParameter> actionTask, out ITaskInstance<ITaskContext<TResult, TParameter>> instance)
@@ -428,30 +425,26 @@ namespace LorreNor.GenericPlatform
 			var taskKey = actionTask.DefaultKey;
 
 			GenericTaskScenario scenario;
-			var status = TryGetTaskInternal<ITaskInstance<ITaskContext<TResult, TParameter>>>(taskKey, out scenario, out instance);
-			return status;
+			return TryGetTaskInternal<ITaskInstance<ITaskContext<TResult, TParameter>>>(taskKey, out scenario, out instance);
 		}
 
 
 		public bool TryGet(string taskKey, out ITaskInstance instance)
 		{
 			GenericTaskScenario scenario;
-			var status = TryGetTaskInternal<ITaskInstance>(taskKey, out scenario, out instance);
-			return status;
+			return TryGetTaskInternal<ITaskInstance>(taskKey, out scenario, out instance);
 		}
 
 		public bool TryGet<TItem>(string taskKey, out ITaskInstance<ITaskContext<TItem>> instance)
 		{
 			GenericTaskScenario scenario;
-			var status = TryGetTaskInternal<ITaskInstance<ITaskContext<TItem>>>(taskKey, out scenario, out instance);
-			return status;
+			return TryGetTaskInternal<ITaskInstance<ITaskContext<TItem>>>(taskKey, out scenario, out instance);
 		}
 
 		public bool TryGet<TResult, TParameter>(string taskKey, out ITaskInstance<ITaskContext<TResult, TParameter>> instance)
 		{
 			GenericTaskScenario scenario;
-			var status = TryGetTaskInternal<ITaskInstance<ITaskContext<TResult, TParameter>>>(taskKey, out scenario, out instance);
-			return status;
+			return TryGetTaskInternal<ITaskInstance<ITaskContext<TResult, TParameter>>>(taskKey, out scenario, out instance);
 		}
 
 		#endregion

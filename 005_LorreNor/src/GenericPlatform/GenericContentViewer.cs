@@ -83,8 +83,7 @@ namespace LorreNor.GenericPlatform
             var windowsManager = services.Get<IWindowsManagerService>();
             // The argument array selects the constructor, so services plus a string array chooses
             // the controller-names constructor.
-            var viewer = windowsManager.AddNewSmartPart<GenericContentViewer>(workItem, id, new Object[] { services, controllerNames});
-            return viewer;
+            return windowsManager.AddNewSmartPart<GenericContentViewer>(workItem, id, new Object[] { services, controllerNames});
         }
 
         /// <summary>
@@ -98,8 +97,7 @@ namespace LorreNor.GenericPlatform
             var workItem = services.Get<WorkItem>();
             var windowsManager = services.Get<IWindowsManagerService>();
             // services plus a metadata array chooses the metadata constructor.
-            var viewer = windowsManager.AddNewSmartPart<GenericContentViewer>(workItem, id, new Object[] { services, metadatas });
-            return viewer;
+            return windowsManager.AddNewSmartPart<GenericContentViewer>(workItem, id, new Object[] { services, metadatas });
         }
 
         /// <summary>
@@ -116,8 +114,7 @@ namespace LorreNor.GenericPlatform
             this.presentationContext.WindowDescription = description;
             var wmgs = services.Get<IWindowsManagerService>();
             var workItem = services.Get<WorkItem>();
-            var windowInfo = wmgs.Show(presentationContext, workItem, this);
-            return windowInfo;
+            return wmgs.Show(presentationContext, workItem, this);
         }
 
         /// <summary>

@@ -456,8 +456,7 @@ namespace LorreNor.GenericPlatform
         /// <returns>Номер задания.</returns>
         internal long GetNextTaskIndex()
         {
-            var next = Interlocked.Increment(ref this.taskIndex);
-            return next;
+            return Interlocked.Increment(ref this.taskIndex);
         }
 
         /// <summary>

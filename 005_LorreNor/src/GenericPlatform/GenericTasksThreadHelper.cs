@@ -78,8 +78,7 @@ namespace LorreNor.GenericPlatform
             // One last read after the loop, so a change made during the final pause is still
             // reported as success.
             int lastCurCode = Interlocked.CompareExchange(ref curCode, waitCode, waitCode);
-            bool comparingResult = lastCurCode == compareCode;
-            return comparingResult;
+            return lastCurCode == compareCode;
         }
 
         /// <summary>

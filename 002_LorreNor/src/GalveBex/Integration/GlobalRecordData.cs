@@ -376,8 +376,7 @@ namespace GalveBex.Integration
             var lp1 = data.lp1;
             var lp2 = data.lp2;
             // The field order matches FromGuid, so FromGuid(g) followed by ToGuid gives back g.
-            var guid = new Guid((int)lp1, (short)(lp1 >> 32), (short)(lp1 >> 48), (byte)lp2, (byte)(lp2 >> 8), (byte)(lp2 >> 16), (byte)(lp2 >> 24), (byte)(lp2 >> 32), (byte)(lp2 >> 40), (byte)(lp2 >> 48), (byte)(lp2 >> 56));
-            return guid;
+            return new Guid((int)lp1, (short)(lp1 >> 32), (short)(lp1 >> 48), (byte)lp2, (byte)(lp2 >> 8), (byte)(lp2 >> 16), (byte)(lp2 >> 24), (byte)(lp2 >> 32), (byte)(lp2 >> 40), (byte)(lp2 >> 48), (byte)(lp2 >> 56));
         }
 
         /// <summary>

@@ -46,8 +46,7 @@ internal sealed class TriggerProxy
                 actionMethods.Add(method);
             }
 
-            var proxy = new TriggerProxy(descriptor, actionMethods);
-            return proxy;
+            return new TriggerProxy(descriptor, actionMethods);
         }
 
         /// <summary>

@@ -288,15 +288,13 @@ namespace LorreNor.GenericPlatform.Entities
                 var exception = new DataUnitProviderExecuteException(
                     $"При получении параметра с типом: [{typeof(TParameter)}] для исполнения провайдера [{DataUnitToken.Key}] возникло исключение.",
                     ex);
-                var result = new DataUnitResult<TParameter, TResult>(false, exception, version, default(TResult), default(TParameter));
-                return result;
+                return new DataUnitResult<TParameter, TResult>(false, exception, version, default(TResult), default(TParameter));
             }
             // Reached whenever the parameter is obtained. The result is still unsuccessful, but it
             // keeps the obtained parameter.
             var message = $"Провайдер с ключом: [{DataUnitToken.Key}] для получения данных с типом: [{typeof(TResult)}] по параметру с типом: [{typeof(TParameter)}] не зарегистрирован ни одной прикладной системой.";
             var ex_ = new DataUnitProviderNotImplementedException(message);
-            var result_ = new DataUnitResult<TParameter, TResult>(false, ex_, version, default(TResult), parameter_);
-            return result_;
+            return new DataUnitResult<TParameter, TResult>(false, ex_, version, default(TResult), parameter_);
         }
 
         #endregion

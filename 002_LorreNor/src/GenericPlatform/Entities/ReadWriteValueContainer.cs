@@ -43,8 +43,7 @@ namespace LorreNor.GenericPlatform.Entities
 		{
 			get
 			{
-				var first = this.store2PresentConverter.Two2One(this.storeValue);
-				return first;
+				return this.store2PresentConverter.Two2One(this.storeValue);
 			}
 			set
 			{

@@ -220,8 +220,7 @@ namespace Microsoft.Practices.CompositeUI.Commands
         {
             // Passing the type handle resolves the method in the context of the container's type;
             // the single-argument overload cannot do this for methods of generic types.
-            MethodInfo methodInfo = (MethodInfo)MethodBase.GetMethodFromHandle(MethodHandle, typeHandle);
-            return methodInfo;
+            return (MethodInfo)MethodBase.GetMethodFromHandle(MethodHandle, typeHandle);
         }
 
         /// <summary>

@@ -290,8 +290,7 @@ namespace LorreNor.Uc.Infrastructure.Layout.UI.About
                 sb.Append(Environment.NewLine);
             }
 
-            string s = sb.ToString();
-            return s;
+            return sb.ToString();
         }
 
         #endregion
