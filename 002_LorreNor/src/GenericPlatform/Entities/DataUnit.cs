@@ -278,10 +278,10 @@ namespace LorreNor.GenericPlatform.Entities
         {
             // A failing parameter source is captured in the result rather than thrown, so callers
             // see it through Value or Exception.
-            TParameter parameter_;
+            TParameter parameterValue;
             try
             {
-                parameter_ = parameter.GetParameter();
+                parameterValue = parameter.GetParameter();
             }
             catch (Exception ex)
             {
@@ -293,8 +293,8 @@ namespace LorreNor.GenericPlatform.Entities
             // Reached whenever the parameter is obtained. The result is still unsuccessful, but it
             // keeps the obtained parameter.
             var message = $"Провайдер с ключом: [{DataUnitToken.Key}] для получения данных с типом: [{typeof(TResult)}] по параметру с типом: [{typeof(TParameter)}] не зарегистрирован ни одной прикладной системой.";
-            var ex_ = new DataUnitProviderNotImplementedException(message);
-            return new DataUnitResult<TParameter, TResult>(false, ex_, version, default(TResult), parameter_);
+            var notImplementedException = new DataUnitProviderNotImplementedException(message);
+            return new DataUnitResult<TParameter, TResult>(false, notImplementedException, version, default(TResult), parameterValue);
         }
 
         #endregion
