@@ -130,16 +130,16 @@ namespace LorreNor.GenericPlatform.Automation
 				TypeConfig typeConfig = objectTypeConfig;
 				// Example: for C deriving from B deriving from A, the list is [C, B, A]. A gets
 				// rate 2, B rate 1 and C rate 0, because the rate equals the list index.
-				for (int num = list.Count - 1; num >= 0; num--)
+				for (int index = list.Count - 1; index >= 0; index--)
 				{
-					Type key = list[num];
-					if (!configs.TryGetValue(key, out var typeConfig2))
+					Type key = list[index];
+					if (!configs.TryGetValue(key, out var childConfig))
 					{
-						typeConfig2 = new TypeConfig(key, num, typeConfig);
-						configs.Add(typeConfig2.Type, typeConfig2);
-						typeConfig.AddChild(typeConfig2);
+						childConfig = new TypeConfig(key, index, typeConfig);
+						configs.Add(childConfig.Type, childConfig);
+						typeConfig.AddChild(childConfig);
 					}
-					typeConfig = typeConfig2;
+					typeConfig = childConfig;
 				}
 				return typeConfig;
 			}
@@ -185,8 +185,8 @@ namespace LorreNor.GenericPlatform.Automation
 				sortedTriggers.Add(key, new ActionsByTriggers());
 			}
 			// Only the batch under batchName is loaded.
-			if (triggerService.TriggerBatches.TryGetValue(batchName, out var value1))
-				AddTriggers((IEnumerable<TriggerProxy>)value1);
+			if (triggerService.TriggerBatches.TryGetValue(batchName, out var batchTriggers))
+				AddTriggers((IEnumerable<TriggerProxy>)batchTriggers);
 		}
 
 		/// <summary>
@@ -217,24 +217,23 @@ namespace LorreNor.GenericPlatform.Automation
 		{
 			foreach (TriggerProxy newTrigger in newTriggers)
 			{
-				TriggerProxy triggerProxy = newTrigger;
-				if (triggerProxy == null) throw new ArgumentNullException("newTrigger1");
-				Dictionary<Type, TriggerProxy.Actions> value = triggerProxy.GetActions(actionTypes);
-				AbstractTrigger instance = triggerProxy.GetTriggerInstance();
+				if (newTrigger == null) throw new ArgumentNullException("newTrigger1");
+				Dictionary<Type, TriggerProxy.Actions> actionsByType = newTrigger.GetActions(actionTypes);
+				AbstractTrigger instance = newTrigger.GetTriggerInstance();
 				// Every trigger's value type is added to the type tree, even when none of its
 				// actions are kept.
-				TypeConfig item = typeConfigs.RegisterType(instance.ValueType);
-				foreach (KeyValuePair<Type, TriggerProxy.Actions> item2 in value)
+				typeConfigs.RegisterType(instance.ValueType);
+				foreach (KeyValuePair<Type, TriggerProxy.Actions> typeActions in actionsByType)
 				{
 					// Action types outside the ones given to the constructor, and empty action
 					// sets, are dropped.
-					if (!sortedTriggers.TryGetValue(item2.Key, out var value2))
+					if (!sortedTriggers.TryGetValue(typeActions.Key, out var triggersOfType))
 					{
 						continue;
 					}
-					if (item2.Value.Count > 0)
+					if (typeActions.Value.Count > 0)
 					{
-						value2.Add(triggerProxy, item2.Value);
+						triggersOfType.Add(newTrigger, typeActions.Value);
 					}
 				}
 			}
