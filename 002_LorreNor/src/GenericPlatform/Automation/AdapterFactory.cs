@@ -25,7 +25,7 @@ namespace LorreNor.GenericPlatform.Automation
 
 			public IEnumerator<KeyValuePair<TriggerProxy, TriggerProxy.Actions>> GetEnumerator()
 			{
-				return (IEnumerator<KeyValuePair<TriggerProxy, TriggerProxy.Actions>>)(object)dictionary.GetEnumerator();
+				return dictionary.GetEnumerator();
 			}
 		}
 
@@ -97,7 +97,7 @@ namespace LorreNor.GenericPlatform.Automation
 
 			public IEnumerator<TypeConfig> GetEnumerator()
 			{
-				return (IEnumerator<TypeConfig>)(object)typeList.GetEnumerator();
+				return typeList.GetEnumerator();
 			}
 		}
 
@@ -120,10 +120,10 @@ namespace LorreNor.GenericPlatform.Automation
 			/// </summary>
 			public TypeConfig RegisterType(Type valueType)
 			{
-				if ((object) valueType == null) throw new ArgumentNullException("valueType");
-				if ((object) valueType == typeof(object)) return objectTypeConfig;
+				if (valueType == null) throw new ArgumentNullException("valueType");
+				if (valueType == typeof(object)) return objectTypeConfig;
 				List<Type> list = new List<Type>();
-				for (;valueType != typeof(object) && (object)valueType != null; valueType = valueType.BaseType)
+				for (;valueType != typeof(object) && valueType != null; valueType = valueType.BaseType)
 				{
 					list.Add(valueType);
 				}
@@ -150,12 +150,12 @@ namespace LorreNor.GenericPlatform.Automation
 			/// </summary>
 			public bool TryGetConfig(Type valueType, out TypeConfig config)
 			{
-				if ((object) valueType == null)
+				if (valueType == null)
 				{
 					config = null;
 					return false;
 				}
-				while (valueType != typeof(object) && (object)valueType != null)
+				while (valueType != typeof(object) && valueType != null)
 				{
 					if (configs.TryGetValue(valueType, out var typeConfig))
 					{
@@ -178,7 +178,7 @@ namespace LorreNor.GenericPlatform.Automation
 		internal AdapterFactory(IGenericPlatformVisitorTriggerService triggerService, string batchName, params Type[] actionTypes)
 		{
 			if (triggerService == null) throw new ArgumentNullException("triggerService");
-			if ((object) batchName == null) throw new ArgumentNullException("batchName");
+			if (batchName == null) throw new ArgumentNullException("batchName");
 			this.actionTypes = actionTypes ?? throw new ArgumentNullException("actionTypes");
 			foreach (Type key in this.actionTypes)
 			{
@@ -186,7 +186,7 @@ namespace LorreNor.GenericPlatform.Automation
 			}
 			// Only the batch under batchName is loaded.
 			if (triggerService.TriggerBatches.TryGetValue(batchName, out var batchTriggers))
-				AddTriggers((IEnumerable<TriggerProxy>)batchTriggers);
+				AddTriggers(batchTriggers);
 		}
 
 		/// <summary>
@@ -207,7 +207,7 @@ namespace LorreNor.GenericPlatform.Automation
 					foreach (TriggerAction actionBox in item.Value)
 					{
 						// The cast throws when the stored action is not TriggerAction of TAction.
-						yield return (TriggerAction<TAction>)(object)actionBox;
+						yield return (TriggerAction<TAction>)actionBox;
 					}
 				}
 			}

@@ -57,7 +57,7 @@ namespace LorreNor.GenericPlatform.Entities
 		public ReadWriteValueContainer(AbstractPublishingType abstractValueType, Func<TStoreValue> createStoreDefault, ITypeConverter<object, TPresentValue> present2ObjectConverter, ITypeConverter<TPresentValue, TStoreValue> store2PresentConverter)
 		{
 			if (abstractValueType == null) throw new ArgumentNullException("abstractValueType");
-			if ((object) createStoreDefault == null) throw new ArgumentNullException("createStoreDefault");
+			if (createStoreDefault == null) throw new ArgumentNullException("createStoreDefault");
 			if (present2ObjectConverter == null) throw new ArgumentNullException("present2ObjectConverter");
 			if (store2PresentConverter == null) throw new ArgumentNullException("store2PresentConverter");
 			this.abstractValueType = abstractValueType;
@@ -75,7 +75,7 @@ namespace LorreNor.GenericPlatform.Entities
 		/// </summary>
 		IEnumerable<ContentSerializationInfo> IInternalValueContainer.GetChildInfos(ContentSerializationContext context)
 		{
-			if((object)this.storeValue is IContentSerializable value) yield return value.GetSerializationInfo(context);
+			if(this.storeValue is IContentSerializable value) yield return value.GetSerializationInfo(context);
 		}
 
 		object IInternalValueContainer.GetStoreValue()
