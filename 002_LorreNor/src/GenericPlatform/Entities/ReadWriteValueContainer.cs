@@ -47,8 +47,7 @@ namespace LorreNor.GenericPlatform.Entities
 			}
 			set
 			{
-				var first = value;
-				this.storeValue = this.store2PresentConverter.One2Two(first);
+				this.storeValue = this.store2PresentConverter.One2Two(value);
 			}
 		}
 
