@@ -26,16 +26,16 @@ namespace LorreNor.GenericPlatform.Entities
 			{
 				// Reading as object takes two steps, store form to present form and then present
 				// form to object, so it goes through both converters.
-				var first = this.store2PresentConverter.Two2One(this.storeValue);
-				return this.present2ObjectConverter.Two2One(first);
+				var presentValue = this.store2PresentConverter.Two2One(this.storeValue);
+				return this.present2ObjectConverter.Two2One(presentValue);
 			}
 			set
 			{
 				// Writing runs the same chain in reverse, object to present form and then present
 				// form to store form, and a converter that rejects the input leaves the stored
 				// value as it was.
-				var first = this.present2ObjectConverter.One2Two(value);
-				this.storeValue = this.store2PresentConverter.One2Two(first);
+				var presentValue = this.present2ObjectConverter.One2Two(value);
+				this.storeValue = this.store2PresentConverter.One2Two(presentValue);
 			}
 		}
 
