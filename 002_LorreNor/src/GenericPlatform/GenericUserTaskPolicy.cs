@@ -166,20 +166,20 @@ namespace LorreNor.GenericPlatform
         {
             private readonly GenericUserTaskPolicy[] policies;
 
-            private readonly ReadOnlyCollection<GenericUserTaskPolicy> genericUserTaskPolicies1;
+            private readonly ReadOnlyCollection<GenericUserTaskPolicy> readOnlyPolicies;
 
             public CompositeGenericUserTaskPolicy1(string name, GenericUserTaskPolicy[] policies)
                 : base(name)
             {
                 this.policies = policies;
-                genericUserTaskPolicies1 = new ReadOnlyCollection<GenericUserTaskPolicy>(policies);
+                readOnlyPolicies = new ReadOnlyCollection<GenericUserTaskPolicy>(policies);
             }
 
             internal override IList<GenericUserTaskPolicy> Policies => policies;
 
-            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPolicies => genericUserTaskPolicies1;
+            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPolicies => readOnlyPolicies;
 
-            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPublishedPolicies => genericUserTaskPolicies1;
+            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPublishedPolicies => readOnlyPolicies;
         }
 
         /// <summary>
@@ -189,35 +189,35 @@ namespace LorreNor.GenericPlatform
         {
             private readonly GenericUserTaskPolicy[] policies;
 
-            private readonly ReadOnlyCollection<GenericUserTaskPolicy> genericUserTaskPolicies1;
-            private readonly ReadOnlyCollection<GenericUserTaskPolicy> genericUserTaskPolicies2;
+            private readonly ReadOnlyCollection<GenericUserTaskPolicy> readOnlyPolicies;
+            private readonly ReadOnlyCollection<GenericUserTaskPolicy> readOnlyPublishedPolicies;
 
             public CompositeGenericUserTaskPolicy2(string name, GenericUserTaskPolicy[] policies, GenericUserTaskPolicy[] publishedPolicies)
                 : base(name)
             {
                 this.policies = policies;
-                genericUserTaskPolicies1 = new ReadOnlyCollection<GenericUserTaskPolicy>(policies);
-                genericUserTaskPolicies2 = new ReadOnlyCollection<GenericUserTaskPolicy>(publishedPolicies);
+                readOnlyPolicies = new ReadOnlyCollection<GenericUserTaskPolicy>(policies);
+                readOnlyPublishedPolicies = new ReadOnlyCollection<GenericUserTaskPolicy>(publishedPolicies);
             }
 
             internal override IList<GenericUserTaskPolicy> Policies => policies;
 
-            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPolicies => genericUserTaskPolicies1;
+            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPolicies => readOnlyPolicies;
 
-            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPublishedPolicies => genericUserTaskPolicies2;
+            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPublishedPolicies => readOnlyPublishedPolicies;
         }
 
         internal sealed class EmptyGenericUserTaskPolicy : GenericUserTaskPolicy
         {
             public EmptyGenericUserTaskPolicy() : base(nameof(Empty)) { }
 
-            private readonly ReadOnlyCollection<GenericUserTaskPolicy> genericUserTaskPolicies1 = new ReadOnlyCollection<GenericUserTaskPolicy>(ArrayHelpers<GenericUserTaskPolicy>.Empty);
+            private readonly ReadOnlyCollection<GenericUserTaskPolicy> readOnlyPolicies = new ReadOnlyCollection<GenericUserTaskPolicy>(ArrayHelpers<GenericUserTaskPolicy>.Empty);
 
             internal override IList<GenericUserTaskPolicy> Policies => ArrayHelpers<GenericUserTaskPolicy>.Empty;
 
-            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPolicies => genericUserTaskPolicies1;
+            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPolicies => readOnlyPolicies;
 
-            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPublishedPolicies => genericUserTaskPolicies1;
+            internal override ReadOnlyCollection<GenericUserTaskPolicy> ReadOnlyPublishedPolicies => readOnlyPolicies;
         }
 
         private sealed class SystemPolicy : GenericUserTaskPolicy
