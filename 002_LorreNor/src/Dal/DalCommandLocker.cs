@@ -14,20 +14,20 @@ namespace LorreNor.Dal
     {
         private readonly DateTime createTime;
         private readonly string id;
-        private DbConnection connection1;
-        private DbConnection connection2;
+        private DbConnection connection;
+        private DbConnection commandConnection;
         private DbCommand command;
         private TimeSpan workTime;
         private bool isDisposed;
 
         protected DalCommandLocker(DbConnection connection, DbCommand command)
         {
-            connection1 = connection;
+            this.connection = connection;
             this.command = command ?? throw new ArgumentNullException("command");
             id = command.CommandText;
             // The command's own connection is kept separately because it may differ from the
             // connection passed in.
-            connection2 = command.Connection;
+            commandConnection = command.Connection;
             createTime = DateTime.UtcNow;
             isDisposed = false;
         }
@@ -50,7 +50,7 @@ namespace LorreNor.Dal
             }
         }
         protected DbCommand InternalCommand => command;
-        protected DbConnection InternalConnection => connection1;
+        protected DbConnection InternalConnection => connection;
 
         #region IDisposable
 
@@ -65,7 +65,7 @@ namespace LorreNor.Dal
                 var tran = DalTransaction.Current;
                 if (tran != null)
                 {
-                    if (tran.IsNeedKeepConnectionOpen(connection1) || tran.IsNeedKeepConnectionOpen(connection2))
+                    if (tran.IsNeedKeepConnectionOpen(connection) || tran.IsNeedKeepConnectionOpen(commandConnection))
                     {
                         tran.SaveConnectionLocker(this);
                         return;
@@ -84,12 +84,11 @@ namespace LorreNor.Dal
         {
             if (!disposing) return;
             DbCommand cmd = Interlocked.Exchange(ref command, null);
-            DbConnection conn2 = cmd?.Connection;
-            CloseConnection(conn2);
+            CloseConnection(cmd?.Connection);
             // Each field is exchanged to null so that a repeated or concurrent call closes each
             // connection at most once.
-            CloseConnection(Interlocked.Exchange(ref connection1, null));
-            CloseConnection(Interlocked.Exchange(ref connection2, null));
+            CloseConnection(Interlocked.Exchange(ref connection, null));
+            CloseConnection(Interlocked.Exchange(ref commandConnection, null));
             if (cmd != null)
             {
                 try
