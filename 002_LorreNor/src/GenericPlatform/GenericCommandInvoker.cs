@@ -97,16 +97,16 @@ namespace LorreNor.GenericPlatform
                 var reference = wr;
                 if (reference == null)
                 {
-                    var mi2 = (MethodInfo) MethodBase.GetMethodFromHandle(mi, th);
-                    handler = (THandler) (object) Delegate.CreateDelegate(typeof(THandler), mi2);
+                    var method = (MethodInfo) MethodBase.GetMethodFromHandle(mi, th);
+                    handler = (THandler) (object) Delegate.CreateDelegate(typeof(THandler), method);
                     return true;
                 }
 
                 var o = reference.Target;
                 if (o != null)
                 {
-                    var mi2 = (MethodInfo) MethodBase.GetMethodFromHandle(mi, th);
-                    handler = (THandler) (object) Delegate.CreateDelegate(typeof(THandler), o, mi2);
+                    var method = (MethodInfo) MethodBase.GetMethodFromHandle(mi, th);
+                    handler = (THandler) (object) Delegate.CreateDelegate(typeof(THandler), o, method);
                     return true;
                 }
 

@@ -33,8 +33,8 @@ namespace LorreNor.GenericPlatform
             {
                 // Compare-exchange with the same value for both arguments is an atomic read that
                 // never changes curCode.
-                int locCurCode2 = Interlocked.CompareExchange(ref curCode, waitCode, waitCode);
-                if (locCurCode2 == compareCode)
+                int currentCode = Interlocked.CompareExchange(ref curCode, waitCode, waitCode);
+                if (currentCode == compareCode)
                 {
                     return true;
                 }
@@ -158,10 +158,10 @@ namespace LorreNor.GenericPlatform
             // an expired timeout.
             if (elapsedMilliseconds > Int32.MaxValue)
                 return 0;
-            int num = originalWaitMillisecondsTimeout - (Int32) elapsedMilliseconds;
+            int remaining = originalWaitMillisecondsTimeout - (Int32) elapsedMilliseconds;
             // Example: a 1000 ms timeout with 1200 ms elapsed gives -200, which is clamped to 0
             // and never returned negative.
-            return (num <= 0) ? 0 : num;
+            return (remaining <= 0) ? 0 : remaining;
         }
         #endregion Methods
 

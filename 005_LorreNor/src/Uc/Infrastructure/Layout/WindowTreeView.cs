@@ -268,15 +268,15 @@ namespace LorreNor.Uc.Infrastructure.Layout
 
         private void WindowTreeMouseMoveHandler(object sender, MouseEventArgs e)
         {
-            UltraTreeNode htn2;
+            UltraTreeNode nodeToShow;
             // When nothing is hot-tracked, the details show the active node; htn caches the node
             // last shown, so the panel is refilled only when that node changes.
-            htn2 = windowTree.HotTrackingNode ?? windowTree.ActiveNode;
-            if (htn == htn2)
+            nodeToShow = windowTree.HotTrackingNode ?? windowTree.ActiveNode;
+            if (htn == nodeToShow)
             {
                 return;
             }
-            htn = htn2;
+            htn = nodeToShow;
             ultraExpandableGroupBox.Text = string.Empty;
             ultraLabel.Text = string.Empty;
             copyWindowTitleTool.Enabled = false;
