@@ -99,12 +99,12 @@ namespace LorreNor.GenericPlatform
 
 				var signatureParameters = new GenericParameterInfo[count];
 
-				for (int i1 = 0; i1 < count; i1++)
+				for (int parameterIndex = 0; parameterIndex < count; parameterIndex++)
 				{
-					var constructorParameter = constructorParameters[i1];
-					// The position stored is the parameter's index i1.
-					var signatureParameter = new GenericParameterInfo(constructorParameter.ParameterType, constructorParameter.Name, i1);
-					signatureParameters[i1] = signatureParameter;
+					var constructorParameter = constructorParameters[parameterIndex];
+					// The position stored is the parameter's index parameterIndex.
+					var signatureParameter = new GenericParameterInfo(constructorParameter.ParameterType, constructorParameter.Name, parameterIndex);
+					signatureParameters[parameterIndex] = signatureParameter;
 				}
 
 				var signature = new GenericMethodSignature(constructor.Name, new ReadOnlyCollection<GenericParameterInfo>(signatureParameters), null);
@@ -149,11 +149,11 @@ namespace LorreNor.GenericPlatform
 
 				var signatureParameters = new GenericParameterInfo[constructorParameters.Length];
 
-				for (int i1 = 0; i1 < constructorParameters.Length; i1++)
+				for (int parameterIndex = 0; parameterIndex < constructorParameters.Length; parameterIndex++)
 				{
-					var constructorParameter = constructorParameters[i1];
-					var signatureParameter = new GenericParameterInfo(constructorParameter.ParameterType, constructorParameter.Name, i1);
-					signatureParameters[i1] = signatureParameter;
+					var constructorParameter = constructorParameters[parameterIndex];
+					var signatureParameter = new GenericParameterInfo(constructorParameter.ParameterType, constructorParameter.Name, parameterIndex);
+					signatureParameters[parameterIndex] = signatureParameter;
 				}
 
 				var signature = new GenericMethodSignature(constructor.Name, new ReadOnlyCollection<GenericParameterInfo>(signatureParameters), null);

@@ -124,8 +124,8 @@ namespace LorreNor.GenericPlatform
                 return new TaskContext<TItem1>(value);
 
             // в случае если необходим контекст входного параметра
-            if (UntypedParameterValue is TItem1 value1)
-                return new TaskContext<TItem1>(value1);
+            if (UntypedParameterValue is TItem1 parameterValue)
+                return new TaskContext<TItem1>(parameterValue);
 
             // в случае невостребованости контекстов - возвращаем текущий контекст (не соответствует контракту)
             return new TaskContext<TItem1>(this);

@@ -703,10 +703,10 @@ namespace LorreNor.Uc.Infrastructure.Layout
 					customizer.SetCustomizedString(resource.GetAttribute("name"), resource.GetAttribute("value"));
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
 				IExceptionHandlingContext exceptionHandlingContext = ExceptionHandlingHelper.HandleException(
-					exceptionHandlingService, new UcUnhandledException(string.Format(Resources.Str_LocalizationError, asm.GetName().Name), ex2),
+					exceptionHandlingService, new UcUnhandledException(string.Format(Resources.Str_LocalizationError, asm.GetName().Name), ex),
 					"logicalCatalog://SystemCatalog/CSC/StrategyChains/ExceptionHandling.Uc.Config/Internal", null,
 					"ExceptionEventName: UnifiedClient.LoadLocalizationFile",
 					"Не удалось загрузить ресурсы локализации визуальных компонент ЕКП.", null);

@@ -89,15 +89,15 @@ namespace LorreNor.Uc.Infrastructure.Layout.UI.About
             }
             catch (Exception exception)
             {
-                IProfilingEntry e1 = instrService.CreateProfilingEntry(
+                IProfilingEntry profilingEntry = instrService.CreateProfilingEntry(
                     System.Diagnostics.TraceEventType.Error, 
                     0x0000000001,
                     "AboutInfoPanel-AboutInfoPanelVisibleChanged", 
                     0);
 
-                e1.MessageText = "Ошибка при отображении окна 'О программе'";
-                ProfilingEntryHelper.AddMonitoringItem(e1, "Exception", exception);
-                instrService.Write(e1);
+                profilingEntry.MessageText = "Ошибка при отображении окна 'О программе'";
+                ProfilingEntryHelper.AddMonitoringItem(profilingEntry, "Exception", exception);
+                instrService.Write(profilingEntry);
 
                 var messageInfo = new MessageInfoContext
                 {
@@ -248,15 +248,15 @@ namespace LorreNor.Uc.Infrastructure.Layout.UI.About
             {
                 // The failure is logged to profiling with the full exception, and only its message
                 // is shown in the alert.
-                IProfilingEntry e1 = instrService.CreateProfilingEntry(
+                IProfilingEntry profilingEntry = instrService.CreateProfilingEntry(
                     System.Diagnostics.TraceEventType.Error, 
                     0x0000000001,
                     "AboutInfoPanel-AboutInfoPanelCopyToClipboard", 
                     0);
 
-                e1.MessageText = "Ошибка при копировании в буфер информации 'О программе'";
-                ProfilingEntryHelper.AddMonitoringItem(e1, "Exception", exception);
-                instrService.Write(e1);
+                profilingEntry.MessageText = "Ошибка при копировании в буфер информации 'О программе'";
+                ProfilingEntryHelper.AddMonitoringItem(profilingEntry, "Exception", exception);
+                instrService.Write(profilingEntry);
 
                 var messageInfo = new MessageInfoContext
                 {
