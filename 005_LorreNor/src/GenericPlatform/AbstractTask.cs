@@ -222,19 +222,19 @@ namespace LorreNor.GenericPlatform
 
 		var state = taskContext.UntypedParameterValue;
 		// Exactly one of the two handlers is set, depending on which constructor ran.
-		if ( handler1 != null )
+		if ( handler != null )
 		{
 		  System.Action action;
-		  if ( handler1.TryGetHandler( out action ) )
+		  if ( handler.TryGetHandler( out action ) )
 		  {
 			action.Invoke();
 		  }
 		  else tc.SetCancelled( new GenericTaskException("Объект владелец задания был удален") );
 		}
-		else if ( handler2 != null )
+		else if ( contextHandler != null )
 		{
 		  System.Action<ITaskContext> action;
-		  if ( handler2.TryGetHandler( out action ) )
+		  if ( contextHandler.TryGetHandler( out action ) )
 		  {
 			action.Invoke(taskContext);
 		  }
@@ -282,8 +282,8 @@ namespace LorreNor.GenericPlatform
 
 	  private readonly string defaultKey;
 	  private readonly MethodInfo methodInfo;
-	  private readonly WeakHandler<System.Action> handler1;
-	  private readonly WeakHandler<System.Action<ITaskContext> > handler2;
+	  private readonly WeakHandler<System.Action> handler;
+	  private readonly WeakHandler<System.Action<ITaskContext> > contextHandler;
 
 	  [SuppressMessage("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
 	  public ActionTask( GenericTaskExecutionMode executionMode, System.Action action, string description ) :
@@ -293,14 +293,14 @@ namespace LorreNor.GenericPlatform
 		// are stored, so a pending task does not keep its owner alive.
 		methodInfo = action.Method;
 		defaultKey = MakeDefaultKey( methodInfo );
-		handler1 = new WeakHandler<System.Action>( action );
+		handler = new WeakHandler<System.Action>( action );
 	  }
 
 	  public ActionTask( GenericTaskExecutionMode executionMode, System.Action<ITaskContext> action, string description ) : base( executionMode, description )
 	  {
 		methodInfo = action.Method;
 		defaultKey = MakeDefaultKey( methodInfo );
-		handler2   = new WeakHandler<System.Action<ITaskContext>>( action );
+		contextHandler   = new WeakHandler<System.Action<ITaskContext>>( action );
 	  }
 	}
 
@@ -333,19 +333,19 @@ namespace LorreNor.GenericPlatform
 		if ( taskContext.IsFailed ) throw taskContext.Exception;
 
 		var parameter = taskContext.ParameterValue;
-		if ( handler1 != null )
+		if ( handler != null )
 		{
 		  System.Action<TParameter> action;
-		  if ( handler1.TryGetHandler( out action ) )
+		  if ( handler.TryGetHandler( out action ) )
 		  {
 			action.Invoke( parameter );
 		  }
 		  else tc.SetCancelled( new GenericTaskException("Объект владелец задания был удален") );
 		}
-		else if ( handler2!=null)
+		else if ( contextHandler!=null)
 		{
 		  System.Action<TParameter,ITaskContext> action;
-		  if ( handler2.TryGetHandler( out action ) )
+		  if ( contextHandler.TryGetHandler( out action ) )
 		  {
 			action.Invoke( parameter,taskContext );
 		  }
@@ -391,8 +391,8 @@ namespace LorreNor.GenericPlatform
 
 	  private readonly string defaultKey;
 	  private readonly MethodInfo methodInfo;
-	  private readonly WeakHandler<System.Action<TParameter>> handler1;
-	  private readonly WeakHandler<System.Action<TParameter, ITaskContext>> handler2;
+	  private readonly WeakHandler<System.Action<TParameter>> handler;
+	  private readonly WeakHandler<System.Action<TParameter, ITaskContext>> contextHandler;
 
 	  [ SuppressMessage( "Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode" ) ]
 	  public ActionTaskWithParameter( GenericTaskExecutionMode executionMode, System.Action<TParameter> action, string description ) :
@@ -400,7 +400,7 @@ namespace LorreNor.GenericPlatform
 	  {
 		methodInfo = action.Method;
 		defaultKey = MakeDefaultKey( methodInfo );
-		handler1   = new WeakHandler<System.Action<TParameter>>( action );
+		handler   = new WeakHandler<System.Action<TParameter>>( action );
 	  }
 
 	  /// <summary>
@@ -413,7 +413,7 @@ namespace LorreNor.GenericPlatform
 	  {
 		methodInfo = action.Method;
 		defaultKey = MakeDefaultKey( methodInfo );
-		handler2   = new WeakHandler<System.Action<TParameter,ITaskContext>>( action );
+		contextHandler   = new WeakHandler<System.Action<TParameter,ITaskContext>>( action );
 	  }
 
 	  /// <summary>
@@ -475,10 +475,10 @@ namespace LorreNor.GenericPlatform
 
 		// This value is read but the handlers here take no parameter.
 		var state = taskContext.ParameterValue;
-		if ( handler1 != null )
+		if ( handler != null )
 		{
 		  Func<TResult> action;
-		  if ( handler1.TryGetHandler( out action ) )
+		  if ( handler.TryGetHandler( out action ) )
 		  {
 			var result = action.Invoke();
 			// The result is stored on the context so a follow-up created from it can receive it.
@@ -486,10 +486,10 @@ namespace LorreNor.GenericPlatform
 		  }
 		  else tc.SetCancelled( new GenericTaskException("Объект владелец задания был удален") );
 		}
-		else if ( handler2 != null )
+		else if ( contextHandler != null )
 		{
 		  Func<ITaskContext, TResult> action;
-		  if ( handler2.TryGetHandler( out action ) )
+		  if ( contextHandler.TryGetHandler( out action ) )
 		  {
 			var result = action.Invoke(taskContext);
 			taskContext.SetResult( result );
@@ -536,8 +536,8 @@ namespace LorreNor.GenericPlatform
 
 	  private readonly string defaultKey;
 	  private readonly MethodInfo methodInfo;
-	  private readonly WeakHandler<Func<TResult>> handler1;
-	  private readonly WeakHandler<Func<ITaskContext, TResult>> handler2;
+	  private readonly WeakHandler<Func<TResult>> handler;
+	  private readonly WeakHandler<Func<ITaskContext, TResult>> contextHandler;
 
 	  [SuppressMessage( "Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode" )]
 	  public FunctionTask( GenericTaskExecutionMode executionMode, Func<TResult> action, string description ) :
@@ -545,7 +545,7 @@ namespace LorreNor.GenericPlatform
 	  {
 		methodInfo = action.Method;
 		defaultKey = MakeDefaultKey( methodInfo );
-		handler1   = new WeakHandler<Func<TResult>>( action );
+		handler   = new WeakHandler<Func<TResult>>( action );
 	  }
 
 	  /// <summary>
@@ -558,7 +558,7 @@ namespace LorreNor.GenericPlatform
 	  {
 		methodInfo = action.Method;
 		defaultKey = MakeDefaultKey( methodInfo );
-		handler2   = new WeakHandler<Func<ITaskContext,TResult>>( action );
+		contextHandler   = new WeakHandler<Func<ITaskContext,TResult>>( action );
 	  }
 	}
 
@@ -625,10 +625,10 @@ namespace LorreNor.GenericPlatform
 		if ( taskContext.IsFailed ) throw taskContext.Exception;
 
 		var parameter = taskContext.ParameterValue;
-		if ( handler1 != null )
+		if ( handler != null )
 		{
 		  Func<TParameter, TResult> action;
-		  if ( handler1.TryGetHandler( out action ) )
+		  if ( handler.TryGetHandler( out action ) )
 		  {
 			// The result is written to the same context, which also holds the parameter.
 			var result = action( parameter );
@@ -636,10 +636,10 @@ namespace LorreNor.GenericPlatform
 		  }
 		  else tc.SetCancelled( new GenericTaskException("Объект владелец задания был удален") );
 		}
-		else if ( handler2 != null )
+		else if ( contextHandler != null )
 		{
 		  Func<TParameter,ITaskContext, TResult> action;
-		  if ( handler2.TryGetHandler( out action ) )
+		  if ( contextHandler.TryGetHandler( out action ) )
 		  {
 			var result = action( parameter,taskContext );
 			taskContext.SetResult( result );
@@ -689,8 +689,8 @@ namespace LorreNor.GenericPlatform
 
 	  private readonly string defaultKey;
 	  private readonly MethodInfo methodInfo;
-	  private readonly WeakHandler<Func<TParameter, TResult>> handler1;
-	  private readonly WeakHandler<Func<TParameter, ITaskContext, TResult>> handler2;
+	  private readonly WeakHandler<Func<TParameter, TResult>> handler;
+	  private readonly WeakHandler<Func<TParameter, ITaskContext, TResult>> contextHandler;
 
 	  [SuppressMessage( "Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode" )]
 	  public FunctionTaskWithParameter( GenericTaskExecutionMode executionMode, Func<TParameter, TResult> action, string description ) :
@@ -698,7 +698,7 @@ namespace LorreNor.GenericPlatform
 	  {
 		methodInfo = action.Method;
 		defaultKey = MakeDefaultKey( methodInfo );
-		handler1   = new WeakHandler<Func<TParameter, TResult>>( action );
+		handler   = new WeakHandler<Func<TParameter, TResult>>( action );
 	  }
 
 	  /// <summary>
@@ -711,7 +711,7 @@ namespace LorreNor.GenericPlatform
 	  {
 		methodInfo = action.Method;
 		defaultKey = MakeDefaultKey( methodInfo );
-		handler2   = new WeakHandler<Func<TParameter,ITaskContext, TResult>>( action );
+		contextHandler   = new WeakHandler<Func<TParameter,ITaskContext, TResult>>( action );
 	  }
 	}
 
