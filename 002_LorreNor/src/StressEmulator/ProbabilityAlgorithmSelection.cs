@@ -33,7 +33,7 @@ namespace LorreNor.StressEmulator {
             const byte chainProbabilityHalfIntervalsLowerLimit = 100;
 
             if (iterationCount == 1) {
-                chainProbabilityHalfIntervals[0] = new ChainProbabilityHalfInterval(Chains[0], 0, 100);
+                chainProbabilityHalfIntervals[0] = new ChainProbabilityHalfInterval(Chains[0], 0, chainProbabilityHalfIntervalsLowerLimit);
             }
             else {
                 for (var index = 0; index < iterationCount; index++) {

@@ -23,7 +23,7 @@ namespace GalveBex.Integration
         /// <summary>
         /// Объявляет структуру для блока фиксированной памяти.
         /// </summary>
-        [StructLayout(LayoutKind.Sequential, Size = 16)]
+        [StructLayout(LayoutKind.Sequential, Size = Size)]
         [System.Runtime.CompilerServices.UnsafeValueType]
         public struct FixedBuffer
         {
@@ -429,7 +429,7 @@ namespace GalveBex.Integration
 
             // The offset is a long and the indexes below are long as well; C# accepts long array
             // indexes.
-            if (((long)buffer.Length) - offset < 16L)
+            if (((long)buffer.Length) - offset < Size)
                 throw new ArgumentException("Длина массива с учетом смещения должна быть не менее: " + Size, nameof(buffer));
 
             byte* ptr = &data.array.FixedElementField;
