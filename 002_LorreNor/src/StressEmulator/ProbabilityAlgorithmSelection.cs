@@ -30,16 +30,16 @@ namespace LorreNor.StressEmulator {
             var totalRate = Chains.Sum(c => c.Rate);
             var iterationCount = Chains.Count;
             var countMinus = iterationCount - 1;
-            const byte chainProbabilityHalfIntervalsLowerLimit = 100;
+            const byte chainProbabilityHalfIntervalsUpperLimit = 100;
 
             if (iterationCount == 1) {
-                chainProbabilityHalfIntervals[0] = new ChainProbabilityHalfInterval(Chains[0], 0, chainProbabilityHalfIntervalsLowerLimit);
+                chainProbabilityHalfIntervals[0] = new ChainProbabilityHalfInterval(Chains[0], 0, chainProbabilityHalfIntervalsUpperLimit);
             }
             else {
                 for (var index = 0; index < iterationCount; index++) {
                     if (index != countMinus) {
                         var chain = Chains[index];
-                        var deltaProbability = (byte) Math.Floor((double) chain.Rate / totalRate * chainProbabilityHalfIntervalsLowerLimit);
+                        var deltaProbability = (byte) Math.Floor((double) chain.Rate / totalRate * chainProbabilityHalfIntervalsUpperLimit);
 
                         if (index == 0) {
                             chainProbabilityHalfIntervals[index] = new ChainProbabilityHalfInterval(chain, 0, deltaProbability);
@@ -55,7 +55,7 @@ namespace LorreNor.StressEmulator {
                         var previousInterval = chainProbabilityHalfIntervals[index - 1];
 
                         if (previousInterval != null)
-                            chainProbabilityHalfIntervals[index] = new ChainProbabilityHalfInterval(Chains[index], previousInterval.UpperLimit, chainProbabilityHalfIntervalsLowerLimit);
+                            chainProbabilityHalfIntervals[index] = new ChainProbabilityHalfInterval(Chains[index], previousInterval.UpperLimit, chainProbabilityHalfIntervalsUpperLimit);
                     }
                 }
             }
