@@ -48,7 +48,7 @@ namespace LorreNor.Configuration
             {
                 // With no file name, a wrapper already registered in the provider is reused, so
                 // the default configuration is loaded once per provider.
-                if (serviceProvider.GetService(typeof(LegacyConfigurationWrapper)) is LegacyConfigurationWrapper configuration_) return configuration_;
+                if (serviceProvider.GetService(typeof(LegacyConfigurationWrapper)) is LegacyConfigurationWrapper registeredWrapper) return registeredWrapper;
 
                 configuration = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             }
