@@ -112,7 +112,7 @@ namespace LorreNor.Uc.Cab.Extension
 
             locator.Add(key, placeholderBase);
             // The lifetime container also holds the placeholder so it is disposed with the others.
-            container.Add((object)placeholderBase);
+            container.Add(placeholderBase);
         }
 
         public void AddOnDemand<TProvider, TRegisterAs>()
@@ -144,7 +144,7 @@ namespace LorreNor.Uc.Cab.Extension
             DemandAddPlaceholderBase placeholder = new FactoryDemandAddPlaceholder<TRegisterAs>(typeof(TRegisterAs), id, factory);
 
             locator.Add(key, placeholder);
-            container.Add((object)placeholder);
+            container.Add(placeholder);
         }
 
         public void AddOnDemand<TRegisterAs, TData>(FactoryHandler<TRegisterAs, TData> factory, TData data)
@@ -164,7 +164,7 @@ namespace LorreNor.Uc.Cab.Extension
             DemandAddPlaceholderBase placeholder = new FactoryDemandAddPlaceholder<TRegisterAs, TData>(typeof(TRegisterAs), id, factory, data);
 
             locator.Add(key, placeholder);
-            container.Add((object)placeholder);
+            container.Add(placeholder);
         }
 
         /// <summary>

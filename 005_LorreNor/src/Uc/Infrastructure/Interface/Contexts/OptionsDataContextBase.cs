@@ -677,7 +677,7 @@ namespace LorreNor.Uc.Infrastructure.Interface.Contexts
                         IDataContextItem optionItem = option.Value.Deserializer(reader.ReadString());
                         // This goes through SetOptionValue, so a restored value is validated and
                         // raises Changing and Changed just like a user edit.
-                        SetOptionValue(option.Key, (object)optionItem.ItemValue);
+                        SetOptionValue(option.Key, optionItem.ItemValue);
                     }
                     catch (FormatException exception)
                     {
