@@ -179,24 +179,24 @@ namespace LorreNor.ProcessFlow
 			{
 				return false;
 			}
-			var o2 = (Puid) o;
-			if (o2.typeId != typeId)
+			var other = (Puid) o;
+			if (other.typeId != typeId)
 			{
 				return false;
 			}
-			if (o2.pfDay != pfDay)
+			if (other.pfDay != pfDay)
 			{
 				return false;
 			}
-			if (o2.hostId != hostId)
+			if (other.hostId != hostId)
 			{
 				return false;
 			}
-			if (o2.sessionId != sessionId)
+			if (other.sessionId != sessionId)
 			{
 				return false;
 			}
-			if (o2.sequenceNumber != sequenceNumber)
+			if (other.sequenceNumber != sequenceNumber)
 			{
 				return false;
 			}
@@ -253,30 +253,30 @@ namespace LorreNor.ProcessFlow
 				throw new ArgumentException();
 			}
 
-			var value2 = (Puid) value;
+			var other = (Puid) value;
 
 			// The order is typeId, pfDay, sequenceNumber (with pfInstance in its top byte),
 			// hostId, sessionId. This is not the byte order of ToByteArray, and CompareTo(Puid)
 			// must keep the same order.
-			if (value2.typeId != typeId)
+			if (other.typeId != typeId)
 			{
-				return GetResult (typeId, value2.typeId);
+				return GetResult (typeId, other.typeId);
 			}
-			if (value2.pfDay != pfDay)
+			if (other.pfDay != pfDay)
 			{
-				return GetResult (pfDay, value2.pfDay);
+				return GetResult (pfDay, other.pfDay);
 			}
-			if (value2.sequenceNumber != sequenceNumber)
+			if (other.sequenceNumber != sequenceNumber)
 			{
-				return GetResult (sequenceNumber, value2.sequenceNumber);
+				return GetResult (sequenceNumber, other.sequenceNumber);
 			}
-			if (value2.hostId != hostId)
+			if (other.hostId != hostId)
 			{
-				return GetResult (hostId, value2.hostId);
+				return GetResult (hostId, other.hostId);
 			}
-			if (value2.sessionId != sessionId)
+			if (other.sessionId != sessionId)
 			{
-				return GetResult (sessionId, value2.sessionId);
+				return GetResult (sessionId, other.sessionId);
 			}
 			return 0;
 		}
