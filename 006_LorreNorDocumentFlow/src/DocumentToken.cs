@@ -134,16 +134,16 @@ namespace LorreNor.DocumentFlow
             this.documentManagerKey = info.GetInt64("m");
             // Each stored string has the form "type|json"; a string with an unknown type prefix
             // makes Parse throw and the whole token fails to deserialize.
-            string[] policies0 = (string[])info.GetValue("p", typeof(string[]))!;
-            var policies1 = new DocumentPolicy[policies0.Length];
-            for (int i = 0; i < policies0.Length; i++)
+            string[] storedPolicies = (string[])info.GetValue("p", typeof(string[]))!;
+            var parsedPolicies = new DocumentPolicy[storedPolicies.Length];
+            for (int i = 0; i < storedPolicies.Length; i++)
             {
-                policies1[i] = DocumentPolicy.Parse(policies0[i]);
+                parsedPolicies[i] = DocumentPolicy.Parse(storedPolicies[i]);
             }
 
             // After deserialization the list is a mutable list, so adding to Policies works the
             // same as on a newly constructed token.
-            this.policies = new List<DocumentPolicy>(policies1);
+            this.policies = new List<DocumentPolicy>(parsedPolicies);
         }
         
         
