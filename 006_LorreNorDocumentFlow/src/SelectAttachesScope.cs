@@ -755,24 +755,24 @@ namespace LorreNor.DocumentFlow
 			/// </summary>
 			public bool TryGetContext<TContext>(out TContext context) where TContext : ItemContext
 			{
-				var ctx1 = this.deleteContext as TContext;
-				if (ctx1 != null)
+				var deleteCtx = this.deleteContext as TContext;
+				if (deleteCtx != null)
 				{
-					context = ctx1;
+					context = deleteCtx;
 					return true;
 				}
 
-				var ctx2 = this.downloadContext as TContext;
-				if (ctx2 != null)
+				var downloadCtx = this.downloadContext as TContext;
+				if (downloadCtx != null)
 				{
-					context = ctx2;
+					context = downloadCtx;
 					return true;
 				}
 
-				var ctx3 = this.contentContext as TContext;
-				if (ctx3 != null)
+				var contentCtx = this.contentContext as TContext;
+				if (contentCtx != null)
 				{
-					context = ctx3;
+					context = contentCtx;
 					return true;
 				}
 
@@ -798,22 +798,22 @@ namespace LorreNor.DocumentFlow
 
 			public IEnumerable<TContext> GetContexts<TContext>() where TContext : ItemContext
 			{
-				var ctx1 = this.deleteContext as TContext;
-				if (ctx1 != null)
+				var deleteCtx = this.deleteContext as TContext;
+				if (deleteCtx != null)
 				{
-					yield return ctx1;
+					yield return deleteCtx;
 				}
 
-				var ctx2 = this.downloadContext as TContext;
-				if (ctx2 != null)
+				var downloadCtx = this.downloadContext as TContext;
+				if (downloadCtx != null)
 				{
-					yield return ctx2;
+					yield return downloadCtx;
 				}
 
-				var ctx3 = this.contentContext as TContext;
-				if (ctx3 != null)
+				var contentCtx = this.contentContext as TContext;
+				if (contentCtx != null)
 				{
-					yield return ctx3;
+					yield return contentCtx;
 				}
 			}
 
