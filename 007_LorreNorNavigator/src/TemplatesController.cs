@@ -238,8 +238,8 @@ namespace LorreNor.Navigator {
 					this.order.ExecuteError(serviceProvider, validationResult, exception);
 
 					if (this.OnOrderExecuteError != null) this.OnOrderExecuteError(this, new ExecuteErrorOrderEventArgs(this.order, serviceProvider, validationResult, exception));
-				} catch (Exception e1) {
-					ExceptionHandlingHelper.LogException(exceptionHandlingService, e1, "Ошибка загрузки результатов.", null, "TemplatesController.LoadTimerTick", profilingEntry);
+				} catch (Exception handlerException) {
+					ExceptionHandlingHelper.LogException(exceptionHandlingService, handlerException, "Ошибка загрузки результатов.", null, "TemplatesController.LoadTimerTick", profilingEntry);
 				}
 			} finally {
 				// Always cleared, on success or failure, so a new order can start and IsBusy
