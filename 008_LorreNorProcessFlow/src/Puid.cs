@@ -91,9 +91,9 @@ namespace LorreNor.ProcessFlow
 			pfDay = (UInt16) ((UInt16) (b[2] << 8) | b[1]);
 			// Byte 3 becomes the top byte (pfInstance) and bytes 4-9 become the low 48 bits. Bits
 			// 48-55 are left zero.
-			sequenceNumber =    (UInt64) ((ulong) b[3] << 56 | (ulong) b[9] << 40 | (ulong) b[8] << 32 | (ulong) b[7] << 24 | (ulong) b[6] << 16 | (ulong) b[5] << 8 | (ulong) (b[4]));
-			hostId = (UInt32)  ((UInt32) (b[13] << 24) | (UInt32) (b[12] << 16) | (UInt32) (b[11] << 8) | (byte) b[10]);
-			sessionId = (UInt16) (b[15] << 8 |  (UInt16) b[14]);
+			sequenceNumber =    (ulong) b[3] << 56 | (ulong) b[9] << 40 | (ulong) b[8] << 32 | (ulong) b[7] << 24 | (ulong) b[6] << 16 | (ulong) b[5] << 8 | b[4];
+			hostId = (UInt32) (b[13] << 24) | (UInt32) (b[12] << 16) | (UInt32) (b[11] << 8) | b[10];
+			sessionId = (UInt16) (b[15] << 8 | b[14]);
 		}
 
 		/// <summary>
@@ -283,27 +283,25 @@ namespace LorreNor.ProcessFlow
 
 		public Int32 CompareTo (Puid value)
 		{
-			var value2 = (Puid) value;
-
-			if (value2.typeId != typeId)
+			if (value.typeId != typeId)
 			{
-				return GetResult (typeId, value2.typeId);
+				return GetResult (typeId, value.typeId);
 			}
-			if (value2.pfDay != pfDay)
+			if (value.pfDay != pfDay)
 			{
-				return GetResult (pfDay, value2.pfDay);
+				return GetResult (pfDay, value.pfDay);
 			}
-			if (value2.sequenceNumber != sequenceNumber)
+			if (value.sequenceNumber != sequenceNumber)
 			{
-				return GetResult (sequenceNumber, value2.sequenceNumber);
+				return GetResult (sequenceNumber, value.sequenceNumber);
 			}
-			if (value2.hostId != hostId)
+			if (value.hostId != hostId)
 			{
-				return GetResult (hostId, value2.hostId);
+				return GetResult (hostId, value.hostId);
 			}
-			if (value2.sessionId != sessionId)
+			if (value.sessionId != sessionId)
 			{
-				return GetResult (sessionId, value2.sessionId);
+				return GetResult (sessionId, value.sessionId);
 			}
 			return 0;
 		}
