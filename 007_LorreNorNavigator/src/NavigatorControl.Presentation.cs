@@ -45,7 +45,7 @@ namespace LorreNor.Navigator
                 {
                     IProfilingEntry entry = instrumentation.CreateProfilingEntry(TraceEventType.Error, 2, Profiling.MadeMessageType("Csc-Abs-Nav", new[] { "SetPresentation" }), 10);
                     ProfilingEntryHelper.SetMessage(entry, "Шаблон не является шаблоном представления");
-                    ProfilingEntryHelper.AddMonitoringItem(entry, "Template address", ((ITemplateType)openOrder.TemplateContainer).Address);
+                    ProfilingEntryHelper.AddMonitoringItem(entry, "Template address", openOrder.TemplateContainer.Address);
                     instrumentation.Write(entry);
                 }
                 // The container may be null here; callers get null after the error has been
@@ -61,7 +61,7 @@ namespace LorreNor.Navigator
                 {
                     IProfilingEntry entry = instrumentation.CreateProfilingEntry(TraceEventType.Error, 2, Profiling.MadeMessageType("Csc-Abs-Nav", new[] { "SetPresentation" }), 10);
                     ProfilingEntryHelper.SetMessage(entry, "Шаблон не является шаблоном представления по умолчанию");
-                    ProfilingEntryHelper.AddMonitoringItem(entry, "Template address", ((ITemplateType)defaultOrder.TemplateContainer).Address);
+                    ProfilingEntryHelper.AddMonitoringItem(entry, "Template address", defaultOrder.TemplateContainer.Address);
                     instrumentation.Write(entry);
                 }
                 return container;

@@ -537,8 +537,8 @@ namespace LorreNor.ThesAccess.Controls
             // Centres the overlay in the clip area. For a 200x100 clip the centre is (100, 50):
             // the image ends just above y = 49 and the text starts at y = 51, both centred on x =
             // 100.
-            int width = (int)e.ClipRectangle.Width / 2;
-            int height = (int)e.ClipRectangle.Height / 2;
+            int width = e.ClipRectangle.Width / 2;
+            int height = e.ClipRectangle.Height / 2;
 
             SizeF loadTextSize = e.Graphics.MeasureString(loadText, this.Font);
 
