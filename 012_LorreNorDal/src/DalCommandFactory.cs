@@ -15,8 +15,7 @@ namespace LorreNor.Dal {
 		[Obsolete("ReadOnlyDalObjectName устарел. Используйте DalCommandId.", true)]
 		public ReadOnlyDalObjectName Name {
 			get {
-				// GetCommandId already returns DalCommandId, so the cast only filters out null.
-				var res = this.GetCommandId() as DalCommandId;
+				var res = this.GetCommandId();
 				if(res is null) throw new InvalidOperationException($"Invalid command id.");
 				return res.Name;
 			}
