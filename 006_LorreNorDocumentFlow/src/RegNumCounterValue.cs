@@ -45,9 +45,9 @@ namespace LorreNor.DocumentFlow
 		/// </summary>
 		public bool Equals(RegNumCounterValue other)
 		{
-			// The cast selects the overload that compares two counter values, which goes through
+			// This == is the overload that compares two counter values, which goes through
 			// object.Equals and so handles null.
-			if (other == (RegNumCounterValue)null)
+			if (other == null)
 				return false;
 
 			if (ReferenceEquals(this, other))
