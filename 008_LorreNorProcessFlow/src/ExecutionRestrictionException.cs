@@ -114,8 +114,7 @@ namespace LorreNor.ProcessFlow
 				{
 					// The result starts with a space and puts the details on a new line, e.g. "
 					// Text\r\n Экземпляр типа: [Host] c именем: [A] Id: [...]".
-					var newMessage = string.Format(" {0}{1} Экземпляр типа: [{2}] c именем: [{3}] Id: [{4}]", baseMessage, Environment.NewLine, instanceType, instanceName, instanceId);
-					return newMessage;
+					return string.Format(" {0}{1} Экземпляр типа: [{2}] c именем: [{3}] Id: [{4}]", baseMessage, Environment.NewLine, instanceType, instanceName, instanceId);
 				}
 				return baseMessage;
 			}

@@ -135,11 +135,9 @@ namespace LorreNor.ProcessFlow
 					// it is 0.
 					if (instanceId != Guid.Empty)
 					{
-						var newMessage = string.Format(" {0}{1} Несоответвие: [{2}] типа: [{3}] c именем: [{4}] Id: [{5}]", baseMessage, Environment.NewLine, variance, instanceType, instanceName, instanceId);
-						return newMessage;
+						return string.Format(" {0}{1} Несоответвие: [{2}] типа: [{3}] c именем: [{4}] Id: [{5}]", baseMessage, Environment.NewLine, variance, instanceType, instanceName, instanceId);
 					}
-                    var newMessage1 = string.Format(" {0}{1} Несоответвие: [{2}] типа: [{3}] c именем: [{4}] Key: [{5}]", baseMessage, Environment.NewLine, variance, instanceType, instanceName, instanceKey);
-					return newMessage1;
+					return string.Format(" {0}{1} Несоответвие: [{2}] типа: [{3}] c именем: [{4}] Key: [{5}]", baseMessage, Environment.NewLine, variance, instanceType, instanceName, instanceKey);
 				}
 				return baseMessage;
 			}
