@@ -130,8 +130,7 @@ namespace LorreNor.ProcessFlow
 			}
 			// modelKey goes into the metadata part without any check; only the unit key's tag is
 			// checked.
-			PublicIdentifier pid = new PublicIdentifier(modelKey, workProcessKey);
-			return pid;
+			return new PublicIdentifier(modelKey, workProcessKey);
 		}
 
 		/// <summary>
@@ -172,8 +171,7 @@ namespace LorreNor.ProcessFlow
 			{
 				throw new InvalidKeyTypeException("Переданный идентификатор не является идентификатором операции.", operationKey, (byte)IdentifierType.Operation);
 			}
-			PublicIdentifier pid = new PublicIdentifier(stepKey, operationKey);
-			return pid;
+			return new PublicIdentifier(stepKey, operationKey);
 		}
 
 		/// <summary>
@@ -238,8 +236,7 @@ namespace LorreNor.ProcessFlow
 			{
 				throw new InvalidKeyTypeException("Переданный идентификатор не является идентификатором регламента.", regulationKey, (byte)IdentifierType.Regulation);
 			}
-			PublicIdentifier pid = new PublicIdentifier(modelKey, regulationKey);
-			return pid;
+			return new PublicIdentifier(modelKey, regulationKey);
 		}
 
 		/// <summary>
@@ -281,8 +278,7 @@ namespace LorreNor.ProcessFlow
 			}
 			// The job key goes into the metadata part unchecked; only the instance key's tag is
 			// checked.
-			PublicIdentifier pid = new PublicIdentifier(jobKey, jobInstanceKey);
-			return pid;
+			return new PublicIdentifier(jobKey, jobInstanceKey);
 		}
 
 		/// <summary>
@@ -296,8 +292,7 @@ namespace LorreNor.ProcessFlow
 			{
 				throw new InvalidKeyTypeException("Переданный идентификатор не является идентификатором отчета.", reportKey, (byte)IdentifierType.Report);
 			}
-			PublicIdentifier pid = new PublicIdentifier(0L, reportKey);
-			return pid;
+			return new PublicIdentifier(0L, reportKey);
 		}
 
 		/// <summary>
@@ -355,8 +350,7 @@ namespace LorreNor.ProcessFlow
 			}
 			// Document, attachment and signature ids, like report ids, carry 0 in the metadata
 			// part.
-			PublicIdentifier pid = new PublicIdentifier(0L, documentKey);
-			return pid;
+			return new PublicIdentifier(0L, documentKey);
 		}
 
 		/// <summary>
@@ -370,8 +364,7 @@ namespace LorreNor.ProcessFlow
 			{
 				throw new InvalidKeyTypeException("Переданный идентификатор не является идентификатором вложения.", attachKey, (byte)IdentifierType.Attach);
 			}
-			PublicIdentifier pid = new PublicIdentifier(0L, attachKey);
-			return pid;
+			return new PublicIdentifier(0L, attachKey);
 		}
 
 		/// <summary>
@@ -385,8 +378,7 @@ namespace LorreNor.ProcessFlow
 			{
 				throw new InvalidKeyTypeException("Переданный идентификатор не является идентификатором подписи.", signatureKey, (byte)IdentifierType.Signature);
 			}
-			PublicIdentifier pid = new PublicIdentifier(0L, signatureKey);
-			return pid;
+			return new PublicIdentifier(0L, signatureKey);
 		}
 
 		#endregion Methods

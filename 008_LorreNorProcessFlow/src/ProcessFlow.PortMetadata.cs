@@ -151,8 +151,7 @@ namespace LorreNor.ProcessFlow
 		{
 			// This is a shallow copy, so the copy shares the same Bindings list. Adding or
 			// removing a binding on one shows in the other.
-			PortMetadata copy = (PortMetadata)this.MemberwiseClone();
-			return copy;
+			return (PortMetadata)this.MemberwiseClone();
 		}
 
 		#endregion // Операции
