@@ -139,8 +139,7 @@ namespace LorreNor.DocumentFlow
 		public bool TryUpload(out AttachesUploadToken attachScopeCommitToken)
 		{
 			LastUploadException = null;
-			var result = documentProvider.TryUploadAttaches(this, out attachScopeCommitToken);
-			return result;
+			return documentProvider.TryUploadAttaches(this, out attachScopeCommitToken);
 		}
 
 		/// <summary>

@@ -827,24 +827,21 @@ namespace LorreNor.DocumentFlow
 					// a losing caller is thrown away, and the second read returns whichever
 					// instance won.
 					Interlocked.CompareExchange(ref this.downloadContext, context, null);
-					var result = Interlocked.CompareExchange(ref this.downloadContext, null, null) as TContext;
-					return result;
+					return Interlocked.CompareExchange(ref this.downloadContext, null, null) as TContext;
 				}
 				else
 				if (type == DeleteContextType)
 				{
 					var context = new DeleteContext(selectAttachesScope.Attempts);
 					Interlocked.CompareExchange(ref this.deleteContext, context, null);
-					var result = Interlocked.CompareExchange(ref this.deleteContext, null, null) as TContext;
-					return result;
+					return Interlocked.CompareExchange(ref this.deleteContext, null, null) as TContext;
 				}
 				else
 				if (type == ContentContextType)
 				{
 					var context = new ContentContext(selectAttachesScope.Attempts);
 					Interlocked.CompareExchange(ref this.contentContext, context, null);
-					var result = Interlocked.CompareExchange(ref this.contentContext, null, null) as TContext;
-					return result;
+					return Interlocked.CompareExchange(ref this.contentContext, null, null) as TContext;
 				}
 				else
 					throw new ArgumentException($"Запрошенный тип контекста [{type.FullName}] не поддерживается");
