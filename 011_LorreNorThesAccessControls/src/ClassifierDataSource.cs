@@ -122,48 +122,39 @@ namespace LorreNor.ThesAccess.Controls
 			var valArray = Utils.TrimEdgeChar(propertyValue.Trim(), "(", ")").Split(new Char[] { ',' });
 			if (typeof(Int32).Equals(valueType))
 			{
-				var res = EnumerateValuesInt32(valArray);
-				return res;
+				return EnumerateValuesInt32(valArray);
 			}
 			else if (typeof(Int16).Equals(valueType))
 			{
-				var res = EnumerateValuesInt16(valArray);
-				return res;
+				return EnumerateValuesInt16(valArray);
 			}
 			else if (typeof(Int64).Equals(valueType))
 			{
-				var res = EnumerateValuesInt64(valArray);
-				return res;
+				return EnumerateValuesInt64(valArray);
 			}
 			else if (typeof(Byte).Equals(valueType))
 			{
-				var res = EnumerateValuesByte(valArray);
-				return res;
+				return EnumerateValuesByte(valArray);
 			}
 			else if (typeof(String).Equals(valueType))
 			{
-				var res = EnumerateValuesString(valArray);
-				return res;
+				return EnumerateValuesString(valArray);
 			}
 			else if (typeof(DateTime).Equals(valueType))
 			{
-				var res = EnumerateValuesDateTime(valArray);
-				return res;
+				return EnumerateValuesDateTime(valArray);
 			}
 			else if (typeof(Double).Equals(valueType))
 			{
-				var res = EnumerateValuesDouble(valArray);
-				return res;
+				return EnumerateValuesDouble(valArray);
 			}
 			else if (typeof(float).Equals(valueType))
 			{
-				var res = EnumerateValuesSingle(valArray);
-				return res;
+				return EnumerateValuesSingle(valArray);
 			}
 			else if (typeof(bool).Equals(valueType))
 			{
-				var res = EnumerateValuesBoolean(valArray);
-				return res;
+				return EnumerateValuesBoolean(valArray);
 			}
 			else throw new InvalidOperationException(
 				string.Format("Обработка типа {0} не поддерживается", valueType.Name));
