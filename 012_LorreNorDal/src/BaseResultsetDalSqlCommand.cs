@@ -36,8 +36,7 @@ namespace LorreNor.Dal {
 		/// </summary>
 		protected SqlParameter CreateParameter(string name, SqlDbType dbType, int size, byte precision, byte scale, ParameterDirection direction) {
 			// Zero for size, precision or scale leaves inference to SqlParameter.
-			SqlParameter newParameter = new SqlParameter(name, dbType, size) { Precision = precision, Scale = scale, Direction = direction };
-			return newParameter;
+			return new SqlParameter(name, dbType, size) { Precision = precision, Scale = scale, Direction = direction };
 		}
 
 		/// <summary>

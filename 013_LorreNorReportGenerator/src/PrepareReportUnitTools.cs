@@ -323,8 +323,7 @@ namespace LorreNor.ReportGenerator
 						);
 			}
 
-			PrepareReportUnitExecutor result = exectorItemFactory.Create<PrepareReportUnitExecutor>(serviceCollection);
-			return result;
+			return exectorItemFactory.Create<PrepareReportUnitExecutor>(serviceCollection);
 		}
 
 		private PrepareReportUnit CreateReportUnit(
