@@ -500,9 +500,8 @@ namespace LorreNor.ProcessFlow
             return
                 from level in GetScanScope(scanScope)
                 from i in level.children
-                let a = new { level, i }
-                where a.i is TType
-                select (TType)(object)a.i;
+                where i is TType
+                select (TType)(object)i;
         }
 
         public IEnumerable<TType> GetTypedChilds<TType>(ScanScope scanScope, Func<TType, bool> predicate)
@@ -510,9 +509,8 @@ namespace LorreNor.ProcessFlow
             return
                 from level in GetScanScope(scanScope)
                 from i in level.children
-                let a = new { level, i }
-                where a.i is TType && predicate((TType)(object)a.i)
-                select (TType)(object)a.i;
+                where i is TType && predicate((TType)(object)i)
+                select (TType)(object)i;
         }
 
         public TAscendant GetLastAscendantOf<TAscendant>(bool throwOnNotFound = true) where TAscendant : MetadataElement
