@@ -376,7 +376,7 @@ internal class RootReportViewModel : INotifyPropertyChanged, IDisposable
 
         // The entry name joins the type and the method, for example
         // "ReportGenerator-LoadDocument-FailedLoadDocument".
-        var instrumentationMessage = service.CreateProfilingEntry(TraceEventType.Error, 1, ProfolingMessageType + "-" + methodName, 0);
+        var instrumentationMessage = service.CreateProfilingEntry(TraceEventType.Error, 1, ProfilingMessageType + "-" + methodName, 0);
         instrumentationMessage.SetMessage(profilingEntryMessage);
 
         // Caller-supplied items go in first. The exception is always added last, under the "Error"
@@ -438,7 +438,7 @@ internal class RootReportViewModel : INotifyPropertyChanged, IDisposable
 
     private readonly object locker = new object();
 
-    private const string ProfolingMessageType = "ReportGenerator-LoadDocument";
+    private const string ProfilingMessageType = "ReportGenerator-LoadDocument";
 
     private readonly ITaskFactory taskFactory;
     private readonly IFunctionTaskWithParameter<AsyncResult, AsyncContext> loadDocumentTask;
