@@ -111,7 +111,7 @@ namespace LanneTra.Security.Audit
             }
 
             // Fallback source name, used when the builder sets none or sets an empty one.
-            string text = "SecurityAudit";
+            string sourceName = "SecurityAudit";
             SecurityAuditParameterBuilder securityAuditParameterBuilder = new SecurityAuditParameterBuilder();
             if (builderAction != null)
             {
@@ -121,23 +121,23 @@ namespace LanneTra.Security.Audit
 
             if (securityAuditParameterBuilder.SystemParameters.TryGetValue(SecurityAuditFormatParameterName.SourceName.Name, out var value) && !string.IsNullOrEmpty(value))
             {
-                text = value;
+                sourceName = value;
             }
 
             // Description and parameters are not part of the key. A later Declare with the same
             // key returns the first activity and ignores its own description and parameters.
-            MetadataKey key = new MetadataKey(text, eventType, TypeOf<TSource>.FullName);
-            if (!cacheItems.TryGetValue(key, out var value2))
+            MetadataKey key = new MetadataKey(sourceName, eventType, TypeOf<TSource>.FullName);
+            if (!cacheItems.TryGetValue(key, out var activity))
             {
                 // Copied so later changes to the builder do not reach the activity.
                 KeyValuePair<string, SecurityAuditParameter>[] parameters = securityAuditParameterBuilder.Parameters.ToArray();
                 // TryAdd leaves an entry already added by another thread in place.
-                cacheItems.TryAdd(key, value2 = new SecurityAuditActivity(text, eventType, description, parameters));
+                cacheItems.TryAdd(key, activity = new SecurityAuditActivity(sourceName, eventType, description, parameters));
             }
 
             // Runs on every call, cache hit or not.
-            SecurityAuditService.Instance.EventBuilder.RegisterActivity<TSource>(value2);
-            return value2;
+            SecurityAuditService.Instance.EventBuilder.RegisterActivity<TSource>(activity);
+            return activity;
         }
 
         public string SourceName { get; }

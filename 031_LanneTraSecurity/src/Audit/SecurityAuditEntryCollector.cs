@@ -195,13 +195,13 @@ namespace LanneTra.Security.Audit
             if (sealedBox)
                 throw new SecurityAuditException("Расширение события закрыто");
 
-            if (!eventStaticParameters.TryGetValue(SecurityAuditFormatParameterName.RelationsUserToken.Name, out var list1))
-                eventStaticParameters.Add(SecurityAuditFormatParameterName.RelationsUserToken.Name, list1 = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
-            list1.Add(userToken);
+            if (!eventStaticParameters.TryGetValue(SecurityAuditFormatParameterName.RelationsUserToken.Name, out var userTokens))
+                eventStaticParameters.Add(SecurityAuditFormatParameterName.RelationsUserToken.Name, userTokens = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
+            userTokens.Add(userToken);
 
-            if (!eventStaticParameters.TryGetValue(SecurityAuditFormatParameterName.RelationsUser.Name, out var list2))
-                eventStaticParameters.Add(SecurityAuditFormatParameterName.RelationsUser.Name, list2 = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
-            list2.Add(principalName);
+            if (!eventStaticParameters.TryGetValue(SecurityAuditFormatParameterName.RelationsUser.Name, out var principalNames))
+                eventStaticParameters.Add(SecurityAuditFormatParameterName.RelationsUser.Name, principalNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase));
+            principalNames.Add(principalName);
             return this;
         }
 
