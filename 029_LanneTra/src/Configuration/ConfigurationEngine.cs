@@ -1118,10 +1118,10 @@ namespace LanneTra.Configuration
                 {
                     // Combines the three parts with 397 so that keys differing in any part spread
                     // across buckets.
-                    int num = this.declarationFullPath is null ? 0 : this.declarationFullPath.GetHashCode();
-                    num = num * 397 ^ (this.applicationName is null ? 0 : this.applicationName.GetHashCode());
-                    num = num * 397 ^ (this.applicationVersion is null ? 0 : this.applicationVersion.GetHashCode());
-                    return num;
+                    int hashCode = this.declarationFullPath is null ? 0 : this.declarationFullPath.GetHashCode();
+                    hashCode = hashCode * 397 ^ (this.applicationName is null ? 0 : this.applicationName.GetHashCode());
+                    hashCode = hashCode * 397 ^ (this.applicationVersion is null ? 0 : this.applicationVersion.GetHashCode());
+                    return hashCode;
                 }
             }
 

@@ -129,9 +129,9 @@ namespace LanneTra.Configuration.FileLoader
 
             // The type checks happen before the context is created, so the handler only ever
             // receives correctly typed, non-null objects.
-            if (parentBuilding is TParent parentBuilding1)
+            if (parentBuilding is TParent typedParent)
             {
-                parent = parentBuilding1;
+                parent = typedParent;
             }
             else
             {
@@ -142,9 +142,9 @@ namespace LanneTra.Configuration.FileLoader
                 return false;
             }
 
-            if (element is TChild element1)
+            if (element is TChild typedChild)
             {
-                child = element1;
+                child = typedChild;
             }
             else
             {

@@ -201,10 +201,10 @@ namespace LanneTra.Configuration.Inventory
 
                                       // Line is parsed as int and position as long, so a position
                                       // beyond int range still parses.
-                                      if (!int.TryParse(line, out var num) || !long.TryParse(position, out var num2))
+                                      if (!int.TryParse(line, out var parsedLine) || !long.TryParse(position, out var parsedPosition))
                                           return null;
 
-                                      var filePosInfo = new FilePositionInfo(num, num2);
+                                      var filePosInfo = new FilePositionInfo(parsedLine, parsedPosition);
 
                                       return new AlertMessage(alertKind, message, path, filePosInfo);
                                   })
