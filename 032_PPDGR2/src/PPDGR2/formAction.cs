@@ -163,7 +163,7 @@ namespace PPDGR2
                             tab.TabPage.Controls[i].Visible = false;
                         }
                     }
-                    ((UltraTab)tab).Visible = false;
+                    tab.Visible = false;
                 }
             }
             // Validators are hidden by a substring match on the control name, so names that
@@ -1124,8 +1124,8 @@ namespace PPDGR2
             // then the XSD check, and only then the warning prompt. Hard errors stop the export
             // before any XML is built, but warnings are only asked about once the XML has passed
             // the schema.
-            ValidateRes r1 = form.Control.Control.Validate();
-            if (r1 == ValidateRes.Fail || r1 == ValidateRes.Error) { showErrMes(noFileMessage); return ""; }
+            ValidateRes validateResult = form.Control.Control.Validate();
+            if (validateResult == ValidateRes.Fail || validateResult == ValidateRes.Error) { showErrMes(noFileMessage); return ""; }
             // Fill reports problems through errList instead of throwing. Any non-empty text is
             // treated as failure, and the partly filled object is written to the log.
             xmlF.Fill(fileName, VersProg, ref mainCSRObject, ref errList);
@@ -1156,7 +1156,7 @@ namespace PPDGR2
             }
             // When validation returned only warnings, the user must answer Yes to continue. Any
             // other answer returns an empty string, just as an error does.
-            if (r1 == ValidateRes.Warning && showErrMes2(noFileMessage) != DialogResult.Yes) { return ""; }
+            if (validateResult == ValidateRes.Warning && showErrMes2(noFileMessage) != DialogResult.Yes) { return ""; }
             // When noFileMessage is false (the print path), nothing is written to disk. The XML is
             // only returned to the caller.
             if (noFileMessage)
