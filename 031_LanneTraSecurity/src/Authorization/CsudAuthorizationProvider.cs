@@ -45,7 +45,7 @@ namespace LanneTra.Security.Authorization
             // Only operation permissions are checked here, and any other type is denied.
             // StructContextCode is cast to ushort before it is sent.
             if (authorizationContext.PermissionType == PermissionType.Operation)
-                return (authorizationContext.HasStructContext ? this.csud.AuthorizeOperation(userIdentifier, authorizationContext.Subsystem, authorizationContext.Name, (ushort)authorizationContext.StructContextCode, out exception) : this.csud.AuthorizeOperation(userIdentifier, authorizationContext.Subsystem, authorizationContext.Name, out exception)).HasFlag((Enum)AuthorizationResult.Permitted);
+                return (authorizationContext.HasStructContext ? this.csud.AuthorizeOperation(userIdentifier, authorizationContext.Subsystem, authorizationContext.Name, (ushort)authorizationContext.StructContextCode, out exception) : this.csud.AuthorizeOperation(userIdentifier, authorizationContext.Subsystem, authorizationContext.Name, out exception)).HasFlag(AuthorizationResult.Permitted);
             return false;
         }
 
@@ -72,7 +72,7 @@ namespace LanneTra.Security.Authorization
                 if (authorizationContext.PermissionType == PermissionType.Operation)
                     flagArray = new bool[1]
                     {
-            (authorizationContext.HasStructContext ? this.csud.AuthorizeOperation(userIdentifier, authorizationContext.Subsystem, authorizationContext.Name, (ushort) authorizationContext.StructContextCode, out exception) : this.csud.AuthorizeOperation(userIdentifier, authorizationContext.Subsystem, authorizationContext.Name, out exception)).HasFlag((Enum) AuthorizationResult.Permitted)
+            (authorizationContext.HasStructContext ? this.csud.AuthorizeOperation(userIdentifier, authorizationContext.Subsystem, authorizationContext.Name, (ushort) authorizationContext.StructContextCode, out exception) : this.csud.AuthorizeOperation(userIdentifier, authorizationContext.Subsystem, authorizationContext.Name, out exception)).HasFlag(AuthorizationResult.Permitted)
                     };
                 else
                     flagArray = new bool[authorizationContexts.Length];
@@ -600,7 +600,7 @@ namespace LanneTra.Security.Authorization
                 authorizationResult = this.csud.AuthorizeOperationAndGetContexts(userIdentifier, authorizationContext.Subsystem, authorizationContext.Name, out flagsStructuralContext);
             // A denial or an empty context list both give an empty list. Allowed contexts are
             // formatted with at least four digits, e.g. 42 becomes "0042".
-            return !authorizationResult.HasFlag((Enum)AuthorizationResult.Permitted) || flagsStructuralContext.Length == 0 ? Array.Empty<string>() : flagsStructuralContext.Select<ushort, string>((Func<ushort, string>)(t => t.ToString("D4"))).ToList<string>();
+            return !authorizationResult.HasFlag(AuthorizationResult.Permitted) || flagsStructuralContext.Length == 0 ? Array.Empty<string>() : flagsStructuralContext.Select<ushort, string>(t => t.ToString("D4")).ToList<string>();
         }
 
         private IList<string> GetAssignmentsInternal(AuthorizationContext authorizationContext)
@@ -637,7 +637,7 @@ namespace LanneTra.Security.Authorization
                 UserPermission userPermission = userPermissions[index];
                 // ContextIndex selects one of the lists returned by the same call. It is read for
                 // every permission, before the type is checked.
-                ushort[] contexts = structContextsLists[(int)userPermission.ContextIndex].Contexts;
+                ushort[] contexts = structContextsLists[userPermission.ContextIndex].Contexts;
                 // Only operations ('O') produce objects. Each yields one entry without a context,
                 // then one entry per structural context. For example, contexts [1, 25] give three
                 // entries: no context, "0001" and "0025".
@@ -668,7 +668,7 @@ namespace LanneTra.Security.Authorization
                 // A context with a structural code is sent as PermissionStringWithContext, and the
                 // code is cast to ushort. Operations are typed 'O', and every other permission
                 // type is sent as 'R'.
-                PermissionString permissionString = !context.HasStructContext ? new PermissionString() : (PermissionString) new PermissionStringWithContext()
+                PermissionString permissionString = !context.HasStructContext ? new PermissionString() : new PermissionStringWithContext()
                 {
                     Context = (ushort) context.StructContextCode
                 };
@@ -684,7 +684,7 @@ namespace LanneTra.Security.Authorization
             if (results == null)
                 return flagArray;
             for (int index = 0; index < results.Length; ++index)
-                flagArray[index] = results[index].HasFlag((Enum) AuthorizationResult.Permitted);
+                flagArray[index] = results[index].HasFlag(AuthorizationResult.Permitted);
             return flagArray;
         }
 
@@ -695,7 +695,7 @@ namespace LanneTra.Security.Authorization
         {
             // Without a scope, StructContext stays null, which marks the entry that has no
             // structural context.
-            string structContext = !scope.HasValue ? (string)null : scope.Value.ToString("D4");
+            string structContext = !scope.HasValue ? null : scope.Value.ToString("D4");
             // Non-operation permissions map to null. The only caller passes operations alone, so
             // no null reaches its list.
             return userPermission.Type == 'O' ? (PermissionObject) new Operation()
@@ -703,7 +703,7 @@ namespace LanneTra.Security.Authorization
                 Name = userPermission.Name,
                 StructContext = structContext,
                 Subsystem = subsystemName
-            } : (PermissionObject) null;
+            } : null;
         }
 
         /// <summary>
