@@ -135,7 +135,7 @@ namespace Ixrivo.Fias.Models
             // The null check comes after the cast, so a null Details gives null, not an exception.
             Details = (IAddressDetails)((ICloneable)source.Details)?.Clone();
             SuccessorRef = (IObjectRef)((ICloneable)source.SuccessorRef)?.Clone();
-            Hierarchy = source.Hierarchy?.Select(s => (IAddressPart)((ICloneable)s).Clone()).ToArray();
+            Hierarchy = source.Hierarchy?.Select(s => (IAddressPart)s.Clone()).ToArray();
         }
 
         public object Clone()

@@ -155,7 +155,7 @@ namespace Ixrivo.Lorrara.Csr.VxEditControls16
         public void Bind(CSRObjectGVxod obj)
         {
             gvxod = obj;
-            Record = obj == null ? null : (CSRRecordName == "" ? (CsrRecord)obj : obj.GetOrAddRecord(CSRRecordName));
+            Record = obj == null ? null : (CSRRecordName == "" ? obj : obj.GetOrAddRecord(CSRRecordName));
             foreach (var p in Pages())
                 foreach (var c in VxEditBaseControl.EditorsIn(p).ToList())
                     c.Bind(Record, obj);

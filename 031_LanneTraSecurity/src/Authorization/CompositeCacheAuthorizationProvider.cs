@@ -559,8 +559,8 @@ namespace LanneTra.Security.Authorization
                                     status,
                                     secondaryProviderResult.RequestId,
                                     System.Text.Json.JsonSerializer.Serialize(primaryProviderResult.RequestParams),
-                                    System.Text.Json.JsonSerializer.Serialize((object)primaryProviderResult.RequestResult ?? primaryProviderResult.RequestException),
-                                    System.Text.Json.JsonSerializer.Serialize((object)secondaryProviderResult.RequestResult ?? secondaryProviderResult.RequestException),
+                                    System.Text.Json.JsonSerializer.Serialize(primaryProviderResult.RequestResult ?? primaryProviderResult.RequestException),
+                                    System.Text.Json.JsonSerializer.Serialize(secondaryProviderResult.RequestResult ?? secondaryProviderResult.RequestException),
                                     primaryProviderResult.RequestDuration,
                                     secondaryProviderResult.RequestDuration);
                             }

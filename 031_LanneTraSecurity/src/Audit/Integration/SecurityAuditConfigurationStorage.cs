@@ -69,7 +69,7 @@ namespace LanneTra.Security.Audit.Integration
             {
                 // A fixed little-endian layout keeps the checksum the same on any machine.
                 BinaryPrimitives.WriteInt64LittleEndian(buffer, item.Key);
-                pearsonHash.AddToHash((ReadOnlySpan<byte>)buffer);
+                pearsonHash.AddToHash(buffer);
             }
             hash = new Guid(pearsonHash.GetHashResult());
         }

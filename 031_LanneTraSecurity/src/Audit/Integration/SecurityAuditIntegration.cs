@@ -182,7 +182,7 @@ namespace LanneTra.Security.Audit.Integration
             
             // Throws if Bind was never called. A null from deserializing JSON "null" is passed on
             // as is.
-            owner!.WriteRecord((object?)auditEntry);
+            owner!.WriteRecord(auditEntry);
         }
         
         /// <summary>
@@ -369,7 +369,7 @@ namespace LanneTra.Security.Audit.Integration
             // The storage consumer is created once; later calls only update its settings in place.
             if (consumer == null)
             {
-                consumer = new ObjectStorageConsumerService((IServiceProvider?)null, configuration);
+                consumer = new ObjectStorageConsumerService(null, configuration);
                 configurationConsumer = configuration;
             }
             else
