@@ -137,14 +137,12 @@ namespace LanneTra.Configuration
         }
         public ConfigurationValue<TValue> GetValue<TValue>(Func<Stream, TValue> convertor, IConfigurationDirectory directory)
         {
-            // The item is cast to IConfigurationFile, so an item that does not implement it throws
-            // InvalidCastException here.
-            return ((IConfigurationFile)this.item).GetValue(convertor, directory);
+            return this.item.GetValue(convertor, directory);
         }
 
         public ConfigurationValue<TValue> GetValue<TValue>(Func<Stream, TValue> convertor)
         {
-            return ((IConfigurationFile)this.item).GetValue(convertor);
+            return this.item.GetValue(convertor);
         }
     }
 }
