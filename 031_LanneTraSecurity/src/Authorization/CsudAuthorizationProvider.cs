@@ -166,7 +166,7 @@ namespace LanneTra.Security.Authorization
         {
             // A subsystem id outside int range cannot be sent. In that case ids comes back empty
             // rather than with one entry per name, and the service is not called.
-            if (subsystemId < -2147483648L || subsystemId > (long)int.MaxValue)
+            if (subsystemId < int.MinValue || subsystemId > int.MaxValue)
             {
                 ids = Array.Empty<long>();
             }
