@@ -72,8 +72,7 @@ namespace LanneTra.Configuration
 		/// <returns>Экземпляр <see cref="IConfigurationData" />.</returns>
 		public IConfigurationData GetApplicationConfiguration()
 		{
-			IConfigurationData result = configurationData.GetApplicationConfiguration();
-			return result;
+			return configurationData.GetApplicationConfiguration();
 		}
 
 		/// <summary>
@@ -83,8 +82,7 @@ namespace LanneTra.Configuration
 		/// <returns>Экземпляр <see cref="IConfigurationData" />.</returns>
 		public IConfigurationData GetBlockConfiguration(BlockScope blockScope)
 		{
-			IConfigurationData result = configurationData.GetBlockConfiguration(blockScope);
-			return result;
+			return configurationData.GetBlockConfiguration(blockScope);
 		}
 
 		/// <summary>
@@ -96,8 +94,7 @@ namespace LanneTra.Configuration
 		/// <exception cref="ArgumentNullException">Если <paramref name="name"/> равен <c>null</c>.</exception>
 		public IConfigurationData GetBlockConfiguration(string name, string version)
 		{
-			IConfigurationData result = configurationData.GetBlockConfiguration(name, version);
-			return result;
+			return configurationData.GetBlockConfiguration(name, version);
 		}
 
 		/// <summary>
@@ -107,8 +104,7 @@ namespace LanneTra.Configuration
 		/// <returns>Экземпляр <see cref="IConfigurationData" />.</returns>
 		public IConfigurationData GetExtensionConfiguration(ExtensionScope extensionScope)
 		{
-			IConfigurationData result = configurationData.GetExtensionConfiguration(extensionScope);
-			return result;
+			return configurationData.GetExtensionConfiguration(extensionScope);
 		}
 
 		/// <summary>
@@ -119,8 +115,7 @@ namespace LanneTra.Configuration
 		/// <returns>Экземпляр <see cref="IConfigurationData" />.</returns>
 		public IConfigurationData GetBlockExtensionConfiguration(BlockScope blockScope, ExtensionScope extensionScope)
 		{
-			IConfigurationData result = configurationData.GetBlockExtensionConfiguration(blockScope, extensionScope);
-			return result;
+			return configurationData.GetBlockExtensionConfiguration(blockScope, extensionScope);
 		}
 
 		/// <summary>
@@ -129,8 +124,7 @@ namespace LanneTra.Configuration
 		/// <returns>Коллекция приложений; никогда не равна <c>null</c>.</returns>
 		public IReadOnlyCollection<ApplicationScope> GetApplications()
 		{
-			IReadOnlyCollection<ApplicationScope> applications = configurationData.GetApplications();
-			return applications;
+			return configurationData.GetApplications();
 		}
 
 		/// <summary>
@@ -140,8 +134,7 @@ namespace LanneTra.Configuration
 		/// <returns>Коллекция блоков; никогда не равна <c>null</c>.</returns>
 		public IReadOnlyCollection<BlockScope> GetBlocks(params ConfigurationScopeFilter[] filters)
 		{
-			IReadOnlyCollection<BlockScope> blocks = configurationData.GetBlocks(filters);
-			return blocks;
+			return configurationData.GetBlocks(filters);
 		}
 
 		/// <summary>
@@ -151,8 +144,7 @@ namespace LanneTra.Configuration
 		/// <returns>Коллекция расширений; никогда не равна <c>null</c>.</returns>
 		public IReadOnlyCollection<ExtensionScope> GetExtensions(params ConfigurationScopeFilter[] filters)
 		{
-			IReadOnlyCollection<ExtensionScope> extensions = configurationData.GetExtensions(filters);
-			return extensions;
+			return configurationData.GetExtensions(filters);
 		}
 
 		/// <summary>

@@ -346,8 +346,7 @@ namespace LanneTra.Configuration
                 if (variables.TryGetValue(variableKey, out IConfigurationVariable<string> attribute))
                     return attribute;
 
-                ConfigurationVariable<string> none = new ConfigurationVariable<string>(variableKey);
-                return none;
+                return new ConfigurationVariable<string>(variableKey);
             }
 
             /// <summary>
@@ -398,8 +397,7 @@ namespace LanneTra.Configuration
                 if (files.TryGetValue(fileKey, out ConfigurationFile file))
                     return file;
 
-                ConfigurationFile none = new ConfigurationFile(fileKey);
-                return none;
+                return new ConfigurationFile(fileKey);
             }
 
             public IEnumerable<IConfigurationFile> SelectTemplates(Filter filter)

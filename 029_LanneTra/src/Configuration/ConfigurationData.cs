@@ -276,8 +276,7 @@ namespace LanneTra.Configuration
         {
             if (configurations.Count > 0)
             {
-                IReadOnlyList<ConfigurationArea> areas = new List<ConfigurationArea>(configurations.Keys);
-                return areas;
+                return new List<ConfigurationArea>(configurations.Keys);
             }
 
             return Array.Empty<ConfigurationArea>();

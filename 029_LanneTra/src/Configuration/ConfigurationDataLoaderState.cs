@@ -576,8 +576,7 @@ namespace LanneTra.Configuration {
 				get {
 					if (this.Directory.StartsWith(this.CurrentDirectory)) {
 						var start = this.CurrentDirectory.Length;
-						var result = this.Directory.Substring(start);
-						return result;
+						return this.Directory.Substring(start);
 					}
 
 					return this.Directory;
@@ -658,8 +657,7 @@ namespace LanneTra.Configuration {
 				get {
 					if (this.Directory.StartsWith(this.CurrentDirectory)) {
 						var start = this.CurrentDirectory.Length;
-						var result = this.Directory.Substring(start);
-						return result;
+						return this.Directory.Substring(start);
 					}
 
 					return this.Directory;

@@ -82,8 +82,7 @@ namespace LanneTra.Configuration
             if (applicationSettings.MountBaseDirectory is null) applicationSettings.MountBaseDirectory = agentDiscoveryPath;
             // Returns the existing engine for the same key, but throws if that key was registered
             // earlier with a different ApplicationSettings instance.
-            var result = Driver.GetOrCreateInstance(applicationSettings);
-            return result;
+            return Driver.GetOrCreateInstance(applicationSettings);
         }
 
         private static readonly InternalDriver driver = new InternalDriver();
@@ -95,8 +94,7 @@ namespace LanneTra.Configuration
             if (applicationSettings.MountBaseDirectory is null) applicationSettings.MountBaseDirectory = agentDiscoveryPath;
             // Unlike the other overload, a key conflict does not throw: it returns false and hands
             // back the master engine instead.
-            var result = Driver.GetOrCreateInstance(applicationSettings, out configurationEngine);
-            return result;
+            return Driver.GetOrCreateInstance(applicationSettings, out configurationEngine);
         }
 
         internal static bool StartDefaultConfigurationEngine(string declarationFileName, CancellationToken cancellationToken, out ConfigurationEngine configurationEngine)
@@ -773,8 +771,7 @@ namespace LanneTra.Configuration
                 var hexFileTime = offsetFileTime.ToString("x");
                 // The process id plus the inventory time keeps dump names from different processes
                 // and runs apart.
-                var fileName = $"{processId}_{hexFileTime}.{Extension}";
-                return fileName;
+                return $"{processId}_{hexFileTime}.{Extension}";
             }
 
             public static void RemoveUnusageFiles(string rootDir)

@@ -439,8 +439,7 @@ namespace LanneTra.SharedConfig
 
             // The list is ordered by begin time, oldest first; OrderBy keeps the file order for
             // equal times.
-            var result = list.OrderBy(v => v.BeginTime).ToList();
-            return result;
+            return list.OrderBy(v => v.BeginTime).ToList();
         }
 
         /// <summary>

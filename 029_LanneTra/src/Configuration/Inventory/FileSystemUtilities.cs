@@ -209,8 +209,7 @@ namespace LanneTra.Configuration.Inventory
                 ? directoryInfo.Parent.GetDirectories(directoryInfo.Name)
                     .FirstOrDefault(d => d.Name.Equals(directoryInfo.Name, PathStringComparer.DefaultComparison))?.Name
                 : null;
-            var fixedPath = Path.Combine(parentPath, actualName ?? directoryInfo.Name);
-            return fixedPath;
+            return Path.Combine(parentPath, actualName ?? directoryInfo.Name);
         }
 
         /// <summary>Тихо удаляет файл с заданным полным путем к нему.</summary>

@@ -52,8 +52,7 @@ namespace LanneTra.Configuration.Inventory
             // initialize the SHA256 hash object
             using (SHA256 sha256 = SHA256.Create())
             {
-                var hash = sha256.ComputeHash(bytes);
-                return hash;
+                return sha256.ComputeHash(bytes);
             }
         }
 
@@ -68,8 +67,7 @@ namespace LanneTra.Configuration.Inventory
             {
                 // ComputeHash reads the stream to the end, so the caller's stream is left at the
                 // end afterward.
-                var hash = sha256.ComputeHash(stream);
-                return hash;
+                return sha256.ComputeHash(stream);
             }
         }
 

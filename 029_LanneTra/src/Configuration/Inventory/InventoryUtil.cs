@@ -513,8 +513,7 @@ namespace LanneTra.Configuration.Inventory
 				return Array.Empty<VirtualFile>();
 			}
 
-			var virtualFiles = virtualDirectory.ChildrenFiles.Where(f => includeSetting.FileNameRegex.IsMatch(f.Name)).ToArray();
-			return virtualFiles;
+			return virtualDirectory.ChildrenFiles.Where(f => includeSetting.FileNameRegex.IsMatch(f.Name)).ToArray();
 		}
 
 		/// <summary>
@@ -583,8 +582,7 @@ namespace LanneTra.Configuration.Inventory
 		{
 			var sha1 = SHA1.Create();
 			var sigBytes = sha1.ComputeHash(data, 0, count);
-			var s = BitConverter.ToString(sigBytes).Replace("-", "");
-			return s;
+			return BitConverter.ToString(sigBytes).Replace("-", "");
 		}
 
 		/// <summary>
@@ -687,8 +685,7 @@ namespace LanneTra.Configuration.Inventory
 				// 40 characters for SHA-1.
 				sha1.TransformFinalBlock(Array.Empty<byte>(), 0, 0);
 				var sigBytes = sha1.Hash;
-				var signature = BitConverter.ToString(sigBytes).Replace("-", "").ToLower();
-				return signature;
+				return BitConverter.ToString(sigBytes).Replace("-", "").ToLower();
 			}
 		}
 	}

@@ -68,8 +68,7 @@ namespace LanneTra.Configuration.Inventory
                 var sha1 = SHA1.Create();
                 var hashValue = sha1.ComputeHash(ms);
                 // Yields 40 uppercase hex characters from the 20-byte SHA-1 digest.
-                var final = System.BitConverter.ToString(hashValue).Replace("-", "");
-                return final;
+                return System.BitConverter.ToString(hashValue).Replace("-", "");
             }
         }
 
