@@ -184,8 +184,7 @@ namespace LanneTra.Security.Authorization
 				{
 					using (var contentStream = await response.Content.ReadAsStreamAsync())
 					{
-						var result = await Serializer.DeserializeAsync<TResponse>(contentStream);
-						return result;
+						return await Serializer.DeserializeAsync<TResponse>(contentStream);
 					}
 				}
 
@@ -246,8 +245,7 @@ namespace LanneTra.Security.Authorization
 					{
 						using (var contentStream = webResponse.GetResponseStream())
 						{
-							var result = Serializer.Deserialize<TResponse>(contentStream);
-							return result;
+							return Serializer.Deserialize<TResponse>(contentStream);
 						}
 					}
 
@@ -335,8 +333,7 @@ namespace LanneTra.Security.Authorization
 					var contentStream = Task.Run(() => response.Content.ReadAsStreamAsync(cancellationToken), cancellationToken).GetAwaiter().GetResult();
 					using (contentStream)
 					{
-						var result = Serializer.Deserialize<TResponse>(contentStream);
-						return result;
+						return Serializer.Deserialize<TResponse>(contentStream);
 					}
 				}
 
@@ -377,8 +374,7 @@ namespace LanneTra.Security.Authorization
 						// The reader disposal also closes contentStream, so the outer using
 						// disposes it a second time, which streams allow.
 						using var reader = new StreamReader(contentStream); 
-						var result = reader.ReadToEnd();
-						return result;
+						return reader.ReadToEnd();
 					}
 				}
 

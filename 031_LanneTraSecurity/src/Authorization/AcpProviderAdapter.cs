@@ -227,8 +227,7 @@ internal class AcpProviderAdapter : ICacheAuthorizationProvider
         var assignments = svc.GetAssignments(permission);
 
         // Subjects whose token holds no sid are dropped from the result.
-        var result = assignments.Select(x => x.SubjectToken.TryExtractSid(out var sid) ? sid : null).Where(x => x != null).ToList();
-        return result;
+        return assignments.Select(x => x.SubjectToken.TryExtractSid(out var sid) ? sid : null).Where(x => x != null).ToList();
     }
 
     public IList<string> GetStructContexts(string userIdentifier, AuthorizationContext authorizationContext)
@@ -242,8 +241,7 @@ internal class AcpProviderAdapter : ICacheAuthorizationProvider
         if (authorization.StructContexts.Length == 0)
             return Array.Empty<string>();
 
-        var result = svc.GetStructContextInfos(authorization.StructContexts).Select(x => x.Name).ToList();
-        return result;
+        return svc.GetStructContextInfos(authorization.StructContexts).Select(x => x.Name).ToList();
     }
 
     public IList<PermissionObject> GetSubsystemPermissions(string userIdentifier, string subsystemName)
@@ -420,14 +418,12 @@ internal class AcpProviderAdapter : ICacheAuthorizationProvider
 
     public long GetMetadataVersion()
     {
-        var result = svc.GetMetadataVersion();
-        return result;
+        return svc.GetMetadataVersion();
     }
 
     public long GetUsersVersion()
     {
-        var result = svc.GetUsersVersion();
-        return result;
+        return svc.GetUsersVersion();
     }
 
     public void GetSubsystems(out string[] names, out long[] ids)
@@ -513,8 +509,7 @@ internal class AcpProviderAdapter : ICacheAuthorizationProvider
         var subjectToken = GetSubjectToken(uid);
         var activityToken = GetActivityToken(permissionId);
         var permission = new SecurityPermission(activityToken, null);
-        var result = svc.Authorize(subjectToken, permission);
-        return result;
+        return svc.Authorize(subjectToken, permission);
     }
 
     public bool Authorize(long uid, long permissionId, ushort structContext)
@@ -524,8 +519,7 @@ internal class AcpProviderAdapter : ICacheAuthorizationProvider
         // The context is formatted with at least four digits, for example 7 becomes "0007".
         var structContextToken = svc.GetStructContextToken(structContext.ToString("D4"));
         var permission = new SecurityPermission(activityToken, structContextToken);
-        var result = svc.Authorize(subjectToken, permission);
-        return result;
+        return svc.Authorize(subjectToken, permission);
     }
 
     public bool Authorize(long uid, long permissionId, out ushort[] structContexts)

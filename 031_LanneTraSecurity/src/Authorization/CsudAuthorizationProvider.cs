@@ -586,8 +586,7 @@ namespace LanneTra.Security.Authorization
         /// </returns>
         public PermissionGroupResult GetUsersByPermissionGroup(int[] userIds, long groupId, out StructContextList[] structContexts, out UserPermissionInfo[] permissions, out int[] invalidUserIds)
         {
-            var result = this.csud.GetUsersByPermissionGroup(userIds, groupId, out structContexts, out permissions, out invalidUserIds);
-            return result;
+            return this.csud.GetUsersByPermissionGroup(userIds, groupId, out structContexts, out permissions, out invalidUserIds);
         }
 
         private IList<string> GetStructContextsInternal(

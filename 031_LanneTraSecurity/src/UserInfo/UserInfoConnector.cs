@@ -432,8 +432,7 @@ namespace LanneTra.Security.UserInfo
                 if (addressListIndexes.Count == 0)
                     return -1;
                 // Rng is a shared static Random, and Random is not safe for concurrent use.
-                int index = addressListIndexes[Rng.Next(addressListIndexes.Count)];
-                return index;
+                return addressListIndexes[Rng.Next(addressListIndexes.Count)];
             }
 
             private readonly List<int> addressListIndexes;

@@ -44,14 +44,12 @@ namespace LanneTra.Security.Audit.Integration
 
         internal bool TryGetSourceConfig(string sourceName, out SourceConfig sourceConfig)
         {
-            bool isOk = sources.TryGetValue(sourceName, out sourceConfig);
-            return isOk;
+            return sources.TryGetValue(sourceName, out sourceConfig);
         }
 
         internal bool TryGetConfiguration(long version, out ConfigBase configuration)
         {
-            bool isOk = configurations.TryGetValue(version, out configuration);
-            return isOk;
+            return configurations.TryGetValue(version, out configuration);
         }
 
         /// <summary>

@@ -71,14 +71,12 @@ namespace LanneTra.Security.Audit.Integration
         private T? DeserializeRemoteAuditEvent<T>(byte[] eventData)
         {
             ReadOnlySpan<byte> span = new(eventData);
-            T? entry = JsonSerializer.Deserialize<T>(span);
-            return entry;
+            return JsonSerializer.Deserialize<T>(span);
         }
 
         private byte[] SerializedRemoteAuditEvent<T>(T entry)
         {
-            byte[] bytes = JsonSerializer.SerializeToUtf8Bytes(entry);
-            return bytes;
+            return JsonSerializer.SerializeToUtf8Bytes(entry);
         }
 
         /// <summary>

@@ -60,8 +60,7 @@ namespace LanneTra.Security.Audit.Internal
         /// </summary>
         public bool TryGetEventTypeMode(string eventType, out SecurityAuditSourceMode eventTypeMode)
         {
-            bool isOk = eventTypeModes.TryGetValue(eventType, out eventTypeMode);
-            return isOk;
+            return eventTypeModes.TryGetValue(eventType, out eventTypeMode);
         }
 
         /// <summary>
@@ -70,8 +69,7 @@ namespace LanneTra.Security.Audit.Internal
         public bool TryGetEvent(string eventType, string eventName, out EventConfig eventConfig)
         {
             SourceConfigEventKey sourceConfigEventKey = new(eventType, eventName);
-            bool isOk = events.TryGetValue(sourceConfigEventKey, out eventConfig);
-            return isOk;
+            return events.TryGetValue(sourceConfigEventKey, out eventConfig);
         }
 
         /// <summary>
@@ -93,15 +91,13 @@ namespace LanneTra.Security.Audit.Internal
             {
                 // Both parts compare ignoring case, matching the hash below; changing one without
                 // the other breaks dictionary lookups.
-                bool isOk = string.Equals(EventType, other.EventType, StringComparison.OrdinalIgnoreCase)
+                return string.Equals(EventType, other.EventType, StringComparison.OrdinalIgnoreCase)
                             && string.Equals(EventName, other.EventName, StringComparison.OrdinalIgnoreCase);
-                return isOk;
             }
 
             public override bool Equals(object? obj)
             {
-                bool isOk = obj is SourceConfigEventKey key && Equals(key);
-                return isOk;
+                return obj is SourceConfigEventKey key && Equals(key);
             }
 
             public override int GetHashCode()

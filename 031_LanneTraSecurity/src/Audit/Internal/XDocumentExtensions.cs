@@ -98,8 +98,7 @@ namespace LanneTra.Security.Audit.Internal
                     mappings.Add(inAttribute, new SecurityAuditAttributeSettingsInternal(inAttribute, outAttribute));
             }
 
-            EventConfig eventConfig = new(version, source, type, name, securityAuditEventMode, new SecurityAuditEventSettings(mappings));
-            return eventConfig;
+            return new(version, source, type, name, securityAuditEventMode, new SecurityAuditEventSettings(mappings));
         }
     }
 }
