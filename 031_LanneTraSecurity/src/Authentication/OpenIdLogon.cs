@@ -304,8 +304,8 @@ namespace LanneTra.Security.Authentication {
                             $"Не удалось получить токен. StatusCode = {tokenResponseMessage.StatusCode}");
                     }
 
-                    string stream = await tokenResponseMessage.Content.ReadAsStringAsync();
-                    JsonNode json = JsonNode.Parse(stream);
+                    string content = await tokenResponseMessage.Content.ReadAsStringAsync();
+                    JsonNode json = JsonNode.Parse(content);
                     string newAccessToken = json?["access_token"]?.GetValue<string>();
                     string newIdToken = json?["id_token"]?.GetValue<string>();
                     string newRefreshToken = json?["refresh_token"]?.GetValue<string>();
@@ -356,8 +356,8 @@ namespace LanneTra.Security.Authentication {
                             $"Не удалось получить токен. StatusCode = {tokenResponseMessage.StatusCode}");
                     }
 
-                    string stream = await tokenResponseMessage.Content.ReadAsStringAsync();
-                    JsonNode json = JsonNode.Parse(stream);
+                    string content = await tokenResponseMessage.Content.ReadAsStringAsync();
+                    JsonNode json = JsonNode.Parse(content);
                     string newAccessToken = json?["access_token"]?.GetValue<string>();
                     string newIdToken = json?["id_token"]?.GetValue<string>();
                     string newRefreshToken = json?["refresh_token"]?.GetValue<string>();
@@ -430,8 +430,8 @@ namespace LanneTra.Security.Authentication {
                             $"Не удалось получить конфигурацию. StatusCode = {configResponseMessage.StatusCode}");
                     }
 
-                    string stream = await configResponseMessage.Content.ReadAsStringAsync();
-                    JsonNode json = JsonNode.Parse(stream);
+                    string content = await configResponseMessage.Content.ReadAsStringAsync();
+                    JsonNode json = JsonNode.Parse(content);
 
                     return json;
                 }
@@ -460,8 +460,8 @@ namespace LanneTra.Security.Authentication {
                             $"Не удалось получить ключи подписи токенов. StatusCode = {keysResponseMessage.StatusCode}");
                     }
 
-                    string stream = await keysResponseMessage.Content.ReadAsStringAsync();
-                    JsonNode json = JsonNode.Parse(stream);
+                    string content = await keysResponseMessage.Content.ReadAsStringAsync();
+                    JsonNode json = JsonNode.Parse(content);
                     // A response without "keys" gives an empty array, after which every signature
                     // check fails.
                     JsonWebKey[] webKeys =
