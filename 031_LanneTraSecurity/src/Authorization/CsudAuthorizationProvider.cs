@@ -61,7 +61,7 @@ namespace LanneTra.Security.Authorization
             // context.
             if (string.IsNullOrEmpty(userIdentifier))
                 return new bool[authorizationContexts.Length];
-            bool[] flagArray;
+            bool[] permitted;
             // A single context is checked with one direct call. A lone context that is not an
             // operation is denied without any call. Two or more contexts go to InternalAuthorize,
             // which sends non-operations as type 'R'. An empty array falls through to an empty
@@ -70,16 +70,16 @@ namespace LanneTra.Security.Authorization
             {
                 AuthorizationContext authorizationContext = authorizationContexts[0];
                 if (authorizationContext.PermissionType == PermissionType.Operation)
-                    flagArray = new bool[1]
+                    permitted = new bool[1]
                     {
             (authorizationContext.HasStructContext ? this.csud.AuthorizeOperation(userIdentifier, authorizationContext.Subsystem, authorizationContext.Name, (ushort) authorizationContext.StructContextCode, out exception) : this.csud.AuthorizeOperation(userIdentifier, authorizationContext.Subsystem, authorizationContext.Name, out exception)).HasFlag(AuthorizationResult.Permitted)
                     };
                 else
-                    flagArray = new bool[authorizationContexts.Length];
+                    permitted = new bool[authorizationContexts.Length];
             }
             else
-                flagArray = authorizationContexts.Length <= 1 ? new bool[authorizationContexts.Length] : this.InternalAuthorize(userIdentifier, authorizationContexts, out exception);
-            return flagArray;
+                permitted = authorizationContexts.Length <= 1 ? new bool[authorizationContexts.Length] : this.InternalAuthorize(userIdentifier, authorizationContexts, out exception);
+            return permitted;
         }
 
         public IList<string> GetAssignments(AuthorizationContext authorizationContext)
@@ -659,7 +659,7 @@ namespace LanneTra.Security.Authorization
           AuthorizationContext[] contexts,
           out Exception exception)
         {
-            bool[] flagArray = new bool[contexts.Length];
+            bool[] permitted = new bool[contexts.Length];
             PermissionString[] permissions = new PermissionString[contexts.Length];
             for (int index = 0; index < contexts.Length; ++index)
             {
@@ -681,10 +681,10 @@ namespace LanneTra.Security.Authorization
             // position, so they must come back in request order, and any context past the end of
             // the results stays false.
             if (results == null)
-                return flagArray;
+                return permitted;
             for (int index = 0; index < results.Length; ++index)
-                flagArray[index] = results[index].HasFlag(AuthorizationResult.Permitted);
-            return flagArray;
+                permitted[index] = results[index].HasFlag(AuthorizationResult.Permitted);
+            return permitted;
         }
 
         private static PermissionObject GetPermissionObject(
