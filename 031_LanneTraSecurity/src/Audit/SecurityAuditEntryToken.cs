@@ -191,46 +191,46 @@ namespace LanneTra.Security.Audit
                     + token.callerMemberName.Length
                     + keyValueLength
                     + splitters;
-                var array = new char[length];
-                int index2 = 0;
+                var chars = new char[length];
+                int position = 0;
 
-                eventIdString.CopyTo(0, array, index2, eventIdString.Length);
-                index2 += eventIdString.Length;
-                array[index2++] = '\n';
+                eventIdString.CopyTo(0, chars, position, eventIdString.Length);
+                position += eventIdString.Length;
+                chars[position++] = '\n';
 
-                token.typeOfFullName.CopyTo(0, array, index2, token.typeOfFullName.Length);
-                index2 += token.typeOfFullName.Length;
-                array[index2++] = '\n';
+                token.typeOfFullName.CopyTo(0, chars, position, token.typeOfFullName.Length);
+                position += token.typeOfFullName.Length;
+                chars[position++] = '\n';
 
-                token.sourceName.CopyTo(0, array, index2, token.sourceName.Length);
-                index2 += token.sourceName.Length;
-                array[index2++] = '\n';
+                token.sourceName.CopyTo(0, chars, position, token.sourceName.Length);
+                position += token.sourceName.Length;
+                chars[position++] = '\n';
 
-                token.eventType.CopyTo(0, array, index2, token.eventType.Length);
-                index2 += token.eventType.Length;
-                array[index2++] = '\n';
+                token.eventType.CopyTo(0, chars, position, token.eventType.Length);
+                position += token.eventType.Length;
+                chars[position++] = '\n';
 
-                token.eventName.CopyTo(0, array, index2, token.eventName.Length);
-                index2 += token.eventName.Length;
-                array[index2++] = '\n';
+                token.eventName.CopyTo(0, chars, position, token.eventName.Length);
+                position += token.eventName.Length;
+                chars[position++] = '\n';
 
-                token.callerMemberName.CopyTo(0, array, index2, token.callerMemberName.Length);
+                token.callerMemberName.CopyTo(0, chars, position, token.callerMemberName.Length);
             
                 if (parameters != null && parameters.Length > 0)
                 {
-                    index2 += token.callerMemberName.Length;
+                    position += token.callerMemberName.Length;
                     foreach (var kvp in parameters)
                     {
-                        array[index2++] = '\n';
-                        kvp.Key.CopyTo(0, array, index2, kvp.Key.Length);
-                        index2 += kvp.Key.Length;
-                        array[index2++] = '\n';
-                        kvp.Value.CopyTo(0, array, index2, kvp.Value.Length);
-                        index2 += kvp.Value.Length;
+                        chars[position++] = '\n';
+                        kvp.Key.CopyTo(0, chars, position, kvp.Key.Length);
+                        position += kvp.Key.Length;
+                        chars[position++] = '\n';
+                        kvp.Value.CopyTo(0, chars, position, kvp.Value.Length);
+                        position += kvp.Value.Length;
                     }
                 }
 
-                var buffer = Encoding.UTF8.GetBytes(array);
+                var buffer = Encoding.UTF8.GetBytes(chars);
                 var hash = Hash(buffer);
                 var hexHash = Hex(hash);
                 var hexBuffer = Hex(buffer);
@@ -367,13 +367,13 @@ namespace LanneTra.Security.Audit
                     throw new ArgumentException("Hex-представление должно иметь четное количество символов", nameof(count));
 
                 var bytes = new byte[count / 2];
-                int index1 = index;
+                int position = index;
                 int end = index + count;
-                int index2 = 0;
-                while (index1 < end)
+                int byteIndex = 0;
+                while (position < end)
                 {
                     int i;
-                    var ch = str[index1++];
+                    var ch = str[position++];
                     if (ch >= '0' && ch <= '9')
                         i = ch - '0';
                     else if (ch >= 'a' && ch <= 'f')
@@ -384,7 +384,7 @@ namespace LanneTra.Security.Audit
                         throw new ArgumentException("Некорректный символ в Hex-представлении", nameof(str));
 
                     i <<= 4;
-                    ch = str[index1++];
+                    ch = str[position++];
                     if (ch >= '0' && ch <= '9')
                         i += ch - '0';
                     else if (ch >= 'a' && ch <= 'f')
@@ -394,7 +394,7 @@ namespace LanneTra.Security.Audit
                     else
                         throw new ArgumentException("Некорректный символ в Hex-представлении", nameof(str));
 
-                    bytes[index2++] = unchecked((byte) i);
+                    bytes[byteIndex++] = unchecked((byte) i);
                 }
 
                 return bytes;
