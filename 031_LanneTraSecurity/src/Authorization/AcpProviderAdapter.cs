@@ -682,12 +682,12 @@ internal class AcpProviderAdapter : ICacheAuthorizationProvider
 
     public void GetUser(string sid, out int userId, out long utid)
     {
-        GetUser(sid, out long userId1, out utid);
+        GetUser(sid, out long longUserId, out utid);
         // If the id does not fit in an int, both values are zeroed, the same as for an unknown
         // user.
-        if (userId1 is >= int.MinValue and <= int.MaxValue)
+        if (longUserId is >= int.MinValue and <= int.MaxValue)
         {
-            userId = (int)userId1;
+            userId = (int)longUserId;
         }
         else
         {
@@ -759,9 +759,9 @@ internal class AcpProviderAdapter : ICacheAuthorizationProvider
 
     public PermissionGroupResult GetUsersByPermissionGroup(int[] userIds, long groupId, out StructContextList[] structContexts, out UserPermissionInfo[] permissions, out int[] invalidUserIds)
     {
-        var result = GetUsersByPermissionGroup(userIds.Select(x => (long)x).ToArray(), groupId, out structContexts, out UserPermissionInfo2[] temp, out long[] invalidUserIds1);
+        var result = GetUsersByPermissionGroup(userIds.Select(x => (long)x).ToArray(), groupId, out structContexts, out UserPermissionInfo2[] temp, out long[] longInvalidUserIds);
         // Invalid ids are narrowed to int by a plain cast.
-        invalidUserIds = invalidUserIds1.Select(x => (int)x).ToArray();
+        invalidUserIds = longInvalidUserIds.Select(x => (int)x).ToArray();
         permissions = temp.Select(x => new UserPermissionInfo
         {
             PermissionIds = Array.ConvertAll(x.PermissionIds, a => a is < int.MinValue or > int.MaxValue ? 0 : (int)a),

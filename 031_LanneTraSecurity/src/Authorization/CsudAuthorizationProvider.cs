@@ -131,19 +131,19 @@ namespace LanneTra.Security.Authorization
             // The outer order is kept, so ContextIndex values in Permissions still point at the
             // matching entry of StructContextsLists. Each context is written with at least four
             // digits: 7 becomes "0007", and 12345 stays "12345".
-            string[][] strArray = new string[structContextsLists.Length][];
+            string[][] contextNameLists = new string[structContextsLists.Length][];
             for (int index = 0; index < structContextsLists.Length; ++index)
             {
                 StructContextList contextList = structContextsLists[index];
-                string[] strArray1 = new string[contextList.Contexts.Length];
+                string[] contextNames = new string[contextList.Contexts.Length];
                 for (int tempIndex = 0; tempIndex < contextList.Contexts.Length; ++tempIndex)
-                    strArray1[tempIndex] = contextList.Contexts[tempIndex].ToString("D4");
-                strArray[index] = strArray1;
+                    contextNames[tempIndex] = contextList.Contexts[tempIndex].ToString("D4");
+                contextNameLists[index] = contextNames;
             }
             return new PermissionCollection()
             {
                 Permissions = userPermissions,
-                StructContextsLists = strArray
+                StructContextsLists = contextNameLists
             };
         }
 
@@ -153,11 +153,11 @@ namespace LanneTra.Security.Authorization
 
         public void GetSubsystems(out string[] names, out long[] ids)
         {
-            int[] ids1;
-            this.csud.GetSubsystems(out names, out ids1);
+            int[] intIds;
+            this.csud.GetSubsystems(out names, out intIds);
             // Widening int to long is lossless, so this overload returns the same ids as the int
             // overload.
-            ids = Array.ConvertAll(ids1, (Converter<int, long>)(x => x));
+            ids = Array.ConvertAll(intIds, (Converter<int, long>)(x => x));
         }
 
         public void GetSubsystems(out string[] names, out int[] ids) => this.csud.GetSubsystems(out names, out ids);
@@ -172,9 +172,9 @@ namespace LanneTra.Security.Authorization
             }
             else
             {
-                int[] ids1;
-                this.csud.GetOperations((int)subsystemId, names, out ids1);
-                ids = Array.ConvertAll(ids1, (Converter<int, long>)(x => x));
+                int[] intIds;
+                this.csud.GetOperations((int)subsystemId, names, out intIds);
+                ids = Array.ConvertAll(intIds, (Converter<int, long>)(x => x));
             }
         }
 
@@ -182,9 +182,9 @@ namespace LanneTra.Security.Authorization
 
         public void GetOperationPermissions(string subsystem, out string[] names, out long[] ids)
         {
-            int[] ids1;
-            this.csud.GetOperationPermissions(subsystem, out names, out ids1);
-            ids = Array.ConvertAll(ids1, (Converter<int, long>)(x => x));
+            int[] intIds;
+            this.csud.GetOperationPermissions(subsystem, out names, out intIds);
+            ids = Array.ConvertAll(intIds, (Converter<int, long>)(x => x));
         }
 
         public void GetOperationPermissions(string subsystem, out string[] names, out int[] ids) => this.csud.GetOperationPermissions(subsystem, out names, out ids);
@@ -333,8 +333,8 @@ namespace LanneTra.Security.Authorization
         public void GetUser(string sid, out long userId, out long utid)
         {
             // The service reports the user id as int, and it is widened to long here.
-            this.csud.GetUser(sid, out int userId2, out utid);
-            userId = userId2;
+            this.csud.GetUser(sid, out int intUserId, out utid);
+            userId = intUserId;
         }
 
         /// <summary>
