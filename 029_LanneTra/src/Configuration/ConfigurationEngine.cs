@@ -1155,10 +1155,10 @@ namespace LanneTra.Configuration
                 // Two static handlers both have a null reference and compare equal here once their
                 // methods match.
                 if (ReferenceEquals(left.reference, right.reference)) return true;
-                left.reference.TryGetTarget(out var left2);
-                right.reference.TryGetTarget(out var right2);
+                left.reference.TryGetTarget(out var leftTarget);
+                right.reference.TryGetTarget(out var rightTarget);
                 // Two collected targets both read as null and compare equal.
-                return left2 == right2;
+                return leftTarget == rightTarget;
             }
 
             public static bool operator ==(SubscribeHandler left, SubscribeHandler right) => Equals(left, right);
@@ -1170,8 +1170,8 @@ namespace LanneTra.Configuration
                 if (this.reference is null || !this.reference.TryGetTarget(out var target)) return;
                 // The delegate is rebuilt from the method and live target on each call, so no
                 // strong reference is kept between calls.
-                var delegate2 = (Action<ConfigurationEngine>)this.methodInfo.CreateDelegate(typeof(Action<ConfigurationEngine>), target);
-                delegate2(engine);
+                var handler = (Action<ConfigurationEngine>)this.methodInfo.CreateDelegate(typeof(Action<ConfigurationEngine>), target);
+                handler(engine);
             }
 
             public bool Equals(SubscribeHandler other) => Equals(this, other);

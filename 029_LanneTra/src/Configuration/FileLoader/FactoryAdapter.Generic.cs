@@ -38,9 +38,9 @@ namespace LanneTra.Configuration.FileLoader
 
             // A parent of the wrong type is logged as critical and yields a null building without
             // calling the factory.
-            if (parent is TParent parentTyped1)
+            if (parent is TParent typedParent)
             {
-                parentTyped = parentTyped1;
+                parentTyped = typedParent;
             }
             else
             {
@@ -53,11 +53,11 @@ namespace LanneTra.Configuration.FileLoader
                 return false;
             }
 
-            var context1 = new FactoryContext<TParent, TBuilding>(parentTyped, context, logger, configurationFilePath);
+            var factoryContext = new FactoryContext<TParent, TBuilding>(parentTyped, context, logger, configurationFilePath);
 
             try
             {
-                building = factory(context1);
+                building = factory(factoryContext);
 
                 // A null from the factory is logged only as info and treated as "not built", not
                 // as an error. The element is then not produced by this factory.
@@ -90,9 +90,9 @@ namespace LanneTra.Configuration.FileLoader
             TBuilding buildingTyped = default;
 
             // A building that is not a TBuilding is logged as critical, and build is not called.
-            if (building is TBuilding buildingTyped1)
+            if (building is TBuilding typedBuilding)
             {
-                buildingTyped = buildingTyped1;
+                buildingTyped = typedBuilding;
             }
             else
             {
@@ -106,11 +106,11 @@ namespace LanneTra.Configuration.FileLoader
                 return false;
             }
 
-            var context1 = new BuildContext<TBuilding>(buildingTyped, context, logger, configurationFilePath);
+            var buildContext = new BuildContext<TBuilding>(buildingTyped, context, logger, configurationFilePath);
 
             try
             {
-                element = build(context1);
+                element = build(buildContext);
 
                 // A null element from build is logged as info and returns false, the same way a
                 // null factory result is handled.

@@ -394,9 +394,9 @@ namespace LanneTra.Configuration.Inventory
                 // Inside one hash-key group, variables with the same default, name and key form
                 // one entry. A single variable is written plain; two or more are each written with
                 // the same conflict alert.
-                var variablesGroup2 = variablesGroup.GroupBy(x => new {x.DefaultValue, x.VariableName, x.AssignedHashKey});
+                var sameKeyGroups = variablesGroup.GroupBy(x => new {x.DefaultValue, x.VariableName, x.AssignedHashKey});
 
-                foreach (var keyVariables in variablesGroup2)
+                foreach (var keyVariables in sameKeyGroups)
                 {
                     if (keyVariables.Count() == 1)
                     {
