@@ -1,4 +1,4 @@
-// Stands in for the cached reference-data (classifier) service that the ThesAccess controls (part 011) ask
+// Stands in for the cached reference-data (classifier) service that the ThesAccess controls (LorreNor.ThesAccess.Controls) ask
 // through LorreNor.ThesAccess.Library.ServiceModel.IClassifierService: classifiers are DataTables registered
 // under a configuration profile and a name; a request selects, sorts and returns their rows.
 using System;

@@ -1,4 +1,4 @@
-// Stands in for the Stimulsoft Reports members the WPF report viewer (part 009) uses, which no package registry
+// Stands in for the Stimulsoft Reports members the WPF report viewer (LorreNor.ReportGenerator) uses, which no package registry
 // serves: Stimulsoft.Report.StiReport (LoadDocument from a stream, Dispose), StiOptions (localization, appearance
 // and engine switches) and Stimulsoft.Base.Localization.StiLocalization.BlockLocalizationLoading. A document and a
 // localization file are read whole; nothing renders or shows them.

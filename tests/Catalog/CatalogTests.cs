@@ -36,7 +36,7 @@ namespace Tests.Catalog
     }
 
     /// <summary>
-    /// Catalog addresses (as 005 parses subsystem and environment addresses) and the unit marker attributes
+    /// Catalog addresses (as the shell parses subsystem and environment addresses) and the unit marker attributes
     /// (as GenericProviderAttribute indexes and looks up providers).
     /// </summary>
     public class CatalogTests

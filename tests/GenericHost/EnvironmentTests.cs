@@ -37,7 +37,7 @@ namespace Tests.GenericHost
     }
 
     /// <summary>
-    /// Subsystem environments as 005 SubsystemManagerService creates, initializes and tears them down.
+    /// Subsystem environments as the shell's SubsystemManagerService creates, initializes and tears them down.
     /// </summary>
     public class EnvironmentTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.GenericPlatform
 {
     /// <summary>
-    /// The generic factory engine as 005 GenericControlGuardian builds models and controls.
+    /// The generic factory engine as the shell's GenericControlGuardian builds models and controls.
     /// </summary>
     public class FactoryEngineTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.Shared
 {
     /// <summary>
-    /// The application facade (IniasApplication) over the process hosting, as 005 reads ProcessId and SsoTokenLost.
+    /// The application facade (IniasApplication) over the process hosting, as the shell reads ProcessId and SsoTokenLost.
     /// </summary>
     public class ApplicationTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.Shared
 {
     /// <summary>
-    /// The hierarchical data context as the shell uses it (005 wraps a DataContext into a DataContextHelper).
+    /// The hierarchical data context as the shell uses it (it wraps a DataContext into a DataContextHelper).
     /// </summary>
     public class DataContextTests
     {

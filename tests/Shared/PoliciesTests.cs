@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.Shared
 {
     /// <summary>
-    /// Policy containers with a parent (005 builds PolicyContainer chains for commands and work items)
+    /// Policy containers with a parent (the shell builds PolicyContainer chains for commands and work items)
     /// and the provider collection.
     /// </summary>
     public class PoliciesTests
