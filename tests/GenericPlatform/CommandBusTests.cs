@@ -103,5 +103,13 @@ namespace Tests.GenericPlatform
             Assert.Throws<NotSupportedException>(() =>
                 Commands.Exit.CreateHandler("StaticExitHandler", ExitCommandFilter.UseActiveForm, GenericCommandAsyncMode.Background, StaticHandler));
         }
+
+        [Fact]
+        public void TurningALightOnKeepsTheStepItIsGiven()
+        {
+            var on = GenericCommand.TestCommands.LightCommands.On;
+            GenericCommandInstance instance = on.CreateInstance(new object(), 1, 10);
+            Assert.Equal(10, on.LevelStep.GetValue(instance));
+        }
     }
 }

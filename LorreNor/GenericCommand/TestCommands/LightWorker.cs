@@ -32,9 +32,8 @@ namespace GenericCommand.TestCommands
 	{
 		public GenericCommandInstance CreateInstance( Object owner, Int32 lightId, Int32 levelStep )
 		{
-			// On, Down and Off negate the step and only Up keeps it positive. For example, a step
-			// of 10 is stored as -10 for On.
-			return this.CreateInstanceInternal(owner, "LightOn", lightId, -levelStep, "ВКЛ");
+			// On and Up keep the step as given; Down and Off negate it.
+			return this.CreateInstanceInternal(owner, "LightOn", lightId, levelStep, "ВКЛ");
 		}
 	}
 
