@@ -26,19 +26,18 @@ namespace LorreNor.GenericPlatform
 		}
 
 		/// <summary>
-		/// The static constructor always assigns defaultBroker, so the null check in
-		/// RegisterCurrentCommandBroker fails once this has run.
+		/// The static constructor leaves defaultBroker unset; Current creates the default on first
+		/// use unless a broker was registered before.
 		/// </summary>
 		static GenericCommandBroker()
 		{
-			defaultBroker = new GenericCommandBroker();
 		}
 
 		internal static void RegisterCurrentCommandBroker(GenericCommandBroker broker)
 		{
 			if (broker == null) throw new ArgumentNullException("broker");
-			// Only succeeds while defaultBroker is still null; any later call throws instead of
-			// replacing the existing broker.
+			// Only succeeds while defaultBroker is still null (before Current is first read); any
+			// later call throws instead of replacing the existing broker.
 			if (Interlocked.CompareExchange(ref defaultBroker, broker, null) != null)
 				throw new InvalidOperationException("Недопустима повторная инииализация брокера по умолчанию.");
 		}
@@ -51,6 +50,8 @@ namespace LorreNor.GenericPlatform
 		{
 			get
 			{
+				if (defaultBroker == null)
+					Interlocked.CompareExchange(ref defaultBroker, new GenericCommandBroker(), null);
 				return defaultBroker;
 			}
 		}

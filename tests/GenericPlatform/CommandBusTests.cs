@@ -111,5 +111,28 @@ namespace Tests.GenericPlatform
             GenericCommandInstance instance = on.CreateInstance(new object(), 1, 10);
             Assert.Equal(10, on.LevelStep.GetValue(instance));
         }
+
+        [Fact]
+        public void ABrokerRegisteredBeforeFirstUseBecomesTheCurrentOne()
+        {
+            // A fresh domain, so the broker type has not been used yet.
+            var domain = AppDomain.CreateDomain("BrokerRegistration", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(RegisterBroker);
+                Assert.Equal(true, domain.GetData("registered"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void RegisterBroker()
+        {
+            var broker = new GenericCommandBroker();
+            GenericCommandBroker.RegisterCurrentCommandBroker(broker);
+            AppDomain.CurrentDomain.SetData("registered", ReferenceEquals(broker, GenericCommandBroker.Current));
+        }
     }
 }
