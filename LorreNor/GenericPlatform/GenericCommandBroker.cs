@@ -88,7 +88,7 @@ namespace LorreNor.GenericPlatform
 		}
 
 
-		public TParameter EnsureParameter<TParameter>(Type parameterOwner, String parameterName) where TParameter : GenericCommandParameter, new()
+		public TParameter EnsureParameter<TParameter>(Type parameterOwner, String parameterName) where TParameter : GenericCommandParameter
 		{
 			var typeContext = EnsureType(parameterOwner);
 			return typeContext.EnsureParameter<TParameter>(parameterName);

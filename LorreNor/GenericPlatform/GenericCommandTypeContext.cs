@@ -3,6 +3,7 @@ namespace LorreNor.GenericPlatform
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using System.Reflection;
     using System.Threading;
 
     /// <summary>Контекст типа команды, хранящий зарегистрированные параметры.</summary>
@@ -75,9 +76,9 @@ namespace LorreNor.GenericPlatform
                 if (updated.Count != count && updated.TryGetValue(key, out existing))
                     return (TParameter) existing;
 
-                // Needs a public constructor that takes one string argument. An internal
-                // constructor, such as the one of the generic parameter type, makes this throw.
-                TParameter parameter = (TParameter) Activator.CreateInstance(typeof(TParameter), new Object[] {parameterName});
+                // Needs a constructor that takes one string argument; an internal one, such as the
+                // generic parameter type's, is found as well.
+                TParameter parameter = (TParameter) Activator.CreateInstance(typeof(TParameter), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Object[] {parameterName}, null);
                 // The index is the dictionary size read under the lock. For example,
                 // with 4 parameters the new one gets index 4.
                 parameter.Assign(TypeId, parameterName, updated.Count);

@@ -134,5 +134,18 @@ namespace Tests.GenericPlatform
             GenericCommandBroker.RegisterCurrentCommandBroker(broker);
             AppDomain.CurrentDomain.SetData("registered", ReferenceEquals(broker, GenericCommandBroker.Current));
         }
+
+        private sealed class ParameterOwner
+        {
+        }
+
+        [Fact]
+        public void ATypedParameterIsEnsuredOncePerOwnerAndName()
+        {
+            var level = GenericCommandBroker.Current.EnsureParameter<GenericCommandParameter<int>>(typeof(ParameterOwner), "Level");
+            Assert.Equal("Level", level.Name);
+            Assert.NotEqual(GenericCommandKey.Unregistered, level.OwnerId);
+            Assert.Same(level, GenericCommandBroker.Current.EnsureParameter<GenericCommandParameter<int>>(typeof(ParameterOwner), "Level"));
+        }
     }
 }
