@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace LorreNor.GenericPlatform
 {
@@ -290,7 +291,8 @@ namespace LorreNor.GenericPlatform
 		base( executionMode, description )
 	  {
 		// The delegate is not kept strongly; only its method and a weak reference to its target
-		// are stored, so a pending task does not keep its owner alive.
+		// (a lambda's closure: a strong one) are stored, so a pending task does not keep its owner
+		// alive.
 		methodInfo = action.Method;
 		defaultKey = MakeDefaultKey( methodInfo );
 		handler = new WeakHandler<System.Action>( action );
@@ -723,6 +725,8 @@ namespace LorreNor.GenericPlatform
 	private sealed class WeakHandler<THandler> where THandler : class // Delegate
 	{
 	  private readonly WeakReference wr;
+	  // A lambda's closure has no owner but the delegate, so it is held strongly.
+	  private readonly object closure;
 	  private readonly RuntimeMethodHandle mi;
 	  // The declaring type's handle lets a method of a generic type be resolved back from mi.
 	  private readonly RuntimeTypeHandle th;
@@ -737,9 +741,10 @@ namespace LorreNor.GenericPlatform
 		if ( target != null )
 		{
 		  wr = new WeakReference( target );
+		  if ( target.GetType().IsDefined( typeof( CompilerGeneratedAttribute ), false ) ) closure = target;
 		}
 
-		// The method handle is stored rather than the delegate, so nothing here holds the target
+		// The method handle is stored rather than the delegate, so nothing here holds an owner
 		// strongly.
 		mi = del.Method.MethodHandle;
 		th = del.Method.DeclaringType?.TypeHandle ?? default( RuntimeTypeHandle );
