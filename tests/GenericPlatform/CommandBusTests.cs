@@ -103,5 +103,49 @@ namespace Tests.GenericPlatform
             Assert.Throws<NotSupportedException>(() =>
                 Commands.Exit.CreateHandler("StaticExitHandler", ExitCommandFilter.UseActiveForm, GenericCommandAsyncMode.Background, StaticHandler));
         }
+
+        [Fact]
+        public void TurningALightOnKeepsTheStepItIsGiven()
+        {
+            var on = GenericCommand.TestCommands.LightCommands.On;
+            GenericCommandInstance instance = on.CreateInstance(new object(), 1, 10);
+            Assert.Equal(10, on.LevelStep.GetValue(instance));
+        }
+
+        [Fact]
+        public void ABrokerRegisteredBeforeFirstUseBecomesTheCurrentOne()
+        {
+            // A fresh domain, so the broker type has not been used yet.
+            var domain = AppDomain.CreateDomain("BrokerRegistration", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(RegisterBroker);
+                Assert.Equal(true, domain.GetData("registered"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void RegisterBroker()
+        {
+            var broker = new GenericCommandBroker();
+            GenericCommandBroker.RegisterCurrentCommandBroker(broker);
+            AppDomain.CurrentDomain.SetData("registered", ReferenceEquals(broker, GenericCommandBroker.Current));
+        }
+
+        private sealed class ParameterOwner
+        {
+        }
+
+        [Fact]
+        public void ATypedParameterIsEnsuredOncePerOwnerAndName()
+        {
+            var level = GenericCommandBroker.Current.EnsureParameter<GenericCommandParameter<int>>(typeof(ParameterOwner), "Level");
+            Assert.Equal("Level", level.Name);
+            Assert.NotEqual(GenericCommandKey.Unregistered, level.OwnerId);
+            Assert.Same(level, GenericCommandBroker.Current.EnsureParameter<GenericCommandParameter<int>>(typeof(ParameterOwner), "Level"));
+        }
     }
 }
