@@ -33,14 +33,12 @@ namespace LorreNor.Uc.Infrastructure.Layout.Providers
 
         public void ShowSourceTree(NavigationNodeContext node)
         {
-            // Both branches test the same Source string, so the help-tree branch can only run if
-            // that comparison differs.
             if (node.Source == "NavigationNodeSource: LorreNor.UnifiedClient.TaskSource")
             {
                 presenter.SelectScenarioTreeNode(node);
                 Show(presenter.ScenarioView);
             }
-            else if (node.Source == "NavigationNodeSource: LorreNor.UnifiedClient.TaskSource")
+            else if (node.Source == "NavigationNodeSource: LorreNor.UnifiedClient.HelpSource")
             {
                 presenter.SelectHelpTreeNode(node);
                 Show(presenter.HelpView);
