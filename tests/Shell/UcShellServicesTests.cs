@@ -182,6 +182,17 @@ namespace Tests.Shell
         });
 
         [Fact]
+        public void AnOptionSetTellsWhetherAnItemIsOneOfItsDefaults()
+        {
+            var set = new OptionsDataContextBase(UniqueName("Defaults"), "Окно приложения", "Размер окна при запуске");
+            var height = new IntDefaultOptionItem("WindowHeight", "Высота окна", "Высота окна при запуске", 480);
+            set.AddDefault(height);
+
+            Assert.True(set.ContainsDefault(height));
+            Assert.False(set.ContainsDefault(new IntDefaultOptionItem("WindowWidth", "Ширина окна", "Ширина окна при запуске", 640)));
+        }
+
+        [Fact]
         public void AMessageShownForAWindowIsRecordedInTheEventLogUnderItsWindow() => UcShellHarness.Run(() =>
         {
             using (var shell = UcShellHarness.Start())

@@ -146,9 +146,9 @@ namespace LorreNor.Uc.Infrastructure.Interface.Contexts
         /// <param name="item">Элемент для поиска.</param>
         /// <returns>Возвращает <value>true</value> если элемент существует в контексте, или <value>false</value> в противном случае.</returns>
         /// <remarks>Метод ищет только совпадения по имени (<see cref="IDataContextItem.Name"/>).</remarks>
-        public bool ContainsDefault(IDataContext item)
+        public bool ContainsDefault(IDataContextItem item)
         {
-            return defaultContext.Contains((IDataContextItem)(IDefaultOptionItem)item, true);
+            return defaultContext.Contains(item, true);
         }
         #endregion
 
