@@ -181,9 +181,6 @@ namespace LorreNor.Uc.Infrastructure.Shell
                 ISubsystemManagerService subsystemManagerService = rootWorkItem.Services.Get<ISubsystemManagerService>();
                 subsystemManagerService.DeinitializeSubsystems();
                 subsystemManagerService.RemoveVirtualSubsystems();
-                // Set only after both steps complete. FormClosing reads it to let the final close
-                // proceed.
-                subsystemDeinitialized = true;
             }
             catch (Exception exception)
             {
@@ -200,6 +197,9 @@ namespace LorreNor.Uc.Infrastructure.Shell
                 {
                 }
             }
+            // Set whether or not deinitialization succeeded. FormClosing reads it to let the final
+            // close proceed.
+            subsystemDeinitialized = true;
             // This runs on a thread-pool thread, so Close is marshalled back to the UI thread. It
             // is queued whether or not deinitialization succeeded.
             BeginInvoke(new Action(Close));
