@@ -201,8 +201,9 @@ namespace LorreNor.Uc.Infrastructure.Shell
             // close proceed.
             subsystemDeinitialized = true;
             // This runs on a thread-pool thread, so Close is marshalled back to the UI thread. It
-            // is queued whether or not deinitialization succeeded.
-            BeginInvoke(new Action(Close));
+            // is queued whether or not deinitialization succeeded. The form is enabled again first:
+            // a disabled form ignores Close under Mono.
+            BeginInvoke(new Action(() => { Enabled = true; Close(); }));
         }
 
         /// <summary>
