@@ -342,12 +342,20 @@ namespace LorreNor.Uc.Infrastructure.Shell
 
             bool success = false;
 
-            await Task.Run(() =>
-                           success = sms.InitializeSubsystems());
-
-            if (success)
+            try
             {
-                success = sms.FinalizeInitializingSubsystems();
+                await Task.Run(() =>
+                               success = sms.InitializeSubsystems());
+
+                if (success)
+                {
+                    success = sms.FinalizeInitializingSubsystems();
+                }
+            }
+            catch (Exception)
+            {
+                // The task is not awaited by its caller, so a failure is reported here as the alert.
+                success = false;
             }
 
             if (!success)
