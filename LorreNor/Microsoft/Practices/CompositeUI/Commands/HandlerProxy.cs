@@ -33,6 +33,11 @@ namespace Microsoft.Practices.CompositeUI.Commands
         /// </summary>
         private readonly WeakReference wrCommandHandler;
         /// <summary>
+        /// Identity hash of the handler container, taken while it is alive, so equal proxies hash
+        /// alike and a proxy keeps its hash after the container is collected.
+        /// </summary>
+        private readonly int handlerContainerHash;
+        /// <summary>
         /// Counts both queued and running calls. It is raised before dispatch and lowered in
         /// TryCallExecuteHandler's finally, and only through Interlocked.
         /// </summary>
@@ -73,6 +78,7 @@ namespace Microsoft.Practices.CompositeUI.Commands
             // Type and method are kept as runtime handles and resolved when needed; only the
             // container is held, and weakly.
             wrCommandHandler = new WeakReference(handlerContainer);
+            handlerContainerHash = System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(handlerContainer);
             typeHandle = handlerContainer.GetType().TypeHandle;
             MethodHandle = methodInfo.MethodHandle;
             HandlerMethodName = methodInfo.Name;
@@ -524,7 +530,7 @@ namespace Microsoft.Practices.CompositeUI.Commands
                 int hashCode = HandlerAttribute != null ? HandlerAttribute.GetHashCode() : 0;
                 hashCode = (hashCode * 397) ^ MethodHandle.GetHashCode();
                 hashCode = (hashCode * 397) ^ typeHandle.GetHashCode();
-                hashCode = (hashCode * 397) ^ (wrCommandHandler != null ? wrCommandHandler.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ handlerContainerHash;
                 hashCode = (hashCode * 397) ^ (HandlerMethodName != null ? HandlerMethodName.GetHashCode() : 0);
                 return hashCode;
             }
