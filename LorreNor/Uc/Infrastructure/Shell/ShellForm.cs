@@ -181,9 +181,6 @@ namespace LorreNor.Uc.Infrastructure.Shell
                 ISubsystemManagerService subsystemManagerService = rootWorkItem.Services.Get<ISubsystemManagerService>();
                 subsystemManagerService.DeinitializeSubsystems();
                 subsystemManagerService.RemoveVirtualSubsystems();
-                // Set only after both steps complete. FormClosing reads it to let the final close
-                // proceed.
-                subsystemDeinitialized = true;
             }
             catch (Exception exception)
             {
@@ -200,9 +197,13 @@ namespace LorreNor.Uc.Infrastructure.Shell
                 {
                 }
             }
+            // Set whether or not deinitialization succeeded. FormClosing reads it to let the final
+            // close proceed.
+            subsystemDeinitialized = true;
             // This runs on a thread-pool thread, so Close is marshalled back to the UI thread. It
-            // is queued whether or not deinitialization succeeded.
-            BeginInvoke(new Action(Close));
+            // is queued whether or not deinitialization succeeded. The form is enabled again first:
+            // a disabled form ignores Close under Mono.
+            BeginInvoke(new Action(() => { Enabled = true; Close(); }));
         }
 
         /// <summary>
@@ -341,12 +342,20 @@ namespace LorreNor.Uc.Infrastructure.Shell
 
             bool success = false;
 
-            await Task.Run(() =>
-                           success = sms.InitializeSubsystems());
-
-            if (success)
+            try
             {
-                success = sms.FinalizeInitializingSubsystems();
+                await Task.Run(() =>
+                               success = sms.InitializeSubsystems());
+
+                if (success)
+                {
+                    success = sms.FinalizeInitializingSubsystems();
+                }
+            }
+            catch (Exception)
+            {
+                // The task is not awaited by its caller, so a failure is reported here as the alert.
+                success = false;
             }
 
             if (!success)
