@@ -195,9 +195,7 @@ namespace LanneTra.Configuration
                                 if (fallbackComposite.AppointmentValues.Count > 0)
                                 {
                                     foundVariableAttributes = fallbackComposite.AppointmentValues.Last();
-                                    // The key switches to the fallback key, so the variable is
-                                    // stored under that key and not the requested one. A later
-                                    // lookup with the extension-area key then misses.
+                                    // The origin records the fallback key the value came from.
                                     foundVariableKey = foundVariableAttributes.VariableKey;
                                     break;
                                 }
@@ -229,9 +227,8 @@ namespace LanneTra.Configuration
                         }
 
                         ConfigurationVariable<string> variable = new ConfigurationVariable<string>(origin, foundVariableAttributes);
-                        // Add throws if a fallback key collides with a key that is already stored
-                        // in this area.
-                        variables.Add(foundVariableKey, variable);
+                        // Stored under this area's key, which lookups and templates ask for.
+                        variables.Add(variableValuesPair.Key, variable);
                     }
 
                     foreach (KeyValuePair<IConfigurationFileKey, ConfigurationFileComposition> fileValuesPair in compositeFiles)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -83,6 +84,23 @@ namespace Tests.LanneTra
             var settings = NewSettings();
             Assert.True(ConfigurationEngine.Create(settings, null, out var engine));
             Assert.Same(ConfigurationEngine.Create(settings), engine);
+        }
+
+        [Fact]
+        public void AnExtensionVariableTakesTheApplicationAppointmentUnderItsOwnKey()
+        {
+            // The extension defines "Title"; the store appoints it for the application alone.
+            var attributes = VariableKeyBuilder.Name("Title").ToVariableAttributes(new ConfigurationVariableAttributes.Builder());
+            var application = ApplicationScope.Create("LanneTraTestApp", "1.0.0");
+            var extensionArea = new ConfigurationArea(application, null, ExtensionScope.CreateScope("module", "Reports", "1.0.0"));
+            var definition = new ConfigurationVariableDefinition(new VariableKey(extensionArea, attributes), attributes, "из модуля", true, "reports.dec.xml");
+            var appointment = new ConfigurationVariableAppointment(new VariableKey(new ConfigurationArea(application, null, null), attributes), attributes, "из хранилища", true, "prepared.vars.xml");
+
+            var collections = ConfigurationData.DataCollection.Create(new Dictionary<ConfigurationArea, ConfigurationArea>(), null,
+                new[] { definition }, Array.Empty<ConfigurationFileDefinition>(), new[] { appointment }, new ConfigurationVariablePreprocessorRegistry());
+
+            var extension = collections.Single(c => c.Area.Equals(extensionArea));
+            Assert.Equal("из хранилища", extension.GetVariable("Title").GetValue().Value);
         }
 
         private static ApplicationSettings NewSettings()
