@@ -245,7 +245,9 @@ namespace LanneTra.Security.Audit
             {
                 if (token == null)
                     throw new ArgumentNullException(nameof(token));
-                if (token.Length > 1000)
+                // The limit is on the content: its hex form takes two characters a byte, after the
+                // prefix, the 32 characters of the hash and ':'.
+                if (token.Length > TokenPrefix.Length + 33 + 2 * 1000)
                     throw new ArgumentException("Слишком длинный токен", nameof(token));
                 if (!token.StartsWith(TokenPrefix, StringComparison.Ordinal))
                     throw new ArgumentException("Неверный формат токена (префикс не найден)", nameof(token));

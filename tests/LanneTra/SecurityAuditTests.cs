@@ -17,6 +17,19 @@ namespace Tests.LanneTra
         }
 
         [Fact]
+        public void ATokenWithSeveralParametersParsesBack()
+        {
+            var parameters = Enumerable.Range(1, 10)
+                .Select(i => new KeyValuePair<string, string>("DocumentId" + i, Guid.NewGuid().ToString())).ToArray();
+            var token = new SecurityAuditEntryToken(Guid.NewGuid(), typeof(SecurityAuditTests).FullName, "Navigator", "Export",
+                "report.xlsx", parameters, nameof(ATokenWithSeveralParametersParsesBack));
+
+            var parsed = SecurityAuditEntryToken.Parse(token.GetToken());
+            Assert.Equal(token.EventId, parsed.EventId);
+            Assert.Equal(parameters, parsed.Parameters);
+        }
+
+        [Fact]
         public void AWrittenEntryLandsInTheSecurityLog()
         {
             string logDir = Path.Combine(Path.GetTempPath(), "lannetra-audit-" + Guid.NewGuid().ToString("N"));
