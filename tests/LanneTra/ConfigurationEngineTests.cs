@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using LanneTra.Configuration;
 using Xunit;
+using InventoryVersion = LanneTra.Configuration.Inventory.SemanticVersion;
 
 namespace Tests.LanneTra
 {
@@ -101,6 +102,14 @@ namespace Tests.LanneTra
 
             var extension = collections.Single(c => c.Area.Equals(extensionArea));
             Assert.Equal("из хранилища", extension.GetVariable("Title").GetValue().Value);
+        }
+
+        [Fact]
+        public void AnInventoryReleaseRanksAboveItsPreRelease()
+        {
+            Assert.True(new InventoryVersion(1, 2, 0, "rc.1") < new InventoryVersion(1, 2, 0));
+            Assert.True(new InventoryVersion(1, 2, 0, "rc.2") < new InventoryVersion(1, 2, 0, "rc.10"));
+            Assert.Equal(0, new InventoryVersion(1, 2, 0, null, "build.7").CompareTo(new InventoryVersion(1, 2, 0, null, "build.12")));
         }
 
         private static ApplicationSettings NewSettings()

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using System.Diagnostics;
 
@@ -153,13 +154,37 @@ namespace LanneTra.Configuration.Inventory
             result = x.patch.CompareTo(y.patch);
             if (result != 0) return result;
 
-            // string.Compare puts null before any string, so a version without a label sorts below
-            // one with the same numbers and a label.
-            result = string.Compare(x.preRelease, y.preRelease, StringComparison.Ordinal);
-            if (result != 0) return result;
+            // A version without a label ranks above one with the same numbers and a label. Build
+            // metadata takes part in equality but not in ordering.
+            return ComparePreRelease(x.preRelease, y.preRelease);
+        }
 
-            // Build metadata takes part in both ordering and equality.
-            return string.Compare(x.buildMetadata, y.buildMetadata, StringComparison.Ordinal);
+        /// <summary>
+        /// Orders pre-release labels by version precedence: no label ranks highest; the dot-separated
+        /// parts compare in turn, numerically when both are digits, a numeric part below a text one,
+        /// text ordinally; a label whose parts run out first ranks lower.
+        /// </summary>
+        internal static int ComparePreRelease(string x, string y)
+        {
+            if (x == null || y == null) return x == y ? 0 : x == null ? 1 : -1;
+
+            string[] xParts = x.Split('.'), yParts = y.Split('.');
+            for (int i = 0; i < xParts.Length && i < yParts.Length; i++)
+            {
+                bool xNumeric = xParts[i].Length > 0 && xParts[i].All(c => c >= '0' && c <= '9');
+                bool yNumeric = yParts[i].Length > 0 && yParts[i].All(c => c >= '0' && c <= '9');
+                int result;
+                if (xNumeric && yNumeric)
+                {
+                    string xNumber = xParts[i].TrimStart('0'), yNumber = yParts[i].TrimStart('0');
+                    result = xNumber.Length != yNumber.Length ? xNumber.Length.CompareTo(yNumber.Length) : string.CompareOrdinal(xNumber, yNumber);
+                }
+                else result = xNumeric != yNumeric ? (xNumeric ? -1 : 1) : string.CompareOrdinal(xParts[i], yParts[i]);
+
+                if (result != 0) return result;
+            }
+
+            return xParts.Length.CompareTo(yParts.Length);
         }
 
         public static bool operator ==(SemanticVersion left, SemanticVersion right) => left.Equals(right);
