@@ -249,10 +249,10 @@ namespace LanneTra.Configuration
         /// </returns>
         public static int Compare(SemanticVersion x, SemanticVersion y)
         {
-            // Parts compare numerically in the order major, minor, patch, then pre-release and
-            // build metadata ordinally. An absent part (-1) sorts before 0, so "1" is less than
-            // "1.0". Because build metadata takes part in ordering, Compare returns 0 exactly when
-            // Equals is true.
+            // Parts compare numerically in the order major, minor, patch, then the pre-release by
+            // version precedence: a release ranks above its pre-releases. An absent part (-1) sorts
+            // before 0, so "1" is less than "1.0". Build metadata takes no part in ordering, so
+            // versions that differ only there compare 0 but are not Equals.
             int majorCompare = x.major.CompareTo(y.major);
             if (majorCompare != 0) return majorCompare;
             int minorCompare = x.minor.CompareTo(y.minor);
@@ -260,10 +260,7 @@ namespace LanneTra.Configuration
             int patchCompare = x.patch.CompareTo(y.patch);
             if (patchCompare != 0) return patchCompare;
 
-            int prereleaseCompare = string.Compare(x.preRelease, y.preRelease, StringComparison.Ordinal);
-            if (prereleaseCompare != 0)return prereleaseCompare;
-
-            return string.Compare(x.buildMetadata, y.buildMetadata, StringComparison.Ordinal);
+            return Inventory.SemanticVersion.ComparePreRelease(x.preRelease, y.preRelease);
         }
 
         /// <summary>

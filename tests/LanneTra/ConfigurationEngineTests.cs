@@ -6,6 +6,7 @@ using System.Threading;
 using LanneTra.Configuration;
 using Xunit;
 using InventoryVersion = LanneTra.Configuration.Inventory.SemanticVersion;
+using SemanticVersion = LanneTra.Configuration.SemanticVersion;
 
 namespace Tests.LanneTra
 {
@@ -102,6 +103,16 @@ namespace Tests.LanneTra
 
             var extension = collections.Single(c => c.Area.Equals(extensionArea));
             Assert.Equal("из хранилища", extension.GetVariable("Title").GetValue().Value);
+        }
+
+        [Fact]
+        public void AReleaseRanksAboveItsPreReleaseAndBuildMetadataTakesNoPartInOrder()
+        {
+            SemanticVersion Parse(string text) { Assert.True(SemanticVersion.TryParse(text, out var version)); return (SemanticVersion)version; }
+
+            Assert.True(Parse("1.2.0-rc.1") < Parse("1.2.0"));
+            Assert.True(Parse("1.2.0-rc.2") < Parse("1.2.0-rc.10"));
+            Assert.Equal(0, Parse("1.2.0+build.7").CompareTo(Parse("1.2.0+build.12")));
         }
 
         [Fact]
