@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using LanneTra.Configuration;
 using Xunit;
+using InventoryVersion = LanneTra.Configuration.Inventory.SemanticVersion;
+using SemanticVersion = LanneTra.Configuration.SemanticVersion;
 
 namespace Tests.LanneTra
 {
@@ -83,6 +86,41 @@ namespace Tests.LanneTra
             var settings = NewSettings();
             Assert.True(ConfigurationEngine.Create(settings, null, out var engine));
             Assert.Same(ConfigurationEngine.Create(settings), engine);
+        }
+
+        [Fact]
+        public void AnExtensionVariableTakesTheApplicationAppointmentUnderItsOwnKey()
+        {
+            // The extension defines "Title"; the store appoints it for the application alone.
+            var attributes = VariableKeyBuilder.Name("Title").ToVariableAttributes(new ConfigurationVariableAttributes.Builder());
+            var application = ApplicationScope.Create("LanneTraTestApp", "1.0.0");
+            var extensionArea = new ConfigurationArea(application, null, ExtensionScope.CreateScope("module", "Reports", "1.0.0"));
+            var definition = new ConfigurationVariableDefinition(new VariableKey(extensionArea, attributes), attributes, "из модуля", true, "reports.dec.xml");
+            var appointment = new ConfigurationVariableAppointment(new VariableKey(new ConfigurationArea(application, null, null), attributes), attributes, "из хранилища", true, "prepared.vars.xml");
+
+            var collections = ConfigurationData.DataCollection.Create(new Dictionary<ConfigurationArea, ConfigurationArea>(), null,
+                new[] { definition }, Array.Empty<ConfigurationFileDefinition>(), new[] { appointment }, new ConfigurationVariablePreprocessorRegistry());
+
+            var extension = collections.Single(c => c.Area.Equals(extensionArea));
+            Assert.Equal("из хранилища", extension.GetVariable("Title").GetValue().Value);
+        }
+
+        [Fact]
+        public void AReleaseRanksAboveItsPreReleaseAndBuildMetadataTakesNoPartInOrder()
+        {
+            SemanticVersion Parse(string text) { Assert.True(SemanticVersion.TryParse(text, out var version)); return (SemanticVersion)version; }
+
+            Assert.True(Parse("1.2.0-rc.1") < Parse("1.2.0"));
+            Assert.True(Parse("1.2.0-rc.2") < Parse("1.2.0-rc.10"));
+            Assert.Equal(0, Parse("1.2.0+build.7").CompareTo(Parse("1.2.0+build.12")));
+        }
+
+        [Fact]
+        public void AnInventoryReleaseRanksAboveItsPreRelease()
+        {
+            Assert.True(new InventoryVersion(1, 2, 0, "rc.1") < new InventoryVersion(1, 2, 0));
+            Assert.True(new InventoryVersion(1, 2, 0, "rc.2") < new InventoryVersion(1, 2, 0, "rc.10"));
+            Assert.Equal(0, new InventoryVersion(1, 2, 0, null, "build.7").CompareTo(new InventoryVersion(1, 2, 0, null, "build.12")));
         }
 
         private static ApplicationSettings NewSettings()
