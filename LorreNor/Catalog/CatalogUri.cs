@@ -87,8 +87,9 @@ namespace LorreNor.Catalog
 			{
 				// Returns a fresh StepItem, not one of the static instances, so deserialized
 				// Unknown or Current steps are never reference-equal to StepItem.Unknown or
-				// StepItem.Current under the == operator.
-				return StepItem.Get(this.expandedName);
+				// StepItem.Current under the == operator. Only the empty step is written as "",
+				// so "" comes back as an empty step, not as Get's "<unknown>".
+				return this.expandedName.Length == 0 ? new StepItem(string.Empty) : StepItem.Get(this.expandedName);
 			}
 
 			void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)

@@ -95,6 +95,19 @@ namespace Tests.Catalog
         }
 
         [Fact]
+        public void AnOldStyleAddressWithoutDomainPrintsTheSameAfterASerializationRoundTrip()
+        {
+            var address = new CatalogUri("smail://catalog.local");
+            var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            var stream = new System.IO.MemoryStream();
+            formatter.Serialize(stream, address);
+            stream.Position = 0;
+            var read = (CatalogUri)formatter.Deserialize(stream);
+
+            Assert.Equal("smail://catalog.local", read.MakeUriString());
+        }
+
+        [Fact]
         public void ProvidersMarkedWithGenericProviderAreIndexedAndFound()
         {
             var providers = GenericProviderAttribute.GetProvidersInfo(Catalog);
