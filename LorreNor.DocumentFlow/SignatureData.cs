@@ -82,9 +82,9 @@ namespace LorreNor.DocumentFlow
 		}
 
 		/// <summary>
-		/// Called by the formatter when deserializing. Every key read here must also be written in
-		/// GetObjectData, because SerializationInfo throws a SerializationException for a key it
-		/// does not contain.
+		/// Called by the formatter when deserializing. Every key read here with Get must also be
+		/// written in GetObjectData, because SerializationInfo throws a SerializationException for a
+		/// key it does not contain.
 		/// </summary>
 		private SignatureData(SerializationInfo info, StreamingContext context)
 		{
@@ -106,6 +106,10 @@ namespace LorreNor.DocumentFlow
 			this.signatoryMiddleName = info.GetString("sm");
 			this.signatoryRole = info.GetString("sr");
 			this.globalRecordId = (GalveBex.Integration.GlobalRecordId)info.GetValue("ri", typeof(GalveBex.Integration.GlobalRecordId));
+			// "sk" is read only where present, so data written before it was stored still reads.
+			foreach (SerializationEntry entry in info)
+				if (entry.Name == "sk")
+					this.signatureKind = (string)entry.Value;
 		}
 
 		/// <summary>
@@ -211,6 +215,7 @@ namespace LorreNor.DocumentFlow
 			info.AddValue("sm", signatoryMiddleName);
 			info.AddValue("sr", signatoryRole);
 			info.AddValue("ri", globalRecordId);
+			info.AddValue("sk", signatureKind);
 		}
 	}
 }

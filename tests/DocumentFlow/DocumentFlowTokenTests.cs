@@ -71,5 +71,21 @@ namespace Tests.DocumentFlow
 
             Assert.True(read.GetPolicies<DocumentDestroyPolicy>().Single().CanDestroy);
         }
+
+        [Fact]
+        public void ASignatureReadBackFromItsSerializedFormKeepsItsKind()
+        {
+            var token = new DocumentToken(new DocumentRecordNumber(Guid.NewGuid(), 7), DocumentKind.Create(1, 2, "ScanDocumentProvider", "scan"), GlobalRecordId.Empty);
+            var signature = new SignatureData(new byte[] { 1, 2, 3 }, SignatureRecordNumber.Parse(Guid.NewGuid()), "hash", token,
+                "declaration.sig", "sig", "application/pkcs7-signature", DateTime.UtcNow, "valid",
+                "Иван", "Иванов", "Иванович", "инспектор", GlobalRecordId.Empty, "согласование");
+            var formatter = new BinaryFormatter();
+            var stream = new MemoryStream();
+            formatter.Serialize(stream, signature);
+            stream.Position = 0;
+            var read = (SignatureData)formatter.Deserialize(stream);
+
+            Assert.Equal("согласование", read.SignatureKind);
+        }
     }
 }
