@@ -106,10 +106,13 @@ namespace LorreNor.DocumentFlow
 			this.signatoryMiddleName = info.GetString("sm");
 			this.signatoryRole = info.GetString("sr");
 			this.globalRecordId = (GalveBex.Integration.GlobalRecordId)info.GetValue("ri", typeof(GalveBex.Integration.GlobalRecordId));
-			// "sk" is read only where present, so data written before it was stored still reads.
+			// "sk" and "fn" are read only where present, so data written before they were stored
+			// still reads.
 			foreach (SerializationEntry entry in info)
 				if (entry.Name == "sk")
 					this.signatureKind = (string)entry.Value;
+				else if (entry.Name == "fn")
+					this.fileName = (string)entry.Value;
 		}
 
 		/// <summary>
@@ -216,6 +219,7 @@ namespace LorreNor.DocumentFlow
 			info.AddValue("sr", signatoryRole);
 			info.AddValue("ri", globalRecordId);
 			info.AddValue("sk", signatureKind);
+			info.AddValue("fn", fileName);
 		}
 	}
 }

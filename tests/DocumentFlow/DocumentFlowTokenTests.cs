@@ -73,7 +73,7 @@ namespace Tests.DocumentFlow
         }
 
         [Fact]
-        public void ASignatureReadBackFromItsSerializedFormKeepsItsKind()
+        public void ASignatureReadBackFromItsSerializedFormKeepsItsKindAndFileName()
         {
             var token = new DocumentToken(new DocumentRecordNumber(Guid.NewGuid(), 7), DocumentKind.Create(1, 2, "ScanDocumentProvider", "scan"), GlobalRecordId.Empty);
             var signature = new SignatureData(new byte[] { 1, 2, 3 }, SignatureRecordNumber.Parse(Guid.NewGuid()), "hash", token,
@@ -86,6 +86,7 @@ namespace Tests.DocumentFlow
             var read = (SignatureData)formatter.Deserialize(stream);
 
             Assert.Equal("согласование", read.SignatureKind);
+            Assert.Equal("declaration.sig", read.FileName);
         }
     }
 }
