@@ -323,13 +323,13 @@ namespace LorreNor.ReportGenerator
 		#region Delivery of PDF Files options -> Password Security
 
 		/// <summary>
-		/// Both passwords default to empty strings, with all user privileges and the 40-bit key
-		/// length.
+		/// Both passwords default to empty strings, with all user privileges and the 256-bit AES key
+		/// length (revision 6).
 		/// </summary>
 		public string UserPassword = String.Empty;
 		public string OwnerPassword = String.Empty;
 		public ReportUserAccessPrivileges UserAccessPrivileges = ReportUserAccessPrivileges.All;
-		public ReportPdfEncryptionKeyLength KeyLength = ReportPdfEncryptionKeyLength.Bit40;
+		public ReportPdfEncryptionKeyLength KeyLength = ReportPdfEncryptionKeyLength.Bit256_r6;
 
 		#endregion
 
