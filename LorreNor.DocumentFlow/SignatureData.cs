@@ -93,10 +93,9 @@ namespace LorreNor.DocumentFlow
 			// the stream carries the Guid rather than a SignatureRecordNumber object.
 			this.signatureRecordNumber = SignatureRecordNumber.Parse((Guid)info.GetValue("si", typeof(Guid)));
 			this.signatureHash = info.GetString("sh");
-			// The value is written and read with declared type DocumentToken and assigned to the
-			// DocumentRecordNumber field, which depends on DocumentToken being assignable to that
-			// type.
-			this.documentRecordNumber = (DocumentToken)info.GetValue("dt", typeof(DocumentToken));
+			// The value is written and read with declared type DocumentRecordNumber, so a plain
+			// record number and a DocumentToken (data written earlier) both read back.
+			this.documentRecordNumber = (DocumentRecordNumber)info.GetValue("dt", typeof(DocumentRecordNumber));
 			this.formatTypeName = info.GetString("ft");
 			this.mimeType = info.GetString("mt");
 			this.checkDateUtc = info.GetDateTime("cd");
@@ -206,9 +205,9 @@ namespace LorreNor.DocumentFlow
 			// SignatureRecordNumber with Parse.
 			info.AddValue("si", signatureRecordNumber.RecordNumber, typeof(Guid));
 			info.AddValue("sh", signatureHash);
-			// The declared type must stay DocumentToken to match the GetValue call in the private
-			// constructor.
-			info.AddValue("dt", documentRecordNumber, typeof(DocumentToken));
+			// The declared type must stay DocumentRecordNumber to match the GetValue call in the
+			// private constructor.
+			info.AddValue("dt", documentRecordNumber, typeof(DocumentRecordNumber));
 			info.AddValue("ft", formatTypeName);
 			info.AddValue("mt", mimeType);
 			info.AddValue("cd", checkDateUtc);

@@ -88,5 +88,21 @@ namespace Tests.DocumentFlow
             Assert.Equal("согласование", read.SignatureKind);
             Assert.Equal("declaration.sig", read.FileName);
         }
+
+        [Fact]
+        public void ASignatureOnAPlainRecordNumberReadsBackFromItsSerializedForm()
+        {
+            var recordNumber = DocumentRecordNumber.Parse(Guid.NewGuid());
+            var signature = new SignatureData(new byte[] { 1, 2, 3 }, SignatureRecordNumber.Parse(Guid.NewGuid()), "hash", recordNumber,
+                "declaration.sig", "sig", "application/pkcs7-signature", DateTime.UtcNow, "valid",
+                "Иван", "Иванов", "Иванович", "инспектор", GlobalRecordId.Empty, "согласование");
+            var formatter = new BinaryFormatter();
+            var stream = new MemoryStream();
+            formatter.Serialize(stream, signature);
+            stream.Position = 0;
+            var read = (SignatureData)formatter.Deserialize(stream);
+
+            Assert.Equal(recordNumber, read.DocumentRecordNumber);
+        }
     }
 }
