@@ -82,9 +82,9 @@ namespace LorreNor.DocumentFlow
 		}
 
 		/// <summary>
-		/// Called by the formatter when deserializing. Every key read here must also be written in
-		/// GetObjectData, because SerializationInfo throws a SerializationException for a key it
-		/// does not contain.
+		/// Called by the formatter when deserializing. Every key read here with Get must also be
+		/// written in GetObjectData, because SerializationInfo throws a SerializationException for a
+		/// key it does not contain.
 		/// </summary>
 		private SignatureData(SerializationInfo info, StreamingContext context)
 		{
@@ -93,10 +93,9 @@ namespace LorreNor.DocumentFlow
 			// the stream carries the Guid rather than a SignatureRecordNumber object.
 			this.signatureRecordNumber = SignatureRecordNumber.Parse((Guid)info.GetValue("si", typeof(Guid)));
 			this.signatureHash = info.GetString("sh");
-			// The value is written and read with declared type DocumentToken and assigned to the
-			// DocumentRecordNumber field, which depends on DocumentToken being assignable to that
-			// type.
-			this.documentRecordNumber = (DocumentToken)info.GetValue("dt", typeof(DocumentToken));
+			// The value is written and read with declared type DocumentRecordNumber, so a plain
+			// record number and a DocumentToken (data written earlier) both read back.
+			this.documentRecordNumber = (DocumentRecordNumber)info.GetValue("dt", typeof(DocumentRecordNumber));
 			this.formatTypeName = info.GetString("ft");
 			this.mimeType = info.GetString("mt");
 			this.checkDateUtc = info.GetDateTime("cd");
@@ -106,6 +105,13 @@ namespace LorreNor.DocumentFlow
 			this.signatoryMiddleName = info.GetString("sm");
 			this.signatoryRole = info.GetString("sr");
 			this.globalRecordId = (GalveBex.Integration.GlobalRecordId)info.GetValue("ri", typeof(GalveBex.Integration.GlobalRecordId));
+			// "sk" and "fn" are read only where present, so data written before they were stored
+			// still reads.
+			foreach (SerializationEntry entry in info)
+				if (entry.Name == "sk")
+					this.signatureKind = (string)entry.Value;
+				else if (entry.Name == "fn")
+					this.fileName = (string)entry.Value;
 		}
 
 		/// <summary>
@@ -199,9 +205,9 @@ namespace LorreNor.DocumentFlow
 			// SignatureRecordNumber with Parse.
 			info.AddValue("si", signatureRecordNumber.RecordNumber, typeof(Guid));
 			info.AddValue("sh", signatureHash);
-			// The declared type must stay DocumentToken to match the GetValue call in the private
-			// constructor.
-			info.AddValue("dt", documentRecordNumber, typeof(DocumentToken));
+			// The declared type must stay DocumentRecordNumber to match the GetValue call in the
+			// private constructor.
+			info.AddValue("dt", documentRecordNumber, typeof(DocumentRecordNumber));
 			info.AddValue("ft", formatTypeName);
 			info.AddValue("mt", mimeType);
 			info.AddValue("cd", checkDateUtc);
@@ -211,6 +217,8 @@ namespace LorreNor.DocumentFlow
 			info.AddValue("sm", signatoryMiddleName);
 			info.AddValue("sr", signatoryRole);
 			info.AddValue("ri", globalRecordId);
+			info.AddValue("sk", signatureKind);
+			info.AddValue("fn", fileName);
 		}
 	}
 }
