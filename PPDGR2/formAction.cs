@@ -614,7 +614,10 @@ namespace PPDGR2
                     {
                         // The print module is a COM object created from its CLSID. If it is not
                         // registered, creation fails and the outer catch reports that the module
-                        // is missing.
+                        // is missing. Only Windows has COM servers; elsewhere (Mono on Linux) the
+                        // creation aborts the runtime, so there the module counts as missing.
+                        if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                            throw new PlatformNotSupportedException();
                         TAXDOCPrt.TAXDOCPrint p = (TAXDOCPrt.TAXDOCPrint)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("CFD2F2DD-0151-4C65-8B21-69F18718EB83")));
                         try
                         {
@@ -627,7 +630,7 @@ namespace PPDGR2
                             throw new ApplicationException("Просмотр: " + ex.Message);
                         }
                     }
-                    catch (ApplicationException ex) when (!(ex is System.Reflection.TargetInvocationException)) // Mono wraps the failed COM creation in this ApplicationException
+                    catch (ApplicationException ex)
                     {
                         throw ex;
                     }
