@@ -73,24 +73,7 @@ namespace Tests.DocumentFlow
         }
 
         [Fact]
-        public void ASignatureReadBackFromItsSerializedFormKeepsItsKindAndFileName()
-        {
-            var token = new DocumentToken(new DocumentRecordNumber(Guid.NewGuid(), 7), DocumentKind.Create(1, 2, "ScanDocumentProvider", "scan"), GlobalRecordId.Empty);
-            var signature = new SignatureData(new byte[] { 1, 2, 3 }, SignatureRecordNumber.Parse(Guid.NewGuid()), "hash", token,
-                "declaration.sig", "sig", "application/pkcs7-signature", DateTime.UtcNow, "valid",
-                "Иван", "Иванов", "Иванович", "инспектор", GlobalRecordId.Empty, "согласование");
-            var formatter = new BinaryFormatter();
-            var stream = new MemoryStream();
-            formatter.Serialize(stream, signature);
-            stream.Position = 0;
-            var read = (SignatureData)formatter.Deserialize(stream);
-
-            Assert.Equal("согласование", read.SignatureKind);
-            Assert.Equal("declaration.sig", read.FileName);
-        }
-
-        [Fact]
-        public void ASignatureOnAPlainRecordNumberReadsBackFromItsSerializedForm()
+        public void ASignatureReadBackFromItsSerializedFormKeepsItsRecordNumberKindAndFileName()
         {
             var recordNumber = DocumentRecordNumber.Parse(Guid.NewGuid());
             var signature = new SignatureData(new byte[] { 1, 2, 3 }, SignatureRecordNumber.Parse(Guid.NewGuid()), "hash", recordNumber,
@@ -103,6 +86,8 @@ namespace Tests.DocumentFlow
             var read = (SignatureData)formatter.Deserialize(stream);
 
             Assert.Equal(recordNumber, read.DocumentRecordNumber);
+            Assert.Equal("согласование", read.SignatureKind);
+            Assert.Equal("declaration.sig", read.FileName);
         }
     }
 }
